@@ -1,0 +1,5 @@
+public class CSBanWord
+{
+	public string item;
+
+}

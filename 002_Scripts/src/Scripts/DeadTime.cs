@@ -1,0 +1,12 @@
+using UnityEngine;
+
+[System.Serializable]
+public class DeadTime : MonoBehaviour
+{
+	public float deadTime;
+	public virtual void  Awake (){
+		Destroy(gameObject, deadTime);
+	}
+	public virtual void  Main (){
+	}
+}
