@@ -1,0 +1,88 @@
+// The scene table: scenes are not written, so each scene here creates what its root objects carry (the game's own
+// components) and only the inspector values that a job needs; every other null inspector field is filled by EngineLoop.Fill.
+using System;
+using UnityEngine;
+
+namespace Host
+{
+	public static class Scenes
+	{
+		public static void Register()
+		{
+			EngineLoop.Scenes["Asteroids"] = Asteroids;
+		}
+
+		static T Add<T>(GameObject go) where T : Component { return go.AddComponent<T>(); }
+
+		static GameObject Object(string name, Vector3 position, int layer, params Type[] components)
+		{
+			GameObject go = new GameObject(name, components);
+			go.transform.position = position;
+			go.layer = layer;
+			return go;
+		}
+
+		// The Asteroids demo: the player follows the mouse and fires shots along a baked MousePath; aliens wait to be hit.
+		static void Asteroids()
+		{
+			GameObject cam = Object("Main Camera", new Vector3(0, 0, -20), 0, typeof(Camera));
+			cam.tag = "MainCamera";
+
+			GameObject hit = Prefab.Create("HitParticles", typeof(DeadTime));
+			hit.GetComponent<DeadTime>().deadTime = 0.5f;
+			GameObject explosion = Prefab.Create("ExplosionParticles", typeof(DeadTime));
+			explosion.GetComponent<DeadTime>().deadTime = 1f;
+
+			GameObject path = Object("ShotPath", Vector3.zero, 0, typeof(MousePath));
+			MousePath mp = path.GetComponent<MousePath>();
+			mp.RuntimeAnimate = false;
+			const int count = 40;
+			mp.CoordCount = count;
+			mp.CoordX = new float[count]; mp.CoordY = new float[count]; mp.CoordAngle = new float[count]; mp.CoordTime = new float[count];
+			mp.CoordXRelative = new float[count]; mp.CoordYRelative = new float[count]; mp.CoordAngleRelative = new float[count]; mp.CoordTimeRelative = new float[count];
+			for (int i = 0; i < count; i++)
+			{
+				mp.CoordY[i] = -0.6f * i;
+				mp.CoordYRelative[i] = i == 0 ? 0 : -0.6f;
+				mp.CoordTime[i] = i / 60f;
+				mp.CoordTimeRelative[i] = i == 0 ? 0 : 1 / 60f;
+			}
+			mp.TotalTime = (count - 1) / 60f;
+
+			GameObject player = Object("Player", Vector3.zero, 0, typeof(PlayerControl), typeof(BoxCollider));
+			PlayerControl pc = player.GetComponent<PlayerControl>();
+			pc.HitParticles = hit;
+			pc.ExplodeParticles = explosion;
+			pc.Shots = new GameObject[24];
+			for (int i = 0; i < pc.Shots.Length; i++)
+			{
+				GameObject holder = Object("ShotHolder" + i, new Vector3(1000, 0, 0), 1);
+				GameObject shot = Object("Shot" + i, Vector3.zero, 1, typeof(MousePathShared), typeof(ShotColliderShared), typeof(BoxCollider));
+				shot.transform.SetParent(holder.transform, false);
+				shot.GetComponent<Collider>().isTrigger = true;
+				shot.transform.localScale = new Vector3(0.3f, 0.6f, 1);
+				MousePathShared mps = shot.GetComponent<MousePathShared>();
+				mps.MousePathObject = path;
+				mps.RuntimePauseOnStart = true;
+				pc.Shots[i] = shot;
+			}
+			EngineLoop.Fill(pc);
+			pc.HitPointText.text = "Lives: " + pc.HitPoints;
+			pc.ScoreText.text = "Score: 0";
+
+			Vector3[] at = { new Vector3(-4, 4, 0), new Vector3(0, 5, 0), new Vector3(4, 4, 0) };
+			for (int i = 0; i < at.Length; i++)
+			{
+				GameObject alien = Object("Alien" + i, at[i], 4, typeof(AlienColliderShared), typeof(MeshRenderer), typeof(BoxCollider));
+				alien.GetComponent<Collider>().isTrigger = true;
+				alien.transform.localScale = new Vector3(1.5f, 1.5f, 1);
+				AlienColliderShared a = alien.GetComponent<AlienColliderShared>();
+				a.Player = player;
+				a.HitParticles = hit;
+				a.ExplosionParticles = explosion;
+				a.SavedColor = new Color(0.2f, 0.8f, 0.3f, 1f);
+				a.HitPoints = 3;
+			}
+		}
+	}
+}
