@@ -2,10 +2,8 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System;
-using COMMON_CONSTANT;
 using QualaNor;
 using QualaNor.TemplatePattern;
-using Network;
 
 public class CardBattleMgr : MonoSingleton<CardBattleMgr>
 {

@@ -3,7 +3,6 @@ using System;
 using SafeCoroutine;
 using JsonFx.Json;
 using SimpleJson;
-using UI;
 using UnityEngine.SceneManagement;
 
 public partial class NetServiceMgr : MonoSingleton<NetServiceMgr>

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using UnityEngine.UI;
 using JsonFx.Json;
 
 using SimpleJson;

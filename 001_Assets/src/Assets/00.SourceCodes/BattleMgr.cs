@@ -1,12 +1,11 @@
 using UnityEngine;
 using System.Collections;
-using UnityEngine.EventSystems;
 using System.Collections.Generic;
 using JsonFx.Json;
 using System;
 using Edelweiss.Coroutine;
 
-public class BattleMgr : MonoSingleton<BattleMgr>
+public partial class BattleMgr : MonoSingleton<BattleMgr>
 {
     private IEnumerator StartCharacAttack(int dataNum)
     {

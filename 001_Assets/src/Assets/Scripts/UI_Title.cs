@@ -1,7 +1,6 @@
 using JsonFx.Json;
 using System.Collections;
 using UnityEngine;
-using UnityEngine.UI;
 using System.Net.Sockets;
 using System.Collections.Generic;
 using System;

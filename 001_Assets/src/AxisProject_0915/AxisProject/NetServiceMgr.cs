@@ -1,14 +1,11 @@
 using UnityEngine;
 using System;
 using System.Net.NetworkInformation;
-using SocketIO;
 using SafeCoroutine;
 using SimpleJson;
 using System.Runtime.CompilerServices;
 using System.Security.Cryptography;
-using Crypt;
 using JsonFx.Json;
-using Prime31;
 
 public partial class NetServiceMgr : MonoSingleton<NetServiceMgr> {    
     

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using JsonFx.Json;
 using QualaNor;
 using QualaNor.TemplatePattern;
-using SimpleGUI;
 
 public class UI_MainMenu : MonoBehaviour
 {

@@ -7,7 +7,6 @@ using System.Linq;
 using System.Net;
 using System.Net.Security;
 using UnityEngine;
-using UnityEngine.Assertions;
 
 
 public class AxisSocket : MonoBehaviour

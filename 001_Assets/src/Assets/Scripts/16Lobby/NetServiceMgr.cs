@@ -5,7 +5,6 @@ using System;
 using NetCrypt;
 using SimpleJson;
 using JsonFx.Json;
-using SocketIO;
 
 public partial class NetServiceMgr : MonoSingleton<NetServiceMgr> {
 

@@ -2,7 +2,6 @@ using UnityEngine;
 using QualaNor;
 using JsonFx.Json;
 using Edelweiss.Coroutine;
-using UnityEngine.UI;
 
 public partial class BattleMgr : MonoSingleton<BattleMgr> {
 	void loadTextAsset()

@@ -1,16 +1,11 @@
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.AI;
-using HighlightingSystem;
-using UnityEngine.UI;
 using System;
 using NetCrypt;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
-using SocketIO;
 using JsonFx.Json;
 using SafeCoroutine;
-using AsmodeusConstants;
 
 public partial class NetServiceMgr : MonoSingleton<NetServiceMgr>
 {

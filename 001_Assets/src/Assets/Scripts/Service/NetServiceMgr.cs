@@ -1,10 +1,7 @@
 using System;
 using System.Net.Sockets;
 using UnityEngine;
-using AxisSocket.Parser;
-using AxisSocket;
 using NetCrypt;
-using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 
 public partial class NetServiceMgr : MonoSingleton<NetServiceMgr>

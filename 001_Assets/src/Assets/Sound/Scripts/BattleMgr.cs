@@ -1,5 +1,4 @@
 using UnityEngine;
-using SocketIO;
 using Spine;
 
 /*================================================

@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using JsonFx.Json;
 using System.Runtime.Serialization.Formatters.Binary;
-using SocketIO;
 using System.Diagnostics;
 using Debug = UnityEngine.Debug;
 

@@ -1,4 +1,3 @@
-using GameDataEditor;
 using SafeCoroutine;
 using UnityEngine;
 

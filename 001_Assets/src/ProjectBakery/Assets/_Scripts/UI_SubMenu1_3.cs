@@ -1,7 +1,6 @@
 using System;
 using JsonFx.Json;
 using QualaNor;
-using StarMessage;
 using UnityEngine;
 using System.Collections;
 

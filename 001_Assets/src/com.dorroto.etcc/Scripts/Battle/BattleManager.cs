@@ -1,9 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using DG.Tweening;
 using System;
-using PN;
 
 public partial class BattleMgr : MonoSingleton<BattleMgr>
 {

@@ -3,15 +3,10 @@ using System.Collections;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
-using AssetBundles;
-using cn.sharesdk.unity3d;
 using Debug = UnityEngine.Debug;
 using Object = UnityEngine.Object;
 using Edelweiss.Coroutine;
 using JsonFx.Json;
-using Newtonsoft.Json.Linq;
-using SimpleJSON;
-using SocketIO;
 
 #if UNITY_5_3 || UNITY_5_4 || UNITY_5_5 || UNITY_5_6_0 || UNITY_5_6_1 || UNITY_5_6_2 || UNITY_5_6_3 || UNITY_5_7
 using UnityEngine.SceneManagement;
