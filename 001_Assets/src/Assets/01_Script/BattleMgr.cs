@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 
 using Spine;
-using Spine.Unity;
 
 public partial class BattleMgr : MonoSingleton<BattleMgr>
 {

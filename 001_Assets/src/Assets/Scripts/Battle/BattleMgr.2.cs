@@ -4,8 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Edelweiss.Coroutine;
 using Spine;
-using Spine.Unity;
-using Spine.Unity.Modules;
 
 
 public partial class BattleMgr : MonoSingleton<BattleMgr>
