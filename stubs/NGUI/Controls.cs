@@ -386,7 +386,7 @@ public class UITable : UIWidgetContainer
 	}
 }
 
-// NGUI's event source; the host sends the messages (OnClick, OnPress) itself.
+// NGUI's event source. Nothing here turns input into its messages: a caller sends OnClick or OnPress to the object.
 public class UICamera : MonoBehaviour { }
 
 // Runs its lists when the messages arrive: onPress and onRelease on "OnPress", onClick on "OnClick".
