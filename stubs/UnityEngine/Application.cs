@@ -136,7 +136,13 @@ namespace UnityEngine
 			if (type == typeof(Object) || type == typeof(TextAsset))
 				foreach (string ext in textExtensions)
 					if (File.Exists(file + ext) && !Directory.Exists(file + ext)) return new TextAsset(File.ReadAllBytes(file + ext));
-			if (type == typeof(TextAsset) || type.IsSubclassOf(typeof(Component))) return null;
+			if (type == typeof(TextAsset)) return null;
+			if (type.IsSubclassOf(typeof(Component)))
+			{
+				// A component type asks for the prefab's component; a missing one (an atlas, a font) is a placeholder.
+				GameObject go = File.Exists(file + ".prefab") ? Prefab.Read(file + ".prefab") : Prefab.Create(Path.GetFileName(path), type);
+				return go.GetComponent(type);
+			}
 			return Placeholder(type, path);
 		}
 

@@ -18,6 +18,8 @@ namespace UnityEngine
 		public static bool operator !=(Vector2 a, Vector2 b) { return !(a == b); }
 		public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0); }
 		public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
+		public static implicit operator Vector4(Vector2 v) { return new Vector4(v.x, v.y, 0, 0); }
+		public static implicit operator Vector2(Vector4 v) { return new Vector2(v.x, v.y); }
 		public static float Distance(Vector2 a, Vector2 b) { return (a - b).magnitude; }
 		public static Vector2 Lerp(Vector2 a, Vector2 b, float t) { t = Mathf.Clamp01(t); return new Vector2(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t); }
 		public override bool Equals(object o) { return o is Vector2 && this == (Vector2)o; }
@@ -60,6 +62,18 @@ namespace UnityEngine
 		public static Vector3 Cross(Vector3 a, Vector3 b) { return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x); }
 		public static Vector3 Lerp(Vector3 a, Vector3 b, float t) { return LerpUnclamped(a, b, Mathf.Clamp01(t)); }
 		public static Vector3 LerpUnclamped(Vector3 a, Vector3 b, float t) { return a + (b - a) * t; }
+		// Turns the direction and moves the length in step, as Unity's does.
+		public static Vector3 Slerp(Vector3 a, Vector3 b, float t)
+		{
+			t = Mathf.Clamp01(t);
+			float ma = a.magnitude, mb = b.magnitude;
+			if (ma < 1e-5f || mb < 1e-5f) return Lerp(a, b, t);
+			Vector3 na = a / ma, nb = b / mb;
+			float dot = Mathf.Clamp(Dot(na, nb), -1f, 1f);
+			float theta = (float)Math.Acos(dot) * t;
+			Vector3 dir = na * Mathf.Cos(theta) + (nb - na * dot).normalized * Mathf.Sin(theta);
+			return dir * (ma + (mb - ma) * t);
+		}
 		public static Vector3 MoveTowards(Vector3 a, Vector3 b, float maxDelta)
 		{
 			Vector3 d = b - a;
