@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using SafeCoroutine;
 using JsonFx.Json;
 using SimpleJson;
 using UnityEngine.SceneManagement;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Net.NetworkInformation;
-using SafeCoroutine;
 using SimpleJson;
 using System.Runtime.CompilerServices;
 using System.Security.Cryptography;

@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using JsonFx.Json;
 
-using SafeCoroutine;
 
 public partial class BattleMgr : MonoSingleton<BattleMgr>
 {

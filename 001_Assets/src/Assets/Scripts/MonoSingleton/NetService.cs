@@ -5,7 +5,6 @@ using NetCrypt;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using JsonFx.Json;
-using SafeCoroutine;
 
 public partial class NetServiceMgr : MonoSingleton<NetServiceMgr>
 {

@@ -1,5 +1,4 @@
 using JsonFx.Json;
-using SafeCoroutine;
 using UnityEngine;
 
 public class PopupGift : MonoBehaviour

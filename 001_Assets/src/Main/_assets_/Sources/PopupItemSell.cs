@@ -1,4 +1,3 @@
-using SafeCoroutine;
 using UnityEngine;
 
 public class PopupItemSell : MonoBehaviour
