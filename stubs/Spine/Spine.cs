@@ -63,7 +63,7 @@ namespace Spine
 		{
 			if (loop && duration > 0f)
 			{
-				if (time - lastTime >= duration) { Collect(-1f, float.MaxValue, found); return; }
+				if (time - Math.Max(lastTime, 0f) >= duration) { Collect(-1f, float.MaxValue, found); return; }
 				time %= duration;
 				lastTime %= duration;
 				if (lastTime > time) { Collect(lastTime, float.MaxValue, found); lastTime = -1f; }

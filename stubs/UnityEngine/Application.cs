@@ -132,6 +132,7 @@ namespace UnityEngine
 		{
 			string file = Path.Combine(Root, path);
 			if ((type == typeof(Object) || type == typeof(GameObject)) && File.Exists(file + ".prefab")) return Prefab.Read(file + ".prefab");
+			if (type.IsSubclassOf(typeof(Component)) && File.Exists(file + ".prefab")) return Prefab.Read(file + ".prefab").GetComponent(type);
 			if (type == typeof(GameObject)) return null;
 			if (type == typeof(Object) || type == typeof(TextAsset))
 				foreach (string ext in textExtensions)

@@ -60,6 +60,25 @@ namespace UnityEngine
 		public static Vector3 Cross(Vector3 a, Vector3 b) { return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x); }
 		public static Vector3 Lerp(Vector3 a, Vector3 b, float t) { return LerpUnclamped(a, b, Mathf.Clamp01(t)); }
 		public static Vector3 LerpUnclamped(Vector3 a, Vector3 b, float t) { return a + (b - a) * t; }
+		// Turns a towards b along the arc between their directions, their lengths interpolated.
+		public static Vector3 Slerp(Vector3 a, Vector3 b, float t)
+		{
+			t = Mathf.Clamp01(t);
+			float ma = a.magnitude, mb = b.magnitude;
+			if (ma < 1e-6f || mb < 1e-6f) return Lerp(a, b, t);
+			Vector3 na = a / ma, nb = b / mb;
+			float dot = Mathf.Clamp(Dot(na, nb), -1f, 1f);
+			float angle = (float)Math.Acos(dot);
+			float length = ma + (mb - ma) * t;
+			if (angle < 1e-5f) return Lerp(na, nb, t).normalized * length;
+			Vector3 axis = Cross(na, nb);
+			if (axis.sqrMagnitude < 1e-12f)
+			{
+				// Opposite directions: turn about any axis perpendicular to a.
+				axis = Cross(na, Math.Abs(na.x) < 0.9f ? right : up);
+			}
+			return Quaternion.AngleAxis(angle * t * Mathf.Rad2Deg, axis) * na * length;
+		}
 		public static Vector3 MoveTowards(Vector3 a, Vector3 b, float maxDelta)
 		{
 			Vector3 d = b - a;
@@ -153,6 +172,8 @@ namespace UnityEngine
 		public static Color gray { get { return new Color(0.5f, 0.5f, 0.5f, 1); } }
 		public static Color grey { get { return gray; } }
 		public static Color clear { get { return new Color(0, 0, 0, 0); } }
+		public static Color magenta { get { return new Color(1, 0, 1, 1); } }
+		public static Color cyan { get { return new Color(0, 1, 1, 1); } }
 		public static Color Lerp(Color a, Color b, float t)
 		{
 			t = Mathf.Clamp01(t);
@@ -163,6 +184,19 @@ namespace UnityEngine
 		public override bool Equals(object o) { return o is Color && this == (Color)o; }
 		public override int GetHashCode() { return r.GetHashCode() ^ g.GetHashCode() ^ b.GetHashCode() ^ a.GetHashCode(); }
 		public override string ToString() { return string.Format("RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a); }
+	}
+
+	public struct Color32
+	{
+		public byte r, g, b, a;
+		public Color32(byte r, byte g, byte b, byte a) { this.r = r; this.g = g; this.b = b; this.a = a; }
+		public static implicit operator Color(Color32 c) { return new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f); }
+		public static implicit operator Color32(Color c)
+		{
+			return new Color32((byte)Mathf.RoundToInt(Mathf.Clamp01(c.r) * 255f), (byte)Mathf.RoundToInt(Mathf.Clamp01(c.g) * 255f),
+				(byte)Mathf.RoundToInt(Mathf.Clamp01(c.b) * 255f), (byte)Mathf.RoundToInt(Mathf.Clamp01(c.a) * 255f));
+		}
+		public override string ToString() { return string.Format("RGBA({0}, {1}, {2}, {3})", r, g, b, a); }
 	}
 
 	public struct Rect
@@ -227,5 +261,16 @@ namespace UnityEngine
 		public static int Range(int min, int max) { return max <= min ? min : rnd.Next(min, max); }
 		public static float Range(float min, float max) { return min + (float)rnd.NextDouble() * (max - min); }
 		public static void InitState(int seed) { rnd = new System.Random(seed); }
+		public static Vector3 insideUnitSphere
+		{
+			get
+			{
+				while (true)
+				{
+					Vector3 p = new Vector3(Range(-1f, 1f), Range(-1f, 1f), Range(-1f, 1f));
+					if (p.sqrMagnitude <= 1f) return p;
+				}
+			}
+		}
 	}
 }

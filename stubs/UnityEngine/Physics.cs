@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine's physics: colliders are axis-aligned boxes (or spheres as boxes) at their transforms;
 // each frame, pairs that begin to overlap send OnTriggerEnter (when either is a trigger) or OnCollisionEnter.
+// Raycast finds the nearest enabled collider of an active object whose box the ray passes through.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -18,6 +19,48 @@ namespace UnityEngine
 		public static bool GetIgnoreLayerCollision(int layer1, int layer2) { return ignored.Contains(Key(layer1, layer2)); }
 		static long Key(int a, int b) { return a < b ? ((long)a << 32) | (uint)b : ((long)b << 32) | (uint)a; }
 		internal static void Reset() { ignored.Clear(); touching.Clear(); }
+
+		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo)
+		{
+			return Raycast(origin, direction, out hitInfo, float.PositiveInfinity);
+		}
+		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance)
+		{
+			hitInfo = new RaycastHit();
+			Vector3 dir = direction.normalized;
+			if (dir == Vector3.zero) return false;
+			bool found = false;
+			foreach (Collider c in Object.FindObjectsOfType<Collider>())
+			{
+				float d;
+				if (!c.enabled || !Enters(c.bounds, origin, dir, out d) || d > maxDistance || (found && d >= hitInfo.distance)) continue;
+				found = true;
+				hitInfo = new RaycastHit { collider = c, distance = d, point = origin + dir * d };
+			}
+			return found;
+		}
+		// Slab test: the distance along the ray at which it enters the box (0 when it starts inside).
+		static bool Enters(Bounds b, Vector3 o, Vector3 d, out float distance)
+		{
+			float near = 0f, far = float.PositiveInfinity;
+			distance = 0f;
+			for (int i = 0; i < 3; i++)
+			{
+				float min = b.min[i], max = b.max[i];
+				if (Mathf.Abs(d[i]) < 1e-8f)
+				{
+					if (o[i] < min || o[i] > max) return false;
+					continue;
+				}
+				float t1 = (min - o[i]) / d[i], t2 = (max - o[i]) / d[i];
+				if (t1 > t2) { float t = t1; t1 = t2; t2 = t; }
+				near = Mathf.Max(near, t1);
+				far = Mathf.Min(far, t2);
+				if (near > far) return false;
+			}
+			distance = near;
+			return true;
+		}
 
 		internal static void Simulate()
 		{
@@ -46,6 +89,23 @@ namespace UnityEngine
 			foreach (MonoBehaviour m in to.gameObject.GetComponents<MonoBehaviour>())
 				if (m.enabled) EngineLoop.Send(m, trigger ? "OnTriggerEnter" : "OnCollisionEnter", trigger ? (object)other : new Collision { collider = other });
 		}
+	}
+
+	public struct Ray
+	{
+		Vector3 originValue, directionValue;
+		public Ray(Vector3 origin, Vector3 direction) { originValue = origin; directionValue = direction.normalized; }
+		public Vector3 origin { get { return originValue; } set { originValue = value; } }
+		public Vector3 direction { get { return directionValue; } set { directionValue = value.normalized; } }
+		public Vector3 GetPoint(float distance) { return originValue + directionValue * distance; }
+	}
+
+	public struct RaycastHit
+	{
+		public Collider collider { get; internal set; }
+		public Vector3 point { get; internal set; }
+		public float distance { get; internal set; }
+		public Transform transform { get { return collider != null ? collider.transform : null; } }
 	}
 
 	public class Collision

@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine's rendering side: Camera (its projection, for ScreenToWorldPoint), Renderer and Material
-// keep their values; GUIText keeps its text. Nothing is drawn.
+// Stand-in for UnityEngine's rendering side: Camera (its projection, for ScreenToWorldPoint and ScreenPointToRay), Renderer,
+// SpriteRenderer and Material keep their values; GUIText keeps its text. Nothing is drawn.
 using System;
 
 namespace UnityEngine
@@ -30,6 +30,14 @@ namespace UnityEngine
 			Vector3 local = new Vector3(nx * halfH * aspect, ny * halfH, p.z);
 			return transform.position + transform.rotation * local;
 		}
+		// The ray from the camera through the screen point: straight ahead for an orthographic camera.
+		public Ray ScreenPointToRay(Vector3 p)
+		{
+			if (orthographic)
+				return new Ray(ScreenToWorldPoint(new Vector3(p.x, p.y, nearClipPlane)), transform.rotation * Vector3.forward);
+			Vector3 far = ScreenToWorldPoint(new Vector3(p.x, p.y, 1f));
+			return new Ray(transform.position, far - transform.position);
+		}
 		public Vector3 WorldToScreenPoint(Vector3 w)
 		{
 			Vector3 local = Quaternion.Inverse(transform.rotation) * (w - transform.position);
@@ -48,8 +56,9 @@ namespace UnityEngine
 		public Color color = Color.white;
 		public Shader shader;
 		public Texture mainTexture;
+		public int renderQueue = 2000;
 		public Material(Shader shader) { this.shader = shader; }
-		public Material(Material source) { color = source.color; shader = source.shader; mainTexture = source.mainTexture; }
+		public Material(Material source) { color = source.color; shader = source.shader; mainTexture = source.mainTexture; renderQueue = source.renderQueue; }
 		public void SetColor(string property, Color c) { color = c; }
 		public Color GetColor(string property) { return color; }
 	}
@@ -64,6 +73,10 @@ namespace UnityEngine
 		public Material sharedMaterial { get { return material; } set { material = value; } }
 	}
 	public class MeshRenderer : Renderer { }
+	public class SpriteRenderer : Renderer
+	{
+		public Color color = Color.white;
+	}
 
 	public class Texture : Object
 	{
