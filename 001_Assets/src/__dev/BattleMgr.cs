@@ -148,12 +148,12 @@ public partial class BattleMgr : MonoSingleton<BattleMgr> {
 		SoundHandler.instance.playEffect(SoundHandler.instance.SEB_18, false);
 		if(mChange2 == 2) {
 			yield return new WaitForSeconds(0.6f);
-			monsterStatus[mChange1].skeleton.transform.localPosition = new Vector3(0.865f, -60.2f, 1.0f);
-			monsterStatus[mChange2].skeleton.transform.localPosition = new Vector3(-0.52f, -59.2f, 2.0f);
+			monsterAnim[mChange1].transform.localPosition = new Vector3(0.865f, -60.2f, 1.0f);
+			monsterAnim[mChange2].transform.localPosition = new Vector3(-0.52f, -59.2f, 2.0f);
 		} else if(mChange2 == 3) {
 			yield return new WaitForSeconds(0.6f);
-			monsterStatus[mChange1].skeleton.transform.localPosition = new Vector3(0.865f, -67.2f, 4.0f);
-			monsterStatus[mChange2].skeleton.transform.localPosition = new Vector3(-0.52f, -60.2f, 5.0f);
+			monsterAnim[mChange1].transform.localPosition = new Vector3(0.865f, -67.2f, 4.0f);
+			monsterAnim[mChange2].transform.localPosition = new Vector3(-0.52f, -60.2f, 5.0f);
 		}
 		
 		float mRet = hpGageSpr[mChange2 + SUPPORT_COUNT].fillAmount;
@@ -164,16 +164,16 @@ public partial class BattleMgr : MonoSingleton<BattleMgr> {
 		mChange1 = mChange2;
 		mChange2 = mCnt;
 		
-		characStatus[0].bufAtkCnt = 0;
-		characStatus[0].bufDefCnt = 0;
-		characStatus[0].bufAccCnt = 0;
-		characStatus[0].bufCriCnt = 0;
-		characStatus[0].bufAvdCnt = 0;
-		characStatus[1].bufAtkCnt = 0;
-		characStatus[1].bufDefCnt = 0;
-		characStatus[1].bufAccCnt = 0;
-		characStatus[1].bufCriCnt = 0;
-		characStatus[1].bufAvdCnt = 0;
+		characStatus[0].buffAtkCnt = 0;
+		characStatus[0].buffDefCnt = 0;
+		characStatus[0].buffAccCnt = 0;
+		characStatus[0].buffCri = 0;
+		characStatus[0].buffAvoidCnt = 0;
+		characStatus[1].buffAtkCnt = 0;
+		characStatus[1].buffDefCnt = 0;
+		characStatus[1].buffAccCnt = 0;
+		characStatus[1].buffCri = 0;
+		characStatus[1].buffAvoidCnt = 0;
 		
 		SetMyPassiveSkill(4, true);
 		SetMyPassiveSkill(5, true);
@@ -184,31 +184,31 @@ public partial class BattleMgr : MonoSingleton<BattleMgr> {
 
 		changeMonsPosEnable = false;
 		
-		monsterStatus[mChange1].attack = false;
-		monsterStatus[mChange1].skillattack = false;
+		monsterStatus[mChange1].atkAct = false;
+		monsterStatus[mChange1].skillatkAct = false;
 		
-		monsterStatus[mChange1].skeleton.transform.localPosition = monsterStatus[mChange1 + SUPPORT_COUNT].skeletonOriginPos;
-		monsterStatus[mChange2].skeleton.transform.localPosition = monsterStatus[mChange2 + SUPPORT_COUNT].skeletonOriginPos;
+		monsterAnim[mChange1].transform.localPosition = v3OriginMonster[mChange1];
+		monsterAnim[mChange2].transform.localPosition = v3OriginMonster[mChange2];
 		
 		BattleMonsterManager.instance.monsDataChange(this, mChange1 + SUPPORT_COUNT, mChange2 + SUPPORT_COUNT);
 
-		monsterStatus[mChange1].bufAtkCnt = 0;
-		monsterStatus[mChange1].bufDefCnt = 0;
-		monsterStatus[mChange1].bufAccCnt = 0;
-		monsterStatus[mChange1].bufCriCnt = 0;
-		monsterStatus[mChange1].bufAvdCnt = 0;
-		monsterStatus[mChange2].bufAtkCnt = 0;
-		monsterStatus[mChange2].bufDefCnt = 0;
-		monsterStatus[mChange2].bufAccCnt = 0;
-		monsterStatus[mChange2].bufCriCnt = 0;
-		monsterStatus[mChange2].bufAvdCnt = 0;
+		monsterStatus[mChange1].buffAtkCnt = 0;
+		monsterStatus[mChange1].buffDefCnt = 0;
+		monsterStatus[mChange1].buffAccCnt = 0;
+		monsterStatus[mChange1].buffCri = 0;
+		monsterStatus[mChange1].buffAvoidCnt = 0;
+		monsterStatus[mChange2].buffAtkCnt = 0;
+		monsterStatus[mChange2].buffDefCnt = 0;
+		monsterStatus[mChange2].buffAccCnt = 0;
+		monsterStatus[mChange2].buffCri = 0;
+		monsterStatus[mChange2].buffAvoidCnt = 0;
 
 		if(mChange1 == 2) {
-			monsterStatus[mChange1].skeleton.transform.localPosition = new Vector3(0.85f, -59.75f, 1.5f);
+			monsterAnim[mChange1].transform.localPosition = new Vector3(0.85f, -59.75f, 1.5f);
 		} else if(mChange1 == 3) {
-			monsterStatus[mChange1].skeleton.transform.localPosition = new Vector3(0.85f, -63.75f, 4.5f);
+			monsterAnim[mChange1].transform.localPosition = new Vector3(0.85f, -63.75f, 4.5f);
 		}
-		monsterStatus[mChange2].skeleton.transform.localPosition = new Vector3(-0.37f, -59.75f, 1.0f);
+		monsterAnim[mChange2].transform.localPosition = new Vector3(-0.37f, -59.75f, 1.0f);
 		
 		SetMonsPassiveSkill(4, true);
 		SetMonsPassiveSkill(5, true);
@@ -231,16 +231,16 @@ public partial class BattleMgr : MonoSingleton<BattleMgr> {
 		
 		if(eBattleCondition == 9) {
 			UIMgr.instance.removeObject("BOSS_INTRO");
-			monsterStatus[0].skeleton.transform.localPosition = new Vector3(0.85f, -59.75f, 1.5f);
+			monsterAnim[0].transform.localPosition = new Vector3(0.85f, -59.75f, 1.5f);
 			SetMonsPassiveSkill(4, true);
 
 			BattleMonsterManager.instance.monsDataChange(this, 0 + SUPPORT_COUNT, 3 + SUPPORT_COUNT);
 			hpGageSpr[0 + SUPPORT_COUNT].fillAmount = 0;
-			mRet1 = monsterStatus[0].bossHp * 0.25f;
+			mRet1 = monsterStatus[0].fullHp * 0.25f;
 			monsterStatus[0].hp = (int)mRet1;
 
-			monsterStatus[0].skeleton.SetAction(new SkeletonAction(SkeletonActionType.DEFAULT));
-			monsterStatus[0].skeleton.SetAction(BattleSkeletonUtility.createSpineAction(SkeletonActionType.WAIT, true));
+			monsterAnim[0].state.ClearTracks();
+			monsterAnim[0].state.SetAnimation(0, "idle", true);
 		} else if(MonoSingleton<SysDataMgr>.instance.battleMode == BATTLE_MODE.PVP || MonoSingleton<SysDataMgr>.instance.battleMode == BATTLE_MODE.DEFENSE) {
 			monsterStatus[2 + SUPPORT_COUNT].waiting = true;
 			monsterStatus[3 + SUPPORT_COUNT].waiting = false;
@@ -249,21 +249,22 @@ public partial class BattleMgr : MonoSingleton<BattleMgr> {
 
 	IEnumerator StartMonsterTurnExit(int mChange1, int mChange2) {
 		if(mChange2 == 2) {
-			monsterStatus[mChange1].skeleton.transform.localPosition = new Vector3(0.865f, -67.2f, 4.0f);
-			monsterStatus[mChange2].skeleton.transform.localPosition = new Vector3(-0.37f, -59.75f, 3.5f);
+			monsterAnim[mChange1].transform.localPosition = new Vector3(0.865f, -67.2f, 4.0f);
+			monsterAnim[mChange2].transform.localPosition = new Vector3(-0.37f, -59.75f, 3.5f);
 		} else if(mChange2 == 3) {
-			monsterStatus[mChange1].skeleton.transform.localPosition = new Vector3(0.865f, -59.2f, 1.0f);
-			monsterStatus[mChange2].skeleton.transform.localPosition = new Vector3(-0.52f, -67.75f, 4.5f);
+			monsterAnim[mChange1].transform.localPosition = new Vector3(0.865f, -59.2f, 1.0f);
+			monsterAnim[mChange2].transform.localPosition = new Vector3(-0.52f, -67.75f, 4.5f);
 		}
 		yield return new WaitForSeconds(0.3f);
 		
 		SoundHandler.instance.playEffect(SoundHandler.instance.SEB_32, false);
-		SkillObjectDestroy_SP(mChange1 + SUPPORT_COUNT, SkeletonActionType.RUN, false);
-		TweenColor.Begin(monsterStatus[mChange1].skeleton.gameObject, 0.3f, Color.gray);
-		TweenColor.Begin(monsterStatus[mChange2].skeleton.gameObject, 0.3f, Color.gray);
+		OffMonsterDeBuff(mChange1);
+		monsterAnim[mChange1].state.SetAnimation(mChange1, "run", false);
+		TweenColor.Begin(monsterAnim[mChange1].gameObject, 0.3f, Color.gray);
+		TweenColor.Begin(monsterAnim[mChange2].gameObject, 0.3f, Color.gray);
 		yield return new WaitForSeconds(0.2f);
-		TweenPosition.Begin(monsterStatus[mChange1].skeleton.gameObject, 0.6f, new Vector3(-0.8f, -62.0f, 0.0f));
-		TweenPosition.Begin(monsterStatus[mChange2].skeleton.gameObject, 0.6f, new Vector3(0.8f, -62.0f, 0.0f));
+		TweenPosition.Begin(monsterAnim[mChange1].gameObject, 0.6f, new Vector3(-0.8f, -62.0f, 0.0f));
+		TweenPosition.Begin(monsterAnim[mChange2].gameObject, 0.6f, new Vector3(0.8f, -62.0f, 0.0f));
 		TweenAlpha.Begin(hpGageSpr[mChange1 + SUPPORT_COUNT].gameObject, 0.6f, 0f);
 		TweenAlpha.Begin(hpGageSpr[mChange2 + SUPPORT_COUNT].gameObject, 0.6f, 0f);
 		TweenAlpha.Begin(monsterStatus[mChange1].shadowObj, 0.6f, 0f);

@@ -164,7 +164,7 @@ public partial class BattleMgr : MonoSingleton<BattleMgr>
 		}
 	}
 	
-	private void SetCharacBuffStateText(string mInfo, int mTargetNum, byte mType)
+	private void SetCharacBuffStateText(string mInfo, int mTargetNum, byte mType = 0)
 	{
 		float stateLblX = 1.6f;
 		

@@ -196,6 +196,9 @@ public partial class BattleMgr : MonoSingleton<BattleMgr>
 
         public bool repair_no;
         public bool targeting;
+
+        public bool waiting;
+        public GameObject shadowObj;
     }
 
     public struct STCharacStatus
@@ -443,7 +446,7 @@ private enum GEM_NUMBER
     ETC_3 = 15
 }
 
-IEnumerator CharacPosChange(int mChange1, int mChange2)
+IEnumerator ChangeCharacterBattlePos(int mChange1, int mChange2)
     {
         for (int i = 0; i < 4; i++)
         {
