@@ -78,7 +78,7 @@ public partial class BattleMgr : MonoSingleton<BattleMgr>
 
     protected int characSkillWaitNum;
     [HideInInspector]
-    public int MEMBER_COUNT;
+    public int MEMBER_COUNT = 4;
     private float CHANGE_TIME;
     private int supportCoolTm;
     private void SetCharacDeBuff(int mDataNum, int mBuffNum, int mValue)

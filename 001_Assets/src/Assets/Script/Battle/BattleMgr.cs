@@ -440,7 +440,7 @@ public partial class BattleMgr : MonoSingleton<BattleMgr>
 
             if (SysDataMgr.instance.CheckTutorial())
             {
-                if (TutorialMgr.instance.phaseNum < TutorialMgr.TUTORIAL_PHASE.Tutorial_Battle)
+                if (TutorialMgr.instance.phaseNum < T_PHASE_NUM.PHASE_20)
                 {
                     mapNameLbl.text = SysDataMgr.instance.curStageFullName;
                 }

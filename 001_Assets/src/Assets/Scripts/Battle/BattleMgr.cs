@@ -376,6 +376,8 @@ public partial class BattleMgr : MonoSingleton<BattleMgr> {
 		monsterHpMount = new float[ MEMBER_COUNT+1];
 		tweenCharacPos = new TweenPosition[ MEMBER_COUNT];
 		tweenMonsterPos = new TweenPosition[ MEMBER_COUNT];
+		characAnim = new SkeletonAnimation[ MEMBER_COUNT + SUPPORT_COUNT];
+		monsterAnim = new SkeletonAnimation[ MEMBER_COUNT * 3];
 
 		characStatus = new STCharacStatus[ MEMBER_COUNT + SUPPORT_COUNT];
 		for( int i = 0; i < characStatus.Length; i++)
