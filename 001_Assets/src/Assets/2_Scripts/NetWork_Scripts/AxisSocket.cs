@@ -177,7 +177,7 @@ public class AxisSocket : MonoBehaviour
     }
 
     // 送信データ
-    public void Emit(string key,object obj)
+    public void Emit(string key,object obj = null)
     {
         if (MonoSingleton<SysDataMgr>.instance.Get_Server_target != SysDataMgr.ServerTarget.Normal)
         {
