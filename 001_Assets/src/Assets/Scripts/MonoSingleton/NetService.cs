@@ -5,6 +5,7 @@ using NetCrypt;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using JsonFx.Json;
+using AsmodeusConstants;
 
 public partial class NetServiceMgr : MonoSingleton<NetServiceMgr>
 {
