@@ -28,6 +28,12 @@ public abstract class MonoSingleton<T> : MonoBehaviour where T : MonoSingleton<T
 		}
 	}
 
+	// The same singleton under the other spelling that some callers use.
+	public static T Instance
+	{
+		get { return instance; }
+	}
+
 	private bool initialized;
 
 	private void Awake()
