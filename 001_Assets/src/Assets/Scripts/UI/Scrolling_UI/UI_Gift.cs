@@ -1,0 +1,66 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+// The gift box menu (MenuPrefab/UI_Gift): the list of the gifts of the page shown (characters, items, materials,
+// others), sorted as the player chose in PopupGiftSort.
+public class UI_Gift : MonoBehaviour
+{
+	public const int SORT_NEWEST = 0;
+	public const int SORT_OLDEST = 1;
+	public const int SORT_EXPIRING = 3;
+
+	// The list of the page's gifts (an InfiniteListPopulator of GiftListItem).
+	public GameObject listPanel;
+
+	// Sorts the gifts of the page shown: 0 newest first, 1 oldest first, 3 soonest to expire first; then lists them again.
+	public void SortGiftList(int sortType)
+	{
+		NetServiceMgr net = MonoSingleton<NetServiceMgr>.instance;
+		int page = MonoSingleton<MainMenuManager>.instance.subMenuPageNum[0];
+		CSGift[] gifts = page == 0 ? net.cardGift : page == 1 ? net.itemGift : page == 2 ? net.exMaterialGift : net.goldGift;
+		if (gifts != null)
+		{
+			List<CSGift> sorted = new List<CSGift>(gifts);
+			Comparison<CSGift> order;
+			if (sortType == SORT_OLDEST)
+				order = (a, b) => a.rDate.CompareTo(b.rDate);
+			else if (sortType == SORT_EXPIRING)
+				order = (a, b) => a.eDate.CompareTo(b.eDate);
+			else
+				order = (a, b) => b.rDate.CompareTo(a.rDate);
+			// A stable sort, the empty places last.
+			List<KeyValuePair<int, CSGift>> keyed = new List<KeyValuePair<int, CSGift>>();
+			for (int i = 0; i < sorted.Count; i++)
+				keyed.Add(new KeyValuePair<int, CSGift>(i, sorted[i]));
+			keyed.Sort((x, y) =>
+			{
+				if (x.Value == null || y.Value == null)
+					return x.Value == y.Value ? x.Key.CompareTo(y.Key) : x.Value == null ? 1 : -1;
+				int c = order(x.Value, y.Value);
+				return c != 0 ? c : x.Key.CompareTo(y.Key);
+			});
+			for (int i = 0; i < keyed.Count; i++)
+				gifts[i] = keyed[i].Value;
+		}
+
+		if (listPanel != null)
+		{
+			MonoSingleton<CommonFunction>.instance.DestoryAllChild(listPanel);
+			InfiniteListPopulator list = listPanel.GetComponent<InfiniteListPopulator>();
+			if (list != null)
+				list.InitList();
+		}
+	}
+
+	// Back to the command center.
+	public void OnClickBackSubMenu()
+	{
+		if (MonoSingleton<PopupWinManager>.instance.GetPopupSet())
+			return;
+
+		MonoSingleton<MainMenuManager>.instance.ChangeMenuState(MAIN_MENU.GIFT, MAIN_MENU.COMMAND_CENTER, false, true);
+		MonoSingleton<MainMenuManager>.instance.mainMenuRootObj.GetComponent<UI_MainMenu>().OnClickBackSubMenu();
+		MonoSingleton<MainMenuManager>.instance.subMenuPageNum[0] = -1;
+	}
+}
