@@ -1,51 +1,44 @@
 using UnityEngine;
 
-//========================================================
-//
-// 덱 전력 분석기 (공, 속, 세): one meter of the current deck's power.
-// UI_CharacterInfo, UI_Event and UI_CombatPlace hold three of them
-// (AnalizeObj[]) and call UpdateDeckPowerAnalize() when the deck changes.
-// It sums, over the cards set in the current deck, the value that
-// analizeType names and shows it in powerLbl.
-//
-//========================================================
+// One of the deck screens' analysers (attack, defence, HP): the total of that value over the cards of the deck shown.
 public class UI_PowerAnalize : MonoBehaviour
 {
-	public int analizeType = 0;		// 0: Atk, 1: Hp, 2: number of cards
-	public UILabel powerLbl = null;
-	[HideInInspector] public int deckPower = 0;
+	public const int ATTACK = 0;
+	public const int DEFENCE = 1;
+	public const int HP = 2;
+
+	// Which value this analyser adds up.
+	public int analizeType;
+	public UILabel valueLbl;
+	// The last total.
+	public int deckPower;
 
 	public void UpdateDeckPowerAnalize()
 	{
-		deckPower = 0;
-
 		NetServiceMgr net = MonoSingleton<NetServiceMgr>.instance;
-		if (net != null && net.myDeckInfo != null && net.myCardDeck != null)
+		int deck = SetDeckSystem.setDeckNumber;
+		int total = 0;
+
+		if (net.myDeckInfo != null && net.myCardDeck != null)
 		{
-			int deckNum = SetDeckSystem.setDeckNumber;
-			for (int i = 0; i < net.myDeckInfo.characDeckSlot.GetLength(1); i++)
+			int members = Mathf.Min(5, net.myDeckInfo.characDeckSlot.GetLength(1));
+			for (int i = 0; i < members; i++)
 			{
-				int slot = net.myDeckInfo.characDeckSlot[deckNum, i];
+				int slot = net.myDeckInfo.characDeckSlot[deck, i];
 				if (slot == 0)
 					continue;
-
-				for (int j = 0; j < net.myCardDeck.Length; j++)
+				foreach (CSMyCardDeck card in net.myCardDeck)
 				{
-					if (net.myCardDeck[j] == null || net.myCardDeck[j].slot != slot)
+					if (card == null || card.slot != slot)
 						continue;
-
-					if (analizeType == 0)
-						deckPower += net.myCardDeck[j].Atk;
-					else if (analizeType == 1)
-						deckPower += net.myCardDeck[j].Hp;
-					else
-						deckPower++;
+					total += analizeType == ATTACK ? card.Atk : analizeType == DEFENCE ? card.defence : card.Hp;
 					break;
 				}
 			}
 		}
 
-		if (powerLbl != null)
-			powerLbl.text = deckPower.ToString();
+		deckPower = total;
+		if (valueLbl != null)
+			valueLbl.text = total.ToString();
 	}
 }
