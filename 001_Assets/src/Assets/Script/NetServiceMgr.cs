@@ -944,7 +944,7 @@ public partial class NetServiceMgr : MonoSingleton<NetServiceMgr>
 
             originDeckTotalCnt = myCardDeckTotalCnt;
 
-            if (MonoSingleton<SysDataMgr>.instance.Get_Server_target != NETWORK_CONNECTION_IP.NCI_DEVELOP)
+            if (MonoSingleton<SysDataMgr>.instance.Get_Server_target != SERVER_TARGET.IP_Release)
             {
                 Debug.Log("myCardDeckTotalCnt " + myCardDeckTotalCnt);
             

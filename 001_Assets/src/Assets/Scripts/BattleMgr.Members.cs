@@ -235,7 +235,7 @@ public partial class BattleMgr : MonoSingleton<BattleMgr>
 	private int[] actToMonsterNum = new int[4];
 	private int actToMonsterType;
 	private bool allBattleBossCheck;
-	private bool catchModeFail;
+	public bool catchModeFail;
 	#endregion
 
 	#region Turn, attack and skill state

@@ -83,7 +83,7 @@ public partial class BattleMgr : MonoSingleton<BattleMgr>
 				else if(MonoSingleton<SysDataMgr>.instance.openSceneArea > currAreaNum) doUpdate = false;
 
 				// Limit_1-1(일본버전) Start Mission Clear
-				else if(MonoSingleton<SysDataMgr>.instance.Get_Server_target == DESTINATION_TARGET.JAPAN)
+				else if(MonoSingleton<SysDataMgr>.instance.Get_Server_target == SERVER_TARGET.IP_Release)
 				{
 					if(currChapterNum == 1 &&
 					   currStageNum == 10 &&

@@ -732,35 +732,11 @@ public enum SM_EMOTICON
 	WICKED = 13,
 }
 
-// CharacData.CHAR_TYPE: characStatus[i].corp / monsterStatus[i].corp.
-// Gameplay_BattleMgr's passive-skill cases 3..7 test INDIE..GERMANY where
-// the other BattleMgr copies test corp == 1..5.
-public class CharacData
-{
-	public enum CHAR_TYPE
-	{
-		INDIE = 1,
-		NAPOLI = 2,
-		ROMANO = 3,
-		FRANCE = 4,
-		GERMANY = 5,
-	}
-}
-
 //----------------------------------------
 // Numbers used as plain ints
 //----------------------------------------
 // These members are handed on as ints with no cast, so they are int
 // constants rather than enum members.
-
-// NetServiceMgr.ReceiveData(int nAction, ...): ProcData reads nAction
-// 0 as connect failed, 1 as connected, 2 as data received.
-public static class SocketNetStatus
-{
-	public const int Status_Error = 0;
-	public const int Start_Connect = 1;
-	public const int Data_Back = 2;
-}
 
 // BattleMgr.NetSendData(int): case 13 sends the first battle-reward card
 // (SendCardOpt(mGetCardSlot[0], 4, 0)).
@@ -769,11 +745,3 @@ public static class SOCKET_SEND_DATA
 	public const int GET_BATTLEREWARD = 13;
 }
 
-// BattleMgr.eBattlePhase (an int) as UI_CutIn sets it: after the boss
-// cut-in the characters' attack queue is built (2); after the boss falls
-// the wave ends (13).
-public static class BattleBootPhase
-{
-	public const int EnemyPlacementEdit = 2;
-	public const int ComboEffectOut = 13;
-}

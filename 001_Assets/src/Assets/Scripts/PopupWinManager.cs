@@ -243,7 +243,7 @@ public class PopupWinManager : MonoSingleton<PopupWinManager>
 		ReStartTalkMode();
 	}
 
-	public void SetPopupMenu(POPUP_NUMBER mNumber, POPUP_TYPE mType, int mCommonType, int mDepth, POPUP_REQ_LOCALE mRq, string mTitle, string mContext, bool mBack)
+	public void SetPopupMenu(POPUP_NUMBER mNumber, POPUP_TYPE mType, int mCommonType, int mDepth, POPUP_REQ_LOCALE mRq, string mTitle = "", string mContext = "", bool mBack = true)
 	{
 		GameObject tmpPopup = null;
 		popupNum = mNumber;

@@ -80,7 +80,7 @@ private IEnumerator SetInitData(int mInit)
             {
                 this.monsterObj[num] = null;
             }
-            if (MonoSingleton<SysDataMgr>.instance.Get_Server_target != RequestTarget.TUTORIAL)
+            if (MonoSingleton<SysDataMgr>.instance.Get_Server_target != SERVER_TARGET.IP_Release)
             {
                 UnityEngine.Debug.Log("NextLoadMonsterObj ::: " + MonoSingleton<NetServiceMgr>.instance.oppUserDeck1.id);
                 UnityEngine.Debug.Log("NextLoadMonsterObj ::: " + MonoSingleton<NetServiceMgr>.instance.oppUserDeck2.id);

@@ -219,7 +219,7 @@ public class UI_CharacInfo : MonoBehaviour
             MonoSingleton<MainMenuManager>.instance.updateCharacInfo = false;
         }
 
-        if (MonoSingleton<MainMenuManager>.instance.currMenuState == MainMenuSubState.MainMenu_Init)
+        if (MonoSingleton<MainMenuManager>.instance.currMenuState == MAIN_MENU.COMMAND_CENTER)
         {
             if (MonoSingleton<MainMenuManager>.instance.currMessageTicker)
             {

@@ -40,7 +40,7 @@ public class PopupBuyCash : MonoBehaviour
 		// Fox : Send Message (목적 : 상품 번호 체크용)
 		FoxMsgSender.instance.IAP_Product_Num = 1;
 		
-		if (SysDataMgr.instance.Get_Server_target != default(Server_Target)) {
+		if (SysDataMgr.instance.Get_Server_target != default(SERVER_TARGET)) {
 			Debug.LogWarning("FOX - IAP_Product_Num = " + FoxMsgSender.instance.IAP_Product_Num);
 		}
 		
@@ -55,7 +55,7 @@ public class PopupBuyCash : MonoBehaviour
 		// Fox : Send Message (목적 : 상품 번호 체크용)
 		FoxMsgSender.instance.IAP_Product_Num = 2;
 		
-		if (SysDataMgr.instance.Get_Server_target != default(Server_Target)) {
+		if (SysDataMgr.instance.Get_Server_target != default(SERVER_TARGET)) {
 			Debug.LogWarning("FOX - IAP_Product_Num = " + FoxMsgSender.instance.IAP_Product_Num);
 		}        
 		
@@ -70,7 +70,7 @@ public class PopupBuyCash : MonoBehaviour
 		// Fox : Send Message (목적 : 상품 번호 체크용)
 		FoxMsgSender.instance.IAP_Product_Num = 3;
 		
-		if (SysDataMgr.instance.Get_Server_target != default(Server_Target)) {
+		if (SysDataMgr.instance.Get_Server_target != default(SERVER_TARGET)) {
 			Debug.LogWarning("FOX - IAP_Product_Num = " + FoxMsgSender.instance.IAP_Product_Num);
 		}
 		
@@ -85,7 +85,7 @@ public class PopupBuyCash : MonoBehaviour
 		// Fox : Send Message (목적 : 상품 번호 체크용)
 		FoxMsgSender.instance.IAP_Product_Num = 4;
 		
-		if (SysDataMgr.instance.Get_Server_target != default(Server_Target)) {
+		if (SysDataMgr.instance.Get_Server_target != default(SERVER_TARGET)) {
 			Debug.LogWarning("FOX - IAP_Product_Num = " + FoxMsgSender.instance.IAP_Product_Num);
 		}
 		
@@ -100,7 +100,7 @@ public class PopupBuyCash : MonoBehaviour
 		// Fox : Send Message (목적 : 상품 번호 체크용)
 		FoxMsgSender.instance.IAP_Product_Num = 5;
 		
-		if (SysDataMgr.instance.Get_Server_target != default(Server_Target)) {
+		if (SysDataMgr.instance.Get_Server_target != default(SERVER_TARGET)) {
 			Debug.LogWarning("FOX - IAP_Product_Num = " + FoxMsgSender.instance.IAP_Product_Num);
 		}
 		
@@ -115,7 +115,7 @@ public class PopupBuyCash : MonoBehaviour
 		// Fox : Send Message (목적 : 상품 번호 체크용)
 		FoxMsgSender.instance.IAP_Product_Num = 6;
 		
-		if (SysDataMgr.instance.Get_Server_target != default(Server_Target)) {
+		if (SysDataMgr.instance.Get_Server_target != default(SERVER_TARGET)) {
 			Debug.LogWarning("FOX - IAP_Product_Num = " + FoxMsgSender.instance.IAP_Product_Num);
 		}
 		

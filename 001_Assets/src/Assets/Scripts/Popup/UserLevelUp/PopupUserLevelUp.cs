@@ -17,7 +17,7 @@ public class PopupUserLevelUp : MonoBehaviour
 	// Use this for initialization
 	void Start ()
 	{
-		if(GameObject.Find("UI_MainMenu").GetComponent<UI_MainMenu>().beforeLevel != 0 && MonoSingleton<MainMenuManager>.instance.currMenuState == MAIN_MENU_STATE.NORMAL)
+		if(GameObject.Find("UI_MainMenu").GetComponent<UI_MainMenu>().beforeLevel != 0 && MonoSingleton<MainMenuManager>.instance.currMenuState == MAIN_MENU.COMMAND_CENTER)
 		{	
 			OldLevelLabel.text = GameObject.Find("UI_MainMenu").GetComponent<UI_MainMenu>().beforeLevel.ToString();
 			
@@ -63,7 +63,7 @@ public class PopupUserLevelUp : MonoBehaviour
 		
 		Destroy(NowEffect);
 		
-		if(MonoSingleton<MainMenuManager>.instance.currMenuState == MAIN_MENU_STATE.NORMAL)
+		if(MonoSingleton<MainMenuManager>.instance.currMenuState == MAIN_MENU.COMMAND_CENTER)
 		{
 			MonoSingleton<MainMenuManager>.instance.isUpdateContents = true;
 		}

@@ -928,7 +928,7 @@ public class MainMenuManager : MonoSingleton<MainMenuManager>
 		return returnNum;
 	}
 
-	public void ChangeMenuState(MAIN_MENU preState, MAIN_MENU currState, bool panelHide, bool destroy)
+	public void ChangeMenuState(MAIN_MENU preState, MAIN_MENU currState, bool panelHide = false, bool destroy = true)
 	{
 		string a = null;
 		if(destroy)
