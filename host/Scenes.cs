@@ -10,6 +10,40 @@ namespace Host
 		public static void Register()
 		{
 			EngineLoop.Scenes["Asteroids"] = Asteroids;
+			foreach (string scene in new[] { "1.InitScene", "2.Title", "3.MainMenu", "4.Loading", "5.GameScene", "7.Prologue" })
+				Application.SceneOrder.Add(scene);
+			EngineLoop.Scenes["1.InitScene"] = InitScene;
+			EngineLoop.Scenes["2.Title"] = Title;
+		}
+
+		// What the scene file held: the given components on a root object, each null inspector field filled.
+		static GameObject Root(string name, params Type[] components)
+		{
+			GameObject go = new GameObject(name, components);
+			foreach (Component c in go.GetComponents<Component>()) EngineLoop.Fill(c);
+			return go;
+		}
+
+		// The card game's start: the managers that live across scenes, the bundle download and the connection.
+		static void InitScene()
+		{
+			GameObject net = new GameObject("NetServiceMgr", typeof(NetServiceMgr));
+			NetServiceMgr mgr = net.GetComponent<NetServiceMgr>();
+			mgr.protocolAsset = Resources.Load<TextAsset>("Protocol");
+			mgr.LOCAL_IP = Environment.GetEnvironmentVariable("GAME_SERVER_URL") ?? "http://127.0.0.1:8880";
+			Root("PopupWinManager", typeof(PopupWinManager)).GetComponent<PopupWinManager>().backBlackObj.SetActive(false);
+			InitDownLoad down = Root("InitDownLoad", typeof(InitDownLoad)).GetComponent<InitDownLoad>();
+			down.backDownRoot.SetActive(false);
+			down.voicePopupObj.AddComponent<PopupVoiceDownload>();
+			down.voicePopupObj.SetActive(false);
+			down.downFailObj.SetActive(false);
+			Root("InitConnectUI", typeof(InitConnectUI));
+		}
+
+		// The title: its texture and version, then the log-on.
+		static void Title()
+		{
+			Root("UI_Title", typeof(UI_Title));
 		}
 
 		static T Add<T>(GameObject go) where T : Component { return go.AddComponent<T>(); }
