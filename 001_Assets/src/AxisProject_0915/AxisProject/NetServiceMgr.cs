@@ -206,6 +206,7 @@ public partial class NetServiceMgr : MonoSingleton<NetServiceMgr> {
                 guildBuilderID = 0;
                 guildBuildingID = 0;
                 showPopupNum = 10;
+                getUserDataAuth = true;
             }
             else {
                 myGuildWorker = JsonReader.Deserialize<CSMyGuildWorker>(data.ToString());
