@@ -8,9 +8,13 @@ namespace Game.Tests
 {
 	public static class Engine
 	{
+		// A fresh engine and a fresh data folder (PlayerPrefs, saved files), then the scene.
 		public static void Load(string scene)
 		{
 			EngineLoop.Reset();
+			string data = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-tests-" + System.Guid.NewGuid().ToString("N"));
+			System.Environment.SetEnvironmentVariable("GAME_DATA_DIR", data);
+			PlayerPrefs.Reload();
 			Host.Scenes.Register();
 			UnityEngine.SceneManagement.SceneManager.LoadScene(scene);
 			Run(1);
@@ -19,6 +23,30 @@ namespace Game.Tests
 		public static void Run(int frames)
 		{
 			for (int i = 0; i < frames; i++) EngineLoop.Step(1f / 60f);
+		}
+
+		// Runs frames until the condition holds, at most the given seconds of game time.
+		public static bool RunUntil(System.Func<bool> done, float seconds)
+		{
+			for (int i = 0; i < seconds * 60; i++)
+			{
+				if (done()) return true;
+				EngineLoop.Step(1f / 60f);
+			}
+			return done();
+		}
+
+		// Waits in real time too, for answers that come from another process.
+		public static bool WaitUntil(System.Func<bool> done, float seconds)
+		{
+			System.DateTime end = System.DateTime.UtcNow.AddSeconds(seconds);
+			while (System.DateTime.UtcNow < end)
+			{
+				if (done()) return true;
+				EngineLoop.Step(1f / 60f);
+				System.Threading.Thread.Sleep(2);
+			}
+			return done();
 		}
 
 		public static T Find<T>(string name) where T : Component
