@@ -59,7 +59,8 @@ namespace UnityEngine
 		}
 
 		// A stand-in for what a scene or prefab file held: each null public or [SerializeField] field of a Component or
-		// GameObject type gets a new child GameObject named after the field, carrying that component.
+		// GameObject type gets a child GameObject named after the field, carrying that component: the child of that name
+		// that the prefab file already lists (with the components it gave it), else a new one.
 		public static void Fill(Component c)
 		{
 			for (Type t = c.GetType(); t != null && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
@@ -71,11 +72,16 @@ namespace UnityEngine
 					if (ft == typeof(GameObject)) f.SetValue(c, Child(c, f.Name).gameObject);
 					else if (ft == typeof(Transform)) f.SetValue(c, Child(c, f.Name));
 					else if (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract && ft != typeof(Component) && ft != typeof(Behaviour) && ft != typeof(MonoBehaviour))
-						f.SetValue(c, Child(c, f.Name).gameObject.AddComponent(ft));
+					{
+						Transform child = Child(c, f.Name);
+						f.SetValue(c, child.GetComponent(ft) ?? child.gameObject.AddComponent(ft));
+					}
 				}
 		}
 		static Transform Child(Component c, string name)
 		{
+			Transform listed = c.transform.Find(name);
+			if (listed != null) return listed;
 			GameObject g = new GameObject(name);
 			g.transform.SetParent(c.transform, false);
 			return g.transform;
