@@ -18,8 +18,7 @@ namespace Game.Tests
 			node = Process.Start(info);
 			string line = node.StandardOutput.ReadLine() ?? "";
 			Url = "http://" + line.Substring(line.LastIndexOf(' ') + 1);
-			node.OutputDataReceived += (s, e) => { };
-			node.BeginOutputReadLine();
+			System.Threading.Tasks.Task.Run(() => node.StandardOutput.ReadToEnd());
 			Environment.SetEnvironmentVariable("GAME_SERVER_URL", Url);
 		}
 

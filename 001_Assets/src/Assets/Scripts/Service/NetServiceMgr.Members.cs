@@ -403,7 +403,7 @@ public partial class NetServiceMgr : MonoSingleton<NetServiceMgr>
 		MonoSingleton<MainMenuManager>.instance.updateCharacInfo = true;
 	}
 
-	// 새 우편/선물이 있는지 확인. 0: 로비 진입 차례 (다음은 일일 임무), 1: 메인메뉴의 새 알림 표시
+	// 새 우편/선물이 있는지 확인. 0: 로비 진입 차례 (다음은 길드 정보, 그 끝의 C_NOTI_GET_MSG 가 일일 임무로), 1: 메인메뉴의 새 알림 표시
 	public void SendMail_NewCheck(int mType)
 	{
 		mailNewCheckType = mType;
@@ -427,7 +427,7 @@ public partial class NetServiceMgr : MonoSingleton<NetServiceMgr>
 		}
 		if (mailNewCheckType == 0)
 		{
-			SendGetDay_QuestState(0);
+			SendGuildLoadMgrInfo((int)NetConnector.GuildMgrType.GET_ALL);
 		}
 		else
 		{
