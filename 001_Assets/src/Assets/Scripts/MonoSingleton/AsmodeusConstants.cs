@@ -72,49 +72,4 @@ namespace AsmodeusConstants
 	{
 		LAST_DECK = 4,
 	}
-
-	public static class NetConnector
-	{
-		// SendSetTeam(slot, type): the bot's team, sent as slots 1..5
-		// (GetTeamSetAuth answers type 3 with SendSetTeam(4, 4)).
-		public enum SetTeamType
-		{
-			BOT = 4,
-		}
-
-		// SendGuildLoadMgrInfo(type): the answer sets showPopupNum to
-		// 100 + type for REFRESH_MAIN..REFRESH_ARENA (UI_Guild reads 105,
-		// 106, 109, 110), 111 for the card book; 2 is the join
-		// (UI_Guild: jType 2 -> SendGuildLoadMgrInfo(2)); 4 after leaving ("//4").
-		public enum GuildMgrType
-		{
-			GET_ALL = 0,
-			SET_IN = 2,
-			REFRESH_MAIN = 5,
-			REFRESH_ARENA = 10,
-			REFRESH_CARD_BOOK = 11,
-		}
-
-		public enum GuildInfGetType
-		{
-			DES_EXILE = 4,
-		}
-
-		// SendGuildUserList(type): 1 and 2 are the plain lists; the callers
-		// send 3 (guild page -> board), 4 (joint operation -> SendAllBat_List),
-		// 5 (guild ranking -> league ranks), 6 (guild war -> war state); the
-		// others follow in order.
-		public enum GuildMemGetType
-		{
-			VIEW_SCAFFOLD = 3,
-			VIEW_TRIAL = 4,
-			ENTER_PVP_GUILD = 5,
-			COM_GUILD = 6,
-			GUILD_ARENA = 7,
-			GUILD_ARENA_RANK = 8,
-			VIEW_MONSTER = 9,
-			LIMIT_OVER = 10,
-			FIRE_TICKET = 11,
-		}
-	}
 }
