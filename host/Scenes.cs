@@ -14,6 +14,8 @@ namespace Host
 				Application.SceneOrder.Add(scene);
 			EngineLoop.Scenes["1.InitScene"] = InitScene;
 			EngineLoop.Scenes["2.Title"] = Title;
+			EngineLoop.Scenes["3.MainMenu"] = MainMenu;
+			EngineLoop.Scenes["4.Loading"] = Loading;
 		}
 
 		// What the scene file held: the given components on a root object, each null inspector field filled.
@@ -44,6 +46,55 @@ namespace Host
 		static void Title()
 		{
 			Root("UI_Title", typeof(UI_Title));
+		}
+
+		// The main menu: the command center (commander, bottom and right menus, banner) with the user's top bar, and its manager.
+		static void MainMenu()
+		{
+			GameObject menuObj = new GameObject("UI_MainMenu", typeof(UI_MainMenu));
+			UI_MainMenu menu = menuObj.GetComponent<UI_MainMenu>();
+			menu.BlindBtnObj = Items<GameObject>(menu, "BlindBtnObj", 2);
+			menu.mainMenuBtnObj = Items<GameObject>(menu, "mainMenuBtnObj", 6);
+			menu.rightSubMenuRoot = Items<GameObject>(menu, "rightSubMenuRoot", 5);
+			menu.characTouchBox = Items<GameObject>(menu, "characTouchBox", 1);
+			menu.ExMark = Items<GameObject>(menu, "ExMark", 1);
+			menu.lobbyMat = new[] { new Material((Shader)null) };
+			EngineLoop.Fill(menu);
+			menu.commCharacObj.AddComponent<SkeletonAnimation>();
+			menu.BannerObj.AddComponent<UITexture>();
+			// The user's top bar: rank, name, exp, stamina, cash, gold and point.
+			EngineLoop.Fill(menu.topMenuRoot.AddComponent<UI_CharacInfo>());
+
+			GameObject mgrObj = new GameObject("_MainMenuMgr", typeof(MainMenuManager));
+			MainMenuManager mgr = mgrObj.GetComponent<MainMenuManager>();
+			mgr.topMenuRootObj = menu.topMenuRoot;
+			mgr.bottomIcon = Items<GameObject>(mgr, "bottomIcon", 5);
+			mgr.bottomMenuFocus = Items<GameObject>(mgr, "bottomMenuFocus", 5, typeof(UISprite));
+			EngineLoop.Fill(mgr);
+
+			// The list state that the menu's mail and gift lists set, found by the tag "manager".
+			Root("ListTypeStatus", typeof(ListTypeStatus)).tag = "manager";
+		}
+
+		// The loading scene between two scenes: its picture.
+		static void Loading()
+		{
+			GameObject picture = new GameObject("LoadingTexture", typeof(UITexture));
+			picture.GetComponent<UITexture>().mainTexture = Resources.Load<Texture2D>("loadpage01");
+			picture.AddComponent<LoadingTexture>();
+		}
+
+		// An inspector array: `count` children named after the field and their index, each carrying the given components.
+		static T[] Items<T>(Component owner, string field, int count, params Type[] components) where T : UnityEngine.Object
+		{
+			T[] items = new T[count];
+			for (int i = 0; i < count; i++)
+			{
+				GameObject go = new GameObject(field + i, components);
+				go.transform.SetParent(owner.transform, false);
+				items[i] = typeof(T) == typeof(GameObject) ? (T)(UnityEngine.Object)go : (T)(UnityEngine.Object)go.GetComponent(typeof(T));
+			}
+			return items;
 		}
 
 		static T Add<T>(GameObject go) where T : Component { return go.AddComponent<T>(); }

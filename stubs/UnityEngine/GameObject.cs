@@ -144,8 +144,10 @@ namespace UnityEngine
 			foreach (Transform child in transformValue) child.gameObject.BroadcastMessage(method, value, SendMessageOptions.DontRequireReceiver);
 		}
 
+		// A null name finds nothing, as in Unity.
 		public static GameObject Find(string name)
 		{
+			if (name == null) return null;
 			foreach (GameObject g in EngineLoop.AllObjects())
 			{
 				if (!g.activeInHierarchy) continue;
