@@ -17,6 +17,30 @@ namespace Game.Tests
 		static int Number(NetServiceMgr net, string protocol) { return int.Parse(net.Protocol[protocol].ToString()); }
 
 		[Fact]
+		public void LogOnReachesTheMainMenuWhichShowsTheUserAndTheLoginBonus()
+		{
+			using (new GameServer())
+			{
+				StartTests.DownloadAndAnswerVoiceQuestion();
+				Assert.True(Engine.WaitUntil(() => MonoSingleton<SysDataMgr>.instance.startTitleScene, 20));
+				Input.SetKey(KeyCode.Mouse0, true);
+				Engine.Run(2);
+				Input.SetKey(KeyCode.Mouse0, false);
+				Assert.True(Engine.WaitUntil(() => Object.FindObjectOfType<PopupLoginBonus>() != null, 20));
+
+				Assert.Equal("3.MainMenu", Application.loadedLevelName);
+				Assert.Equal("Commander", Engine.Find<UILabel>("nameLbl").text);
+				Assert.Equal("10", Engine.Find<UILabel>("rankLbl").text);
+				Assert.Equal("50000", Engine.Find<UILabel>("goldLbl").text);
+				Assert.Equal("100", Engine.Find<UILabel>("cashLbl").text);
+
+				Object.FindObjectOfType<PopupLoginBonus>().OnClickRecieveBonus();
+				Engine.Run(2);
+				Assert.Equal("51000", Engine.Find<UILabel>("goldLbl").text);
+			}
+		}
+
+		[Fact]
 		public void AxisCryptHidesTheLogOnRequestAndGivesItBack()
 		{
 			JsonObject request = new JsonObject();

@@ -9,7 +9,7 @@ namespace Game.Tests
 		static InitDownLoad Down { get { return Object.FindObjectOfType<InitDownLoad>(); } }
 
 		// 1.InitScene: the touch starts the bundle download; the voice question is answered "later"; the game connects.
-		static void DownloadAndAnswerVoiceQuestion()
+		internal static void DownloadAndAnswerVoiceQuestion()
 		{
 			Engine.Load("1.InitScene");
 			Engine.Run(30);

@@ -207,7 +207,6 @@ public partial class NetServiceMgr : MonoSingleton<NetServiceMgr> {
                 guildBuildingID = 0;
                 showPopupNum = 10;
                 getUserDataAuth = true;
-                MonoSingleton<PopupWinManager>.instance.popupNum = POPUP_NUMBER.NONE;
             }
             else {
                 myGuildWorker = JsonReader.Deserialize<CSMyGuildWorker>(data.ToString());

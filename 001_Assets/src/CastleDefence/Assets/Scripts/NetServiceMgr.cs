@@ -196,7 +196,7 @@ public partial class NetServiceMgr : MonoSingleton<NetServiceMgr>
 
 	public int useType = 0;
 
-	public CSGachaMenu[] gachaMenu = new CSGachaMenu[0];
+	public CSGachaMenu[] gachaMenu;
 
 	[HideInInspector]
 	public bool CanShowDetail = false;
