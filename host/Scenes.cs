@@ -97,8 +97,6 @@ namespace Host
 			return items;
 		}
 
-		static T Add<T>(GameObject go) where T : Component { return go.AddComponent<T>(); }
-
 		static GameObject Object(string name, Vector3 position, int layer, params Type[] components)
 		{
 			GameObject go = new GameObject(name, components);
