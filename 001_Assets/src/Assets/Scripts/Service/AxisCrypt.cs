@@ -12,24 +12,18 @@ namespace NetCrypt
 	{
 		private const string PASSPHRASE = "AxisSocket-NetCrypt-2015";
 
-		private static byte[] key;
-		private static byte[] iv;
+		private static readonly byte[] key = SHA256.HashData(Encoding.UTF8.GetBytes(PASSPHRASE));
+		private static readonly byte[] iv = MD5.HashData(Encoding.UTF8.GetBytes(PASSPHRASE));
 
-		private static void InitKey()
+		// The one cipher both ways: AES-CBC with PKCS7 under the passphrase's key and IV.
+		private static Aes CreateAes()
 		{
-			if (key != null)
-				return;
-
-			byte[] pass = Encoding.UTF8.GetBytes(PASSPHRASE);
-
-			using (SHA256 sha = SHA256.Create())
-			{
-				key = sha.ComputeHash(pass);
-			}
-			using (MD5 md5 = MD5.Create())
-			{
-				iv = md5.ComputeHash(pass);
-			}
+			Aes aes = Aes.Create();
+			aes.Mode = CipherMode.CBC;
+			aes.Padding = PaddingMode.PKCS7;
+			aes.Key = key;
+			aes.IV = iv;
+			return aes;
 		}
 
 		// 平文 -> Base64 暗号文
@@ -38,17 +32,10 @@ namespace NetCrypt
 			if (string.IsNullOrEmpty(plainText))
 				return string.Empty;
 
-			InitKey();
-
 			byte[] plain = Encoding.UTF8.GetBytes(plainText);
 
-			using (Aes aes = Aes.Create())
+			using (Aes aes = CreateAes())
 			{
-				aes.Mode = CipherMode.CBC;
-				aes.Padding = PaddingMode.PKCS7;
-				aes.Key = key;
-				aes.IV = iv;
-
 				using (ICryptoTransform encryptor = aes.CreateEncryptor())
 				{
 					byte[] cipher = encryptor.TransformFinalBlock(plain, 0, plain.Length);
@@ -63,17 +50,10 @@ namespace NetCrypt
 			if (string.IsNullOrEmpty(cipherText))
 				return string.Empty;
 
-			InitKey();
-
 			byte[] cipher = Convert.FromBase64String(cipherText);
 
-			using (Aes aes = Aes.Create())
+			using (Aes aes = CreateAes())
 			{
-				aes.Mode = CipherMode.CBC;
-				aes.Padding = PaddingMode.PKCS7;
-				aes.Key = key;
-				aes.IV = iv;
-
 				using (ICryptoTransform decryptor = aes.CreateDecryptor())
 				{
 					byte[] plain = decryptor.TransformFinalBlock(cipher, 0, cipher.Length);
