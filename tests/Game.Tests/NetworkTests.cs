@@ -21,13 +21,7 @@ namespace Game.Tests
 		{
 			using (new GameServer())
 			{
-				StartTests.DownloadAndAnswerVoiceQuestion();
-				Assert.True(Engine.WaitUntil(() => MonoSingleton<SysDataMgr>.instance.startTitleScene, 20));
-				Input.SetKey(KeyCode.Mouse0, true);
-				Engine.Run(2);
-				Input.SetKey(KeyCode.Mouse0, false);
-				Assert.True(Engine.WaitUntil(() => Object.FindObjectOfType<PopupLoginBonus>() != null, 20));
-
+				StartTests.LogOnToMainMenu();
 				Assert.Equal("3.MainMenu", Application.loadedLevelName);
 				Assert.Equal("Commander", Engine.Find<UILabel>("nameLbl").text);
 				Assert.Equal("10", Engine.Find<UILabel>("rankLbl").text);

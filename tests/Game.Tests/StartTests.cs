@@ -20,6 +20,18 @@ namespace Game.Tests
 			Down.OnClickBack();
 		}
 
+		// From the start to 3.MainMenu, with the game server already up: the download, the log-on and the touch on the
+		// title, until the login bonus shows.
+		internal static void LogOnToMainMenu()
+		{
+			DownloadAndAnswerVoiceQuestion();
+			Assert.True(Engine.WaitUntil(() => MonoSingleton<SysDataMgr>.instance.startTitleScene, 20));
+			Input.SetKey(KeyCode.Mouse0, true);
+			Engine.Run(2);
+			Input.SetKey(KeyCode.Mouse0, false);
+			Assert.True(Engine.WaitUntil(() => Object.FindObjectOfType<PopupLoginBonus>() != null, 20));
+		}
+
 		[Fact]
 		public void BundlesComeInThenTheTitleShowsItsVersionTextureAndUser()
 		{
