@@ -1,6 +1,6 @@
 // Stand-in for NGUI's controls (UIButton, UIInput, UIProgressBar, UIScrollBar, UIScrollView, UIGrid, UITable, UICamera,
 // UIEventTrigger, TypewriterEffect): they keep their values, lay out their children and run their handlers when the
-// messages NGUI sends (OnClick, OnPress) arrive; nothing is drawn.
+// messages NGUI sends (OnClick, OnPress) arrive, which UICamera sends on touches; nothing is drawn.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -386,8 +386,51 @@ public class UITable : UIWidgetContainer
 	}
 }
 
-// NGUI's event source. Nothing here turns input into its messages: a caller sends OnClick or OnPress to the object.
-public class UICamera : MonoBehaviour { }
+// NGUI's event source, on a camera: a touch of the mouse button sends OnPress(true) to the nearest collider under the
+// pointer (through the deepest UICamera's camera that meets one), its release OnPress(false), and OnClick when it is
+// released over the same object. Once a frame for all of them.
+public class UICamera : MonoBehaviour
+{
+	static int mFrame = -1;
+	static GameObject mPressed;
+
+	void Update()
+	{
+		if (mFrame == Time.frameCount) return;
+		mFrame = Time.frameCount;
+		if (Input.GetMouseButtonDown(0))
+		{
+			mPressed = Hovered();
+			if (mPressed != null) mPressed.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+		}
+		if (Input.GetMouseButtonUp(0) && mPressed != null)
+		{
+			GameObject pressed = mPressed;
+			mPressed = null;
+			pressed.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+			if (Hovered() == pressed) pressed.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
+		}
+	}
+
+	static GameObject Hovered()
+	{
+		List<Camera> cams = new List<Camera>();
+		foreach (UICamera ui in FindObjectsOfType<UICamera>())
+		{
+			Camera cam = ui.GetComponent<Camera>();
+			if (cam != null && cam.enabled) cams.Add(cam);
+		}
+		cams.Sort((a, b) => b.depth.CompareTo(a.depth));
+		foreach (Camera cam in cams)
+		{
+			Ray ray = cam.ScreenPointToRay(Input.mousePosition);
+			RaycastHit hit;
+			if (Physics.Raycast(ray.origin, ray.direction, out hit) && (cam.cullingMask & (1 << hit.collider.gameObject.layer)) != 0)
+				return hit.collider.gameObject;
+		}
+		return null;
+	}
+}
 
 // Runs its lists when the messages arrive: onPress and onRelease on "OnPress", onClick on "OnClick".
 public class UIEventTrigger : MonoBehaviour

@@ -255,8 +255,34 @@ namespace UnityEngine
 						}
 						f.SetValue(c, a);
 					}
+					else if (v is IList && !(v is Array) && v.GetType().IsGenericType) f.SetValue(c, CopyList((IList)v, map));
 				}
 			}
+		}
+		// A serialized list is the copy's own: its objects remapped, its plain entries (NGUI's EventDelegate) copied with
+		// their references remapped.
+		static IList CopyList(IList list, Dictionary<Object, Object> map)
+		{
+			IList copy = (IList)Activator.CreateInstance(list.GetType());
+			MethodInfo clone = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
+			foreach (object item in list)
+			{
+				Object o = item as Object;
+				Object to;
+				if (o != null) copy.Add(map.TryGetValue(o, out to) ? to : o);
+				else if (item == null || item is string || item.GetType().IsValueType) copy.Add(item);
+				else
+				{
+					object entry = clone.Invoke(item, null);
+					foreach (FieldInfo f in entry.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+					{
+						Object r = f.GetValue(entry) as Object;
+						if (r != null && map.TryGetValue(r, out to)) f.SetValue(entry, to);
+					}
+					copy.Add(entry);
+				}
+			}
+			return copy;
 		}
 	}
 

@@ -1,0 +1,63 @@
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class TalkTests
+	{
+		static PopupWinManager Popups { get { return MonoSingleton<PopupWinManager>.instance; } }
+
+		// A touch of the screen: pressed for two frames, then released.
+		internal static void Touch()
+		{
+			Input.SetKey(KeyCode.Mouse0, true);
+			Engine.Run(2);
+			Input.SetKey(KeyCode.Mouse0, false);
+			Engine.Run(2);
+		}
+
+		// The main menu after the log-on, its login bonus received and closed.
+		internal static void MainMenu()
+		{
+			StartTests.LogOnToMainMenu();
+			Object.FindObjectOfType<PopupLoginBonus>().OnClickRecieveBonus();
+			Engine.Run(2);
+			Object.FindObjectOfType<Popup_OK>().OnClickYes();
+			Engine.Run(2);
+		}
+
+		// The first visit of the mail opens its tip talk: a touch while the line is typed shows it whole, the next
+		// closes the talk; the tip is seen, so the next visit opens no talk.
+		[Fact]
+		public void FirstVisitOfMailOpensItsTipTalkWhichTouchesCloseOnlyOnce()
+		{
+			using (new GameServer())
+			{
+				MainMenu();
+				Object.FindObjectOfType<UI_MainMenu>().OnClickMail();
+				Assert.True(Engine.RunUntil(() => Object.FindObjectOfType<UI_ScenarioMod>() != null, 2));
+				UI_ScenarioMod talk = Object.FindObjectOfType<UI_ScenarioMod>();
+				Assert.Equal(POPUP_NUMBER.INFORM_MODE, Popups.popupNum);
+				Assert.Equal(1, Popups.informInfoPopupView[(int)FIRST_IN_TIPS.MAIL]);
+				string line = MonoSingleton<SysDataMgr>.instance.informTuto[(int)FIRST_IN_TIPS.MAIL].text;
+
+				Engine.Run(40);
+				Assert.NotEqual(line, talk.talkLbl.text);
+				Touch();
+				Assert.Equal(line, talk.talkLbl.text);
+				Assert.Equal("司令官", talk.nameLbl.text);
+				Assert.True(talk.gameObject.activeSelf);
+
+				Engine.Run(40);
+				Touch();
+				Assert.False(talk.gameObject.activeSelf);
+				Assert.Equal(POPUP_NUMBER.NONE, Popups.popupNum);
+
+				Object.FindObjectOfType<UI_MainMenu>().OnClickMail();
+				Engine.Run(5);
+				Assert.False(talk.gameObject.activeSelf);
+				Assert.Equal(POPUP_NUMBER.NONE, Popups.popupNum);
+			}
+		}
+	}
+}
