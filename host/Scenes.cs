@@ -16,6 +16,7 @@ namespace Host
 			EngineLoop.Scenes["2.Title"] = Title;
 			EngineLoop.Scenes["3.MainMenu"] = MainMenu;
 			EngineLoop.Scenes["4.Loading"] = Loading;
+			EngineLoop.Scenes["7.Prologue"] = Prologue;
 		}
 
 		// What the scene file held: the given components on a root object, each null inspector field filled.
@@ -82,6 +83,15 @@ namespace Host
 			GameObject picture = new GameObject("LoadingTexture", typeof(UITexture));
 			picture.GetComponent<UITexture>().mainTexture = Resources.Load<Texture2D>("loadpage01");
 			picture.AddComponent<LoadingTexture>();
+		}
+
+		// The prologue: the talk mode (its talkMode is still PROLOGUE) and the scenario manager. The speakers that the
+		// prologue and then the tutorial show are loaded as the scene starts; its loader is not among the files.
+		static void Prologue()
+		{
+			UnityEngine.Object.Instantiate(Resources.Load<GameObject>("MenuPrefab/UI_ScenarioMod")).name = "UI_ScenarioMod";
+			Root("ScenarioManager", typeof(ScenarioManager));
+			MonoSingleton<SysDataMgr>.instance.LoadCommonTalkCharac(0);
 		}
 
 		// An inspector array: `count` children named after the field and their index, each carrying the given components.

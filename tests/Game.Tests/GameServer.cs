@@ -10,11 +10,13 @@ namespace Game.Tests
 		readonly Process node;
 		public readonly string Url;
 
-		public GameServer()
+		// answers: another answers file of stubs/gameserver whose entries take the place of answers.json's.
+		public GameServer(string answers = null)
 		{
 			string dir = Path.Combine(RepoRoot(), "stubs", "gameserver");
 			ProcessStartInfo info = new ProcessStartInfo("node", "server.js") { WorkingDirectory = dir, RedirectStandardOutput = true, UseShellExecute = false };
 			info.Environment["GAME_SERVER_PORT"] = "0";
+			if (answers != null) info.Environment["GAME_SERVER_ANSWERS"] = answers;
 			node = Process.Start(info);
 			string line = node.StandardOutput.ReadLine() ?? "";
 			Url = "http://" + line.Substring(line.LastIndexOf(' ') + 1);
