@@ -1,7 +1,9 @@
-// Test helper: the game-server stand-in (stubs/gameserver) on a free loopback port, for one test.
+// Test helper: the game-server stand-in (stubs/gameserver) on a free loopback port, for one test; answers given as
+// JSON ({"C_NAME": {...}}) replace those of answers.json for this server.
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Text.Json.Nodes;
 
 namespace Game.Tests
 {
@@ -10,11 +12,19 @@ namespace Game.Tests
 		readonly Process node;
 		public readonly string Url;
 
-		public GameServer()
+		public GameServer(string answers = null)
 		{
 			string dir = Path.Combine(RepoRoot(), "stubs", "gameserver");
 			ProcessStartInfo info = new ProcessStartInfo("node", "server.js") { WorkingDirectory = dir, RedirectStandardOutput = true, UseShellExecute = false };
 			info.Environment["GAME_SERVER_PORT"] = "0";
+			if (answers != null)
+			{
+				JsonObject all = JsonNode.Parse(File.ReadAllText(Path.Combine(dir, "answers.json"))).AsObject();
+				foreach (var answer in JsonNode.Parse(answers).AsObject()) all[answer.Key] = answer.Value.DeepClone();
+				string file = Path.Combine(Path.GetTempPath(), "answers-" + Guid.NewGuid().ToString("N") + ".json");
+				File.WriteAllText(file, all.ToJsonString());
+				info.Environment["GAME_SERVER_ANSWERS"] = file;
+			}
 			node = Process.Start(info);
 			string line = node.StandardOutput.ReadLine() ?? "";
 			Url = "http://" + line.Substring(line.LastIndexOf(' ') + 1);
