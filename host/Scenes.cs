@@ -56,8 +56,12 @@ namespace Host
 			menu.BlindBtnObj = Items<GameObject>(menu, "BlindBtnObj", 2);
 			menu.mainMenuBtnObj = Items<GameObject>(menu, "mainMenuBtnObj", 6);
 			menu.rightSubMenuRoot = Items<GameObject>(menu, "rightSubMenuRoot", 5);
-			menu.characTouchBox = Items<GameObject>(menu, "characTouchBox", 1);
+			menu.characTouchBox = Items<GameObject>(menu, "characTouchBox", 2);
 			menu.ExMark = Items<GameObject>(menu, "ExMark", 1);
+			menu.menuPageObj = Items<GameObject>(menu, "menuPageObj", 7);
+			menu.topMenuBtn = Items<GameObject>(menu, "topMenuBtn", 5);
+			menu.listPanel = Items<GameObject>(menu, "listPanel", 1);
+			menu.tabBtnSpr1 = Items<UISprite>(menu, "tabBtnSpr1", 2, typeof(UISprite));
 			menu.lobbyMat = new[] { new Material((Shader)null) };
 			EngineLoop.Fill(menu);
 			menu.commCharacObj.AddComponent<SkeletonAnimation>();
@@ -67,7 +71,9 @@ namespace Host
 
 			GameObject mgrObj = new GameObject("_MainMenuMgr", typeof(MainMenuManager));
 			MainMenuManager mgr = mgrObj.GetComponent<MainMenuManager>();
+			mgr.mainMenuRootObj = menuObj;
 			mgr.topMenuRootObj = menu.topMenuRoot;
+			mgr.charIconObj = Items<GameObject>(mgr, "charIconObj", 3);
 			mgr.bottomIcon = Items<GameObject>(mgr, "bottomIcon", 5);
 			mgr.bottomMenuFocus = Items<GameObject>(mgr, "bottomMenuFocus", 5, typeof(UISprite));
 			EngineLoop.Fill(mgr);
