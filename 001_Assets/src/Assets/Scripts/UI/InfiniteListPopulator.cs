@@ -29,6 +29,12 @@ public class InfiniteListPopulator : MonoBehaviour
 		}
 	}
 
+	// The list fills itself when it is first shown.
+	private void Start()
+	{
+		InitList();
+	}
+
 	// Makes the list again for the data its items show now.
 	public void InitList()
 	{
@@ -126,7 +132,7 @@ public class InfiniteListPopulator : MonoBehaviour
 		if (itemPrefab.GetComponent<MailListItem>() != null)
 			return page == 0 ? net.mailListCount : page == 1 ? net.systemMailCnt : page == 2 ? net.guildMailCnt : net.personMailCnt;
 		if (itemPrefab.GetComponent<GiftListItem>() != null)
-			return Length(page == 0 ? net.cardGift : page == 1 ? net.itemGift : page == 2 ? net.exMaterialGift : net.goldGift);
+			return page == 0 ? net.cardGiftCnt : page == 1 ? net.itemGiftCnt : page == 2 ? net.exMaterialGiftCnt : net.goldGiftCnt;
 		if (itemPrefab.GetComponent<ItemInvenListItem>() != null)
 			return page == 0 ? Length(net.itemInven) : page == 1 ? Length(net.expendInven) : Length(net.materialInven);
 		if (itemPrefab.GetComponent<MissionListItem>() != null)

@@ -53,6 +53,17 @@ public class UI_Gift : MonoBehaviour
 		}
 	}
 
+	// A gift received or deleted (its answer sets showPopupNum 10): the page is listed again in the order chosen.
+	void LateUpdate()
+	{
+		NetServiceMgr net = MonoSingleton<NetServiceMgr>.instance;
+		if ((net.currProtocol == "C_MAIL_CLAIM_APPEND_RET" || net.currProtocol == "C_MAIL_DELL_RET") && net.showPopupNum == 10)
+		{
+			net.showPopupNum = 0;
+			SortGiftList(net.giftSortDat);
+		}
+	}
+
 	// Back to the command center.
 	public void OnClickBackSubMenu()
 	{
