@@ -68,6 +68,7 @@ namespace Host
 			GameObject mgrObj = new GameObject("_MainMenuMgr", typeof(MainMenuManager));
 			MainMenuManager mgr = mgrObj.GetComponent<MainMenuManager>();
 			mgr.topMenuRootObj = menu.topMenuRoot;
+			mgr.mainMenuRootObj = menuObj;
 			mgr.bottomIcon = Items<GameObject>(mgr, "bottomIcon", 5);
 			mgr.bottomMenuFocus = Items<GameObject>(mgr, "bottomMenuFocus", 5, typeof(UISprite));
 			EngineLoop.Fill(mgr);
