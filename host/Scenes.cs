@@ -29,7 +29,7 @@ namespace Host
 		// The card game's start: the managers that live across scenes, the bundle download and the connection.
 		static void InitScene()
 		{
-			GameObject net = new GameObject("NetServiceMgr", typeof(NetServiceMgr));
+			GameObject net = new GameObject("_SystemDataMgr", typeof(NetServiceMgr));
 			NetServiceMgr mgr = net.GetComponent<NetServiceMgr>();
 			mgr.protocolAsset = Resources.Load<TextAsset>("Protocol");
 			mgr.LOCAL_IP = Environment.GetEnvironmentVariable("GAME_SERVER_URL") ?? "http://127.0.0.1:8880";

@@ -29,6 +29,13 @@ public class InfiniteListPopulator : MonoBehaviour
 		}
 	}
 
+	// A list that nothing has filled yet fills itself when it starts (the menu that holds it only makes it again).
+	private void Start()
+	{
+		if (items.Count == 0)
+			InitList();
+	}
+
 	// Makes the list again for the data its items show now.
 	public void InitList()
 	{
