@@ -48,7 +48,10 @@ namespace UnityEngine
 		// Removes every object: a fresh engine, for tests.
 		public static void Reset()
 		{
-			foreach (GameObject g in objects.ToArray()) if (g.transform.parent == null) DestroyNow(g);
+			// Also what OnDestroy handlers make while the rest goes (a singleton found again).
+			List<GameObject> left;
+			while ((left = objects.FindAll(g => !g.destroyed && g.transform.parent == null)).Count > 0)
+				foreach (GameObject g in left) DestroyNow(g);
 			objects.Clear();
 			toDestroy.Clear();
 			pendingScene = null;

@@ -7,6 +7,12 @@ namespace Game.Tests
 	{
 		static PopupWinManager Popups { get { return MonoSingleton<PopupWinManager>.instance; } }
 
+		// The server's answers for a new player (no account yet, tute 0), as the README's runs use them.
+		internal static string NewPlayerAnswers
+		{
+			get { return System.IO.File.ReadAllText(System.IO.Path.Combine(GameServer.RepoRoot(), "stubs", "gameserver", "answers-newplayer.json")); }
+		}
+
 		// A new player (the server knows no account, its user data has tute 0) picks a new game and answers the
 		// tutorial question (start, or skip) until the account is made and the title waits for its touch.
 		internal static void NewPlayerAtTheTitle(bool skip)
@@ -31,7 +37,7 @@ namespace Game.Tests
 		[Fact]
 		public void NewPlayerSeesThePrologueLineByLineThenTheMainMenu()
 		{
-			using (new GameServer("answers-newplayer.json"))
+			using (new GameServer(NewPlayerAnswers))
 			{
 				NewPlayerAtTheTitle(false);
 				TalkTests.Touch();
