@@ -29,6 +29,13 @@ public class InfiniteListPopulator : MonoBehaviour
 		}
 	}
 
+	// A list shown for the first time shows the rows of its data (the PvP ranking).
+	private void Start()
+	{
+		if (rowCount == 0)
+			InitList();
+	}
+
 	// Makes the list again for the data its items show now.
 	public void InitList()
 	{
