@@ -29,11 +29,10 @@ public class InfiniteListPopulator : MonoBehaviour
 		}
 	}
 
-	// A list shown for the first time shows the rows of its data (the PvP ranking).
+	// The list fills itself when it is first shown.
 	private void Start()
 	{
-		if (rowCount == 0)
-			InitList();
+		InitList();
 	}
 
 	// Makes the list again for the data its items show now.
