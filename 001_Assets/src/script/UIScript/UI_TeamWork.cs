@@ -18,6 +18,22 @@ public class UI_TeamWork : MonoBehaviour
 		SetList(MonoSingleton<NetServiceMgr>.instance.allbatListTapNum);
 	}
 
+	// The tabs: the raids under way, the rewards to receive, the raids ended.
+	public void OnClickTab1()
+	{
+		SetList(0);
+	}
+
+	public void OnClickTab2()
+	{
+		SetList(1);
+	}
+
+	public void OnClickTab3()
+	{
+		SetList(2);
+	}
+
 	// Lists the rewards to receive again (after one was received).
 	public void SetRewardList()
 	{
