@@ -59,6 +59,11 @@ namespace Host
 			menu.characTouchBox = Items<GameObject>(menu, "characTouchBox", 1);
 			menu.ExMark = Items<GameObject>(menu, "ExMark", 1);
 			menu.lobbyMat = new[] { new Material((Shader)null) };
+			// The sub pages (0: the missions) and the mission list with its two tabs.
+			menu.menuPageObj = Items<GameObject>(menu, "menuPageObj", 7);
+			menu.listPanel = Items<GameObject>(menu, "listPanel", 1, typeof(UITable), typeof(UIScrollView), typeof(InfiniteListPopulator));
+			menu.listPanel[0].GetComponent<InfiniteListPopulator>().itemPrefab = Resources.Load<GameObject>("ListItem/MissionListItem");
+			menu.tabBtnSpr1 = Items<UISprite>(menu, "tabBtnSpr1", 2, typeof(UISprite));
 			EngineLoop.Fill(menu);
 			menu.commCharacObj.AddComponent<SkeletonAnimation>();
 			menu.BannerObj.AddComponent<UITexture>();

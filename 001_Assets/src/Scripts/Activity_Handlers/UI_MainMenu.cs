@@ -84,7 +84,7 @@ public class UI_MainMenu : MonoBehaviour
 
     public UISprite[] tabBtnSpr1;
     public UIScrollBar scrollBar1;
-    bool initList1;
+    bool initList1 = true;
 
     public UIButton changeCostumeBtn;
     public UIButton changeCostumeBtn2;
