@@ -23,7 +23,7 @@
 //   - a request with no entry is answered {"ret": 1}.
 //
 // Settings: GAME_SERVER_PORT (default 8880), GAME_SERVER_ANSWERS (another
-// answers file, default ./answers.json), GAME_SERVER_LOG=1 (log each request).
+// answers file or files, default ./answers.json), GAME_SERVER_LOG=1 (log each request).
 
 const fs = require('fs');
 const http = require('http');
@@ -32,7 +32,7 @@ const crypto = require('crypto');
 const { Server } = require('socket.io');
 
 const PROTOCOL_FILE = path.join(__dirname, '..', '..', '001_Assets', 'Resources', 'Protocol.json');
-const ANSWERS_FILE = process.env.GAME_SERVER_ANSWERS || path.join(__dirname, 'answers.json');
+const ANSWERS_FILES = (process.env.GAME_SERVER_ANSWERS || path.join(__dirname, 'answers.json')).split(path.delimiter);
 const HOST = '127.0.0.1';
 const PORT = parseInt(process.env.GAME_SERVER_PORT || '8880', 10);
 const LOG = process.env.GAME_SERVER_LOG === '1';
@@ -57,7 +57,8 @@ function decrypt(text) {
 
 // ---- tables ----
 const protocol = JSON.parse(fs.readFileSync(PROTOCOL_FILE, 'utf8'));
-const answers = JSON.parse(fs.readFileSync(ANSWERS_FILE, 'utf8'));
+// several answer files (separated by ':'): a later file's entries replace the earlier ones'
+const answers = Object.assign({}, ...ANSWERS_FILES.map(f => JSON.parse(fs.readFileSync(path.resolve(__dirname, f), 'utf8'))));
 
 const nameByNumber = {};
 for (const name of Object.keys(protocol)) {
