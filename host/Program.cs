@@ -73,7 +73,7 @@ namespace Host
 					case "key": Input.SetKey((KeyCode)Enum.Parse(typeof(KeyCode), w[1], true), true); break;
 					case "wait": wait = Number(w[1]); break;
 					case "show": Show(); break;
-					case "click": Click(w[1]); break;
+					case "click": Click(w[1], w.Length > 2 ? w[2].Split(' ') : new string[0]); break;
 					case "type": TypeText(w[1], w.Length > 2 ? w[2] : ""); break;
 					default: Console.WriteLine("? " + line); break;
 				}
@@ -87,6 +87,8 @@ namespace Host
 
 		static float Number(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
 
+		static object Value(string s, Type type) { return type.IsEnum ? Enum.Parse(type, s) : Convert.ChangeType(s, type, CultureInfo.InvariantCulture); }
+
 		static Component Find(string typeName)
 		{
 			foreach (MonoBehaviour m in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>())
@@ -94,25 +96,27 @@ namespace Host
 			throw new ArgumentException("no live " + typeName);
 		}
 
-		// Calls a handler on the live component, as a button wired in the scene does.
-		static void Click(string target)
+		// Calls a handler on the live component, as a button wired in the scene does (with the values it passes, if any).
+		static void Click(string target, string[] given)
 		{
 			int dot = target.LastIndexOf('.');
 			Component c = Find(target.Substring(0, dot));
 			MethodInfo m = c.GetType().GetMethod(target.Substring(dot + 1), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 			ParameterInfo[] ps = m.GetParameters();
 			object[] args = new object[ps.Length];
-			for (int i = 0; i < ps.Length; i++) args[i] = ps[i].HasDefaultValue ? ps[i].DefaultValue : (ps[i].ParameterType.IsValueType ? Activator.CreateInstance(ps[i].ParameterType) : null);
+			for (int i = 0; i < ps.Length; i++) args[i] = i < given.Length ? Value(given[i], ps[i].ParameterType) : ps[i].HasDefaultValue ? ps[i].DefaultValue : (ps[i].ParameterType.IsValueType ? Activator.CreateInstance(ps[i].ParameterType) : null);
 			object r = m.Invoke(c, args);
 			if (r is System.Collections.IEnumerator && c is MonoBehaviour) ((MonoBehaviour)c).StartCoroutine((System.Collections.IEnumerator)r);
 		}
 
-		// Puts text into the input field that the component's field holds.
+		// Puts text into the input field that the component's field holds, or into a plain text or number field (such as the
+		// name of the touched object that NGUI's event trigger hands on).
 		static void TypeText(string target, string text)
 		{
 			int dot = target.LastIndexOf('.');
 			Component c = Find(target.Substring(0, dot));
 			FieldInfo f = c.GetType().GetField(target.Substring(dot + 1), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+			if (f.FieldType == typeof(string) || f.FieldType.IsPrimitive) { f.SetValue(c, Value(text, f.FieldType)); return; }
 			object input = f.GetValue(c);
 			PropertyInfo value = input.GetType().GetProperty("value") ?? input.GetType().GetProperty("text");
 			value.SetValue(input, text);

@@ -375,6 +375,7 @@ public class InitDownLoad : MonoBehaviour
 		// 완료 후 언로드
 		ResourceManager.Get.UnloadVoiceAssetBundles();
 
+		MonoSingleton<NetServiceMgr>.instance.LoadCardInfoList();
 		MonoSingleton<NetServiceMgr>.instance.NetConnect();
 	}
 }
