@@ -10,11 +10,13 @@ namespace Game.Tests
 		readonly Process node;
 		public readonly string Url;
 
-		public GameServer()
+		// more: another answer file in stubs/gameserver whose entries replace the common ones (notices.json).
+		public GameServer(string more = null)
 		{
 			string dir = Path.Combine(RepoRoot(), "stubs", "gameserver");
 			ProcessStartInfo info = new ProcessStartInfo("node", "server.js") { WorkingDirectory = dir, RedirectStandardOutput = true, UseShellExecute = false };
 			info.Environment["GAME_SERVER_PORT"] = "0";
+			if (more != null) info.Environment["GAME_SERVER_ANSWERS"] = "answers.json" + Path.PathSeparator + more;
 			node = Process.Start(info);
 			string line = node.StandardOutput.ReadLine() ?? "";
 			Url = "http://" + line.Substring(line.LastIndexOf(' ') + 1);
