@@ -29,7 +29,7 @@ namespace Host
 		// The card game's start: the managers that live across scenes, the bundle download and the connection.
 		static void InitScene()
 		{
-			GameObject net = new GameObject("NetServiceMgr", typeof(NetServiceMgr));
+			GameObject net = new GameObject("_SystemDataMgr", typeof(NetServiceMgr));
 			NetServiceMgr mgr = net.GetComponent<NetServiceMgr>();
 			mgr.protocolAsset = Resources.Load<TextAsset>("Protocol");
 			mgr.LOCAL_IP = Environment.GetEnvironmentVariable("GAME_SERVER_URL") ?? "http://127.0.0.1:8880";
@@ -56,9 +56,18 @@ namespace Host
 			menu.BlindBtnObj = Items<GameObject>(menu, "BlindBtnObj", 2);
 			menu.mainMenuBtnObj = Items<GameObject>(menu, "mainMenuBtnObj", 6);
 			menu.rightSubMenuRoot = Items<GameObject>(menu, "rightSubMenuRoot", 5);
-			menu.characTouchBox = Items<GameObject>(menu, "characTouchBox", 1);
+			menu.characTouchBox = Items<GameObject>(menu, "characTouchBox", 2);
 			menu.ExMark = Items<GameObject>(menu, "ExMark", 1);
+			menu.menuPageObj = Items<GameObject>(menu, "menuPageObj", 7);
+			menu.topMenuBtn = Items<GameObject>(menu, "topMenuBtn", 5);
+			menu.listPanel = Items<GameObject>(menu, "listPanel", 1);
+			menu.tabBtnSpr1 = Items<UISprite>(menu, "tabBtnSpr1", 2, typeof(UISprite));
 			menu.lobbyMat = new[] { new Material((Shader)null) };
+			// The sub pages (0: the missions) and the mission list with its two tabs.
+			menu.menuPageObj = Items<GameObject>(menu, "menuPageObj", 7);
+			menu.listPanel = Items<GameObject>(menu, "listPanel", 1, typeof(UITable), typeof(UIScrollView), typeof(InfiniteListPopulator));
+			menu.listPanel[0].GetComponent<InfiniteListPopulator>().itemPrefab = Resources.Load<GameObject>("ListItem/MissionListItem");
+			menu.tabBtnSpr1 = Items<UISprite>(menu, "tabBtnSpr1", 2, typeof(UISprite));
 			EngineLoop.Fill(menu);
 			menu.commCharacObj.AddComponent<SkeletonAnimation>();
 			menu.BannerObj.AddComponent<UITexture>();
@@ -67,7 +76,9 @@ namespace Host
 
 			GameObject mgrObj = new GameObject("_MainMenuMgr", typeof(MainMenuManager));
 			MainMenuManager mgr = mgrObj.GetComponent<MainMenuManager>();
+			mgr.mainMenuRootObj = menuObj;
 			mgr.topMenuRootObj = menu.topMenuRoot;
+			mgr.charIconObj = Items<GameObject>(mgr, "charIconObj", 3);
 			mgr.bottomIcon = Items<GameObject>(mgr, "bottomIcon", 5);
 			mgr.bottomMenuFocus = Items<GameObject>(mgr, "bottomMenuFocus", 5, typeof(UISprite));
 			EngineLoop.Fill(mgr);
