@@ -12,13 +12,13 @@ namespace Game.Tests
 		readonly Process node;
 		public readonly string Url;
 
-		// more: another answer file in stubs/gameserver whose entries replace the common ones (notices.json).
+		// more: another answers file of stubs/gameserver whose entries take the place of answers.json's.
 		public GameServer(string answers = null, string more = null)
 		{
 			string dir = Path.Combine(RepoRoot(), "stubs", "gameserver");
 			ProcessStartInfo info = new ProcessStartInfo("node", "server.js") { WorkingDirectory = dir, RedirectStandardOutput = true, UseShellExecute = false };
 			info.Environment["GAME_SERVER_PORT"] = "0";
-			if (more != null) info.Environment["GAME_SERVER_ANSWERS"] = "answers.json" + Path.PathSeparator + more;
+			if (more != null) info.Environment["GAME_SERVER_ANSWERS"] = more;
 			if (answers != null)
 			{
 				JsonObject all = JsonNode.Parse(File.ReadAllText(Path.Combine(dir, "answers.json"))).AsObject();
