@@ -8,11 +8,14 @@ namespace Game.Tests
 {
 	public static class Engine
 	{
+		// Set for a game started again on the same device: Load keeps this data folder.
+		public static string SameData;
+
 		// A fresh engine and a fresh data folder (PlayerPrefs, saved files), then the scene.
 		public static void Load(string scene)
 		{
 			EngineLoop.Reset();
-			string data = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-tests-" + System.Guid.NewGuid().ToString("N"));
+			string data = SameData ?? System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-tests-" + System.Guid.NewGuid().ToString("N"));
 			System.Environment.SetEnvironmentVariable("GAME_DATA_DIR", data);
 			PlayerPrefs.Reload();
 			Host.Scenes.Register();

@@ -7,22 +7,12 @@ namespace Game.Tests
 	{
 		static PopupWinManager Popups { get { return MonoSingleton<PopupWinManager>.instance; } }
 
-		// A touch, as the player's finger: pressed for a few frames, then released.
-		static void Touch()
-		{
-			Input.SetKey(KeyCode.Mouse0, true);
-			Engine.Run(3);
-			Input.SetKey(KeyCode.Mouse0, false);
-			Engine.Run(3);
-		}
-
 		// The main menu's side button 1_6 opens the options; the first visit's tip talk is closed by touches.
 		static UI_Option OpenOptions()
 		{
-			Object.FindObjectOfType<PopupLoginBonus>().OnClickRecieveBonus();
-			Engine.Run(2);
 			Object.FindObjectOfType<UI_MainMenu>().OnSubMenu1_6_Click();
-			Assert.True(Engine.RunUntil(() => { Touch(); return Popups.popupNum == POPUP_NUMBER.NONE && !GameObject.Find("UI_ScenarioMod"); }, 30));
+			Assert.True(Engine.RunUntil(() => { TalkTests.Touch(); return Popups.popupNum == POPUP_NUMBER.NONE && !GameObject.Find("UI_ScenarioMod"); }, 30));
+			Engine.Run(60);
 			return Object.FindObjectOfType<UI_Option>();
 		}
 
@@ -31,13 +21,9 @@ namespace Game.Tests
 		[Fact]
 		public void MusicTurnedOffStaysOffAfterARestart()
 		{
-			string data = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-tests-" + System.Guid.NewGuid().ToString("N"));
 			using (new GameServer())
 			{
-				Engine.Load("1.InitScene");
-				System.Environment.SetEnvironmentVariable("GAME_DATA_DIR", data);
-				PlayerPrefs.Reload();
-				StartTests.LogOnToMainMenu();
+				TalkTests.MainMenu();
 				AudioSource music = MonoSingleton<VoiceHandler>.instance.musicSource;
 				Assert.True(Engine.RunUntil(() => music.isPlaying, 2));
 
@@ -46,16 +32,18 @@ namespace Game.Tests
 				Assert.False(music.isPlaying);
 				Assert.True(option.bgmOnOff[1].activeSelf);
 
-				// The game started anew on the same device.
-				EngineLoop.Reset();
-				PlayerPrefs.Reload();
-				Host.Scenes.Register();
-				UnityEngine.SceneManagement.SceneManager.LoadScene("1.InitScene");
-				Engine.Run(1);
-				StartTests.LogOnToMainMenu();
+				// The game started anew on the same device: its bundles are in, so the touch goes on to the title.
+				Engine.SameData = System.Environment.GetEnvironmentVariable("GAME_DATA_DIR");
+				try { Engine.Load("1.InitScene"); }
+				finally { Engine.SameData = null; }
+				Engine.Run(30);
+				Object.FindObjectOfType<InitDownLoad>().StartDownLoad();
+				Assert.True(Engine.WaitUntil(() => MonoSingleton<SysDataMgr>.instance.startTitleScene, 20));
+				TalkTests.Touch();
+				Assert.True(Engine.WaitUntil(() => Object.FindObjectOfType<PopupLoginBonus>() != null, 20));
 				Engine.Run(60);
+				Assert.Equal(0, MonoSingleton<SysDataMgr>.instance.enableMusic);
 				Assert.False(MonoSingleton<VoiceHandler>.instance.musicSource.isPlaying);
-				Assert.False(OpenOptions().bgmOnOff[0].activeSelf);
 			}
 		}
 
@@ -64,7 +52,7 @@ namespace Game.Tests
 		{
 			using (new GameServer())
 			{
-				StartTests.LogOnToMainMenu();
+				TalkTests.MainMenu();
 				UI_Option option = OpenOptions();
 				option.OnClickVoiceDownload();
 				Engine.Run(1);
@@ -84,7 +72,7 @@ namespace Game.Tests
 		{
 			using (new GameServer())
 			{
-				StartTests.LogOnToMainMenu();
+				TalkTests.MainMenu();
 				UI_Option option = OpenOptions();
 				option.OnClickDeviceInterlock();
 				Assert.Equal("10000001", option.infoLabel[0].text);
@@ -92,7 +80,10 @@ namespace Game.Tests
 				Assert.Equal("ID: 10000001\nPW: k7Qz2mPa", UniClipboard.GetText());
 				Engine.Run(1);
 				Assert.Equal(Popups.GetPopupContext("CODE_COPY_OK"), Popup<PopupNotice>().textLbl.text);
-				Touch();
+				Input.SetKey(KeyCode.Mouse0, true);
+				Engine.Run(30);
+				Input.SetKey(KeyCode.Mouse0, false);
+				Engine.Run(2);
 				option.OnClickBackBtn();
 
 				option.OnClickAccountConnect();
@@ -115,11 +106,11 @@ namespace Game.Tests
 		{
 			using (new GameServer("{\"C_RESTORE_USER_CHECK\": {\"body\": {\"ret\": -2}}}"))
 			{
-				StartTests.LogOnToMainMenu();
+				TalkTests.MainMenu();
 				OpenOptions().OnClickAccountConnect();
 				Engine.Run(1);
 				PopupGetPlayerData load = Popup<PopupGetPlayerData>();
-				UILabel error = load.obj_errorLbl.GetComponentInChildren<UILabel>();
+				UILabel error = load.obj_errorLbl.GetComponentInChildren<UILabel>(true);
 				load.OnClickLoad();
 				Assert.Equal("アカウントIDを入力してください。", error.text);
 				load.UserIDInput.value = "12345";
