@@ -1,5 +1,4 @@
 using System.Linq;
-using SimpleJson;
 using UnityEngine;
 using Xunit;
 
@@ -156,27 +155,39 @@ namespace Game.Tests
 			}
 		}
 
-		// The sort popup orders the page oldest first; an empty gift box answers NO_REWARD instead of opening.
+		// With nothing in the boxes, the mail button shows NO_MAIL and the gift button NO_REWARD; neither screen opens.
 		[Fact]
-		public void GiftsSortOldestFirstAndAnEmptyGiftBoxShowsNoReward()
+		public void EmptyMailAndGiftBoxesShowNoMailAndNoReward()
+		{
+			using (new GameServer("{\"C_MAIL_GET_LIST\": {\"ret\": 1, \"list\": []}}"))
+			{
+				ToCommandCenter();
+				Menu.OnClickMail();
+				Assert.True(Engine.WaitUntil(() => Popups.popupNum == POPUP_NUMBER.NO_MAIL, 10));
+				Engine.Run(2);
+				Assert.False(Open("UI_Mail"));
+				Input.SetKey(KeyCode.Mouse0, true);
+				Engine.Run(30);
+				Input.SetKey(KeyCode.Mouse0, false);
+				Settle();
+
+				Menu.OnClickPresent();
+				Assert.True(Engine.WaitUntil(() => Popups.popupNum == POPUP_NUMBER.NO_REWARD, 10));
+				Engine.Run(2);
+				Assert.False(Open("UI_Gift"));
+				Assert.Equal("受け取れるプレゼントはありません。", Object.FindObjectOfType<PopupNotice>().textLbl.text);
+			}
+		}
+
+		// The sort popup lists the page again, oldest first, and keeps the choice.
+		[Fact]
+		public void TheGiftSortPutsTheOldestFirst()
 		{
 			using (new GameServer())
 			{
 				ToCommandCenter();
-				NetServiceMgr net = MonoSingleton<NetServiceMgr>.instance;
 				Menu.OnClickPresent();
-				JsonObject empty = new JsonObject();
-				empty.Add("ret", 1);
-				empty.Add("list", new JsonArray());
-				net.ProcData(SocketNetStatus.Data_Back, int.Parse(net.Protocol["C_MAIL_GET_LIST_RET"].ToString()), ref empty);
-				Engine.Run(1);
-				Assert.Equal(POPUP_NUMBER.NO_REWARD, Popups.popupNum);
-				Assert.False(Open("UI_Gift"));
-
 				Assert.True(Engine.WaitUntil(() => Open("UI_Gift"), 10));
-				Input.SetKey(KeyCode.Mouse0, true);
-				Engine.Run(30);
-				Input.SetKey(KeyCode.Mouse0, false);
 				Settle();
 				Assert.Equal(new[] { "戦姫05", "戦姫06" }, Titles<GiftListItem>("UI_Gift"));
 
@@ -184,7 +195,7 @@ namespace Game.Tests
 				Engine.Run(2);
 				Object.FindObjectOfType<PopupGiftSort>().OnClickSort2();
 				Settle();
-				Assert.Equal(1, net.giftSortDat);
+				Assert.Equal(1, MonoSingleton<NetServiceMgr>.instance.giftSortDat);
 				Assert.Equal(new[] { "戦姫06", "戦姫05" }, Titles<GiftListItem>("UI_Gift"));
 			}
 		}
