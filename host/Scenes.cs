@@ -65,6 +65,11 @@ namespace Host
 			menu.lobbyMat = new[] { new Material((Shader)null) };
 			EngineLoop.Fill(menu);
 			menu.commCharacObj.AddComponent<SkeletonAnimation>();
+			// Hidden until opened: the zoomed lobby with its touch box, the sub-pages (mission, aide, costume), the back button.
+			menu.lobbyObj.SetActive(false);
+			menu.characTouchBox[1].SetActive(false);
+			foreach (GameObject page in menu.menuPageObj) page.SetActive(false);
+			menu.backSubMenuRoot.SetActive(false);
 			menu.BannerObj.AddComponent<UITexture>();
 			// The user's top bar: rank, name, exp, stamina, cash, gold and point.
 			EngineLoop.Fill(menu.topMenuRoot.AddComponent<UI_CharacInfo>());
@@ -77,6 +82,11 @@ namespace Host
 			mgr.bottomIcon = Items<GameObject>(mgr, "bottomIcon", 5);
 			mgr.bottomMenuFocus = Items<GameObject>(mgr, "bottomMenuFocus", 5, typeof(UISprite));
 			EngineLoop.Fill(mgr);
+
+			// The touch cursor: a particle spawned where the screen is pressed.
+			UI_TouchMgr touch = new GameObject("UI_TouchMgr", typeof(UI_TouchMgr)).GetComponent<UI_TouchMgr>();
+			touch.cursorObj = Prefab.Create("TouchCursor", typeof(ParticleSystem)).GetComponent<ParticleSystem>();
+			EngineLoop.Fill(touch);
 
 			// The list state that the menu's mail and gift lists set, found by the tag "manager".
 			Root("ListTypeStatus", typeof(ListTypeStatus)).tag = "manager";

@@ -199,5 +199,120 @@ namespace Game.Tests
 				Assert.Equal(new[] { "戦姫06", "戦姫05" }, Titles<GiftListItem>("UI_Gift"));
 			}
 		}
+
+		static void Touch()
+		{
+			Input.SetKey(KeyCode.Mouse0, true);
+			Engine.Run(30);
+			Input.SetKey(KeyCode.Mouse0, false);
+			Settle();
+		}
+
+		static string CommanderAnimation()
+		{
+			return Menu.commCharacObj.GetComponent<SkeletonAnimation>().state.GetCurrent(0).animation.name;
+		}
+
+		// The reorganisation page: a costume and then an aide chosen with the arrows and set at the server's word.
+		[Fact]
+		public void TheCostumeAndTheAideChangeOnceTheServerSetsThem()
+		{
+			using (new GameServer())
+			{
+				ToCommandCenter();
+				NetServiceMgr net = MonoSingleton<NetServiceMgr>.instance;
+				Assert.Equal(701001, net.currAvataID);
+				Menu.OnSubMenu1_4_Click();
+				Settle();
+				Assert.True(Menu.menuPageObj[3].activeSelf);
+				Assert.False(Menu.topMenuRoot.activeSelf);
+
+				Menu.OnChangeCostume();
+				Settle();
+				Assert.True(Menu.menuPageObj[5].activeSelf);
+				Menu.OnChangeCostume_R();
+				Settle();
+				Assert.Equal(new Vector3(20f, -266f, 0f), Menu.aideCostumeSlotObj.transform.localPosition);
+				Menu.OnChangeCostume_L();
+				Settle();
+				Menu.OnChangeCostumeOk();
+				Assert.True(Engine.WaitUntil(() => Popups.popupNum == POPUP_NUMBER.CHANGE_OK, 10));
+				Assert.Equal(701000, net.currAvataID);
+				Assert.False(Menu.menuPageObj[5].activeSelf);
+				Assert.True(Menu.menuPageObj[3].activeSelf);
+				Touch();
+
+				Menu.OnChangeAide();
+				Settle();
+				Assert.True(Menu.menuPageObj[4].activeSelf);
+				Menu.OnClickedArrowR();
+				Settle();
+				Assert.Equal(1, Menu.selectAideCharacNum);
+				Assert.Equal("login", CommanderAnimation());
+				Menu.OnChangeAideOk();
+				Assert.True(Engine.WaitUntil(() => Popups.popupNum == POPUP_NUMBER.CHANGE_OK, 10));
+				Assert.Equal(702000, net.currAvataID);
+				Engine.Run(60);
+				Assert.Equal("front2", MonoSingleton<VoiceHandler>.instance.prevMusicName);
+				Touch();
+
+				Menu.OnAideOk();
+				Settle();
+				Assert.False(Menu.menuPageObj[3].activeSelf);
+				Assert.True(Menu.topMenuRoot.activeSelf);
+				Assert.True(Menu.rightSubMenuRoot[0].activeSelf);
+			}
+		}
+
+		// A press shows the touch cursor; the commander answers a touch; the zoom hides the menus and a second one returns.
+		[Fact]
+		public void TouchesShowTheCursorAndTheCommanderAnswersThem()
+		{
+			using (new GameServer())
+			{
+				ToCommandCenter();
+				Touch();
+				Assert.True(GameObject.Find("TouchManagerPool").transform.childCount > 0);
+
+				Menu.TouchCommanderCharac();
+				Assert.Equal("touch", CommanderAnimation());
+
+				Menu.ChangeZoomMainMenu();
+				Assert.True(Menu.lobbyObj.activeSelf);
+				Assert.False(Menu.bottomMenuRoot.activeSelf);
+				Assert.True(Menu.characTouchBox[1].activeSelf);
+				Menu.ChangeZoomMainMenu();
+				Assert.False(Menu.lobbyObj.activeSelf);
+				Assert.True(Menu.bottomMenuRoot.activeSelf);
+				Assert.True(Menu.characTouchBox[0].activeSelf);
+			}
+		}
+
+		// The ticker shows the server's messages in the command centre only; the marks follow the server's new check.
+		[Fact]
+		public void TheTickerShowsInTheCommandCentreAndTheMarksFollowTheNewCheck()
+		{
+			using (new GameServer("{\"C_MAIL_NEW_CHECK\": {\"ret\": 1, \"mail\": 0, \"card\": 0, \"arm\": 0, \"stack\": 0, \"money\": 1}}"))
+			{
+				ToCommandCenter();
+				Settle();
+				UI_CharacInfo topBar = Menu.topMenuRoot.GetComponent<UI_CharacInfo>();
+				Assert.StartsWith("Welcome, Commander!", MonoSingleton<NetServiceMgr>.instance.noticeAllMsg);
+				Assert.True(topBar.messageObj.activeSelf);
+				Assert.False(Menu.newMailMark.activeSelf);
+				Assert.True(Menu.newGiftMark.activeSelf);
+				Assert.False(Menu.newDiscoverMark.activeSelf);
+
+				Menu.OnSubMenu1_2_Click();
+				Settle();
+				Assert.True(Menu.topMenuRoot.activeSelf);
+				Assert.False(topBar.messageParent.activeSelf);
+				Assert.False(topBar.messageObj.activeSelf);
+				Object.FindObjectOfType<UI_SubMenu1_2>().OnClickBackSubMenu();
+				Settle();
+				Assert.True(topBar.messageParent.activeSelf);
+				Assert.True(topBar.messageObj.activeSelf);
+			}
+		}
 	}
 }
