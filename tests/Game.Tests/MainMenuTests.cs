@@ -314,5 +314,34 @@ namespace Game.Tests
 				Assert.True(topBar.messageObj.activeSelf);
 			}
 		}
+
+		// The server goes away: its "disconnect" passes the socket's watch without a fault, and the next request
+		// shows NET_ERROR, whose touch is to reconnect.
+		[Fact]
+		public void ALostConnectionShowsNetErrorAtTheNextRequest()
+		{
+			System.Collections.Generic.List<string> faults = new System.Collections.Generic.List<string>();
+			Application.LogCallback log = (text, stack, type) => { if (type == LogType.Exception) faults.Add(text); };
+			GameServer server = new GameServer();
+			try
+			{
+				ToCommandCenter();
+				Application.logMessageReceived += log;
+				server.Dispose();
+				Engine.WaitUntil(() => false, 2);
+				Assert.Empty(faults);
+
+				Menu.OnClickMail();
+				Assert.True(Engine.WaitUntil(() => Popups.popupNum == POPUP_NUMBER.NET_ERROR, 10));
+				Engine.Run(2);
+				Assert.Equal(Popups.GetPopupContext("NET_ERROR_CONNECT"), Object.FindObjectOfType<PopupNotice>().textLbl.text);
+				Assert.Empty(faults);
+			}
+			finally
+			{
+				Application.logMessageReceived -= log;
+				server.Dispose();
+			}
+		}
 	}
 }

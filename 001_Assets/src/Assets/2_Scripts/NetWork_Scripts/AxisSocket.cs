@@ -266,7 +266,7 @@ public class AxisSocket : MonoBehaviour
 
         public void DeleteMap(string key, AxisSocket.ErrorType errorType)
         {
-            if (key != "connect" && errorType != AxisSocket.ErrorType.TimeOut)
+            if (key != "connect" && key != "disconnect" && errorType != AxisSocket.ErrorType.TimeOut)
             {
                 key = (int.Parse(key) - 1).ToString();
             }
