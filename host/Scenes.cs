@@ -29,7 +29,7 @@ namespace Host
 		// The card game's start: the managers that live across scenes, the bundle download and the connection.
 		static void InitScene()
 		{
-			GameObject net = new GameObject("NetServiceMgr", typeof(NetServiceMgr));
+			GameObject net = new GameObject("_SystemDataMgr", typeof(NetServiceMgr));
 			NetServiceMgr mgr = net.GetComponent<NetServiceMgr>();
 			mgr.protocolAsset = Resources.Load<TextAsset>("Protocol");
 			mgr.LOCAL_IP = Environment.GetEnvironmentVariable("GAME_SERVER_URL") ?? "http://127.0.0.1:8880";
@@ -63,6 +63,11 @@ namespace Host
 			menu.listPanel = Items<GameObject>(menu, "listPanel", 1);
 			menu.tabBtnSpr1 = Items<UISprite>(menu, "tabBtnSpr1", 2, typeof(UISprite));
 			menu.lobbyMat = new[] { new Material((Shader)null) };
+			// The sub pages (0: the missions) and the mission list with its two tabs.
+			menu.menuPageObj = Items<GameObject>(menu, "menuPageObj", 7);
+			menu.listPanel = Items<GameObject>(menu, "listPanel", 1, typeof(UITable), typeof(UIScrollView), typeof(InfiniteListPopulator));
+			menu.listPanel[0].GetComponent<InfiniteListPopulator>().itemPrefab = Resources.Load<GameObject>("ListItem/MissionListItem");
+			menu.tabBtnSpr1 = Items<UISprite>(menu, "tabBtnSpr1", 2, typeof(UISprite));
 			EngineLoop.Fill(menu);
 			menu.commCharacObj.AddComponent<SkeletonAnimation>();
 			// Hidden until opened: the zoomed lobby with its touch box, the sub-pages (mission, aide, costume), the back button.
