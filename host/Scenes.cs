@@ -58,10 +58,7 @@ namespace Host
 			menu.rightSubMenuRoot = Items<GameObject>(menu, "rightSubMenuRoot", 5);
 			menu.characTouchBox = Items<GameObject>(menu, "characTouchBox", 2);
 			menu.ExMark = Items<GameObject>(menu, "ExMark", 1);
-			menu.menuPageObj = Items<GameObject>(menu, "menuPageObj", 7);
 			menu.topMenuBtn = Items<GameObject>(menu, "topMenuBtn", 5);
-			menu.listPanel = Items<GameObject>(menu, "listPanel", 1);
-			menu.tabBtnSpr1 = Items<UISprite>(menu, "tabBtnSpr1", 2, typeof(UISprite));
 			menu.lobbyMat = new[] { new Material((Shader)null) };
 			// The sub pages (0: the missions) and the mission list with its two tabs.
 			menu.menuPageObj = Items<GameObject>(menu, "menuPageObj", 7);

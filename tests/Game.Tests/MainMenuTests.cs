@@ -301,7 +301,8 @@ namespace Game.Tests
 				Assert.True(topBar.messageObj.activeSelf);
 				Assert.False(Menu.newMailMark.activeSelf);
 				Assert.True(Menu.newGiftMark.activeSelf);
-				Assert.False(Menu.newDiscoverMark.activeSelf);
+				// The server's patrol areas: one has ended.
+				Assert.True(Menu.newDiscoverMark.activeSelf);
 
 				Menu.OnSubMenu1_2_Click();
 				Settle();
