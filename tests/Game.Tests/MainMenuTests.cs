@@ -36,19 +36,25 @@ namespace Game.Tests
 				ToCommandCenter();
 				Assert.Equal(MAIN_MENU.COMMAND_CENTER, Manager.currMenuState);
 
-				Menu.GoPlan();
-				Settle();
-				Assert.True(Open("UI_Event"));
-				Assert.Equal(MAIN_MENU.EVENT, Manager.currMenuState);
-				Assert.False(Menu.commCharacObj.activeSelf);
-				Assert.False(Menu.topMenuRoot.activeSelf);
+				System.Action[] buttons = { Menu.GoGameScene, Menu.GoGetcha, Menu.GoPlan };
+				string[] screens = { "UI_CombatPlace", "GachaPanel", "UI_Event" };
+				MAIN_MENU[] states = { MAIN_MENU.COMBAT_PLACE, MAIN_MENU.CHARACTER_GET, MAIN_MENU.EVENT };
+				for (int i = 0; i < buttons.Length; i++)
+				{
+					buttons[i]();
+					Settle();
+					Assert.True(Open(screens[i]));
+					Assert.Equal(states[i], Manager.currMenuState);
+					Assert.False(Menu.commCharacObj.activeSelf);
+					Assert.False(Menu.topMenuRoot.activeSelf);
 
-				Menu.GoCommander();
-				Settle();
-				Assert.False(Open("UI_Event"));
-				Assert.Equal(MAIN_MENU.COMMAND_CENTER, Manager.currMenuState);
-				Assert.True(Menu.commCharacObj.activeSelf);
-				Assert.True(Menu.topMenuRoot.activeSelf);
+					Menu.GoCommander();
+					Settle();
+					Assert.False(Open(screens[i]));
+					Assert.Equal(MAIN_MENU.COMMAND_CENTER, Manager.currMenuState);
+					Assert.True(Menu.commCharacObj.activeSelf);
+					Assert.True(Menu.topMenuRoot.activeSelf);
+				}
 
 				Menu.OnSubMenu1_2_Click();
 				Settle();
