@@ -29,7 +29,9 @@ namespace Host
 		// The card game's start: the managers that live across scenes, the bundle download and the connection.
 		static void InitScene()
 		{
-			GameObject net = new GameObject("_SystemDataMgr", typeof(NetServiceMgr));
+			// The managers' object, tagged "manager": the net service and the list state that the main menu's lists set.
+			GameObject net = new GameObject("_SystemDataMgr", typeof(NetServiceMgr), typeof(ListTypeStatus));
+			net.tag = "manager";
 			NetServiceMgr mgr = net.GetComponent<NetServiceMgr>();
 			mgr.protocolAsset = Resources.Load<TextAsset>("Protocol");
 			mgr.LOCAL_IP = Environment.GetEnvironmentVariable("GAME_SERVER_URL") ?? "http://127.0.0.1:8880";
@@ -89,9 +91,6 @@ namespace Host
 			UI_TouchMgr touch = new GameObject("UI_TouchMgr", typeof(UI_TouchMgr)).GetComponent<UI_TouchMgr>();
 			touch.cursorObj = Prefab.Create("TouchCursor", typeof(ParticleSystem)).GetComponent<ParticleSystem>();
 			EngineLoop.Fill(touch);
-
-			// The list state that the menu's mail and gift lists set, found by the tag "manager".
-			Root("ListTypeStatus", typeof(ListTypeStatus)).tag = "manager";
 		}
 
 		// The loading scene between two scenes: its picture.

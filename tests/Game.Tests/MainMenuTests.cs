@@ -88,6 +88,7 @@ namespace Game.Tests
 				Assert.True(Engine.WaitUntil(() => Open("UI_Mail"), 10));
 				Settle();
 				Assert.Equal(new[] { "着任祝い", "こんにちは", "メンテナンス補填" }, Titles<MailListItem>("UI_Mail"));
+				Assert.Equal(ListType.MailList, GameObject.Find("_SystemDataMgr").GetComponent<ListTypeStatus>().GetListStatus());
 
 				Items<MailListItem>("UI_Mail")[1].OnClickMailOpen();
 				Settle();
