@@ -79,7 +79,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TheMailListShowsTheServersMailsAndOneIsRead()
+		public void TheMailListShowsTheServersMailsAndOneIsReadAndDeleted()
 		{
 			using (new GameServer())
 			{
@@ -94,9 +94,11 @@ namespace Game.Tests
 				Settle();
 				Assert.Equal(POPUP_NUMBER.MAIL, Popups.popupNum);
 				Assert.Equal("今日もよろしくお願いします!", Object.FindObjectOfType<PopupMail>().contextLbl.text);
-				Object.FindObjectOfType<PopupMail>().OnClickClose();
+				Object.FindObjectOfType<PopupMail>().OnClickDelete();
 				Settle();
+				Engine.Run(2);
 				Assert.Null(Object.FindObjectOfType<PopupMail>());
+				Assert.Equal(new[] { "着任祝い", "メンテナンス補填" }, Titles<MailListItem>("UI_Mail"));
 
 				Object.FindObjectOfType<UI_Mail>().OnClickBackSubMenu();
 				Settle();
