@@ -30,7 +30,9 @@ namespace Host
 		// The card game's start: the managers that live across scenes, the bundle download and the connection.
 		static void InitScene()
 		{
-			GameObject net = new GameObject("_SystemDataMgr", typeof(NetServiceMgr));
+			// The managers' object, tagged "manager": the net service and the list state that the main menu's lists set.
+			GameObject net = new GameObject("_SystemDataMgr", typeof(NetServiceMgr), typeof(ListTypeStatus));
+			net.tag = "manager";
 			NetServiceMgr mgr = net.GetComponent<NetServiceMgr>();
 			mgr.protocolAsset = Resources.Load<TextAsset>("Protocol");
 			mgr.LOCAL_IP = Environment.GetEnvironmentVariable("GAME_SERVER_URL") ?? "http://127.0.0.1:8880";
@@ -59,10 +61,7 @@ namespace Host
 			menu.rightSubMenuRoot = Items<GameObject>(menu, "rightSubMenuRoot", 5);
 			menu.characTouchBox = Items<GameObject>(menu, "characTouchBox", 2);
 			menu.ExMark = Items<GameObject>(menu, "ExMark", 1);
-			menu.menuPageObj = Items<GameObject>(menu, "menuPageObj", 7);
 			menu.topMenuBtn = Items<GameObject>(menu, "topMenuBtn", 5);
-			menu.listPanel = Items<GameObject>(menu, "listPanel", 1);
-			menu.tabBtnSpr1 = Items<UISprite>(menu, "tabBtnSpr1", 2, typeof(UISprite));
 			menu.lobbyMat = new[] { new Material((Shader)null) };
 			// The sub pages (0: the missions) and the mission list with its two tabs.
 			menu.menuPageObj = Items<GameObject>(menu, "menuPageObj", 7);
@@ -71,6 +70,11 @@ namespace Host
 			menu.tabBtnSpr1 = Items<UISprite>(menu, "tabBtnSpr1", 2, typeof(UISprite));
 			EngineLoop.Fill(menu);
 			menu.commCharacObj.AddComponent<SkeletonAnimation>();
+			// Hidden until opened: the zoomed lobby with its touch box, the sub-pages (mission, aide, costume), the back button.
+			menu.lobbyObj.SetActive(false);
+			menu.characTouchBox[1].SetActive(false);
+			foreach (GameObject page in menu.menuPageObj) page.SetActive(false);
+			menu.backSubMenuRoot.SetActive(false);
 			menu.BannerObj.AddComponent<UITexture>();
 			// The user's top bar: rank, name, exp, stamina, cash, gold and point.
 			EngineLoop.Fill(menu.topMenuRoot.AddComponent<UI_CharacInfo>());
@@ -84,8 +88,10 @@ namespace Host
 			mgr.bottomMenuFocus = Items<GameObject>(mgr, "bottomMenuFocus", 5, typeof(UISprite));
 			EngineLoop.Fill(mgr);
 
-			// The list state that the menu's mail and gift lists set, found by the tag "manager".
-			Root("ListTypeStatus", typeof(ListTypeStatus)).tag = "manager";
+			// The touch cursor: a particle spawned where the screen is pressed.
+			UI_TouchMgr touch = new GameObject("UI_TouchMgr", typeof(UI_TouchMgr)).GetComponent<UI_TouchMgr>();
+			touch.cursorObj = Prefab.Create("TouchCursor", typeof(ParticleSystem)).GetComponent<ParticleSystem>();
+			EngineLoop.Fill(touch);
 		}
 
 		// The loading scene between two scenes: its picture.
