@@ -34,7 +34,7 @@ namespace Host
 			});
 			reader.IsBackground = true;
 			reader.Start();
-			Console.WriteLine("Scene " + scene + " loaded. Commands: click Type.Method, type Type.field text, mouse x y, press, release, key K, wait seconds, show, quit");
+			Console.WriteLine("Scene " + scene + " loaded. Commands: click Type.Method [number], type Type.field text, mouse x y, press, release, key K, wait seconds, show, quit");
 			float waitUntil = 0f;
 			while (!Application.quitRequested)
 			{
@@ -73,7 +73,7 @@ namespace Host
 					case "key": Input.SetKey((KeyCode)Enum.Parse(typeof(KeyCode), w[1], true), true); break;
 					case "wait": wait = Number(w[1]); break;
 					case "show": Show(); break;
-					case "click": Click(w[1]); break;
+					case "click": Click(w[1], w.Length > 2 ? w[2] : null); break;
 					case "type": TypeText(w[1], w.Length > 2 ? w[2] : ""); break;
 					default: Console.WriteLine("? " + line); break;
 				}
@@ -94,15 +94,15 @@ namespace Host
 			throw new ArgumentException("no live " + typeName);
 		}
 
-		// Calls a handler on the live component, as a button wired in the scene does.
-		static void Click(string target)
+		// Calls a handler on the live component, as a button wired in the scene does (with the number a button passes, if given).
+		static void Click(string target, string number)
 		{
 			int dot = target.LastIndexOf('.');
 			Component c = Find(target.Substring(0, dot));
 			MethodInfo m = c.GetType().GetMethod(target.Substring(dot + 1), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 			ParameterInfo[] ps = m.GetParameters();
 			object[] args = new object[ps.Length];
-			for (int i = 0; i < ps.Length; i++) args[i] = ps[i].HasDefaultValue ? ps[i].DefaultValue : (ps[i].ParameterType.IsValueType ? Activator.CreateInstance(ps[i].ParameterType) : null);
+			for (int i = 0; i < ps.Length; i++) args[i] = i == 0 && number != null ? Convert.ChangeType(number, ps[0].ParameterType, CultureInfo.InvariantCulture) : ps[i].HasDefaultValue ? ps[i].DefaultValue : (ps[i].ParameterType.IsValueType ? Activator.CreateInstance(ps[i].ParameterType) : null);
 			object r = m.Invoke(c, args);
 			if (r is System.Collections.IEnumerator && c is MonoBehaviour) ((MonoBehaviour)c).StartCoroutine((System.Collections.IEnumerator)r);
 		}

@@ -148,6 +148,14 @@ public class PopupYesNo : MonoBehaviour
 					MonoSingleton<NetServiceMgr>.instance.commonSelectId );
 				break;
 				
+			// 가챠 사용 확인 (PopupNoticeUsePrice)
+			case POPUP_NUMBER.NOTICE_GACHA1:
+				MonoSingleton<NetServiceMgr>.instance.SendSingleGacha(MonoSingleton<NetServiceMgr>.instance.currGachaMgr);
+				break;
+			case POPUP_NUMBER.NOTICE_GACHA10:
+				MonoSingleton<NetServiceMgr>.instance.SendMultiGacha(MonoSingleton<NetServiceMgr>.instance.currGachaMgr);
+				break;
+
 			// 합성 카드 부족
 			case POPUP_NUMBER.NO_MATERIAL_CARD:
 				MonoSingleton<NetServiceMgr>.instance.menuMoveNum = 1;
