@@ -1441,12 +1441,41 @@ public class SysDataMgr : MonoSingleton<SysDataMgr>
 	}
 
 	// 결제 상태 : IAPState 0 = idle; the other values are set by NetServiceMgr and PopupWinManager.
+	// The store's side: once the payload is published (IAPState 10) the store is asked for selectedProductID. It answers
+	// unpaid (the purchase fails, nothing is bought) unless storePaid is set; a paid purchase goes to the server's billing.
 	public class GoogleIAPListener : MonoBehaviour
 	{
 		public int IAPState = 0;
 		public GooglePurchase BuyingGood = null;
 		public string selectedProductID = string.Empty;
 		public string DebugStr = string.Empty;
+		public static bool storePaid = false;
+
+		void Update()
+		{
+			if (IAPState != 10)
+				return;
+
+			if (!storePaid)
+			{
+				DebugStr += "\npurchaseFailed: " + selectedProductID;
+				selectedProductID = string.Empty;
+				IAPState = 0;
+				return;
+			}
+
+			BuyingGood = new GooglePurchase();
+			BuyingGood.orderId = "GPA." + Time.frameCount;
+			BuyingGood.productId = selectedProductID;
+			BuyingGood.developerPayload = NetServiceMgr.instance.szPayload;
+			NetServiceMgr.instance.SetPayload_Verify(BuyingGood.orderId, BuyingGood.developerPayload);
+			foreach (CSInAppGoods goods in SysDataMgr.instance.IAPGoods)
+			{
+				if (goods.productId == selectedProductID)
+					NetServiceMgr.instance.SendBillingReq(goods.priceIdx, BuyingGood.ToString(), string.Empty, BuyingGood.orderId);
+			}
+			selectedProductID = string.Empty;
+		}
 	}
 
 	// 미처리 구매 복구 : with no store purchases waiting, the restore is over at once.
