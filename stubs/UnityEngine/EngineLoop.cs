@@ -48,7 +48,9 @@ namespace UnityEngine
 		// Removes every object: a fresh engine, for tests.
 		public static void Reset()
 		{
-			foreach (GameObject g in objects.ToArray()) if (g.transform.parent == null) DestroyNow(g);
+			// twice more for what OnDestroy made while the scene went (a singleton asked for), as it would outlive it
+			for (int pass = 0; pass < 3 && objects.Count > 0; pass++)
+				foreach (GameObject g in objects.ToArray()) if (g.transform.parent == null) DestroyNow(g);
 			objects.Clear();
 			toDestroy.Clear();
 			pendingScene = null;
