@@ -57,7 +57,9 @@ namespace Game.Tests
 			using (new GameServer())
 			{
 				OpenShopPage(2);
-				ShopListItem row = Rows().Single();
+				ShopListItem[] rows = Rows();
+				Assert.Equal(new[] { "450", "50" }, rows.Select(r => r.priceLbl.text));
+				ShopListItem row = rows[1];
 				Assert.Equal("行動力回復薬", row.nameLbl.text);
 				Assert.Equal("50", row.priceLbl.text);
 				Assert.Equal("icon_cash", row.priceIcon.spriteName);
@@ -90,8 +92,9 @@ namespace Game.Tests
 				OpenShopPage(2);
 				Rows()[0].OnClickShopItem();
 				Engine.Run(2);
+				Assert.Equal("行動力回復薬 X 10", Popup<PopupBuyingItem>().ItemName.text);
 				Popup<PopupBuyingItem>().OnClickMaximum();
-				Assert.Equal("500", Popup<PopupBuyingItem>().PriceOfItem.text);
+				Assert.Equal("4500", Popup<PopupBuyingItem>().PriceOfItem.text);
 				Popup<PopupBuyingItem>().OnClickBuyingItem();
 				Engine.Run(2);
 				Assert.Equal(POPUP_NUMBER.CASH_NO, Popups.popupNum);
