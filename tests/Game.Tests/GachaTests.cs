@@ -16,7 +16,7 @@ namespace Game.Tests
 		{
 			ShopTests.ToCommandCenter();
 			Menu.GoGetcha();
-			MainMenuTests.Settle();
+			ShopTests.CloseTipTalk();
 			Assert.NotNull(Gacha);
 			Assert.Equal(MAIN_MENU.CHARACTER_GET, MonoSingleton<MainMenuManager>.instance.currMenuState);
 		}

@@ -25,9 +25,16 @@ namespace Game.Tests
 			Object.FindObjectOfType<PopupLoginBonus>().OnClickRecieveBonus();
 			Assert.True(Engine.WaitUntil(() => Popups.popupNum == POPUP_NUMBER.ITEM_RECP, 10));
 			Engine.Run(1);
-			Popup<Popup_OK>().OnClickYes();
+			Object.FindObjectOfType<PopupDiscoverEnd>().OnClickClose();
 			MainMenuTests.Settle();
-			for (int i = 0; i < Popups.informInfoPopupView.Length; i++) Popups.informInfoPopupView[i] = 1;
+		}
+
+		// A menu's first visit: touches until its tip talk has closed, then the menu's answers.
+		internal static void CloseTipTalk()
+		{
+			Assert.True(Engine.RunUntil(() => Popups.popupNum == POPUP_NUMBER.INFORM_MODE, 2));
+			for (int i = 0; i < 60 && Popups.popupNum == POPUP_NUMBER.INFORM_MODE; i++) Touch();
+			MainMenuTests.Settle();
 		}
 
 		// A touch on the screen, as a notice popup closes.
@@ -43,7 +50,7 @@ namespace Game.Tests
 		{
 			ToCommandCenter();
 			Menu.OnShopMenu_Click();
-			MainMenuTests.Settle();
+			CloseTipTalk();
 			Assert.Equal(MAIN_MENU.SHOP, MonoSingleton<MainMenuManager>.instance.currMenuState);
 			Assert.Equal(6, Shop.listPanel.transform.childCount);
 			if (page == 3) Shop.OnClickShop4();
@@ -152,9 +159,9 @@ namespace Game.Tests
 
 				packs.BuyCash2();
 				Assert.Equal(2, FoxMsgSender.instance.IAP_Product_Num);
-				MainMenuTests.Settle();
+				Assert.True(Engine.WaitUntil(() => Net.currProtocol == "C_INAPP_PAYLOAD_PUBLISH_RET", 10));
+				Engine.Run(2);
 				SysDataMgr.GoogleIAPListener store = MonoSingleton<SysDataMgr>.instance.GoogleIAPListenerObj;
-				Assert.Equal("C_INAPP_PAYLOAD_PUBLISH_RET", Net.currProtocol);
 				Assert.Equal(0, store.IAPState);
 				Assert.Equal(string.Empty, store.selectedProductID);
 				Assert.Equal(100, Net.userProperty.totalCash);
