@@ -48,7 +48,9 @@ namespace UnityEngine
 		// Removes every object: a fresh engine, for tests.
 		public static void Reset()
 		{
-			foreach (GameObject g in objects.ToArray()) if (g.transform.parent == null) DestroyNow(g);
+			// What an OnDestroy makes while the rest goes (a singleton it asks for) goes too.
+			for (int pass = 0; pass < 3 && objects.Count > 0; pass++)
+				foreach (GameObject g in objects.ToArray()) if (g.transform.parent == null) DestroyNow(g);
 			objects.Clear();
 			toDestroy.Clear();
 			pendingScene = null;
