@@ -70,6 +70,7 @@ namespace Host
 			mgr.topMenuRootObj = menu.topMenuRoot;
 			mgr.bottomIcon = Items<GameObject>(mgr, "bottomIcon", 5);
 			mgr.bottomMenuFocus = Items<GameObject>(mgr, "bottomMenuFocus", 5, typeof(UISprite));
+			mgr.charIconObj = Items<GameObject>(mgr, "charIconObj", 3);
 			EngineLoop.Fill(mgr);
 
 			// The list state that the menu's mail and gift lists set, found by the tag "manager".

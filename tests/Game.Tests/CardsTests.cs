@@ -83,5 +83,43 @@ namespace Game.Tests
 				Assert.Equal(1, Stars(card));
 			}
 		}
+
+		[Fact]
+		public void Scratch()
+		{
+			using (new GameServer())
+			{
+				OpenCards();
+				System.Console.WriteLine("DECK0 " + string.Join(",", Enumerable.Range(0, 5).Select(i => Net.myDeckInfo.characDeckID[0, i] + "/" + Net.myDeckInfo.characDeckSlot[0, i])));
+				Cards.OnSelectCharacter();
+				Engine.Run(30);
+				Cards.OnClickAutoSetting();
+				Engine.Run(30);
+				System.Console.WriteLine("DECK1 " + string.Join(",", Enumerable.Range(0, 5).Select(i => Net.myDeckInfo.characDeckID[0, i] + "/" + Net.myDeckInfo.characDeckSlot[0, i])));
+				System.Console.WriteLine("NAMES " + string.Join(",", UI_CharacterInfo.deckSetCharacterObjName.Take(5)) + " MEM " + string.Join(",", Cards.memory_deckSetCharacterObj.Take(5)));
+				Cards.OnClickBack();
+				Engine.Run(5);
+				System.Console.WriteLine("POPUP " + Popups.popupNum + " " + string.Join(",", Popups.popupWindowRoot.GetComponentsInChildren<MonoBehaviour>().Select(m => m.GetType().Name)));
+			}
+		}
+
+		[Fact]
+		public void Scratch2()
+		{
+			using (new GameServer())
+			{
+				OpenCards();
+				Cards.OnSortCardPanel1();
+				Engine.Run(2);
+				Object.FindObjectOfType<PopupCardSort>().OnClickSort2();
+				Engine.Run(10);
+				Cards.OnClickEvolu();
+				Engine.Run(10);
+				System.Console.WriteLine("EVOL " + Menu.evoluSelectType + " stone:" + Cards.materialSpr2.spriteName + " cnt:" + Net.materialStoneCount + " " + Cards.stoneCountLbl.text + " inf:" + Cards.materialInfLbl.text);
+				Cards.OnClickMaterialIcon();
+				Engine.Run(5);
+				System.Console.WriteLine("POPUP " + Popups.popupNum + " " + string.Join(",", Popups.popupWindowRoot.GetComponentsInChildren<MonoBehaviour>().Select(m => m.GetType().Name)) + " " + string.Join(",", Popups.popupWindowRoot.GetComponentsInChildren<UILabel>().Select(l => l.text)));
+			}
+		}
 	}
 }
