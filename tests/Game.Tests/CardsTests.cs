@@ -22,16 +22,44 @@ namespace Game.Tests
 			Assert.Equal(POPUP_NUMBER.NONE, Popups.popupNum);
 		}
 
+		// A menu's first visit opens its tip talk: touches close it.
+		internal static void CloseTipTalk()
+		{
+			Engine.Run(5);
+			for (int i = 0; i < 6 && Popups.popupNum == POPUP_NUMBER.INFORM_MODE; i++)
+			{
+				Engine.Run(40);
+				Input.SetKey(KeyCode.Mouse0, true);
+				Engine.Run(2);
+				Input.SetKey(KeyCode.Mouse0, false);
+				Engine.Run(2);
+			}
+		}
+
 		// The cards menu from the main menu's bottom button 2.
 		static void OpenCards()
 		{
 			MainMenuReady();
-			Menu.ChangeMenuState(Menu.currMenuState, MAIN_MENU.CHARACTER_INFO, false, true);
-			Engine.Run(30);
+			Object.FindObjectOfType<UI_MainMenu>().Goforeplay();
+			Assert.True(Engine.RunUntil(() => Cards != null, 3));
+			CloseTipTalk();
+			Engine.Run(10);
+		}
+
+		// The sort popup of the cards menu, one order chosen.
+		static void SortCards(System.Action<PopupCardSort> order)
+		{
+			Cards.OnSortCardPanel1();
+			Engine.Run(2);
+			order(Object.FindObjectOfType<PopupCardSort>());
+			Engine.Run(10);
+			Assert.Equal(POPUP_NUMBER.NONE, Popups.popupNum);
 		}
 
 		// The stars that the card drawn by CardMaker shows.
 		static int Stars(CardMaker card) { return card.grade.Count(g => g.activeSelf); }
+
+		static int[] Deck(int deck) { return Enumerable.Range(0, 5).Select(i => Net.myDeckInfo.characDeckID[deck, i]).ToArray(); }
 
 		[Fact]
 		public void CardListHoldsTheServersCardsAndTheDetailShowsTheSelectedOne()
@@ -39,8 +67,8 @@ namespace Game.Tests
 			using (new GameServer())
 			{
 				OpenCards();
-				Assert.Equal(5, Net.myCardDeckTotalCnt);
-				Assert.Equal(new[] { 100001, 100002, 100003, 100004, 100005 }, Net.myCardDeck.Take(5).Select(c => c.id).OrderBy(i => i));
+				Assert.Equal(6, Net.myCardDeckTotalCnt);
+				Assert.Equal(new[] { 100001, 100002, 100003, 100004, 100005, 100006 }, Net.myCardDeck.Take(6).Select(c => c.id).OrderBy(i => i));
 				CardMaker card = Cards.cardMakerObj.GetComponent<CardMaker>();
 				CSMyCardDeck selected = Net.myCardDeck[Menu.currSelectIndex1];
 				Assert.Equal(selected.id.ToString(), Menu.currSelecCardID);
@@ -65,60 +93,104 @@ namespace Game.Tests
 			{
 				OpenCards();
 				CardMaker card = Cards.cardMakerObj.GetComponent<CardMaker>();
-				Cards.OnSortCardPanel1();
-				Engine.Run(2);
-				Object.FindObjectOfType<PopupCardSort>().OnClickSort2();
-				Engine.Run(10);
-				Assert.Equal(POPUP_NUMBER.NONE, Popups.popupNum);
-				Assert.Equal(new[] { 5, 4, 3, 2, 1 }, Net.myCardDeck.Take(5).Select(c => c.grade));
-				Assert.Equal("100002", Menu.currSelecCardID);
-				Assert.Equal(5, Stars(card));
+				SortCards(sort => sort.OnClickSort2());
+				Assert.Equal(new[] { 6, 5, 4, 3, 2, 1 }, Net.myCardDeck.Take(6).Select(c => c.grade));
+				Assert.Equal("100006", Menu.currSelecCardID);
+				Assert.Equal(6, Stars(card));
 
-				Cards.OnSortCardPanel1();
-				Engine.Run(2);
-				Object.FindObjectOfType<PopupCardSort>().OnClickSort1();
-				Engine.Run(10);
-				Assert.Equal(new[] { 1, 2, 3, 4, 5 }, Net.myCardDeck.Take(5).Select(c => c.grade));
+				SortCards(sort => sort.OnClickSort1());
+				Assert.Equal(new[] { 1, 2, 3, 4, 5, 6 }, Net.myCardDeck.Take(6).Select(c => c.grade));
 				Assert.Equal("100003", Menu.currSelecCardID);
 				Assert.Equal(1, Stars(card));
 			}
 		}
 
+		// The deck screen's auto setting puts the strongest five in the deck; its OK sends the deck to the server.
 		[Fact]
-		public void Scratch()
+		public void AChangedDeckIsSaved()
 		{
 			using (new GameServer())
 			{
 				OpenCards();
-				System.Console.WriteLine("DECK0 " + string.Join(",", Enumerable.Range(0, 5).Select(i => Net.myDeckInfo.characDeckID[0, i] + "/" + Net.myDeckInfo.characDeckSlot[0, i])));
+				Assert.Equal(new[] { 100001, 100002, 100003, 100004, 100005 }, Deck(0));
 				Cards.OnSelectCharacter();
 				Engine.Run(30);
 				Cards.OnClickAutoSetting();
 				Engine.Run(30);
-				System.Console.WriteLine("DECK1 " + string.Join(",", Enumerable.Range(0, 5).Select(i => Net.myDeckInfo.characDeckID[0, i] + "/" + Net.myDeckInfo.characDeckSlot[0, i])));
-				System.Console.WriteLine("NAMES " + string.Join(",", UI_CharacterInfo.deckSetCharacterObjName.Take(5)) + " MEM " + string.Join(",", Cards.memory_deckSetCharacterObj.Take(5)));
-				Cards.OnClickBack();
-				Engine.Run(5);
-				System.Console.WriteLine("POPUP " + Popups.popupNum + " " + string.Join(",", Popups.popupWindowRoot.GetComponentsInChildren<MonoBehaviour>().Select(m => m.GetType().Name)));
+				Assert.Contains(100006, Deck(0));
+				Assert.DoesNotContain(100003, Deck(0));
+
+				Cards.ClrSetDeck();
+				Assert.Equal("C_SET_TEAM_INFO", Net.currProtocol);
+				Assert.True(Engine.WaitUntil(() => Net.showPopupNum == 10, 5));
+				Assert.Contains(100006, Deck(0));
 			}
 		}
 
+		// Leaving the deck screen unchanged goes back to the card; leaving it changed warns, and leaving anyway puts the
+		// old deck back.
 		[Fact]
-		public void Scratch2()
+		public void LeavingAChangedDeckWarnsThenPutsTheOldDeckBack()
 		{
 			using (new GameServer())
 			{
 				OpenCards();
-				Cards.OnSortCardPanel1();
+				int[] saved = Deck(0);
+				Cards.OnSelectCharacter();
+				Engine.Run(30);
+				Cards.OnClickBack();
 				Engine.Run(2);
-				Object.FindObjectOfType<PopupCardSort>().OnClickSort2();
+				Assert.Equal(POPUP_NUMBER.NONE, Popups.popupNum);
+				Assert.Null(Cards);
+				Assert.True(Engine.RunUntil(() => Cards != null, 3));
 				Engine.Run(10);
+
+				Cards.OnSelectCharacter();
+				Engine.Run(30);
+				Cards.OnClickAutoSetting();
+				Engine.Run(30);
+				Assert.NotEqual(saved, Deck(0));
+				Cards.OnClickBack();
+				Engine.Run(2);
+				Assert.Equal(POPUP_NUMBER.WARNING_UNSAVE_DECK, Popups.popupNum);
+				Object.FindObjectOfType<PopupWarningUnsave>().OnClickOK();
+				Engine.Run(2);
+				Assert.Equal(saved, Deck(0));
+				Assert.Equal(POPUP_NUMBER.NONE, Popups.popupNum);
+			}
+		}
+
+		// Waking (grade 3 and up) needs the stone of the card's kind and grade: with it the page counts it, without it
+		// a touch on the stone shows where it is found.
+		[Fact]
+		public void WakingWithoutTheStoneShowsTheStoneNotice()
+		{
+			using (new GameServer())
+			{
+				OpenCards();
+				Menu.currSelectIndex1 = System.Array.FindIndex(Net.myCardDeck, c => c != null && c.id == 100001);
 				Cards.OnClickEvolu();
-				Engine.Run(10);
-				System.Console.WriteLine("EVOL " + Menu.evoluSelectType + " stone:" + Cards.materialSpr2.spriteName + " cnt:" + Net.materialStoneCount + " " + Cards.stoneCountLbl.text + " inf:" + Cards.materialInfLbl.text);
+				CloseTipTalk();
+				Assert.Equal(1, Menu.evoluSelectType);
+				Assert.Equal("500001", Cards.materialSpr2.spriteName);
+				Assert.Equal("3/1", Cards.stoneCountLbl.text);
 				Cards.OnClickMaterialIcon();
+				Engine.Run(2);
+				Assert.Equal(POPUP_NUMBER.NONE, Popups.popupNum);
+				Cards.OnInitReturn();
+				Engine.Run(10);
+
+				SortCards(sort => sort.OnClickSort2());
+				Cards.OnClickEvolu();
 				Engine.Run(5);
-				System.Console.WriteLine("POPUP " + Popups.popupNum + " " + string.Join(",", Popups.popupWindowRoot.GetComponentsInChildren<MonoBehaviour>().Select(m => m.GetType().Name)) + " " + string.Join(",", Popups.popupWindowRoot.GetComponentsInChildren<UILabel>().Select(l => l.text)));
+				Assert.Equal("500052", Cards.materialSpr2.spriteName);
+				Assert.Equal(0, Net.materialStoneCount);
+				Cards.OnClickMaterialIcon();
+				Engine.Run(2);
+				Assert.Equal(POPUP_NUMBER.NO_WAKE_STONE, Popups.popupNum);
+				PopupEvolveStoneNotice notice = Object.FindObjectOfType<PopupEvolveStoneNotice>();
+				Assert.Equal(500052, notice.evolveStoneID);
+				Assert.Equal("覚醒石(★6)", notice.nameLbl.text);
 			}
 		}
 	}
