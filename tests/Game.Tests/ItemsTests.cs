@@ -1,0 +1,117 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class ItemsTests
+	{
+		static MainMenuManager Menu { get { return MonoSingleton<MainMenuManager>.instance; } }
+		static NetServiceMgr Net { get { return MonoSingleton<NetServiceMgr>.instance; } }
+		static PopupWinManager Popups { get { return MonoSingleton<PopupWinManager>.instance; } }
+		static UI_SubMenu1_2 Items { get { return Object.FindObjectOfType<UI_SubMenu1_2>(); } }
+
+		// The item inventory from the main menu's side menu, its list made.
+		static void OpenItems()
+		{
+			CardsTests.MainMenuReady();
+			Object.FindObjectOfType<UI_MainMenu>().OnSubMenu1_2_Click();
+			Engine.Run(2);
+			// The inventory asked again goes on through the rest of the lobby's requests.
+			Assert.NotEqual("C_GUILD_WORKER_STATE_RET", Net.currProtocol);
+			Assert.True(Engine.WaitUntil(() => Net.currProtocol == "C_GUILD_WORKER_STATE_RET", 10));
+			CardsTests.CloseTipTalk();
+			Assert.True(Engine.RunUntil(() => Rows().Length == Net.itemInvenCount && Net.itemInvenCount > 0, 3));
+			Engine.Run(10);
+		}
+
+		static ItemInvenListItem[] Rows()
+		{
+			return Items.listPanel.GetComponentsInChildren<ItemInvenListItem>().OrderBy(r => int.Parse(r.name)).ToArray();
+		}
+
+		// Sale mode, auto select (every item up to grade 3), sell: each item goes in its own request, then the list is
+		// asked again and the gold of the last answer shows.
+		[Fact]
+		public void SellingTheSelectedItemsShowsTheGoldOfTheAnswer()
+		{
+			using (new GameServer())
+			{
+				OpenItems();
+				UILabel gold = Engine.Find<UILabel>("goldLbl");
+				Assert.Equal("51000", gold.text);
+				Assert.Equal(new[] { 211001, 311001, 212001 }, Rows().Select(r => int.Parse(r.itemIconSpr.spriteName)));
+
+				Items.SellectItemSell();
+				Items.OnClickAutoSelect();
+				Engine.Run(10);
+				Assert.Equal(3, Items.sellItemList.Count);
+				Assert.Equal(500, Items.TotalItemPrice);
+				Items.OkSellItem();
+				Engine.Run(2);
+				Assert.Equal(POPUP_NUMBER.SELECTITEM_SELL, Popups.popupNum);
+				Object.FindObjectOfType<PopupYesNo>().OnClickYes();
+				Assert.True(Engine.WaitUntil(() => Popups.popupNum == POPUP_NUMBER.SELL_OK, 5));
+				Assert.Equal(0, Net.sellItemCount);
+				Engine.Run(5);
+				Assert.Equal("51200", gold.text);
+			}
+		}
+
+		// The tabs show each inventory (equipment, consumables, materials), with the count of each; the filter and the
+		// other tab are not made yet; selling with nothing selected does nothing.
+		[Fact]
+		public void TabsFilterTheInventories()
+		{
+			using (new GameServer())
+			{
+				OpenItems();
+				Assert.EndsWith("3/50", Items.itemCountLbl.text);
+				Items.OnClickExpendInven();
+				Engine.Run(5);
+				Assert.Equal(new[] { "5", "2" }, Rows().Select(r => r.countLbl.text));
+				Assert.Equal("tab_02_focus", Items.tabBtnSpr[1].spriteName);
+				Items.OnClickMaterialInven();
+				Engine.Run(5);
+				Assert.Equal(new[] { "500001", "500002" }, Rows().Select(r => r.itemIconSpr.spriteName));
+				Assert.EndsWith("2/" + Net.MAX_ETC_ITEM_BAG, Items.itemCountLbl.text);
+				Items.OnClickItemInven();
+				Engine.Run(5);
+				Assert.Equal(3, Rows().Length);
+
+				Items.SellectItemSell();
+				Items.OkSellItem();
+				Engine.Run(2);
+				Assert.Equal(POPUP_NUMBER.NONE, Popups.popupNum);
+
+				Items.OnClickItemFilter();
+				Engine.Run(2);
+				Assert.Equal(POPUP_NUMBER.DEVELOP, Popups.popupNum);
+				Assert.Equal(Popups.GetPopupContext("DEVELOP"), Object.FindObjectOfType<PopupNotice>().textLbl.text);
+			}
+		}
+
+		// The sort popup orders the equipment by code, grade or corps, both ways.
+		[Fact]
+		public void SortOrdersTheEquipment()
+		{
+			using (new GameServer())
+			{
+				OpenItems();
+				Items.OnSortItemPanel();
+				Engine.Run(2);
+				Object.FindObjectOfType<PopupItemSort>().OnClickSort2();
+				Engine.Run(5);
+				Assert.Equal(POPUP_NUMBER.NONE, Popups.popupNum);
+				Assert.Equal(new[] { 311001, 212001, 211001 }, Net.itemInven.Select(i => i.itemcode));
+				Assert.Equal(new[] { "311001", "212001", "211001" }, Rows().Select(r => r.itemIconSpr.spriteName));
+
+				Items.OnSortItemPanel();
+				Engine.Run(2);
+				Object.FindObjectOfType<PopupItemSort>().OnClickSort4();
+				Engine.Run(5);
+				Assert.Equal(2, Net.itemInven[0].grade);
+			}
+		}
+	}
+}
