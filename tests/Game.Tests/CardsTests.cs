@@ -193,5 +193,42 @@ namespace Game.Tests
 				Assert.Equal("覚醒石(★6)", notice.nameLbl.text);
 			}
 		}
+
+		// The album lists every card (those met counted), sorts both ways; a card's info page names it, a press on a skill
+		// shows the skill's text until released, and its profile opens.
+		[Fact]
+		public void AlbumShowsACardsInfoSkillsAndProfile()
+		{
+			using (new GameServer())
+			{
+				OpenCards();
+				Cards.OnClickCharacPhoto();
+				CloseTipTalk();
+				Assert.Equal("5/20", Cards.infoCountLbl.text);
+				Assert.Equal(100001, Net.cardInfo[0].id);
+				Cards.OnClickCharacPhotoInfo(0);
+				Engine.Run(10);
+				Assert.Equal("戦姫01", Cards.characValueLbl[0].text);
+				Assert.Equal("sk101", Cards.frontSkillSpr[0].spriteName);
+				Cards.OnPressFrontSkill1();
+				Assert.True(Cards.pressItemInfo.activeSelf);
+				Assert.Equal("[00a100]突撃1[-]\n[000000]敵一体に大ダメージ。[-]", Cards.pressItemLbl.text);
+				Cards.OnReleaseTouchInfo();
+				Assert.False(Cards.pressItemInfo.activeSelf);
+
+				Cards.OnClickDetailInfCharac();
+				Engine.Run(3);
+				Assert.Equal(POPUP_NUMBER.CARD_PROFILE, Popups.popupNum);
+				Assert.Equal("戦姫01号", Object.FindObjectOfType<PopupCardProfile>().characterNameLabel.text);
+				Object.FindObjectOfType<PopupCardProfile>().OnClickClose();
+
+				Cards.OnSortCharacPhoto();
+				Engine.Run(2);
+				Object.FindObjectOfType<PopupAlbumSort>().OnClickSort2();
+				Engine.Run(5);
+				Assert.Equal(POPUP_NUMBER.NONE, Popups.popupNum);
+				Assert.Equal(100020, Net.cardInfo[0].id);
+			}
+		}
 	}
 }
