@@ -230,5 +230,26 @@ namespace Game.Tests
 				Assert.Equal(100020, Net.cardInfo[0].id);
 			}
 		}
+
+		[Fact]
+		public void Scratch4()
+		{
+			using (new GameServer())
+			{
+				OpenCards();
+				Cards.OnClickChGoHome();
+				CloseTipTalk();
+				System.Console.WriteLine("GH " + Cards.infoCountLbl4.text + " " + Cards.showPointLbl4.text + " pn:" + Popups.popupNum);
+				Cards.OkGrade3SelecGoHome();
+				Engine.Run(3);
+				System.Console.WriteLine("GH2 " + Net.selecGoHomeCnt + " " + Cards.getPointLbl4.text + " " + string.Join(",", Net.cardGoHomeSlots));
+				Cards.OkChGoHome();
+				Engine.Run(3);
+				System.Console.WriteLine("GH3 " + Popups.popupNum + " " + Object.FindObjectOfType<PopupYesNo>().textLbl.text);
+				Object.FindObjectOfType<PopupYesNo>().OnClickYes();
+				Engine.WaitUntil(() => Popups.popupNum == POPUP_NUMBER.OK_GOHOME, 5);
+				System.Console.WriteLine("GH4 " + Popups.popupNum + " " + Popups.popupContext + " " + Net.myCardDeckTotalCnt + " " + Cards.showPointLbl4.text + " " + Cards.infoCountLbl4.text);
+			}
+		}
 	}
 }
