@@ -14,26 +14,20 @@ namespace Game.Tests
 		// Logs on, takes the login bonus and closes its notice: the main menu waits for a touch.
 		internal static void MainMenuReady()
 		{
-			StartTests.LogOnToMainMenu();
-			Object.FindObjectOfType<PopupLoginBonus>().OnClickRecieveBonus();
-			Engine.Run(2);
-			Object.FindObjectOfType<Popup_OK>().OnClickYes();
-			Engine.Run(2);
+			TalkTests.MainMenu();
 			Assert.Equal(POPUP_NUMBER.NONE, Popups.popupNum);
 		}
 
-		// A menu's first visit opens its tip talk: touches close it.
+		// A page's first visit opens its tip talk: touches close it.
 		internal static void CloseTipTalk()
 		{
-			Engine.Run(5);
+			Engine.RunUntil(() => Popups.popupNum == POPUP_NUMBER.INFORM_MODE, 1);
 			for (int i = 0; i < 6 && Popups.popupNum == POPUP_NUMBER.INFORM_MODE; i++)
 			{
 				Engine.Run(40);
-				Input.SetKey(KeyCode.Mouse0, true);
-				Engine.Run(2);
-				Input.SetKey(KeyCode.Mouse0, false);
-				Engine.Run(2);
+				TalkTests.Touch();
 			}
+			Assert.Equal(POPUP_NUMBER.NONE, Popups.popupNum);
 		}
 
 		// The cards menu from the main menu's bottom button 2.
@@ -42,7 +36,6 @@ namespace Game.Tests
 			MainMenuReady();
 			Object.FindObjectOfType<UI_MainMenu>().Goforeplay();
 			Assert.True(Engine.RunUntil(() => Cards != null, 3));
-			CloseTipTalk();
 			Engine.Run(10);
 		}
 
@@ -67,8 +60,8 @@ namespace Game.Tests
 			using (new GameServer())
 			{
 				OpenCards();
-				Assert.Equal(6, Net.myCardDeckTotalCnt);
-				Assert.Equal(new[] { 100001, 100002, 100003, 100004, 100005, 100006 }, Net.myCardDeck.Take(6).Select(c => c.id).OrderBy(i => i));
+				Assert.Equal(8, Net.myCardDeckTotalCnt);
+				Assert.Equal(new[] { 100001, 100002, 100003, 100003, 100004, 100005, 100006, 100007 }, Net.myCardDeck.Take(8).Select(c => c.id).OrderBy(i => i));
 				CardMaker card = Cards.cardMakerObj.GetComponent<CardMaker>();
 				CSMyCardDeck selected = Net.myCardDeck[Menu.currSelectIndex1];
 				Assert.Equal(selected.id.ToString(), Menu.currSelecCardID);
@@ -94,18 +87,19 @@ namespace Game.Tests
 				OpenCards();
 				CardMaker card = Cards.cardMakerObj.GetComponent<CardMaker>();
 				SortCards(sort => sort.OnClickSort2());
-				Assert.Equal(new[] { 6, 5, 4, 3, 2, 1 }, Net.myCardDeck.Take(6).Select(c => c.grade));
+				Assert.Equal(new[] { 6, 5, 4, 3, 2, 2, 1, 1 }, Net.myCardDeck.Take(8).Select(c => c.grade));
 				Assert.Equal("100006", Menu.currSelecCardID);
 				Assert.Equal(6, Stars(card));
 
 				SortCards(sort => sort.OnClickSort1());
-				Assert.Equal(new[] { 1, 2, 3, 4, 5, 6 }, Net.myCardDeck.Take(6).Select(c => c.grade));
+				Assert.Equal(new[] { 1, 1, 2, 2, 3, 4, 5, 6 }, Net.myCardDeck.Take(8).Select(c => c.grade));
 				Assert.Equal("100003", Menu.currSelecCardID);
 				Assert.Equal(1, Stars(card));
 			}
 		}
 
-		// The deck screen's auto setting puts the strongest five in the deck; its OK sends the deck to the server.
+		// The deck screen's auto setting puts the strongest five free cards in the deck (those on patrol are not free);
+		// its OK sends the deck to the server.
 		[Fact]
 		public void AChangedDeckIsSaved()
 		{
@@ -117,8 +111,7 @@ namespace Game.Tests
 				Engine.Run(30);
 				Cards.OnClickAutoSetting();
 				Engine.Run(30);
-				Assert.Contains(100006, Deck(0));
-				Assert.DoesNotContain(100003, Deck(0));
+				Assert.Equal(new[] { 100003, 100004, 100005, 100006, 100007 }, Deck(0).OrderBy(i => i));
 
 				Cards.ClrSetDeck();
 				Assert.Equal("C_SET_TEAM_INFO", Net.currProtocol);
@@ -160,8 +153,8 @@ namespace Game.Tests
 			}
 		}
 
-		// Waking (grade 3 and up) needs the stone of the card's kind and grade: with it the page counts it, without it
-		// a touch on the stone shows where it is found.
+		// Evolution and waking: a card on patrol cannot enter; waking (grade 3 and up) needs the stone of the card's kind
+		// and grade, and a touch on a missing stone shows where it is found.
 		[Fact]
 		public void WakingWithoutTheStoneShowsTheStoneNotice()
 		{
@@ -170,20 +163,18 @@ namespace Game.Tests
 				OpenCards();
 				Menu.currSelectIndex1 = System.Array.FindIndex(Net.myCardDeck, c => c != null && c.id == 100001);
 				Cards.OnClickEvolu();
-				CloseTipTalk();
-				Assert.Equal(1, Menu.evoluSelectType);
-				Assert.Equal("500001", Cards.materialSpr2.spriteName);
-				Assert.Equal("3/1", Cards.stoneCountLbl.text);
-				Cards.OnClickMaterialIcon();
 				Engine.Run(2);
+				Assert.Equal(POPUP_NUMBER.DISCOVER_CARD, Popups.popupNum);
+				TalkTests.Touch();
+				Engine.Run(30);
 				Assert.Equal(POPUP_NUMBER.NONE, Popups.popupNum);
-				Cards.OnInitReturn();
-				Engine.Run(10);
 
 				SortCards(sort => sort.OnClickSort2());
 				Cards.OnClickEvolu();
-				Engine.Run(5);
+				CloseTipTalk();
+				Assert.Equal(1, Menu.evoluSelectType);
 				Assert.Equal("500052", Cards.materialSpr2.spriteName);
+				Assert.Equal("覚醒石(★6)", Cards.materialInfLbl.text);
 				Assert.Equal(0, Net.materialStoneCount);
 				Cards.OnClickMaterialIcon();
 				Engine.Run(2);
@@ -231,24 +222,30 @@ namespace Game.Tests
 			}
 		}
 
+		// Going home: the grade-3-and-below cards outside the deck are picked, each is sent home in turn, the card leaves
+		// the list and the points of the answer show.
 		[Fact]
-		public void Scratch4()
+		public void SendingCardsHomeRaisesThePoints()
 		{
 			using (new GameServer())
 			{
 				OpenCards();
 				Cards.OnClickChGoHome();
 				CloseTipTalk();
-				System.Console.WriteLine("GH " + Cards.infoCountLbl4.text + " " + Cards.showPointLbl4.text + " pn:" + Popups.popupNum);
+				Assert.Equal("8/50", Cards.infoCountLbl4.text);
 				Cards.OkGrade3SelecGoHome();
 				Engine.Run(3);
-				System.Console.WriteLine("GH2 " + Net.selecGoHomeCnt + " " + Cards.getPointLbl4.text + " " + string.Join(",", Net.cardGoHomeSlots));
+				Assert.Equal(new[] { 7, 8 }, Net.cardGoHomeSlots.Where(s => s > 0).OrderBy(s => s));
+				Assert.Equal(" +880", Cards.getPointLbl4.text);
 				Cards.OkChGoHome();
 				Engine.Run(3);
-				System.Console.WriteLine("GH3 " + Popups.popupNum + " " + Object.FindObjectOfType<PopupYesNo>().textLbl.text);
+				Assert.Equal(POPUP_NUMBER.GOHOME_YES, Popups.popupNum);
 				Object.FindObjectOfType<PopupYesNo>().OnClickYes();
-				Engine.WaitUntil(() => Popups.popupNum == POPUP_NUMBER.OK_GOHOME, 5);
-				System.Console.WriteLine("GH4 " + Popups.popupNum + " " + Popups.popupContext + " " + Net.myCardDeckTotalCnt + " " + Cards.showPointLbl4.text + " " + Cards.infoCountLbl4.text);
+				Assert.True(Engine.WaitUntil(() => Popups.popupNum == POPUP_NUMBER.OK_GOHOME, 5));
+				Assert.EndsWith(" +880", Popups.popupContext);
+				Assert.Equal(6, Net.myCardDeckTotalCnt);
+				Assert.Equal("6/50", Cards.infoCountLbl4.text);
+				Assert.EndsWith("3100", Cards.showPointLbl4.text);
 			}
 		}
 	}

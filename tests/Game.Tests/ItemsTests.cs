@@ -16,11 +16,10 @@ namespace Game.Tests
 		{
 			CardsTests.MainMenuReady();
 			Object.FindObjectOfType<UI_MainMenu>().OnSubMenu1_2_Click();
-			Engine.Run(2);
+			CardsTests.CloseTipTalk();
 			// The inventory asked again goes on through the rest of the lobby's requests.
 			Assert.NotEqual("C_GUILD_WORKER_STATE_RET", Net.currProtocol);
 			Assert.True(Engine.WaitUntil(() => Net.currProtocol == "C_GUILD_WORKER_STATE_RET", 10));
-			CardsTests.CloseTipTalk();
 			Assert.True(Engine.RunUntil(() => Rows().Length == Net.itemInvenCount && Net.itemInvenCount > 0, 3));
 			Engine.Run(10);
 		}
