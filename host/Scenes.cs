@@ -86,6 +86,7 @@ namespace Host
 			mgr.charIconObj = Items<GameObject>(mgr, "charIconObj", 3);
 			mgr.bottomIcon = Items<GameObject>(mgr, "bottomIcon", 5);
 			mgr.bottomMenuFocus = Items<GameObject>(mgr, "bottomMenuFocus", 5, typeof(UISprite));
+			mgr.charIconObj = Items<GameObject>(mgr, "charIconObj", 3);
 			EngineLoop.Fill(mgr);
 
 			// The touch cursor: a particle spawned where the screen is pressed.

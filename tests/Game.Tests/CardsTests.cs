@@ -9,29 +9,243 @@ namespace Game.Tests
 		static MainMenuManager Menu { get { return MonoSingleton<MainMenuManager>.instance; } }
 		static NetServiceMgr Net { get { return MonoSingleton<NetServiceMgr>.instance; } }
 		static PopupWinManager Popups { get { return MonoSingleton<PopupWinManager>.instance; } }
+		static UI_CharacterInfo Cards { get { return Object.FindObjectOfType<UI_CharacterInfo>(); } }
 
 		// Logs on, takes the login bonus and closes its notice: the main menu waits for a touch.
 		internal static void MainMenuReady()
 		{
-			StartTests.LogOnToMainMenu();
-			Object.FindObjectOfType<PopupLoginBonus>().OnClickRecieveBonus();
-			Engine.Run(2);
-			Object.FindObjectOfType<Popup_OK>().OnClickYes();
-			Engine.Run(2);
+			TalkTests.MainMenu();
 			Assert.Equal(POPUP_NUMBER.NONE, Popups.popupNum);
 		}
 
+		// A page's first visit opens its tip talk: touches close it.
+		internal static void CloseTipTalk()
+		{
+			Engine.RunUntil(() => Popups.popupNum == POPUP_NUMBER.INFORM_MODE, 1);
+			for (int i = 0; i < 6 && Popups.popupNum == POPUP_NUMBER.INFORM_MODE; i++)
+			{
+				Engine.Run(40);
+				TalkTests.Touch();
+			}
+			Assert.Equal(POPUP_NUMBER.NONE, Popups.popupNum);
+		}
+
+		// The cards menu from the main menu's bottom button 2.
+		static void OpenCards()
+		{
+			MainMenuReady();
+			Object.FindObjectOfType<UI_MainMenu>().Goforeplay();
+			Assert.True(Engine.RunUntil(() => Cards != null, 3));
+			Engine.Run(10);
+		}
+
+		// The sort popup of the cards menu, one order chosen.
+		static void SortCards(System.Action<PopupCardSort> order)
+		{
+			Cards.OnSortCardPanel1();
+			Engine.Run(2);
+			order(Object.FindObjectOfType<PopupCardSort>());
+			Engine.Run(10);
+			Assert.Equal(POPUP_NUMBER.NONE, Popups.popupNum);
+		}
+
+		// The stars that the card drawn by CardMaker shows.
+		static int Stars(CardMaker card) { return card.grade.Count(g => g.activeSelf); }
+
+		static int[] Deck(int deck) { return Enumerable.Range(0, 5).Select(i => Net.myDeckInfo.characDeckID[deck, i]).ToArray(); }
+
 		[Fact]
-		public void Scratch()
+		public void CardListHoldsTheServersCardsAndTheDetailShowsTheSelectedOne()
 		{
 			using (new GameServer())
 			{
-				MainMenuReady();
-				Menu.ChangeMenuState(Menu.currMenuState, MAIN_MENU.CHARACTER_INFO, false, true);
-				Engine.WaitUntil(() => false, 2);
-				Object.FindObjectOfType<CardMaker>().OnClickCharacDetail();
-				Engine.WaitUntil(() => false, 2);
-				foreach (GameObject g in Object.FindObjectsOfType<GameObject>()) if (g.transform.root.name == "UI_CharacInfo" || g.transform.root.name == "PopupWinManager") System.Console.WriteLine(g.name + " " + string.Join(",", g.GetComponents<Component>().Select(c => c.GetType().Name + (c is UILabel ? "=" + ((UILabel)c).text : ""))));
+				OpenCards();
+				Assert.Equal(8, Net.myCardDeckTotalCnt);
+				Assert.Equal(new[] { 100001, 100002, 100003, 100003, 100004, 100005, 100006, 100007 }, Net.myCardDeck.Take(8).Select(c => c.id).OrderBy(i => i));
+				CardMaker card = Cards.cardMakerObj.GetComponent<CardMaker>();
+				CSMyCardDeck selected = Net.myCardDeck[Menu.currSelectIndex1];
+				Assert.Equal(selected.id.ToString(), Menu.currSelecCardID);
+				Assert.Equal(selected.grade, Stars(card));
+
+				card.OnClickCharacDetail();
+				Engine.Run(30);
+				CardFullInfo detail = Object.FindObjectOfType<CardFullInfo>();
+				Assert.Equal(POPUP_NUMBER.CARD_DETAIL, Popups.popupNum);
+				Assert.Equal(selected.id.ToString(), Popups.cardFullInf.ID);
+				SysDataMgr data = MonoSingleton<SysDataMgr>.instance;
+				Assert.Equal(data.GetCharacHp(Menu.currSelecCardID, selected.level).ToString(), detail.statusLbl[0].text);
+				Assert.Equal(data.GetCharacAtk(Menu.currSelecCardID, selected.level).ToString(), detail.statusLbl[1].text);
+				Assert.Equal(selected.grade, detail.gradeObj.Count(g => g.activeSelf));
+			}
+		}
+
+		[Fact]
+		public void CardSortsByRarityBothWays()
+		{
+			using (new GameServer())
+			{
+				OpenCards();
+				CardMaker card = Cards.cardMakerObj.GetComponent<CardMaker>();
+				SortCards(sort => sort.OnClickSort2());
+				Assert.Equal(new[] { 6, 5, 4, 3, 2, 2, 1, 1 }, Net.myCardDeck.Take(8).Select(c => c.grade));
+				Assert.Equal("100006", Menu.currSelecCardID);
+				Assert.Equal(6, Stars(card));
+
+				SortCards(sort => sort.OnClickSort1());
+				Assert.Equal(new[] { 1, 1, 2, 2, 3, 4, 5, 6 }, Net.myCardDeck.Take(8).Select(c => c.grade));
+				Assert.Equal("100003", Menu.currSelecCardID);
+				Assert.Equal(1, Stars(card));
+			}
+		}
+
+		// The deck screen's auto setting puts the strongest five free cards in the deck (those on patrol are not free);
+		// its OK sends the deck to the server.
+		[Fact]
+		public void AChangedDeckIsSaved()
+		{
+			using (new GameServer())
+			{
+				OpenCards();
+				Assert.Equal(new[] { 100001, 100002, 100003, 100004, 100005 }, Deck(0));
+				Cards.OnSelectCharacter();
+				Engine.Run(30);
+				Cards.OnClickAutoSetting();
+				Engine.Run(30);
+				Assert.Equal(new[] { 100003, 100004, 100005, 100006, 100007 }, Deck(0).OrderBy(i => i));
+
+				Cards.ClrSetDeck();
+				Assert.Equal("C_SET_TEAM_INFO", Net.currProtocol);
+				Assert.True(Engine.WaitUntil(() => Net.showPopupNum == 10, 5));
+				Assert.Contains(100006, Deck(0));
+			}
+		}
+
+		// Leaving the deck screen unchanged goes back to the card; leaving it changed warns, and leaving anyway puts the
+		// old deck back.
+		[Fact]
+		public void LeavingAChangedDeckWarnsThenPutsTheOldDeckBack()
+		{
+			using (new GameServer())
+			{
+				OpenCards();
+				int[] saved = Deck(0);
+				Cards.OnSelectCharacter();
+				Engine.Run(30);
+				Cards.OnClickBack();
+				Engine.Run(2);
+				Assert.Equal(POPUP_NUMBER.NONE, Popups.popupNum);
+				Assert.Null(Cards);
+				Assert.True(Engine.RunUntil(() => Cards != null, 3));
+				Engine.Run(10);
+
+				Cards.OnSelectCharacter();
+				Engine.Run(30);
+				Cards.OnClickAutoSetting();
+				Engine.Run(30);
+				Assert.NotEqual(saved, Deck(0));
+				Cards.OnClickBack();
+				Engine.Run(2);
+				Assert.Equal(POPUP_NUMBER.WARNING_UNSAVE_DECK, Popups.popupNum);
+				Object.FindObjectOfType<PopupWarningUnsave>().OnClickOK();
+				Engine.Run(2);
+				Assert.Equal(saved, Deck(0));
+				Assert.Equal(POPUP_NUMBER.NONE, Popups.popupNum);
+			}
+		}
+
+		// Evolution and waking: a card on patrol cannot enter; waking (grade 3 and up) needs the stone of the card's kind
+		// and grade, and a touch on a missing stone shows where it is found.
+		[Fact]
+		public void WakingWithoutTheStoneShowsTheStoneNotice()
+		{
+			using (new GameServer())
+			{
+				OpenCards();
+				Menu.currSelectIndex1 = System.Array.FindIndex(Net.myCardDeck, c => c != null && c.id == 100001);
+				Cards.OnClickEvolu();
+				Engine.Run(2);
+				Assert.Equal(POPUP_NUMBER.DISCOVER_CARD, Popups.popupNum);
+				TalkTests.Touch();
+				Engine.Run(30);
+				Assert.Equal(POPUP_NUMBER.NONE, Popups.popupNum);
+
+				SortCards(sort => sort.OnClickSort2());
+				Cards.OnClickEvolu();
+				CloseTipTalk();
+				Assert.Equal(1, Menu.evoluSelectType);
+				Assert.Equal("500052", Cards.materialSpr2.spriteName);
+				Assert.Equal("覚醒石(★6)", Cards.materialInfLbl.text);
+				Assert.Equal(0, Net.materialStoneCount);
+				Cards.OnClickMaterialIcon();
+				Engine.Run(2);
+				Assert.Equal(POPUP_NUMBER.NO_WAKE_STONE, Popups.popupNum);
+				PopupEvolveStoneNotice notice = Object.FindObjectOfType<PopupEvolveStoneNotice>();
+				Assert.Equal(500052, notice.evolveStoneID);
+				Assert.Equal("覚醒石(★6)", notice.nameLbl.text);
+			}
+		}
+
+		// The album lists every card (those met counted), sorts both ways; a card's info page names it, a press on a skill
+		// shows the skill's text until released, and its profile opens.
+		[Fact]
+		public void AlbumShowsACardsInfoSkillsAndProfile()
+		{
+			using (new GameServer())
+			{
+				OpenCards();
+				Cards.OnClickCharacPhoto();
+				CloseTipTalk();
+				Assert.Equal("5/20", Cards.infoCountLbl.text);
+				Assert.Equal(100001, Net.cardInfo[0].id);
+				Cards.OnClickCharacPhotoInfo(0);
+				Engine.Run(10);
+				Assert.Equal("戦姫01", Cards.characValueLbl[0].text);
+				Assert.Equal("sk101", Cards.frontSkillSpr[0].spriteName);
+				Cards.OnPressFrontSkill1();
+				Assert.True(Cards.pressItemInfo.activeSelf);
+				Assert.Equal("[00a100]突撃1[-]\n[000000]敵一体に大ダメージ。[-]", Cards.pressItemLbl.text);
+				Cards.OnReleaseTouchInfo();
+				Assert.False(Cards.pressItemInfo.activeSelf);
+
+				Cards.OnClickDetailInfCharac();
+				Engine.Run(3);
+				Assert.Equal(POPUP_NUMBER.CARD_PROFILE, Popups.popupNum);
+				Assert.Equal("戦姫01号", Object.FindObjectOfType<PopupCardProfile>().characterNameLabel.text);
+				Object.FindObjectOfType<PopupCardProfile>().OnClickClose();
+
+				Cards.OnSortCharacPhoto();
+				Engine.Run(2);
+				Object.FindObjectOfType<PopupAlbumSort>().OnClickSort2();
+				Engine.Run(5);
+				Assert.Equal(POPUP_NUMBER.NONE, Popups.popupNum);
+				Assert.Equal(100020, Net.cardInfo[0].id);
+			}
+		}
+
+		// Going home: the grade-3-and-below cards outside the deck are picked, each is sent home in turn, the card leaves
+		// the list and the points of the answer show.
+		[Fact]
+		public void SendingCardsHomeRaisesThePoints()
+		{
+			using (new GameServer())
+			{
+				OpenCards();
+				Cards.OnClickChGoHome();
+				CloseTipTalk();
+				Assert.Equal("8/50", Cards.infoCountLbl4.text);
+				Cards.OkGrade3SelecGoHome();
+				Engine.Run(3);
+				Assert.Equal(new[] { 7, 8 }, Net.cardGoHomeSlots.Where(s => s > 0).OrderBy(s => s));
+				Assert.Equal(" +880", Cards.getPointLbl4.text);
+				Cards.OkChGoHome();
+				Engine.Run(3);
+				Assert.Equal(POPUP_NUMBER.GOHOME_YES, Popups.popupNum);
+				Object.FindObjectOfType<PopupYesNo>().OnClickYes();
+				Assert.True(Engine.WaitUntil(() => Popups.popupNum == POPUP_NUMBER.OK_GOHOME, 5));
+				Assert.EndsWith(" +880", Popups.popupContext);
+				Assert.Equal(6, Net.myCardDeckTotalCnt);
+				Assert.Equal("6/50", Cards.infoCountLbl4.text);
+				Assert.EndsWith("3100", Cards.showPointLbl4.text);
 			}
 		}
 	}
