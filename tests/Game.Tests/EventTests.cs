@@ -9,39 +9,22 @@ namespace Game.Tests
 		static NetServiceMgr Net { get { return MonoSingleton<NetServiceMgr>.instance; } }
 		static PopupWinManager Popups { get { return MonoSingleton<PopupWinManager>.instance; } }
 
-		// Touches until a menu's first-visit tip talk (UI_ScenarioMod) has closed.
-		static void CloseTipTalk()
-		{
-			Engine.Run(5);
-			for (int i = 0; i < 60 && Popups.popupNum == POPUP_NUMBER.INFORM_MODE; i++)
-			{
-				Input.SetKey(KeyCode.Mouse0, true);
-				Engine.Run(3);
-				Input.SetKey(KeyCode.Mouse0, false);
-				Engine.Run(3);
-			}
-			Assert.NotEqual(POPUP_NUMBER.INFORM_MODE, Popups.popupNum);
-		}
-
-		// From the start to the events menu (bottom button 4), its tip talk closed.
+		// From the start to the events menu (bottom button 4).
 		static void OpenEvents()
 		{
-			StartTests.LogOnToMainMenu();
-			Engine.Run(30);
-			for (int i = 0; i < Popups.informInfoPopupView.Length; i++) Popups.informInfoPopupView[i] = 1;	// TEMP: until the talk mode is merged
-			try { Object.FindObjectOfType<UI_MainMenu>().GoPlan(); }
-			catch (System.NullReferenceException) { }	// TEMP: until the main menu's navigation is merged
-			CloseTipTalk();
+			MainMenuTests.ToCommandCenter();
+			Object.FindObjectOfType<UI_MainMenu>().GoPlan();
+			MainMenuTests.Settle();
 			Assert.True(Events.mainPageObj.activeSelf);
 			Assert.Equal(Net.myPVP_Rating.ToString(), Events.btnPVPRatingLbl.text);
 		}
 
-		// PvP: the record page, its tip talk closed.
+		// PvP: the record page.
 		static void OpenPvp()
 		{
 			Events.OnClickSubMenu1();
-			Assert.True(Engine.WaitUntil(() => Events.subPageObj1[0].activeSelf && Net.state != NET_STATE.SENDED, 10));
-			CloseTipTalk();
+			Assert.True(Engine.WaitUntil(() => Events.subPageObj1[0].activeSelf, 10));
+			MainMenuTests.Settle();
 		}
 
 		static string PopupText()
