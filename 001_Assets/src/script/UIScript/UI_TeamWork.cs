@@ -49,6 +49,7 @@ public class UI_TeamWork : MonoBehaviour
 
 		foreach (Transform child in listPanel.transform)
 		{
+			child.gameObject.SetActive(false);
 			child.parent = null;
 			Destroy(child.gameObject);
 		}
