@@ -43,6 +43,22 @@ namespace Game.Tests
 			Engine.Run(2);
 		}
 
+		// The answers of a player in a guild, as its master (stubs/gameserver/answers-guild.json differs from answers.json
+		// in these), with more answers given as "C_NAME": {...} pairs.
+		static string InGuild(string more = null)
+		{
+			return "{\"C_GUILD_LOAD_MGR_INFO\": {\"ret\": 1, \"inState\": 2, \"inDate\": 0, \"outDate\": 0, \"resetTime\": 0, \"mailTime\": 0, "
+				+ "\"base1\": 0, \"base2\": 0, \"base3\": 0, \"base4\": 0, \"base5\": 0, \"base6\": 0, \"base7\": 0}, "
+				+ "\"C_GUILD_SUPPORT_STATE\": {\"ret\": 1, \"cardSlot\": 2, \"card\": 100002, \"grade\": 3, \"lv\": 10, \"useCnt\": 3, \"setTime\": \"$now\", \"gainGold\": 600}"
+				+ (more == null ? "" : ", " + more) + "}";
+		}
+
+		// The invasion of a war under way (the semifinal), the player's guild in place 1 with one entry left.
+		const string WarUnderWay = "\"C_GUILDWAR_STATE\": {\"ret\": 1, \"waitState\": 2, \"warType\": 1, \"warState\": 2, \"warID\": 7, \"warSlot\": 1, "
+			+ "\"regTime\": \"$now\", \"semiTime\": \"$now\", \"finalTime\": \"$now\"}, \"C_GUILDWAR_MY_STATE\": {\"ret\": 1, \"entry\": 1, \"semiUse\": 0, \"finalUse\": 0}";
+
+		static UI_TeamWork RaidList { get { return Object.FindObjectOfType<UI_TeamWork>(); } }
+
 		[Fact]
 		public void PvpRankingShowsTheServersRowsAndTheStartLoadsTheBattle()
 		{
@@ -146,6 +162,85 @@ namespace Game.Tests
 				Assert.NotEqual(NET_STATE.SENDED, Net.state);
 				Assert.Equal(POPUP_NUMBER.NONE, Popups.popupNum);
 			}
+		}
+
+		[Fact]
+		public void RaidIsJoinedAndStartedAndAnEndedRaidShowsItsLog()
+		{
+			using (new GameServer(InGuild()))
+			{
+				OpenEvents();
+				Events.OnClickSubMenu2();
+				Assert.True(Engine.WaitUntil(() => RaidList != null && RaidList.listPanel.transform.childCount == 2, 10));
+				MainMenuTests.Settle();
+				UI_TeamWork list = RaidList;
+				TeamWorkBattleLog[] raids = list.listPanel.GetComponentsInChildren<TeamWorkBattleLog>();
+				Assert.Equal("Helper1", raids[0].LogTitleLabel.text);
+				Assert.Equal("Lv.15", raids[1].BossLevelLabel.text);
+
+				// The raids ended: the log of the first shows who fought, by damage.
+				list.OnClickTab3();
+				Engine.Run(2);
+				raids = list.listPanel.GetComponentsInChildren<TeamWorkBattleLog>();
+				Assert.Equal(2, raids.Length);
+				Assert.Equal("Commander", raids[0].LogTitleLabel.text);
+				raids[0].OnClickedSituation();
+				Assert.True(Engine.WaitUntil(() => Popups.popupNum == POPUP_NUMBER.RAID_LOG, 10));
+				Engine.Run(2);
+				AllBatLogItem[] fighters = Popups.popupWindowRoot.GetComponentsInChildren<AllBatLogItem>();
+				Assert.Equal(3, fighters.Length);
+				Assert.Equal("Helper1", fighters[0].nameLbl.text);
+				Assert.Equal("45000", fighters[0].pointLbl.text);
+				Assert.Equal("脱退者", fighters[2].nameLbl.text);
+				Object.FindObjectOfType<PopupAllBatLog>().OnClickClose();
+
+				// Joining a raid under way: its boss page, then the start asks and loads the joint battle.
+				list.OnClickTab1();
+				Engine.Run(2);
+				list.listPanel.GetComponentsInChildren<TeamWorkBattleLog>()[0].OnClickedJoinBattle();
+				Assert.True(Engine.WaitUntil(() => Events.subPageObj2[0].activeSelf, 10));
+				Assert.False(list.gameObject.activeSelf);
+				Assert.Equal("60000/100000", Events.bossHpLbl.text);
+				Assert.Equal("Lv.10", Events.bossLvLbl.text);
+				MainMenuTests.Settle();
+				Events.OnClick_RaidStart();
+				Assert.Equal(POPUP_NUMBER.CONFIRM_RAID_START, Popups.popupNum);
+				Popups.popupWindowRoot.GetComponentInChildren<PopupYesNo>().OnClickYes();
+				Assert.True(Engine.WaitUntil(() => Application.loadedLevelName == "4.Loading", 10));
+			}
+			Assert.Equal("6.GameScene2", MonoSingleton<SysDataMgr>.instance.nextSceneName);
+			Assert.Equal(BATTLE_MODE.RAID, MonoSingleton<SysDataMgr>.instance.battleMode);
+		}
+
+		[Fact]
+		public void InvasionMapShowsTheGuildsAndTheStartLoadsTheBattle()
+		{
+			using (new GameServer(InGuild(WarUnderWay)))
+			{
+				OpenEvents();
+				Events.OnClickSubMenu3();
+				Assert.True(Engine.WaitUntil(() => Events.subPageObj3[1].activeSelf, 10));
+				MainMenuTests.Settle();
+				Assert.True(Events.guildIcon1[2].gameObject.activeSelf);
+				Assert.False(Events.guildIcon1[3].gameObject.activeSelf);
+				Assert.True(Events.guildMyPlace1[0].activeSelf);
+
+				// A touch on the player's own building: the ranking of the war's guilds, by score.
+				MonoSingleton<SysDataMgr>.instance.eventTrigCickObjName = "Map1";
+				Events.OnClick_InvadeBuilding();
+				Assert.Equal(POPUP_NUMBER.INVADE_MY_RANKING, Popups.popupNum);
+				Engine.Run(2);
+				InvadeMyRankingItem[] guilds = Popups.popupWindowRoot.GetComponentsInChildren<InvadeMyRankingItem>();
+				Assert.Equal(3, guilds.Length);
+				Assert.Equal("Outriders", guilds[0].nameLbl.text);
+				Assert.Equal("520", guilds[2].pointLbl.text);
+				Object.FindObjectOfType<PopupInvadeMyRank>().OnClickClose();
+
+				Events.OnClick_StartInvade();
+				Assert.True(Engine.WaitUntil(() => Application.loadedLevelName == "4.Loading", 10));
+			}
+			Assert.Equal("5.GameScene", MonoSingleton<SysDataMgr>.instance.nextSceneName);
+			Assert.Equal(BATTLE_MODE.INVADE, MonoSingleton<SysDataMgr>.instance.battleMode);
 		}
 	}
 }
