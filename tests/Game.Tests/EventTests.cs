@@ -242,5 +242,80 @@ namespace Game.Tests
 			Assert.Equal("5.GameScene", MonoSingleton<SysDataMgr>.instance.nextSceneName);
 			Assert.Equal(BATTLE_MODE.INVADE, MonoSingleton<SysDataMgr>.instance.battleMode);
 		}
+
+		[Fact]
+		public void WithoutAGuildRaidsAndInvasionsRefuseAndDefenceWantsFifteenCards()
+		{
+			using (new GameServer())
+			{
+				OpenEvents();
+				Events.OnClickSubMenu2();
+				Assert.True(Engine.WaitUntil(() => Popups.popupNum == POPUP_NUMBER.NOT_ENTER_ALLBAT, 10));
+				Assert.Equal(Popups.GetPopupContext("NOT_ENTER_ALLBAT"), PopupText());
+				Touch();
+				Events.OnClickSubMenu3();
+				Assert.Equal(POPUP_NUMBER.NO_WAR_INFO, Popups.popupNum);
+				Touch();
+				Assert.True(Events.mainPageObj.activeSelf);
+
+				Events.OnClickSubMenu4();
+				Assert.True(Events.subPageObj4[0].activeSelf);
+				Assert.True(Events.warnBgSpr.gameObject.activeSelf);
+				Assert.False(Events.defRewardBtnObj.activeSelf);
+				Events.OnClick_InvadeShowInfo();
+				Assert.Equal(Popups.GetPopupContext("EVENT_HELP4"), PopupText());
+				Touch();
+				Events.OnClickDefen_Start();
+				Assert.Equal(POPUP_NUMBER.DEFEN_NO_CNT, Popups.popupNum);
+				Assert.NotEqual(NET_STATE.SENDED, Net.state);
+				Touch();
+				Events.OnClickDef_Reward();
+				Assert.Equal(POPUP_NUMBER.SEND_REWARD, Popups.popupNum);
+				Assert.False(Events.subPageObj4[0].activeSelf);
+				Assert.True(Events.mainPageObj.activeSelf);
+			}
+		}
+
+		[Fact]
+		public void InvasionPartySizeIsChosenAndStartsCheckTheDeckStaminaAndEntries()
+		{
+			using (new GameServer(InGuild()))
+			{
+				OpenEvents();
+				Events.OnClickSubMenu3();
+				Assert.True(Engine.WaitUntil(() => Events.subPageObj3[0].activeSelf, 10));
+				MainMenuTests.Settle();
+				Assert.Equal("tab_001_1", Events.tapBtnObj3[0].spriteName);
+				Events.OnCick_30Pati();
+				Assert.Equal("tab_002_1", Events.tapBtnObj3[1].spriteName);
+				Assert.Equal("tab_001", Events.tapBtnObj3[0].spriteName);
+				Events.OnClick_JoinPati();
+				Assert.Equal("C_GUILDWAR_REG", Net.currProtocol);
+				MainMenuTests.Settle();
+				Assert.True(Events.subPageObj3[0].activeSelf);
+
+				// No entry left in this war: the start refuses; a deck with an empty place: the team is asked for.
+				Events.OnClick_StartInvade();
+				Assert.Equal(POPUP_NUMBER.LIMIT_SEMI_CNT, Popups.popupNum);
+				Touch();
+				int deck = SetDeckSystem.setDeckNumber, id = Net.myDeckInfo.characDeckID[deck, 2], slot = Net.myDeckInfo.characDeckSlot[deck, 2];
+				Net.myDeckInfo.characDeckID[deck, 2] = 0;
+				Net.myDeckInfo.characDeckSlot[deck, 2] = 0;
+				Events.OnClick_StartInvade();
+				Assert.Equal(Popups.GetPopupContext("REQ_TEAM"), PopupText());
+				Touch();
+				Events.OnClick_RaidStart();
+				Assert.Equal(POPUP_NUMBER.REQ_TEAM, Popups.popupNum);
+				Touch();
+				Net.myDeckInfo.characDeckID[deck, 2] = id;
+				Net.myDeckInfo.characDeckSlot[deck, 2] = slot;
+
+				// A raid with too little stamina: the potion question.
+				Net.userData.curStm = 0;
+				Events.OnClick_RaidStart();
+				Assert.Equal(POPUP_NUMBER.NO_STAMINA, Popups.popupNum);
+				Assert.NotEqual(NET_STATE.SENDED, Net.state);
+			}
+		}
 	}
 }
