@@ -9,21 +9,35 @@ namespace Game.Tests
 		static NetServiceMgr Net { get { return MonoSingleton<NetServiceMgr>.instance; } }
 		static PopupWinManager Popups { get { return MonoSingleton<PopupWinManager>.instance; } }
 
-		// From the start to the events menu (bottom button 4).
+		// A menu's first-visit tip talk: touches close it.
+		static void CloseTipTalk()
+		{
+			Assert.True(Engine.RunUntil(() => Object.FindObjectOfType<UI_ScenarioMod>() != null, 2));
+			for (int i = 0; i < 10 && Popups.popupNum == POPUP_NUMBER.INFORM_MODE; i++)
+			{
+				Engine.Run(40);
+				TalkTests.Touch();
+			}
+			Assert.Equal(POPUP_NUMBER.NONE, Popups.popupNum);
+		}
+
+		// From the start to the events menu (bottom button 4), its tip talk closed.
 		static void OpenEvents()
 		{
-			MainMenuTests.ToCommandCenter();
+			TalkTests.MainMenu();
 			Object.FindObjectOfType<UI_MainMenu>().GoPlan();
+			CloseTipTalk();
 			MainMenuTests.Settle();
 			Assert.True(Events.mainPageObj.activeSelf);
 			Assert.Equal(Net.myPVP_Rating.ToString(), Events.btnPVPRatingLbl.text);
 		}
 
-		// PvP: the record page.
+		// PvP: the record page, its tip talk closed.
 		static void OpenPvp()
 		{
 			Events.OnClickSubMenu1();
 			Assert.True(Engine.WaitUntil(() => Events.subPageObj1[0].activeSelf, 10));
+			CloseTipTalk();
 			MainMenuTests.Settle();
 		}
 
@@ -220,6 +234,7 @@ namespace Game.Tests
 				OpenEvents();
 				Events.OnClickSubMenu3();
 				Assert.True(Engine.WaitUntil(() => Events.subPageObj3[1].activeSelf, 10));
+				CloseTipTalk();
 				MainMenuTests.Settle();
 				Assert.True(Events.guildIcon1[2].gameObject.activeSelf);
 				Assert.False(Events.guildIcon1[3].gameObject.activeSelf);
@@ -260,11 +275,13 @@ namespace Game.Tests
 
 				Events.OnClickSubMenu4();
 				Assert.True(Events.subPageObj4[0].activeSelf);
+				CloseTipTalk();
 				Assert.True(Events.warnBgSpr.gameObject.activeSelf);
 				Assert.False(Events.defRewardBtnObj.activeSelf);
 				Events.OnClick_InvadeShowInfo();
 				Assert.Equal(Popups.GetPopupContext("EVENT_HELP4"), PopupText());
-				Touch();
+				Popups.popupWindowRoot.GetComponentInChildren<PopupClose>().OnClickClose();
+				Engine.Run(2);
 				Events.OnClickDefen_Start();
 				Assert.Equal(POPUP_NUMBER.DEFEN_NO_CNT, Popups.popupNum);
 				Assert.NotEqual(NET_STATE.SENDED, Net.state);
@@ -284,6 +301,7 @@ namespace Game.Tests
 				OpenEvents();
 				Events.OnClickSubMenu3();
 				Assert.True(Engine.WaitUntil(() => Events.subPageObj3[0].activeSelf, 10));
+				CloseTipTalk();
 				MainMenuTests.Settle();
 				Assert.Equal("tab_001_1", Events.tapBtnObj3[0].spriteName);
 				Events.OnCick_30Pati();
