@@ -56,11 +56,13 @@ namespace Host
 			menu.BlindBtnObj = Items<GameObject>(menu, "BlindBtnObj", 2);
 			menu.mainMenuBtnObj = Items<GameObject>(menu, "mainMenuBtnObj", 6);
 			menu.rightSubMenuRoot = Items<GameObject>(menu, "rightSubMenuRoot", 5);
-			menu.characTouchBox = Items<GameObject>(menu, "characTouchBox", 1);
+			menu.characTouchBox = Items<GameObject>(menu, "characTouchBox", 2);
 			menu.ExMark = Items<GameObject>(menu, "ExMark", 1);
+			menu.topMenuBtn = Items<GameObject>(menu, "topMenuBtn", 5);
 			menu.lobbyMat = new[] { new Material((Shader)null) };
 			// The sub pages (0: the missions) and the mission list with its two tabs.
 			menu.menuPageObj = Items<GameObject>(menu, "menuPageObj", 7);
+			foreach (GameObject page in menu.menuPageObj) page.SetActive(false);
 			menu.listPanel = Items<GameObject>(menu, "listPanel", 1, typeof(UITable), typeof(UIScrollView), typeof(InfiniteListPopulator));
 			menu.listPanel[0].GetComponent<InfiniteListPopulator>().itemPrefab = Resources.Load<GameObject>("ListItem/MissionListItem");
 			menu.tabBtnSpr1 = Items<UISprite>(menu, "tabBtnSpr1", 2, typeof(UISprite));
@@ -72,7 +74,9 @@ namespace Host
 
 			GameObject mgrObj = new GameObject("_MainMenuMgr", typeof(MainMenuManager));
 			MainMenuManager mgr = mgrObj.GetComponent<MainMenuManager>();
+			mgr.mainMenuRootObj = menuObj;
 			mgr.topMenuRootObj = menu.topMenuRoot;
+			mgr.charIconObj = Items<GameObject>(mgr, "charIconObj", 3);
 			mgr.bottomIcon = Items<GameObject>(mgr, "bottomIcon", 5);
 			mgr.bottomMenuFocus = Items<GameObject>(mgr, "bottomMenuFocus", 5, typeof(UISprite));
 			EngineLoop.Fill(mgr);

@@ -22,7 +22,9 @@ namespace Game.Tests
 			LogOnAndTakeTheLoginBonus();
 			UI_MainMenu menu = Object.FindObjectOfType<UI_MainMenu>();
 			menu.OnSubMenu1_1_Click();
-			Assert.True(Engine.WaitUntil(() => menu.listPanel[0].transform.childCount == 8, 10));
+			Assert.True(Engine.WaitUntil(() => menu.menuPageObj[0].activeSelf, 10));
+			Engine.Run(2);
+			Assert.Equal(8, menu.listPanel[0].transform.childCount);
 			Engine.Run(2);
 			return menu;
 		}
@@ -93,7 +95,7 @@ namespace Game.Tests
 		[Fact]
 		public void TheTitleShowsTheServersNoticesAndOneIsRead()
 		{
-			using (new GameServer("notices.json"))
+			using (new GameServer(System.IO.File.ReadAllText(System.IO.Path.Combine(GameServer.RepoRoot(), "stubs", "gameserver", "notices.json"))))
 			{
 				StartTests.DownloadAndAnswerVoiceQuestion();
 				Assert.True(Engine.WaitUntil(() => Object.FindObjectOfType<PopupGameNotice>() != null, 20));

@@ -74,6 +74,10 @@ namespace Game.Tests
 			{
 				UI_SubMenu1_3 patrol = OpenPatrol();
 				Assert.True(Object.FindObjectOfType<UI_MainMenu>().newDiscoverMark.activeSelf);
+				Assert.True(patrol.completeObj[0].activeSelf);
+				Assert.False(patrol.completeObj[1].activeSelf);
+				Assert.Matches("^0[78]:[0-5][0-9]:[0-5][0-9]$", patrol.remainTimeArea[1].text);
+				Assert.False(patrol.remainTimeArea[3].gameObject.activeSelf);
 
 				// Under way: its end time and the cash that ends it now; "no" sends nothing.
 				TouchArea(patrol, 2);
