@@ -19,7 +19,7 @@
 //   - "body": {...} is sent encrypted as body (for handlers that call
 //     JsonDecrypt); the outer "ret" then copies body.ret.
 //   - "$req.NAME" is replaced by the request's field NAME, "$now" by the
-//     current time in Unix seconds.
+//     current time in Unix seconds ("$now-3600": an hour before).
 //   - a request with no entry is answered {"ret": 1}.
 //
 // Settings: GAME_SERVER_PORT (default 8880), GAME_SERVER_ANSWERS (another
@@ -124,7 +124,7 @@ function fill(value, req) {
 		for (const k of Object.keys(value)) out[k] = fill(value[k], req);
 		return out;
 	}
-	if (value === '$now') return Math.floor(Date.now() / 1000);
+	if (typeof value === 'string' && value.startsWith('$now')) return Math.floor(Date.now() / 1000) + Number(value.slice(4) || 0);
 	if (typeof value === 'string' && value.startsWith('$req.')) {
 		const v = req[value.slice(5)];
 		return v === undefined ? null : v;

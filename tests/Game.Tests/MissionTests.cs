@@ -116,5 +116,74 @@ namespace Game.Tests
 				Assert.True(Engine.WaitUntil(() => MonoSingleton<SysDataMgr>.instance.startTitleScene, 20));
 			}
 		}
+			[Fact]
+		public void ThePremiumLoginBonusShowsTodayAndItIsReceived()
+		{
+			string answers = System.IO.File.ReadAllText(System.IO.Path.Combine(GameServer.RepoRoot(), "stubs", "gameserver", "dxbonus.json"));
+			using (new GameServer(answers))
+			{
+				// It comes before the week's login bonus.
+				StartTests.DownloadAndAnswerVoiceQuestion();
+				Assert.True(Engine.WaitUntil(() => MonoSingleton<SysDataMgr>.instance.startTitleScene, 20));
+				Input.SetKey(KeyCode.Mouse0, true);
+				Engine.Run(2);
+				Input.SetKey(KeyCode.Mouse0, false);
+				Assert.True(Engine.WaitUntil(() => Object.FindObjectOfType<PopupLoginBonusDX>() != null, 20));
+				Engine.Run(2);
+				// Started three days ago, the first two days received: today is the third.
+				PopupLoginBonusDX dx = Object.FindObjectOfType<PopupLoginBonusDX>();
+				Assert.Equal(30, dx.stuffs.Length);
+				Assert.True(dx.stuffs[1].stampObj.activeSelf);
+				Assert.True(dx.stuffs[2].todayObj.activeSelf);
+				Assert.False(dx.stuffs[3].isReceiptable);
+				Assert.Equal("3日目", dx.stuffs[2].dateLbl.text);
+
+				dx.OnClickRecive();
+				Assert.True(Engine.WaitUntil(() => Net.getRewardItemID[1] == 400001, 10));
+				Assert.False(Net.inAppBonusActive);
+				Assert.Equal(POPUP_NUMBER.NONE, MonoSingleton<PopupWinManager>.instance.popupNum);
+			}
+		}
+
+		[Fact]
+		public void TheReviewContactAndAchievementPopupsOpenWhereTheCodeOpensThemAndClose()
+		{
+			using (new GameServer())
+			{
+				LogOnAndTakeTheLoginBonus();
+				PopupWinManager popups = MonoSingleton<PopupWinManager>.instance;
+
+				// A review asked after a battle (BattleMgr) or a card's evolution (PopupEvolRet): "no" thanks all the same.
+				Net.reviewHistoryType = 21;
+				popups.SetPopupMenu(POPUP_NUMBER.REVIEW, POPUP_TYPE.YES_NO, 0, 0, POPUP_REQ_LOCALE.MAIN_MENU, string.Empty, string.Empty, true);
+				Engine.Run(2);
+				Object.FindObjectOfType<PopupReview>().OnClickNo();
+				Engine.Run(2);
+				Assert.Contains(21, Net.reviewHistory);
+				Assert.Equal(POPUP_NUMBER.NO_REVIEW, popups.popupNum);
+				Object.FindObjectOfType<PopupNoReview>().OnClickYes();
+				Assert.Equal(POPUP_NUMBER.NONE, popups.popupNum);
+
+				// A purchase the store could not give: the contact popup.
+				popups.SetPopupMenu(POPUP_NUMBER.GoToCS, POPUP_TYPE.OK, 0, 1, POPUP_REQ_LOCALE.MAIN_MENU, string.Empty, string.Empty, true);
+				Engine.Run(2);
+				Assert.StartsWith("ダイヤの付与に失敗しました。", Engine.Find<UILabel>("Message").text);
+				Object.FindObjectOfType<PopupGoToCS>().OnClickGoToCS();
+				Assert.Equal(POPUP_NUMBER.NONE, popups.popupNum);
+
+				// The achievements, as UI_CombatPlace.OnClickAcieveButton opens them.
+				popups.SetPopupMenu(POPUP_NUMBER.ACHV_LIST, POPUP_TYPE.OK, 0, 0, POPUP_REQ_LOCALE.MAIN_MENU);
+				Engine.Run(2);
+				Assert.Equal("PopupAchieveMission(Clone)", popups.popupWindowRoot.transform.GetChild(0).name);
+				Object.FindObjectOfType<Popup_OK>().OnClickYes();
+				Assert.Equal(POPUP_NUMBER.NONE, popups.popupNum);
+
+				// Community is not made yet: DEVELOP, closed by a touch.
+				Object.FindObjectOfType<UI_MainMenu>().OnClickCommunity();
+				Engine.Run(1);
+				Assert.Equal(POPUP_NUMBER.DEVELOP, popups.popupNum);
+				Assert.Equal("準備中です。", popups.popupContext);
+			}
+		}
 	}
 }
