@@ -95,7 +95,7 @@ namespace Game.Tests
 		[Fact]
 		public void TheTitleShowsTheServersNoticesAndOneIsRead()
 		{
-			using (new GameServer(System.IO.File.ReadAllText(System.IO.Path.Combine(GameServer.RepoRoot(), "stubs", "gameserver", "notices.json"))))
+			using (new GameServer(more: "notices.json"))
 			{
 				StartTests.DownloadAndAnswerVoiceQuestion();
 				Assert.True(Engine.WaitUntil(() => Object.FindObjectOfType<PopupGameNotice>() != null, 20));
@@ -183,6 +183,38 @@ namespace Game.Tests
 				Engine.Run(1);
 				Assert.Equal(POPUP_NUMBER.DEVELOP, popups.popupNum);
 				Assert.Equal("準備中です。", popups.popupContext);
+				Touch();
+				Assert.Equal(POPUP_NUMBER.NONE, popups.popupNum);
+			}
+		}
+
+		// A touch anywhere, which closes a TOUCH popup.
+		static void Touch()
+		{
+			Input.SetKey(KeyCode.Mouse0, true);
+			Engine.Run(30);
+			Input.SetKey(KeyCode.Mouse0, false);
+			Engine.Run(2);
+		}
+
+		[Fact]
+		public void ClosedContentsSayTheLevelTheyOpenAt()
+		{
+			using (new GameServer("{\"C_GET_USER_GAME_DATA\": {\"ret\": 1, \"gid\": \"Commander\", \"gLv\": 2, \"gExp\": 100, \"tute\": 7, \"avataid\": 701001, \"iconid\": 100001, \"maxLimit\": 40, \"curStm\": 30}}"))
+			{
+				LogOnAndTakeTheLoginBonus();
+				UI_MainMenu menu = Object.FindObjectOfType<UI_MainMenu>();
+				PopupWinManager popups = MonoSingleton<PopupWinManager>.instance;
+				menu.OnSubMenu1_5_Click();
+				Assert.Equal(POPUP_NUMBER.CLOSED_CONTENTS1, popups.popupNum);
+				Assert.Equal(popups.GetPopupContext("CONTENTS_GUILD"), popups.popupContext);
+				Touch();
+				Assert.Equal(POPUP_NUMBER.NONE, popups.popupNum);
+				menu.OnSubMenu1_3_Click();
+				Assert.Equal(POPUP_NUMBER.CLOSED_CONTENTS2, popups.popupNum);
+				Assert.Equal(popups.GetPopupContext("CONTENTS_PATROL"), popups.popupContext);
+				Touch();
+				Assert.Null(Object.FindObjectOfType<UI_SubMenu1_3>());
 			}
 		}
 	}

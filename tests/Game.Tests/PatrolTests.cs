@@ -42,8 +42,8 @@ namespace Game.Tests
 				area.ClickStartPatrol();
 				Engine.Run(2);
 				Assert.NotNull(Object.FindObjectOfType<PopupDiscoverList>());
-				// The card row's touch (its script is not among the game's files): the third card, then the question.
-				Popups.selectIndex = 2;
+				// The card row's touch (its script is not among the game's files): the card in slot 3, then the question.
+				Popups.selectIndex = System.Array.FindIndex(Net.myCardDeck, card => card != null && card.slot == 3);
 				Popups.SetPopupMenu(POPUP_NUMBER.CONFIRM_PATROL, POPUP_TYPE.YES_NO, 0, 0, POPUP_REQ_LOCALE.MAIN_MENU, string.Empty, "CONFIRM_PATROL", true);
 				Engine.Run(2);
 				Object.FindObjectOfType<PopupYesNo>().OnClickYes();
