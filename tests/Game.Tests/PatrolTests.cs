@@ -64,6 +64,13 @@ namespace Game.Tests
 				Assert.True(Net.CheckMyCardInvenSlot(6));
 				result.ClickClose();
 				Assert.Equal(POPUP_NUMBER.NONE, Popups.popupNum);
+
+				// Back in the command center no ended area is left to mark.
+				Engine.Run(2);
+				patrol.OnClickBackSubMenu();
+				Engine.Run(2);
+				Assert.Null(Object.FindObjectOfType<UI_SubMenu1_3>());
+				Assert.False(Object.FindObjectOfType<UI_MainMenu>().newDiscoverMark.activeSelf);
 			}
 		}
 
