@@ -65,6 +65,7 @@ namespace Host
 			menu.lobbyMat = new[] { new Material((Shader)null) };
 			// The sub pages (0: the missions) and the mission list with its two tabs.
 			menu.menuPageObj = Items<GameObject>(menu, "menuPageObj", 7);
+			foreach (GameObject page in menu.menuPageObj) page.SetActive(false);
 			menu.listPanel = Items<GameObject>(menu, "listPanel", 1, typeof(UITable), typeof(UIScrollView), typeof(InfiniteListPopulator));
 			menu.listPanel[0].GetComponent<InfiniteListPopulator>().itemPrefab = Resources.Load<GameObject>("ListItem/MissionListItem");
 			menu.tabBtnSpr1 = Items<UISprite>(menu, "tabBtnSpr1", 2, typeof(UISprite));
