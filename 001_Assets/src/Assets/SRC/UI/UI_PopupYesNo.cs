@@ -220,6 +220,13 @@ public class PopupYesNo : MonoBehaviour
 				MonoSingleton<NetServiceMgr>.instance.SendGuildOutSelf(1);
 				break;
 				
+			// 길드 권한 변경 (PopupEditAuth: 승격 1, 강등 2)
+			case POPUP_NUMBER.EDIT_GUILD_USER_GRADE:
+				MonoSingleton<NetServiceMgr>.instance.SendGuildEditAuth(
+					MonoSingleton<NetServiceMgr>.instance.guildUser[MonoSingleton<PopupWinManager>.instance.selectIndex].slot,
+					MonoSingleton<PopupWinManager>.instance.GradeUp ? 1 : 2);
+				break;
+				
 			// 레이드 나가기 체크
 			case POPUP_NUMBER.REQEMPTY:
 				GameObject.Find("UI_CombatPlace").GetComponent<UI_CombatPlace>().StartGo();

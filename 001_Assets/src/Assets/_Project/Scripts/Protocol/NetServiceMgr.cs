@@ -49,6 +49,7 @@ public partial class NetServiceMgr : MonoSingleton<NetServiceMgr>
             DateTime epoch = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
             currSerNowTime = epoch.AddSeconds(double.Parse(curTime)).AddHours(9d);
             enableActSerTime = true;
+            LoadCardInfoList();
 
             SendReq_SystemUpdate();
         }
