@@ -407,11 +407,12 @@ public enum G_STATE
 	BEEXPELLED = 4,
 }
 
-// SendGuildUserList(type): the guild-war member list, the guild-war
-// search type (6, COM_GUILD in NetConnector.GuildMemGetType).
+// SendGuildUserList(type) in the lobby chain: the member list, then the
+// tickets (7, GUILD_ARENA in NetConnector.GuildMemGetType), as the chain
+// goes on without a guild.
 public enum GUILD_TYPE
 {
-	WARVOTELIST = 6,
+	WARVOTELIST = 7,
 }
 
 // ListTypeStatus / ListItemCtrl.
