@@ -11,12 +11,17 @@ namespace Game.Tests
 	{
 		readonly Process node;
 		public readonly string Url;
+		readonly System.Collections.Concurrent.ConcurrentQueue<string> log = new System.Collections.Concurrent.ConcurrentQueue<string>();
+
+		// The requests the server has answered so far, one line each: "C_NAME {request} -> C_NAME_RET {answer}".
+		public string[] Requests { get { return log.ToArray(); } }
 
 		public GameServer(string answers = null)
 		{
 			string dir = Path.Combine(RepoRoot(), "stubs", "gameserver");
 			ProcessStartInfo info = new ProcessStartInfo("node", "server.js") { WorkingDirectory = dir, RedirectStandardOutput = true, UseShellExecute = false };
 			info.Environment["GAME_SERVER_PORT"] = "0";
+			info.Environment["GAME_SERVER_LOG"] = "1";
 			if (answers != null)
 			{
 				JsonObject all = JsonNode.Parse(File.ReadAllText(Path.Combine(dir, "answers.json"))).AsObject();
@@ -28,7 +33,7 @@ namespace Game.Tests
 			node = Process.Start(info);
 			string line = node.StandardOutput.ReadLine() ?? "";
 			Url = "http://" + line.Substring(line.LastIndexOf(' ') + 1);
-			System.Threading.Tasks.Task.Run(() => node.StandardOutput.ReadToEnd());
+			System.Threading.Tasks.Task.Run(() => { string l; while ((l = node.StandardOutput.ReadLine()) != null) log.Enqueue(l); });
 			Environment.SetEnvironmentVariable("GAME_SERVER_URL", Url);
 		}
 

@@ -1,0 +1,280 @@
+using System.IO;
+using System.Linq;
+using System.Text.Json.Nodes;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class GuildTests
+	{
+		static PopupWinManager Popups { get { return MonoSingleton<PopupWinManager>.instance; } }
+		static NetServiceMgr Net { get { return MonoSingleton<NetServiceMgr>.instance; } }
+		static UI_Guild Guild { get { return Object.FindObjectOfType<UI_Guild>(); } }
+
+		// The answers of a player in a guild (stubs/gameserver/answers-guild.json), with some answers replaced.
+		static string InGuild(string replaced = "{}")
+		{
+			JsonObject all = JsonNode.Parse(File.ReadAllText(Path.Combine(GameServer.RepoRoot(), "stubs", "gameserver", "answers-guild.json"))).AsObject();
+			foreach (var answer in JsonNode.Parse(replaced).AsObject()) all[answer.Key] = answer.Value.DeepClone();
+			return all.ToJsonString();
+		}
+
+		// The members' list with the player (Commander) at the given grade and one member of each other grade.
+		static string Members(int myGrade)
+		{
+			return "{\"C_GUILD_USER_LIST\": {\"user\": [" +
+				"{\"slot\": 1, \"auth\": " + myGrade + ", \"gameid\": \"Commander\", \"gameLv\": 10, \"services\": 30, \"cTime\": 0, \"icon\": 100001}," +
+				"{\"slot\": 2, \"auth\": " + (myGrade == 1 ? 2 : 1) + ", \"gameid\": \"Helper1\", \"gameLv\": 11, \"services\": 5, \"cTime\": 0, \"icon\": 100002}," +
+				"{\"slot\": 3, \"auth\": 4, \"gameid\": \"Helper2\", \"gameLv\": 12, \"services\": 20, \"cTime\": 0, \"icon\": 100003}]}}";
+		}
+
+		// From the start to the guild's main page, its answers in.
+		static void OpenGuild()
+		{
+			MainMenuTests.ToCommandCenter();
+			Object.FindObjectOfType<UI_MainMenu>().OnSubMenu1_5_Click();
+			Assert.True(Engine.WaitUntil(() => Guild != null && Guild.menuPageObj1[0].activeSelf, 10));
+			Settle();
+		}
+
+		static void Until(System.Func<bool> done)
+		{
+			Assert.True(Engine.WaitUntil(done, 10));
+			Settle();
+		}
+
+		static void Settle()
+		{
+			Engine.Run(2);
+			Assert.True(Engine.WaitUntil(() => !Popups.GetPopupSet(), 10));
+		}
+
+		// Waits for a notice, returns its text and closes it by a touch.
+		static string Notice()
+		{
+			Assert.True(Engine.WaitUntil(() => Object.FindObjectOfType<PopupNotice>() != null, 10));
+			Engine.Run(1);
+			string text = Object.FindObjectOfType<PopupNotice>().textLbl.text;
+			Input.SetKey(KeyCode.Mouse0, true);
+			Engine.Run(30);
+			Input.SetKey(KeyCode.Mouse0, false);
+			Settle();
+			return text;
+		}
+
+		static T[] Items<T>(GameObject list) where T : Component
+		{
+			return list.GetComponentsInChildren<T>().OrderBy(i => int.Parse(i.name)).ToArray();
+		}
+
+		static string[] Labels<T>(GameObject list, string label) where T : Component
+		{
+			return Items<T>(list).Select(i => i.transform.Find(label).GetComponent<UILabel>().text).ToArray();
+		}
+
+		[Fact]
+		public void TheListShowsTheServersGuildsAndAJoinRequestIsSent()
+		{
+			using (new GameServer())
+			{
+				OpenGuild();
+				Guild.OnClickMyGuild();
+				Until(() => Guild.infNameLbl.text == "なし");
+				Guild.OnClickTab2();
+				Until(() => Labels<GuildListItem>(Guild.listPanel, "nameLbl").SequenceEqual(new[] { "Vanguard", "Rearguard" }));
+
+				Items<GuildListItem>(Guild.listPanel)[0].OnClickList();
+				Until(() => Guild.menuPageObj1[2].activeSelf);
+				Assert.Equal("12/30", Guild.othMemberCntLbl.text);
+				Guild.OnOthClickTab2();
+				Until(() => Items<GuildMemberItem>(Guild.memberListPanel).Length == 4);
+
+				Guild.OnClickGuildJoin();
+				Assert.True(Engine.WaitUntil(() => Object.FindObjectOfType<PopupSendMail>() != null, 10));
+				PopupSendMail mail = Object.FindObjectOfType<PopupSendMail>();
+				mail.textInput.value = "Please let me in";
+				mail.OnClickSend();
+				Assert.Equal("加入申請を送りました。", Notice());
+				Assert.Equal(501, Net.currSelecGuildKey);
+				Assert.Equal(UI_Guild.WAIT_JOIN_GUILD, Net.myGuildState);
+			}
+		}
+
+		[Fact]
+		public void MakingAGuildSendsItsNameMarkAndType()
+		{
+			using (GameServer server = new GameServer())
+			{
+				OpenGuild();
+				Guild.OnClickMyGuild();
+				Until(() => Guild.infNameLbl.text == "なし");
+				Guild.OnClickTab3();
+				Until(() => Guild.page2TapMenu[2].activeSelf);
+
+				Guild.OnClickIconMake();
+				Assert.True(Engine.WaitUntil(() => Object.FindObjectsOfType<GuildMarkItem>().Length == 4, 10));
+				Object.FindObjectsOfType<GuildMarkItem>().First(m => m.IndexMarkNum == 2).OnClickedThis();
+				Object.FindObjectOfType<PopupSelectGuildMark>().OnClickedDecideMark();
+				Settle();
+				Assert.Equal("2", Guild.makeIconSpr.spriteName);
+
+				Guild.makeNameInput.value = " Nightwatch";
+				Guild.makeInfoInput.value = "We guard the walls";
+				Guild.OnClickTypeMake2();
+				Guild.OnClickLimitMake2();
+				Assert.Equal("10", Guild.makeLimitLbl.text);
+				Guild.OnClickCreate();
+				Assert.Equal("ギルドを作成しました。", Notice());
+				Assert.Contains(server.Requests, r => r.StartsWith("C_GUILD_CREATE {\"gName\":\"Nightwatch\",\"fFrame\":2,\"fIcon\":0,\"jType\":3,"));
+				Assert.Equal(40000, Net.userProperty.gold);
+				Assert.True(Guild.menuPageObj1[1].activeSelf);
+			}
+		}
+
+		// Harmless mistakes: an empty search sends nothing; a name nothing is found for; a guild name with a ban word;
+		// a guild made with a field left empty.
+		[Fact]
+		public void EmptySearchUnknownNameAndBannedGuildNameAreRefused()
+		{
+			using (new GameServer("{\"C_GUILD_SEARCH\": {\"guild\": []}}"))
+			{
+				OpenGuild();
+				Guild.OnClickMyGuild();
+				Until(() => Guild.infNameLbl.text == "なし");
+				Guild.infNameInput.value = "";
+				Guild.OnClickSearch();
+				Assert.Equal("C_GUILD_LOAD_MGR_INFO_RET", Net.currProtocol);
+				Guild.infNameInput.value = "Nobody";
+				Guild.OnClickSearch();
+				Assert.Equal("該当するギルドが見つかりません。", Notice());
+				Assert.Equal("", Guild.infNameInput.value);
+
+				Guild.OnClickTab3();
+				Until(() => Guild.page2TapMenu[2].activeSelf);
+				Net.guildCreateIconNum = 1;
+				Guild.makeNameInput.value = "バカ団";
+				Guild.makeInfoInput.value = "We guard the walls";
+				Guild.OnClickCreate();
+				Assert.Equal("禁止語が含まれています。", Notice());
+				Assert.Equal("", Guild.makeNameInput.value);
+				Assert.Equal("We guard the walls", Guild.makeInfoInput.value);
+				Guild.OnClickCreate();
+				Assert.Equal("すべての項目を入力してください。", Notice());
+				Assert.NotEqual(UI_Guild.ACT_GUILD, Net.myGuildState);
+			}
+		}
+
+		[Fact]
+		public void ABoardPostAppearsAfterItsAnswer()
+		{
+			using (new GameServer(InGuild()))
+			{
+				OpenGuild();
+				Guild.OnClickMyGuildPage();
+				Until(() => Guild.menuPageObj3[0].activeSelf);
+				Until(() => Labels<BoardTextItem>(Guild.commuListPanel, "textLbl").SequenceEqual(new[] { "Raid at nine", "Hello" }));
+
+				Guild.commuTextInput.value = "　";
+				Guild.OnClickInputTextSend();
+				Assert.Equal("内容を入力してください。", Notice());
+				Guild.commuTextInput.value = "Meet at the gate ";
+				Guild.OnClickInputTextSend();
+				Until(() => Labels<BoardTextItem>(Guild.commuListPanel, "textLbl").SequenceEqual(new[] { "Meet at the gate", "Raid at nine", "Hello" }));
+				Assert.Equal("団長", Items<BoardTextItem>(Guild.commuListPanel)[0].authLbl.text);
+			}
+		}
+
+		// The members' page: a member is picked, then PopupEditAuth and the grade change asked for.
+		static PopupEditAuth EditMember(string name)
+		{
+			Guild.OnClickMyGuild();
+			Until(() => Guild.infNameLbl.text == "Vanguard");
+			Guild.OnClickTab3();
+			Until(() => Items<GuildMemberItem>(Guild.memberListPanel).Any(i => i.nameLbl.text.EndsWith(name)));
+			Items<GuildMemberItem>(Guild.memberListPanel).First(i => i.nameLbl.text.EndsWith(name)).OnClickList();
+			Assert.True(Engine.WaitUntil(() => Object.FindObjectOfType<PopupEditAuth>() != null, 10));
+			Engine.Run(1);
+			PopupEditAuth edit = Object.FindObjectOfType<PopupEditAuth>();
+			edit.OnClickSelectAuthEdit1();
+			Engine.Run(1);
+			return edit;
+		}
+
+		// The master raises a member's grade; a sub-master may not change the master's.
+		[Fact]
+		public void TheMasterRaisesAMembersGradeButASubMasterMayNotEditTheMaster()
+		{
+			using (new GameServer(InGuild(Members(1))))
+			{
+				OpenGuild();
+				EditMember("Helper2");
+				Assert.Equal(POPUP_NUMBER.EDIT_GUILD_USER_GRADE, Popups.popupNum);
+				Object.FindObjectOfType<PopupYesNo>().OnClickYes();
+				Assert.Equal("役職を上げました。", Notice());
+				Assert.Equal(3, Net.guildUser.First(u => u.gameid == "Helper2").auth);
+			}
+			using (new GameServer(InGuild(Members(2))))
+			{
+				OpenGuild();
+				PopupEditAuth edit = EditMember("Helper1");
+				Assert.False(edit.buttonSpr[0].gameObject.activeSelf);
+				Assert.Equal(POPUP_NUMBER.GUILD_AUTH_EDIT, Popups.popupNum);
+				Assert.Null(Object.FindObjectOfType<PopupYesNo>());
+				Assert.Equal(1, Net.guildUser.First(u => u.gameid == "Helper1").auth);
+			}
+		}
+
+		[Fact]
+		public void AMemberLeavingReturnsToTheGuildList()
+		{
+			using (new GameServer(InGuild(Members(4))))
+			{
+				OpenGuild();
+				Guild.OnClickMyGuild();
+				Until(() => Guild.infNameLbl.text == "Vanguard");
+				Assert.Equal("脱退", Guild.withDrawBtnLbl.text);
+				Assert.False(Guild.remakeBtn.activeSelf);
+
+				Guild.OnClickWithdraw();
+				Assert.True(Engine.WaitUntil(() => Object.FindObjectOfType<PopupYesNo>() != null, 10));
+				Assert.Equal(POPUP_NUMBER.GUILD_WARNING3, Popups.popupNum);
+				Object.FindObjectOfType<PopupYesNo>().OnClickYes();
+				Assert.Equal("ギルドを脱退しました。", Notice());
+				Assert.Equal(UI_Guild.NO_GUILD, Net.myGuildState);
+				Assert.Equal("なし", Guild.infNameLbl.text);
+				Assert.True(Guild.specialCodeBtn.activeSelf);
+				Guild.OnClickTab2();
+				Until(() => Items<GuildListItem>(Guild.listPanel).Length == 2);
+			}
+		}
+
+		// The master of a guild with members only remakes it; alone, the master dissolves it instead of leaving.
+		[Fact]
+		public void TheMasterDissolvesTheGuildWhereAMemberLeaves()
+		{
+			using (new GameServer(InGuild()))
+			{
+				OpenGuild();
+				Guild.OnClickMyGuild();
+				Until(() => Guild.infNameLbl.text == "Vanguard");
+				Assert.Equal("解散", Guild.withDrawBtnLbl.text);
+				Assert.False(Guild.withdrawBtn.activeSelf);
+				Assert.True(Guild.remakeBtn.activeSelf);
+
+				Net.guildUserCount = 1;
+				Guild.OnClickBackSubMenu();
+				Until(() => Guild.menuPageObj1[0].activeSelf);
+				Settle();
+				Guild.OnClickMyGuild();
+				Until(() => Guild.withdrawBtn.activeSelf);
+				Guild.OnClickWithdraw();
+				Assert.True(Engine.WaitUntil(() => Object.FindObjectOfType<PopupYesNo>() != null, 10));
+				Assert.Equal(POPUP_NUMBER.GUILD_WARNING4, Popups.popupNum);
+				Object.FindObjectOfType<PopupYesNo>().OnClickYes();
+				Assert.Equal("ギルドを解散しました。", Notice());
+				Assert.Equal(UI_Guild.NO_GUILD, Net.myGuildState);
+			}
+		}
+	}
+}
