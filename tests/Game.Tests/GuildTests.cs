@@ -50,17 +50,19 @@ namespace Game.Tests
 			Assert.True(Engine.WaitUntil(() => !Popups.GetPopupSet(), 10));
 		}
 
-		// Waits for a notice, returns its text and closes it by a touch.
+		static PopupNotice lastNotice;
+
+		// Waits for a new notice, returns its text and closes it by a touch.
 		static string Notice()
 		{
-			Assert.True(Engine.WaitUntil(() => Object.FindObjectOfType<PopupNotice>() != null, 10));
-			Engine.Run(1);
-			string text = Object.FindObjectOfType<PopupNotice>().textLbl.text;
+			PopupNotice notice = null;
+			Assert.True(Engine.WaitUntil(() => (notice = Object.FindObjectsOfType<PopupNotice>().FirstOrDefault(n => n != lastNotice && n.textLbl.text.Length > 0)) != null, 10));
+			lastNotice = notice;
 			Input.SetKey(KeyCode.Mouse0, true);
 			Engine.Run(30);
 			Input.SetKey(KeyCode.Mouse0, false);
 			Settle();
-			return text;
+			return notice.textLbl.text;
 		}
 
 		static T[] Items<T>(GameObject list) where T : Component
@@ -182,6 +184,83 @@ namespace Game.Tests
 				Guild.OnClickInputTextSend();
 				Until(() => Labels<BoardTextItem>(Guild.commuListPanel, "textLbl").SequenceEqual(new[] { "Meet at the gate", "Raid at nine", "Hello" }));
 				Assert.Equal("団長", Items<BoardTextItem>(Guild.commuListPanel)[0].authLbl.text);
+			}
+		}
+
+		// A code of the wrong length is refused before it is sent; the right one joins.
+		[Fact]
+		public void QuickJoinWithACodeJoinsTheGuild()
+		{
+			using (GameServer server = new GameServer())
+			{
+				OpenGuild();
+				Guild.OnClickMyGuild();
+				Until(() => Guild.infNameLbl.text == "なし");
+				Guild.OnClickQuickJoin();
+				Assert.True(Engine.WaitUntil(() => Object.FindObjectOfType<PopupCodeInput>() != null, 10));
+				Object.FindObjectOfType<PopupCodeInput>().codeInput.value = "G7K2QX";
+				Object.FindObjectOfType<PopupCodeInput>().OnClickQuickJoin();
+				Assert.Equal("コードを正しく入力してください。", Notice());
+				Assert.DoesNotContain(server.Requests, r => r.StartsWith("C_GUILD_JOIN_WITH_CODE"));
+
+				Guild.OnClickQuickJoin();
+				Assert.True(Engine.WaitUntil(() => Object.FindObjectOfType<PopupCodeInput>() != null, 10));
+				Object.FindObjectOfType<PopupCodeInput>().codeInput.value = "G7K2QXA9M4TZ8LB";
+				Object.FindObjectOfType<PopupCodeInput>().OnClickQuickJoin();
+				Assert.Equal("ギルドに加入しました。", Notice());
+				Assert.Contains(server.Requests, r => r.StartsWith("C_GUILD_JOIN_WITH_CODE {\"code\":\"G7K2QXA9M4TZ8LB\"}"));
+			}
+		}
+
+		// The home: the supporter card with its gold, the buildings' levels and tips, the rewards, the builder's rebuild.
+		[Fact]
+		public void TheHomeShowsSupporterAndBuildingsAndGivesTheirRewards()
+		{
+			using (new GameServer(InGuild()))
+			{
+				OpenGuild();
+				Guild.OnClickGuildHome();
+				Until(() => Guild.menuPageObj2[0].activeSelf);
+				Assert.Equal("600", Guild.getTotalGoldLbl.text);
+				Assert.Equal("Lv.1", Guild.buildInfLvLbl[5].text);
+				Assert.Equal("30人", Guild.totalPeopleCntLbl.text);
+
+				Guild.OnPressBuild4();
+				Until(() => Guild.buildTipObj.activeSelf);
+				Assert.Contains("最大 3000", Guild.buildInfTipLbl.text);
+				Guild.CloseBuildInfo();
+				Engine.RunUntil(() => !Guild.buildTipObj.activeSelf, 1);
+
+				Guild.OnClickGetItem1();
+				Assert.Equal("100ゴールドを受け取りました。", Notice());
+				Guild.OnClickBackSupport();
+				Assert.Equal("200ゴールドを受け取りました。", Notice());
+				Assert.Equal("0", Guild.getTotalGoldLbl.text);
+				Assert.Equal(50200, Net.userProperty.gold);
+				Guild.OnClickGetItem3();
+				Assert.Equal("チケットを受け取りました。", Notice());
+				Guild.OnClickBuilderMenu();
+				Assert.Equal("建設を再開しました。", Notice());
+			}
+		}
+
+		// The master remakes the guild: the name stays, the type and text change.
+		[Fact]
+		public void RemakingTheGuildSendsItsNewTypeAndText()
+		{
+			using (GameServer server = new GameServer(InGuild()))
+			{
+				OpenGuild();
+				Guild.OnClickMyGuild();
+				Until(() => Guild.infNameLbl.text == "Vanguard");
+				Guild.OnClickRemake();
+				Assert.Equal("Vanguard", Guild.makeNameInput.value);
+				Assert.False(Guild.makeNameInput.enabled);
+				Guild.makeInfoInput.value = "New rules";
+				Guild.OnClickTypeMake1();
+				Guild.OnClickCreate();
+				Assert.Equal("ギルド情報を変更しました。", Notice());
+				Assert.Contains(server.Requests, r => r.StartsWith("C_GUILD_INFO_UPDATE {\"frame\":1,\"jType\":3,\"limitLv\":5,\"tMsg\":\"New rules\"}"));
 			}
 		}
 
