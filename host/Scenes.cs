@@ -16,6 +16,7 @@ namespace Host
 			EngineLoop.Scenes["2.Title"] = Title;
 			EngineLoop.Scenes["3.MainMenu"] = MainMenu;
 			EngineLoop.Scenes["4.Loading"] = Loading;
+			EngineLoop.Scenes["5.GameScene"] = GameScene;
 		}
 
 		// What the scene file held: the given components on a root object, each null inspector field filled.
@@ -82,6 +83,39 @@ namespace Host
 			GameObject picture = new GameObject("LoadingTexture", typeof(UITexture));
 			picture.GetComponent<UITexture>().mainTexture = Resources.Load<Texture2D>("loadpage01");
 			picture.AddComponent<LoadingTexture>();
+		}
+
+		// The battle: its manager with the gauges, effects and result panel, the battle UI and its touch manager.
+		static void GameScene()
+		{
+			BattleMgr battle = new GameObject("BattleMgr", typeof(BattleMgr)).GetComponent<BattleMgr>();
+			Arrays(battle, 6, "characObj", "monsterObj", "characAnim", "monsterAnim");
+			EngineLoop.Fill(battle);
+			battle.SPEED = 1;
+			battle.hudTextObj.AddComponent<SkeletonAnimation>();
+			Arrays(battle.mapManager, 4);
+			EngineLoop.Fill(battle.mapManager);
+			battle.mapManager.SPEED1 = 120;
+			battle.mapManager.SPEED2 = 240;
+			UI_Manager ui = new GameObject("UI_Manager", typeof(UI_Manager)).GetComponent<UI_Manager>();
+			Arrays(ui, 4);
+			EngineLoop.Fill(ui);
+			UI_InGame inGame = new GameObject("UI_InGame", typeof(UI_InGame)).GetComponent<UI_InGame>();
+			inGame.battleWinObj = Items<GameObject>(inGame, "battleWinObj", 2, typeof(UISprite));
+			Arrays(inGame, 4);
+			EngineLoop.Fill(inGame);
+		}
+
+		// Each null inspector array of objects or components but those the code makes itself: `count` items.
+		static void Arrays(Component owner, int count, params string[] made)
+		{
+			foreach (System.Reflection.FieldInfo f in owner.GetType().GetFields())
+			{
+				Type e = f.FieldType.GetElementType();
+				if (e == null || Array.IndexOf(made, f.Name) >= 0 || f.GetValue(owner) != null || f.IsDefined(typeof(HideInInspector), true) || !(e == typeof(GameObject) || typeof(Component).IsAssignableFrom(e))) continue;
+				System.Reflection.MethodInfo items = typeof(Scenes).GetMethod("Items", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).MakeGenericMethod(e);
+				f.SetValue(owner, items.Invoke(null, new object[] { owner, f.Name, count, e == typeof(GameObject) ? new Type[0] : new[] { e } }));
+			}
 		}
 
 		// An inspector array: `count` children named after the field and their index, each carrying the given components.
