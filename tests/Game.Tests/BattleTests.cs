@@ -12,6 +12,7 @@ namespace Game.Tests
 		internal static void StartStage()
 		{
 			StartTests.LogOnToMainMenu();
+			Object.FindObjectOfType<PopupLoginBonus>().OnClickRecieveBonus();
 			NetServiceMgr net = MonoSingleton<NetServiceMgr>.instance;
 			SysDataMgr sys = MonoSingleton<SysDataMgr>.instance;
 			Assert.True(Engine.WaitUntil(() => net.myDeckInfo.characDeckID[0, 0] > 0, 10));
@@ -40,6 +41,11 @@ namespace Game.Tests
 				Assert.True(Engine.WaitUntil(() => battle.stageGetExpLbl.text == "経験値 +100", 20));
 				Assert.Equal("500", battle.getGoldLbl.text);
 				Assert.Equal("50", battle.getItemCnt[0].text);
+
+				battle.OnClickReturnMainMenu();
+				Assert.True(Engine.WaitUntil(() => Application.loadedLevelName == "3.MainMenu", 10));
+				Engine.Run(30);
+				Assert.NotNull(Object.FindObjectOfType<UI_MainMenu>());
 			}
 		}
 	}

@@ -534,7 +534,7 @@ public enum BATTLE_MODE
 	PVP = 4,
 	DEFENSE = 5,
 	RAID = 6,
-	SCENARIO = 7,
+	SCENARIO = NORMAL,
 	TRUST_GET = 8,
 	STORY = 9,
 	GENERAL = 10,
