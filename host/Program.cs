@@ -107,12 +107,14 @@ namespace Host
 			if (r is System.Collections.IEnumerator && c is MonoBehaviour) ((MonoBehaviour)c).StartCoroutine((System.Collections.IEnumerator)r);
 		}
 
-		// Puts text into the input field that the component's field holds.
+		// Puts text into the input field that the component's field holds (or into a text field itself, such as the name of
+		// the button last touched).
 		static void TypeText(string target, string text)
 		{
 			int dot = target.LastIndexOf('.');
 			Component c = Find(target.Substring(0, dot));
 			FieldInfo f = c.GetType().GetField(target.Substring(dot + 1), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+			if (f.FieldType == typeof(string)) { f.SetValue(c, text); return; }
 			object input = f.GetValue(c);
 			PropertyInfo value = input.GetType().GetProperty("value") ?? input.GetType().GetProperty("text");
 			value.SetValue(input, text);

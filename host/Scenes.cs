@@ -59,6 +59,8 @@ namespace Host
 			menu.rightSubMenuRoot = Items<GameObject>(menu, "rightSubMenuRoot", 5);
 			menu.characTouchBox = Items<GameObject>(menu, "characTouchBox", 1);
 			menu.ExMark = Items<GameObject>(menu, "ExMark", 1);
+			menu.menuPageObj = Items<GameObject>(menu, "menuPageObj", 7);
+			menu.listPanel = Items<GameObject>(menu, "listPanel", 1);
 			menu.lobbyMat = new[] { new Material((Shader)null) };
 			EngineLoop.Fill(menu);
 			menu.commCharacObj.AddComponent<SkeletonAnimation>();

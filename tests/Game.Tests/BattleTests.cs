@@ -7,35 +7,70 @@ namespace Game.Tests
 	public class BattleTests
 	{
 		static BattleMgr Battle { get { return Object.FindObjectOfType<BattleMgr>(); } }
+		static UI_CombatPlace Place { get { return Object.FindObjectOfType<UI_CombatPlace>(); } }
 
-		// From the main menu: chapter 1, stage 2, area 1 with the deck and a guild supporter, through 4.Loading.
-		internal static void StartStage()
+		// A touch on the button of that name (what the button's event trigger keeps), then its handler.
+		static void Touch(string button, System.Action handler)
+		{
+			MonoSingleton<SysDataMgr>.instance.eventTrigCickObjName = button;
+			handler();
+			Engine.WaitUntil(() => false, 0.5f);
+		}
+
+		// From the main menu to the supporter list: bottom menu 1, chapter 1, stage 2, area 1, start.
+		internal static void ChooseStage()
 		{
 			StartTests.LogOnToMainMenu();
 			Object.FindObjectOfType<PopupLoginBonus>().OnClickRecieveBonus();
+			Engine.WaitUntil(() => false, 1);
+			Object.FindObjectOfType<UI_MainMenu>().GoGameScene();
+			Engine.WaitUntil(() => false, 1);
+			Touch("Button1", Place.OnClickScenarioCh);
+			Touch("Button2", Place.OnClickStageTab);
+			Touch("AreaList1", Place.OnClickAreaList1);
+			Place.OnStartButton();
+			Assert.True(Engine.WaitUntil(() => Place.selecBattleMemberLbl2.text == "支援戦姫選択", 5));
+		}
+
+		// The stage chosen, the supporter picked, the battle loaded.
+		internal static void StartStage()
+		{
+			ChooseStage();
+			PickSupporterAndStart();
+		}
+
+		[Fact]
+		public void AStageIsChosenAndTheBattleLoadsTheDeckAndTheStagesMonsters()
+		{
+			using (new GameServer())
+			{
+				ChooseStage();
+				Assert.Equal("フランス電撃戦 フランス国境-2 エリア1", Place.selecStageAreaLbl.text);
+				PickSupporterAndStart();
+				BattleMgr battle = Battle;
+				Assert.Equal(new[] { "100001", "100002", "100003", "100004" }, battle.characObj.Take(4).Select(o => o.name));
+				Assert.Equal(new[] { "161103", "161103", "162204", "161103" }, battle.monsterObj.Take(4).Select(o => o.name));
+				Assert.Equal(25, MonoSingleton<NetServiceMgr>.instance.userData.curStm);
+			}
+		}
+
+		// The supporter chosen from the list (as its list item does), the start again, through 4.Loading.
+		static void PickSupporterAndStart()
+		{
 			NetServiceMgr net = MonoSingleton<NetServiceMgr>.instance;
-			SysDataMgr sys = MonoSingleton<SysDataMgr>.instance;
-			Assert.True(Engine.WaitUntil(() => net.myDeckInfo.characDeckID[0, 0] > 0, 10));
-			net.stageSelect.chapter = 1; net.stageSelect.stage = 2; net.stageSelect.area = 1;
-			net.myDeckInfo.characDeckID[0, 5] = 100002;
-			net.guildSupproter = new[] { new NetServiceMgr.CSGuildSupproter { card = 100002, grade = 4, lv = 20, gameid = "Helper1" } };
-			sys.battleMode = BATTLE_MODE.NORMAL;
-			sys.preLoadedSceneName = "3.MainMenu";
-			sys.nextSceneName = "5.GameScene";
-			sys.LoadLevel("4.Loading");
+			MonoSingleton<MainMenuManager>.instance.PushDeckCharacID(5, net.guildSupproter[MonoSingleton<SysDataMgr>.instance.commSelectIndex].card, 0);
+			Place.OnStartButton();
 			Assert.True(Engine.WaitUntil(() => Application.loadedLevelName == "5.GameScene" && Battle != null && Battle.characObj != null, 10));
 			Engine.Run(2);
 		}
 
 		[Fact]
-		public void AStageBattleRunsOnSpineEventsToAWinAndItsResultShows()
+		public void AStageBattleRunsOnSpineEventsToAWinAndItsResultShowsThenTheWayBack()
 		{
 			using (new GameServer())
 			{
 				StartStage();
 				BattleMgr battle = Battle;
-				Assert.Equal(new[] { "100001", "100002", "100003", "100004" }, battle.characObj.Take(4).Select(o => o.name));
-				Assert.Equal(new[] { "161103", "161103", "162204", "161103" }, battle.monsterObj.Take(4).Select(o => o.name));
 				Assert.True(Engine.RunUntil(() => battle.totalWaveCount == 1, 30));
 				Assert.True(Engine.RunUntil(() => battle.totalWaveCount == 3, 60));
 				Assert.True(Engine.WaitUntil(() => battle.stageGetExpLbl.text == "経験値 +100", 20));
@@ -46,6 +81,7 @@ namespace Game.Tests
 				Assert.True(Engine.WaitUntil(() => Application.loadedLevelName == "3.MainMenu", 10));
 				Engine.Run(30);
 				Assert.NotNull(Object.FindObjectOfType<UI_MainMenu>());
+				Assert.Equal(2, MonoSingleton<MainMenuManager>.instance.combatPlaceSubPageNum);
 			}
 		}
 	}
