@@ -95,6 +95,7 @@ namespace Host
 			EngineLoop.Fill(battle);
 			battle.SPEED = 1;
 			battle.hudTextObj.AddComponent<SkeletonAnimation>();
+			battle.mainCam.AddComponent<Camera>().orthographicSize = 5;
 			Arrays(battle.mapManager, 4);
 			EngineLoop.Fill(battle.mapManager);
 			battle.mapManager.SPEED1 = 120;

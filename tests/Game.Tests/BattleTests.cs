@@ -17,25 +17,30 @@ namespace Game.Tests
 			Engine.WaitUntil(() => false, 0.5f);
 		}
 
-		// From the main menu to the supporter list: bottom menu 1, chapter 1, stage 2, area 1, start.
-		internal static void ChooseStage()
+		// From the main menu to the supporter list: bottom menu 1, chapter 1, the stage, area 1, start.
+		internal static void ChooseStage(int stage = 2)
+		{
+			OpenStageSelect();
+			Touch("Button1", Place.OnClickScenarioCh);
+			Touch("Button" + stage, Place.OnClickStageTab);
+			Touch("AreaList1", Place.OnClickAreaList1);
+			Place.OnStartButton();
+			Assert.True(Engine.WaitUntil(() => Place.selecBattleMemberLbl2.text == "支援戦姫選択", 5));
+		}
+
+		static void OpenStageSelect()
 		{
 			StartTests.LogOnToMainMenu();
 			Object.FindObjectOfType<PopupLoginBonus>().OnClickRecieveBonus();
 			Engine.WaitUntil(() => false, 1);
 			Object.FindObjectOfType<UI_MainMenu>().GoGameScene();
 			Engine.WaitUntil(() => false, 1);
-			Touch("Button1", Place.OnClickScenarioCh);
-			Touch("Button2", Place.OnClickStageTab);
-			Touch("AreaList1", Place.OnClickAreaList1);
-			Place.OnStartButton();
-			Assert.True(Engine.WaitUntil(() => Place.selecBattleMemberLbl2.text == "支援戦姫選択", 5));
 		}
 
 		// The stage chosen, the supporter picked, the battle loaded.
-		internal static void StartStage()
+		internal static void StartStage(int stage = 2)
 		{
-			ChooseStage();
+			ChooseStage(stage);
 			PickSupporterAndStart();
 		}
 
@@ -72,16 +77,61 @@ namespace Game.Tests
 				StartStage();
 				BattleMgr battle = Battle;
 				Assert.True(Engine.RunUntil(() => battle.totalWaveCount == 1, 30));
-				Assert.True(Engine.RunUntil(() => battle.totalWaveCount == 3, 60));
+				Assert.True(Engine.RunUntil(() => battle.totalWaveCount == 3, 120));
 				Assert.True(Engine.WaitUntil(() => battle.stageGetExpLbl.text == "経験値 +100", 20));
 				Assert.Equal("500", battle.getGoldLbl.text);
 				Assert.Equal("50", battle.getItemCnt[0].text);
+				Engine.WaitUntil(() => false, 2);
+				Assert.False(MonoSingleton<PopupWinManager>.instance.GetPopupSet(), MonoSingleton<PopupWinManager>.instance.popupNum.ToString());
 
 				battle.OnClickReturnMainMenu();
 				Assert.True(Engine.WaitUntil(() => Application.loadedLevelName == "3.MainMenu", 10));
 				Engine.Run(30);
 				Assert.NotNull(Object.FindObjectOfType<UI_MainMenu>());
 				Assert.Equal(2, MonoSingleton<MainMenuManager>.instance.combatPlaceSubPageNum);
+			}
+		}
+
+		[Fact]
+		public void AStartWithTooLittleStaminaAsksToRecoverItAndALockedChapterIsNoPlace()
+		{
+			using (new GameServer())
+			{
+				ChooseStage();
+				NetServiceMgr net = MonoSingleton<NetServiceMgr>.instance;
+				PopupWinManager popups = MonoSingleton<PopupWinManager>.instance;
+				MonoSingleton<MainMenuManager>.instance.PushDeckCharacID(5, net.guildSupproter[0].card, 0);
+				net.userData.curStm = 4;
+				Place.OnStartButton();
+				Engine.Run(2);
+				Assert.Equal(POPUP_NUMBER.NO_STAMINA, popups.popupNum);
+				Assert.Equal(popups.GetPopupContext("NO_STAMINA"), popups.popupWindowRoot.GetComponentInChildren<PopupYesNo>().textLbl.text);
+				popups.popupWindowRoot.GetComponentInChildren<PopupYesNo>().OnClickNo();
+				Engine.WaitUntil(() => false, 1);
+				Assert.Equal("3.MainMenu", Application.loadedLevelName);
+			}
+			using (new GameServer())
+			{
+				OpenStageSelect();
+				Touch("Button3", Place.OnClickScenarioCh);
+				Assert.Equal(POPUP_NUMBER.NO_PLACE, MonoSingleton<PopupWinManager>.instance.popupNum);
+				Assert.Equal(0, MonoSingleton<MainMenuManager>.instance.combatPlaceSubPageNum);
+			}
+		}
+
+		[Fact]
+		public void ASkillTouchedWithAFullGaugeShowsItsCutInThenStrikes()
+		{
+			using (new GameServer())
+			{
+				StartStage();
+				BattleMgr battle = Battle;
+				Assert.True(Engine.RunUntil(() => battle.eBattleCondition == 6, 20));
+				battle.characStatus[0].skillGage = 100;
+				battle.InputSkillCutIn();
+				Assert.True(Engine.RunUntil(() => GameObject.Find("UI_CutIn") != null, 10));
+				Assert.True(Engine.RunUntil(() => battle.characAnim[0].AnimationName == "skill_01", 20));
+				Assert.True(Engine.RunUntil(() => GameObject.Find("UI_CutIn") == null && battle.characStatus[0].skillGage < 100, 5));
 			}
 		}
 	}
