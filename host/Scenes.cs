@@ -96,6 +96,10 @@ namespace Host
 			battle.SPEED = 1;
 			battle.hudTextObj.AddComponent<SkeletonAnimation>();
 			battle.mainCam.AddComponent<Camera>().orthographicSize = 5;
+			// The result panel and its win and lose parts wait hidden.
+			battle.resultPanelObj.SetActive(false);
+			battle.ret_WinObj.SetActive(false);
+			battle.ret_LoseObj.SetActive(false);
 			Arrays(battle.mapManager, 4);
 			EngineLoop.Fill(battle.mapManager);
 			battle.mapManager.SPEED1 = 120;

@@ -79,6 +79,8 @@ namespace Game.Tests
 				Assert.True(Engine.RunUntil(() => battle.totalWaveCount == 1, 30));
 				Assert.True(Engine.RunUntil(() => battle.totalWaveCount == 3, 120));
 				Assert.True(Engine.WaitUntil(() => battle.stageGetExpLbl.text == "経験値 +100", 20));
+				Assert.True(battle.ret_WinObj.activeSelf);
+				Assert.False(battle.ret_LoseObj.activeSelf);
 				Assert.Equal("500", battle.getGoldLbl.text);
 				Assert.Equal("50", battle.getItemCnt[0].text);
 				Engine.WaitUntil(() => false, 2);
@@ -132,6 +134,26 @@ namespace Game.Tests
 				Assert.True(Engine.RunUntil(() => GameObject.Find("UI_CutIn") != null, 10));
 				Assert.True(Engine.RunUntil(() => battle.characAnim[0].AnimationName == "skill_01", 20));
 				Assert.True(Engine.RunUntil(() => GameObject.Find("UI_CutIn") == null && battle.characStatus[0].skillGage < 100, 5));
+			}
+		}
+
+		[Fact]
+		public void AgainstStrongerMonstersTheDeckAndSupporterFallAndTheBattleIsLostWithoutRewards()
+		{
+			using (new GameServer())
+			{
+				StartStage(1);
+				BattleMgr battle = Battle;
+				Assert.Equal("163305", battle.monsterObj[0].name);
+				Assert.True(Engine.WaitUntil(() => battle.ret_LoseObj.activeSelf, 60));
+				Assert.True(battle.characStatus.Take(4).All(c => c.hp <= 0));
+				Assert.False(battle.ret_WinObj.activeSelf);
+				Assert.Equal(0, battle.totalWaveCount);
+				Assert.Equal("", battle.stageGetExpLbl.text);
+				Assert.Equal(0, MonoSingleton<NetServiceMgr>.instance.myDeckInfo.characDeckID[0, 5]);
+
+				battle.OnClickReturnMainMenu();
+				Assert.True(Engine.WaitUntil(() => Application.loadedLevelName == "3.MainMenu", 10));
 			}
 		}
 	}
