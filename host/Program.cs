@@ -73,7 +73,7 @@ namespace Host
 					case "key": Input.SetKey((KeyCode)Enum.Parse(typeof(KeyCode), w[1], true), true); break;
 					case "wait": wait = Number(w[1]); break;
 					case "show": Show(); break;
-					case "click": Click(w[1]); break;
+					case "click": Click(w[1], w.Length > 2 ? w[2].Split(' ') : new string[0]); break;
 					case "type": TypeText(w[1], w.Length > 2 ? w[2] : ""); break;
 					default: Console.WriteLine("? " + line); break;
 				}
@@ -94,15 +94,15 @@ namespace Host
 			throw new ArgumentException("no live " + typeName);
 		}
 
-		// Calls a handler on the live component, as a button wired in the scene does.
-		static void Click(string target)
+		// Calls a handler on the live component, as a button wired in the scene does (with the arguments that it passes).
+		static void Click(string target, string[] given)
 		{
 			int dot = target.LastIndexOf('.');
 			Component c = Find(target.Substring(0, dot));
 			MethodInfo m = c.GetType().GetMethod(target.Substring(dot + 1), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 			ParameterInfo[] ps = m.GetParameters();
 			object[] args = new object[ps.Length];
-			for (int i = 0; i < ps.Length; i++) args[i] = ps[i].HasDefaultValue ? ps[i].DefaultValue : (ps[i].ParameterType.IsValueType ? Activator.CreateInstance(ps[i].ParameterType) : null);
+			for (int i = 0; i < ps.Length; i++) args[i] = i < given.Length ? Convert.ChangeType(given[i], ps[i].ParameterType, CultureInfo.InvariantCulture) : ps[i].HasDefaultValue ? ps[i].DefaultValue : (ps[i].ParameterType.IsValueType ? Activator.CreateInstance(ps[i].ParameterType) : null);
 			object r = m.Invoke(c, args);
 			if (r is System.Collections.IEnumerator && c is MonoBehaviour) ((MonoBehaviour)c).StartCoroutine((System.Collections.IEnumerator)r);
 		}
