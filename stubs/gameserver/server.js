@@ -19,11 +19,11 @@
 //   - "body": {...} is sent encrypted as body (for handlers that call
 //     JsonDecrypt); the outer "ret" then copies body.ret.
 //   - "$req.NAME" is replaced by the request's field NAME, "$now" by the
-//     current time in Unix seconds.
+//     current time in Unix seconds ("$now-3600": an hour before).
 //   - a request with no entry is answered {"ret": 1}.
 //
 // Settings: GAME_SERVER_PORT (default 8880), GAME_SERVER_ANSWERS (another
-// answers file whose entries take the place of answers.json's, e.g.
+// answers file or files, separated by ':', whose entries take the place of answers.json's, e.g.
 // answers-newplayer.json), GAME_SERVER_LOG=1 (log each request).
 
 const fs = require('fs');
@@ -34,7 +34,7 @@ const { Server } = require('socket.io');
 
 const PROTOCOL_FILE = path.join(__dirname, '..', '..', '001_Assets', 'Resources', 'Protocol.json');
 const ANSWERS_FILE = path.join(__dirname, 'answers.json');
-const MORE_ANSWERS_FILE = process.env.GAME_SERVER_ANSWERS;
+const MORE_ANSWERS_FILES = process.env.GAME_SERVER_ANSWERS ? process.env.GAME_SERVER_ANSWERS.split(path.delimiter) : [];
 const HOST = '127.0.0.1';
 const PORT = parseInt(process.env.GAME_SERVER_PORT || '8880', 10);
 const LOG = process.env.GAME_SERVER_LOG === '1';
@@ -60,7 +60,7 @@ function decrypt(text) {
 // ---- tables ----
 const protocol = JSON.parse(fs.readFileSync(PROTOCOL_FILE, 'utf8'));
 const answers = Object.assign(JSON.parse(fs.readFileSync(ANSWERS_FILE, 'utf8')),
-	MORE_ANSWERS_FILE ? JSON.parse(fs.readFileSync(MORE_ANSWERS_FILE, 'utf8')) : {});
+	...MORE_ANSWERS_FILES.map(f => JSON.parse(fs.readFileSync(path.resolve(__dirname, f), 'utf8'))));
 
 const nameByNumber = {};
 for (const name of Object.keys(protocol)) {
@@ -126,7 +126,7 @@ function fill(value, req) {
 		for (const k of Object.keys(value)) out[k] = fill(value[k], req);
 		return out;
 	}
-	if (value === '$now') return Math.floor(Date.now() / 1000);
+	if (typeof value === 'string' && value.startsWith('$now')) return Math.floor(Date.now() / 1000) + Number(value.slice(4) || 0);
 	if (typeof value === 'string' && value.startsWith('$req.')) {
 		const v = req[value.slice(5)];
 		return v === undefined ? null : v;

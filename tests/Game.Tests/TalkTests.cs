@@ -22,7 +22,7 @@ namespace Game.Tests
 			StartTests.LogOnToMainMenu();
 			Object.FindObjectOfType<PopupLoginBonus>().OnClickRecieveBonus();
 			Engine.Run(2);
-			Object.FindObjectOfType<Popup_OK>().OnClickYes();
+			Object.FindObjectOfType<PopupDiscoverEnd>().OnClickClose();
 			Engine.Run(2);
 		}
 
