@@ -95,6 +95,11 @@ namespace Host
 			UI_TouchMgr touch = new GameObject("UI_TouchMgr", typeof(UI_TouchMgr)).GetComponent<UI_TouchMgr>();
 			touch.cursorObj = Prefab.Create("TouchCursor", typeof(ParticleSystem)).GetComponent<ParticleSystem>();
 			EngineLoop.Fill(touch);
+
+			// The speakers of the talks (the tips, the tutorial), loaded as the scene starts unless the prologue did; their
+			// loader for a user past the tutorial is not among the files.
+			if (MonoSingleton<SysDataMgr>.instance.commTalkCharac == null)
+				MonoSingleton<SysDataMgr>.instance.LoadCommonTalkCharac(0);
 		}
 
 		// The loading scene between two scenes: its picture.

@@ -28,13 +28,26 @@ namespace Game.Tests
 			Assert.True(Engine.WaitUntil(() => Place.selecBattleMemberLbl2.text == "支援戦姫選択", 5));
 		}
 
+		// Bottom menu 1 after the log-on; its first visit's tip talk closed by touches.
 		static void OpenStageSelect()
 		{
-			StartTests.LogOnToMainMenu();
-			Object.FindObjectOfType<PopupLoginBonus>().OnClickRecieveBonus();
-			Engine.WaitUntil(() => false, 1);
+			TalkTests.MainMenu();
 			Object.FindObjectOfType<UI_MainMenu>().GoGameScene();
 			Engine.WaitUntil(() => false, 1);
+			CloseTipTalk();
+		}
+
+		// A first visit's tip talk: touches until it closes.
+		static void CloseTipTalk()
+		{
+			PopupWinManager popups = MonoSingleton<PopupWinManager>.instance;
+			Assert.Equal(POPUP_NUMBER.INFORM_MODE, popups.popupNum);
+			for (int i = 0; i < 5 && popups.popupNum == POPUP_NUMBER.INFORM_MODE; i++)
+			{
+				Engine.Run(40);
+				TalkTests.Touch();
+			}
+			Assert.Equal(POPUP_NUMBER.NONE, popups.popupNum);
 		}
 
 		// The stage chosen, the supporter picked, the battle loaded.
@@ -51,6 +64,16 @@ namespace Game.Tests
 			{
 				ChooseStage();
 				Assert.Equal("フランス電撃戦 フランス国境-2 エリア1", Place.selecStageAreaLbl.text);
+				Place.OnPressEnemyInf1();
+				Assert.True(Place.infoWinObj[0].activeSelf);
+				Assert.Contains("魔物兵", Place.infoWinLbl[0].text);
+				Place.OnReleaseEnemyInf();
+				Assert.False(Place.infoWinObj[0].activeSelf);
+				Place.OnPressRewardInf1();
+				Assert.True(Place.infoWinObj[1].activeSelf);
+				Assert.StartsWith("名前:", Place.infoWinLbl[1].text);
+				Place.OnReleaseRewardInf();
+				Assert.False(Place.infoWinObj[1].activeSelf);
 				PickSupporterAndStart();
 				BattleMgr battle = Battle;
 				Assert.Equal(new[] { "100001", "100002", "100003", "100004" }, battle.characObj.Take(4).Select(o => o.name));
@@ -154,6 +177,65 @@ namespace Game.Tests
 
 				battle.OnClickReturnMainMenu();
 				Assert.True(Engine.WaitUntil(() => Application.loadedLevelName == "3.MainMenu", 10));
+			}
+		}
+
+		[Fact]
+		public void TodaysDayTrainingIsChosenFromTheWeekAndItsBattleSendsTheTrainingResult()
+		{
+			using (new GameServer())
+			{
+				OpenStageSelect();
+				Place.OnClickTabMenu_1();
+				Engine.WaitUntil(() => false, 1);
+				CloseTipTalk();
+				Assert.Equal(7, Place.trainListPanel.transform.childCount);
+				NetServiceMgr net = MonoSingleton<NetServiceMgr>.instance;
+				string today = net.GetIntConvertToday().ToString();
+				Object.FindObjectsOfType<TrainListItem>().Single(item => item.name == today).OnClickDungeonSelect();
+				Engine.Run(2);
+				Assert.Equal(7, MonoSingleton<MainMenuManager>.instance.combatPlaceSubPageNum);
+				Place.OnClickTrainStage1();
+				Assert.Equal(BATTLE_MODE.TARINNING, MonoSingleton<SysDataMgr>.instance.battleMode);
+				Assert.EndsWith("難易度 低", Place.selecStageAreaLbl.text);
+				Place.OnStartButton();
+				Assert.True(Engine.WaitUntil(() => Place.selecBattleMemberLbl2.text == "支援戦姫選択", 5));
+				PickSupporterAndStart();
+
+				BattleMgr battle = Battle;
+				Assert.Equal(new[] { "161103", "162204", "161103", "162204" }, battle.monsterObj.Take(4).Select(o => o.name));
+				Assert.True(Engine.RunUntil(() => battle.totalWaveCount == 3, 120));
+				Assert.True(Engine.WaitUntil(() => battle.getGoldLbl.text == "300", 20));
+			}
+		}
+
+		[Fact]
+		public void AControlStageIsChosenFromTheListAndItsBattleSendsTheControlResult()
+		{
+			using (new GameServer())
+			{
+				OpenStageSelect();
+				Place.OnClickTabMenu_2();
+				Engine.WaitUntil(() => false, 1);
+				CloseTipTalk();
+				Assert.Equal(25, Place.ctrListPanel.transform.childCount);
+				Object.FindObjectsOfType<ControlListItem>().Single(item => item.name == "0").OnClickDungeonSelect();
+				Engine.Run(2);
+				Assert.Equal(10, MonoSingleton<MainMenuManager>.instance.combatPlaceSubPageNum);
+				Place.OnClickControlArea2();
+				Assert.Equal(10, MonoSingleton<MainMenuManager>.instance.combatPlaceSubPageNum);
+				Place.OnClickControlArea1();
+				Assert.Equal(BATTLE_MODE.COTROL, MonoSingleton<SysDataMgr>.instance.battleMode);
+				Assert.Equal("制圧戦 1 エリア1", Place.selecStageAreaLbl.text);
+				Place.OnStartButton();
+				Assert.True(Engine.WaitUntil(() => Place.selecBattleMemberLbl2.text == "支援戦姫選択", 5));
+				PickSupporterAndStart();
+
+				BattleMgr battle = Battle;
+				Assert.Equal(new[] { "162204", "161103", "162204", "161103" }, battle.monsterObj.Take(4).Select(o => o.name));
+				Assert.True(Engine.RunUntil(() => battle.totalWaveCount == 3, 120));
+				Assert.True(Engine.WaitUntil(() => battle.getGoldLbl.text == "400", 20));
+				Assert.Equal(1, MonoSingleton<NetServiceMgr>.instance.controlClearDatCnt);
 			}
 		}
 	}

@@ -10,15 +10,21 @@ namespace Game.Tests
 		static MainMenuManager Manager { get { return MonoSingleton<MainMenuManager>.instance; } }
 		static PopupWinManager Popups { get { return MonoSingleton<PopupWinManager>.instance; } }
 
-		// From the start to the command centre: the log-on, the login bonus received and its notice closed, no popup left.
+		// From the start to the command centre: the log-on, the login bonus received, no popup left.
 		internal static void ToCommandCenter()
 		{
-			StartTests.LogOnToMainMenu();
-			Object.FindObjectOfType<PopupLoginBonus>().OnClickRecieveBonus();
-			Engine.Run(2);
-			Object.FindObjectOfType<Popup_OK>().OnClickYes();
+			TalkTests.MainMenu();
 			Assert.True(Engine.WaitUntil(() => !Popups.GetPopupSet(), 10));
-			for (int i = 0; i < Popups.informInfoPopupView.Length; i++) Popups.informInfoPopupView[i] = 1;
+		}
+
+		// A menu's first visit opens its tip talk: touches show its line whole, then close it.
+		static void CloseTipTalk()
+		{
+			for (int i = 0; i < 4 && Popups.popupNum == POPUP_NUMBER.INFORM_MODE; i++)
+			{
+				Engine.Run(40);
+				TalkTests.Touch();
+			}
 		}
 
 		static bool Open(string screen) { return GameObject.Find(screen) != null; }
@@ -27,6 +33,7 @@ namespace Game.Tests
 		internal static void Settle()
 		{
 			Engine.Run(2);
+			CloseTipTalk();
 			Assert.True(Engine.WaitUntil(() => !Popups.GetPopupSet(), 10));
 		}
 
@@ -38,9 +45,9 @@ namespace Game.Tests
 				ToCommandCenter();
 				Assert.Equal(MAIN_MENU.COMMAND_CENTER, Manager.currMenuState);
 
-				System.Action[] buttons = { Menu.GoGameScene, Menu.GoGetcha, Menu.GoPlan };
-				string[] screens = { "UI_CombatPlace", "GachaPanel", "UI_Event" };
-				MAIN_MENU[] states = { MAIN_MENU.COMBAT_PLACE, MAIN_MENU.CHARACTER_GET, MAIN_MENU.EVENT };
+				System.Action[] buttons = { Menu.GoGameScene, Menu.Goforeplay, Menu.GoGetcha, Menu.GoPlan };
+				string[] screens = { "UI_CombatPlace", "UI_CharacInfo", "GachaPanel", "UI_Event" };
+				MAIN_MENU[] states = { MAIN_MENU.COMBAT_PLACE, MAIN_MENU.CHARACTER_INFO, MAIN_MENU.CHARACTER_GET, MAIN_MENU.EVENT };
 				for (int i = 0; i < buttons.Length; i++)
 				{
 					buttons[i]();
@@ -57,6 +64,20 @@ namespace Game.Tests
 					Assert.True(Menu.commCharacObj.activeSelf);
 					Assert.True(Menu.topMenuRoot.activeSelf);
 				}
+
+				// The banner opens the gacha; the community button is not ready yet.
+				Menu.OnClickBanner();
+				Settle();
+				Assert.True(Open("GachaPanel"));
+				Assert.True(Menu.ClickedBanner);
+				Menu.GoCommander();
+				Settle();
+				Menu.OnClickCommunity();
+				Engine.Run(2);
+				Assert.Equal(POPUP_NUMBER.DEVELOP, Popups.popupNum);
+				Assert.Equal("準備中です。", Object.FindObjectOfType<PopupNotice>().textLbl.text);
+				TalkTests.Touch();
+				Settle();
 
 				Menu.OnSubMenu1_2_Click();
 				Settle();
@@ -87,16 +108,18 @@ namespace Game.Tests
 			{
 				ToCommandCenter();
 				Menu.OnClickMail();
+				Settle();
+				Menu.OnClickMail();
 				Assert.True(Engine.WaitUntil(() => Open("UI_Mail"), 10));
 				Settle();
 				Assert.Equal(new[] { "着任祝い", "こんにちは", "メンテナンス補填" }, Titles<MailListItem>("UI_Mail"));
 				Assert.Equal(ListType.MailList, GameObject.Find("_SystemDataMgr").GetComponent<ListTypeStatus>().GetListStatus());
 
 				Items<MailListItem>("UI_Mail")[1].OnClickMailOpen();
-				Assert.True(Engine.WaitUntil(() => Object.FindObjectOfType<PopupMail>() != null, 10));
 				Engine.Run(2);
 				Assert.Equal(POPUP_NUMBER.MAIL, Popups.popupNum);
 				Assert.Equal("今日もよろしくお願いします!", Object.FindObjectOfType<PopupMail>().contextLbl.text);
+				Assert.False(Object.FindObjectOfType<PopupMail>().writeBtnObj.activeSelf);
 				Object.FindObjectOfType<PopupMail>().OnClickDelete();
 				Settle();
 				Engine.Run(2);
@@ -118,6 +141,8 @@ namespace Game.Tests
 			{
 				ToCommandCenter();
 				Menu.OnClickMail();
+				Settle();
+				Menu.OnClickMail();
 				Assert.True(Engine.WaitUntil(() => Open("UI_Mail"), 10));
 				Settle();
 				UI_Mail mail = Object.FindObjectOfType<UI_Mail>();
@@ -131,6 +156,12 @@ namespace Game.Tests
 				mail.OnClickMy();
 				Settle();
 				Assert.Equal(new[] { "こんにちは" }, Titles<MailListItem>("UI_Mail"));
+				Items<MailListItem>("UI_Mail")[0].OnClickMailOpen();
+				Engine.Run(2);
+				Assert.Equal("今日もよろしくお願いします!", Object.FindObjectOfType<PopupMail>().contextLbl.text);
+				Assert.True(Object.FindObjectOfType<PopupMail>().writeBtnObj.activeSelf);
+				Object.FindObjectOfType<PopupMail>().OnClickClose();
+				Settle();
 
 				mail.OnClickGuild();
 				Engine.Run(2);
@@ -152,7 +183,6 @@ namespace Game.Tests
 				Assert.Equal(new[] { "戦姫05", "戦姫06" }, Titles<GiftListItem>("UI_Gift"));
 
 				Items<GiftListItem>("UI_Gift")[0].OnClickGiftOpen();
-				Assert.True(Engine.WaitUntil(() => Object.FindObjectOfType<PopupGift>() != null, 10));
 				Engine.Run(2);
 				PopupGift gift = Object.FindObjectOfType<PopupGift>();
 				Assert.Equal("司令官、着任おめでとうございます。", gift.contextLbl.text);
@@ -175,6 +205,8 @@ namespace Game.Tests
 			using (new GameServer("{\"C_MAIL_GET_LIST\": {\"ret\": 1, \"list\": []}}"))
 			{
 				ToCommandCenter();
+				Menu.OnClickMail();
+				Settle();
 				Menu.OnClickMail();
 				Assert.True(Engine.WaitUntil(() => Popups.popupNum == POPUP_NUMBER.NO_MAIL, 10));
 				Engine.Run(2);
@@ -345,7 +377,7 @@ namespace Game.Tests
 				Engine.WaitUntil(() => false, 2);
 				Assert.Empty(faults);
 
-				Menu.OnClickMail();
+				Menu.OnClickPresent();
 				Assert.True(Engine.WaitUntil(() => Popups.popupNum == POPUP_NUMBER.NET_ERROR, 10));
 				Engine.Run(2);
 				Assert.Equal(Popups.GetPopupContext("NET_ERROR_CONNECT"), Object.FindObjectOfType<PopupNotice>().textLbl.text);
