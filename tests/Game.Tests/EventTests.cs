@@ -335,5 +335,29 @@ namespace Game.Tests
 				Assert.NotEqual(NET_STATE.SENDED, Net.state);
 			}
 		}
+
+		// A battle that finds a boss (C_ALLBAT_CHECK) calls to the joint battle (RAID_JOIN): its boss's picture; joining
+		// loads the main menu again, on its way to the joint battle.
+		[Fact]
+		public void RaidJoinCallShowsTheBossAndJoiningReloadsTheMainMenu()
+		{
+			using (new GameServer(InGuild()))
+			{
+				OpenEvents();
+				Net.SendAllBat_Check();
+				Assert.True(Engine.WaitUntil(() => Net.currProtocol == "C_ALLBAT_CHECK_RET", 10));
+				Assert.Equal(900001, Net.allBattleBossID);
+				Popups.SetPopupMenu(POPUP_NUMBER.RAID_JOIN, POPUP_TYPE.CLR, 0, 0, POPUP_REQ_LOCALE.GAME, string.Empty, "RAID_JOIN", true);
+				Engine.Run(2);
+				PopupRaidJoin call = Object.FindObjectOfType<PopupRaidJoin>();
+				Assert.True(Engine.RunUntil(() => call.bossTex.mainTexture != null, 2));
+				Assert.Equal("900001_1", call.bossTex.mainTexture.name);
+				UI_MainMenu menu = Object.FindObjectOfType<UI_MainMenu>();
+				call.OnClickJoin();
+				Assert.True(Engine.RunUntil(() => menu == null && Object.FindObjectOfType<UI_MainMenu>() != null, 2));
+				Assert.Equal("3.MainMenu", Application.loadedLevelName);
+				Assert.Equal("6.GameScene2", MonoSingleton<SysDataMgr>.instance.preLoadedSceneName);
+			}
+		}
 	}
 }
