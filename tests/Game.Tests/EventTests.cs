@@ -148,6 +148,19 @@ namespace Game.Tests
 				Net.myDeckInfo.characDeckID[deck, 4] = id;
 				Net.myDeckInfo.characDeckSlot[deck, 4] = slot;
 				Assert.False(Application.loadedLevelName == "4.Loading");
+
+				// The bottom button again: back to the events' main page.
+				Object.FindObjectOfType<UI_MainMenu>().OnInitRetrun_Menu5();
+				Assert.True(Events.mainPageObj.activeSelf);
+				Assert.False(Events.subPageObj1[0].activeSelf);
+				Assert.Equal(0, MonoSingleton<MainMenuManager>.instance.subMenuPageNum[4]);
+
+				// Holding a place of the deck a second shows its card in full.
+				Events.OnPressDeckSet_1();
+				Assert.True(Engine.RunUntil(() => Popups.popupNum == POPUP_NUMBER.CARD_DETAIL, 2));
+				Engine.Run(2);
+				Assert.NotNull(Object.FindObjectOfType<CardFullInfo>());
+				Assert.Equal(Net.myDeckInfo.characDeckID[deck, 1].ToString(), Popups.cardFullInf.ID);
 			}
 		}
 
