@@ -13,10 +13,18 @@ namespace Game.Tests
 		// From the start to the command centre: the log-on, the login bonus received, no popup left.
 		internal static void ToCommandCenter()
 		{
-			StartTests.LogOnToMainMenu();
-			Object.FindObjectOfType<PopupLoginBonus>().OnClickRecieveBonus();
+			TalkTests.MainMenu();
 			Assert.True(Engine.WaitUntil(() => !Popups.GetPopupSet(), 10));
-			for (int i = 0; i < Popups.informInfoPopupView.Length; i++) Popups.informInfoPopupView[i] = 1;
+		}
+
+		// A menu's first visit opens its tip talk: touches show its line whole, then close it.
+		static void CloseTipTalk()
+		{
+			for (int i = 0; i < 4 && Popups.popupNum == POPUP_NUMBER.INFORM_MODE; i++)
+			{
+				Engine.Run(40);
+				TalkTests.Touch();
+			}
 		}
 
 		static bool Open(string screen) { return GameObject.Find(screen) != null; }
@@ -25,6 +33,7 @@ namespace Game.Tests
 		internal static void Settle()
 		{
 			Engine.Run(2);
+			CloseTipTalk();
 			Assert.True(Engine.WaitUntil(() => !Popups.GetPopupSet(), 10));
 		}
 
@@ -85,13 +94,15 @@ namespace Game.Tests
 			{
 				ToCommandCenter();
 				Menu.OnClickMail();
+				Settle();
+				Menu.OnClickMail();
 				Assert.True(Engine.WaitUntil(() => Open("UI_Mail"), 10));
 				Settle();
 				Assert.Equal(new[] { "着任祝い", "こんにちは", "メンテナンス補填" }, Titles<MailListItem>("UI_Mail"));
 				Assert.Equal(ListType.MailList, GameObject.Find("_SystemDataMgr").GetComponent<ListTypeStatus>().GetListStatus());
 
 				Items<MailListItem>("UI_Mail")[1].OnClickMailOpen();
-				Settle();
+				Engine.Run(2);
 				Assert.Equal(POPUP_NUMBER.MAIL, Popups.popupNum);
 				Assert.Equal("今日もよろしくお願いします!", Object.FindObjectOfType<PopupMail>().contextLbl.text);
 				Object.FindObjectOfType<PopupMail>().OnClickDelete();
@@ -114,6 +125,8 @@ namespace Game.Tests
 			using (new GameServer())
 			{
 				ToCommandCenter();
+				Menu.OnClickMail();
+				Settle();
 				Menu.OnClickMail();
 				Assert.True(Engine.WaitUntil(() => Open("UI_Mail"), 10));
 				Settle();
@@ -149,7 +162,7 @@ namespace Game.Tests
 				Assert.Equal(new[] { "戦姫05", "戦姫06" }, Titles<GiftListItem>("UI_Gift"));
 
 				Items<GiftListItem>("UI_Gift")[0].OnClickGiftOpen();
-				Settle();
+				Engine.Run(2);
 				PopupGift gift = Object.FindObjectOfType<PopupGift>();
 				Assert.Equal("司令官、着任おめでとうございます。", gift.contextLbl.text);
 				Assert.True(gift.itemObj[0].activeSelf);
@@ -171,6 +184,8 @@ namespace Game.Tests
 			using (new GameServer("{\"C_MAIL_GET_LIST\": {\"ret\": 1, \"list\": []}}"))
 			{
 				ToCommandCenter();
+				Menu.OnClickMail();
+				Settle();
 				Menu.OnClickMail();
 				Assert.True(Engine.WaitUntil(() => Popups.popupNum == POPUP_NUMBER.NO_MAIL, 10));
 				Engine.Run(2);
@@ -341,7 +356,7 @@ namespace Game.Tests
 				Engine.WaitUntil(() => false, 2);
 				Assert.Empty(faults);
 
-				Menu.OnClickMail();
+				Menu.OnClickPresent();
 				Assert.True(Engine.WaitUntil(() => Popups.popupNum == POPUP_NUMBER.NET_ERROR, 10));
 				Engine.Run(2);
 				Assert.Equal(Popups.GetPopupContext("NET_ERROR_CONNECT"), Object.FindObjectOfType<PopupNotice>().textLbl.text);
