@@ -65,6 +65,20 @@ namespace Game.Tests
 					Assert.True(Menu.topMenuRoot.activeSelf);
 				}
 
+				// The banner opens the gacha; the community button is not ready yet.
+				Menu.OnClickBanner();
+				Settle();
+				Assert.True(Open("GachaPanel"));
+				Assert.True(Menu.ClickedBanner);
+				Menu.GoCommander();
+				Settle();
+				Menu.OnClickCommunity();
+				Engine.Run(2);
+				Assert.Equal(POPUP_NUMBER.DEVELOP, Popups.popupNum);
+				Assert.Equal("準備中です。", Object.FindObjectOfType<PopupNotice>().textLbl.text);
+				TalkTests.Touch();
+				Settle();
+
 				Menu.OnSubMenu1_2_Click();
 				Settle();
 				Assert.True(Open("UI_Sub1_2"));
