@@ -119,6 +119,7 @@ namespace Game.Tests
 				Engine.Run(2);
 				Assert.Equal(POPUP_NUMBER.MAIL, Popups.popupNum);
 				Assert.Equal("今日もよろしくお願いします!", Object.FindObjectOfType<PopupMail>().contextLbl.text);
+				Assert.False(Object.FindObjectOfType<PopupMail>().writeBtnObj.activeSelf);
 				Object.FindObjectOfType<PopupMail>().OnClickDelete();
 				Settle();
 				Engine.Run(2);
@@ -155,6 +156,12 @@ namespace Game.Tests
 				mail.OnClickMy();
 				Settle();
 				Assert.Equal(new[] { "こんにちは" }, Titles<MailListItem>("UI_Mail"));
+				Items<MailListItem>("UI_Mail")[0].OnClickMailOpen();
+				Engine.Run(2);
+				Assert.Equal("今日もよろしくお願いします!", Object.FindObjectOfType<PopupMail>().contextLbl.text);
+				Assert.True(Object.FindObjectOfType<PopupMail>().writeBtnObj.activeSelf);
+				Object.FindObjectOfType<PopupMail>().OnClickClose();
+				Settle();
 
 				mail.OnClickGuild();
 				Engine.Run(2);
