@@ -9,29 +9,25 @@ namespace Game.Tests
 		static NetServiceMgr Net { get { return MonoSingleton<NetServiceMgr>.instance; } }
 		static PopupWinManager Popups { get { return MonoSingleton<PopupWinManager>.instance; } }
 
-		// Touches until a menu's first-visit tip talk (UI_ScenarioMod) has closed.
+		// A menu's first-visit tip talk: touches close it.
 		static void CloseTipTalk()
 		{
-			Engine.Run(5);
-			for (int i = 0; i < 60 && Popups.popupNum == POPUP_NUMBER.INFORM_MODE; i++)
+			Assert.True(Engine.RunUntil(() => Object.FindObjectOfType<UI_ScenarioMod>() != null, 2));
+			for (int i = 0; i < 10 && Popups.popupNum == POPUP_NUMBER.INFORM_MODE; i++)
 			{
-				Input.SetKey(KeyCode.Mouse0, true);
-				Engine.Run(3);
-				Input.SetKey(KeyCode.Mouse0, false);
-				Engine.Run(3);
+				Engine.Run(40);
+				TalkTests.Touch();
 			}
-			Assert.NotEqual(POPUP_NUMBER.INFORM_MODE, Popups.popupNum);
+			Assert.Equal(POPUP_NUMBER.NONE, Popups.popupNum);
 		}
 
 		// From the start to the events menu (bottom button 4), its tip talk closed.
 		static void OpenEvents()
 		{
-			StartTests.LogOnToMainMenu();
-			Engine.Run(30);
-			for (int i = 0; i < Popups.informInfoPopupView.Length; i++) Popups.informInfoPopupView[i] = 1;	// TEMP: until the talk mode is merged
-			try { Object.FindObjectOfType<UI_MainMenu>().GoPlan(); }
-			catch (System.NullReferenceException) { }	// TEMP: until the main menu's navigation is merged
+			TalkTests.MainMenu();
+			Object.FindObjectOfType<UI_MainMenu>().GoPlan();
 			CloseTipTalk();
+			MainMenuTests.Settle();
 			Assert.True(Events.mainPageObj.activeSelf);
 			Assert.Equal(Net.myPVP_Rating.ToString(), Events.btnPVPRatingLbl.text);
 		}
@@ -40,8 +36,9 @@ namespace Game.Tests
 		static void OpenPvp()
 		{
 			Events.OnClickSubMenu1();
-			Assert.True(Engine.WaitUntil(() => Events.subPageObj1[0].activeSelf && Net.state != NET_STATE.SENDED, 10));
+			Assert.True(Engine.WaitUntil(() => Events.subPageObj1[0].activeSelf, 10));
 			CloseTipTalk();
+			MainMenuTests.Settle();
 		}
 
 		static string PopupText()
@@ -59,6 +56,22 @@ namespace Game.Tests
 			Input.SetKey(KeyCode.Mouse0, false);
 			Engine.Run(2);
 		}
+
+		// The answers of a player in a guild, as its master (stubs/gameserver/answers-guild.json differs from answers.json
+		// in these), with more answers given as "C_NAME": {...} pairs.
+		static string InGuild(string more = null)
+		{
+			return "{\"C_GUILD_LOAD_MGR_INFO\": {\"ret\": 1, \"inState\": 2, \"inDate\": 0, \"outDate\": 0, \"resetTime\": 0, \"mailTime\": 0, "
+				+ "\"base1\": 0, \"base2\": 0, \"base3\": 0, \"base4\": 0, \"base5\": 0, \"base6\": 0, \"base7\": 0}, "
+				+ "\"C_GUILD_SUPPORT_STATE\": {\"ret\": 1, \"cardSlot\": 2, \"card\": 100002, \"grade\": 3, \"lv\": 10, \"useCnt\": 3, \"setTime\": \"$now\", \"gainGold\": 600}"
+				+ (more == null ? "" : ", " + more) + "}";
+		}
+
+		// The invasion of a war under way (the semifinal), the player's guild in place 1 with one entry left.
+		const string WarUnderWay = "\"C_GUILDWAR_STATE\": {\"ret\": 1, \"waitState\": 2, \"warType\": 1, \"warState\": 2, \"warID\": 7, \"warSlot\": 1, "
+			+ "\"regTime\": \"$now\", \"semiTime\": \"$now\", \"finalTime\": \"$now\"}, \"C_GUILDWAR_MY_STATE\": {\"ret\": 1, \"entry\": 1, \"semiUse\": 0, \"finalUse\": 0}";
+
+		static UI_TeamWork RaidList { get { return Object.FindObjectOfType<UI_TeamWork>(); } }
 
 		[Fact]
 		public void PvpRankingShowsTheServersRowsAndTheStartLoadsTheBattle()
@@ -83,6 +96,244 @@ namespace Game.Tests
 			Assert.Equal("Rival", Net.oppUser.eName);
 			Assert.Equal("5.GameScene", MonoSingleton<SysDataMgr>.instance.nextSceneName);
 			Assert.Equal(BATTLE_MODE.PVP, MonoSingleton<SysDataMgr>.instance.battleMode);
+		}
+
+		[Fact]
+		public void PvpTabsShowTheirPagesAndTheStartChecksTheDeckAndStamina()
+		{
+			using (new GameServer())
+			{
+				OpenEvents();
+				OpenPvp();
+				int deck = SetDeckSystem.setDeckNumber;
+
+				Events.OnClickPVP_Tap3();
+				Assert.True(Engine.WaitUntil(() => Events.characterDeckSetSDObj[deck].transform.childCount == 5, 10));
+				Assert.True(Events.selectCharacterPage.activeSelf);
+				Assert.False(Events.subPageObj1[0].activeSelf);
+				Assert.Equal(Net.myDeckInfo.characDeckID[deck, 0].ToString(), Events.characterDeckSetSDObj[deck].transform.GetChild(0).name);
+				Events.OnClickPVP_Tap2();
+				Assert.True(Engine.WaitUntil(() => Events.subPageObj1[1].activeSelf, 10));
+				MainMenuTests.Settle();
+				Assert.False(Events.selectCharacterPage.activeSelf);
+				Assert.Equal(Net.pvpRanking.Length, Events.listPanel1.transform.childCount);
+				Events.OnClickPVP_Tap1();
+				Engine.Run(1);
+				Assert.True(Events.subPageObj1[0].activeSelf);
+				Assert.Equal(0, Events.listPanel1.transform.childCount);
+
+				// With too little stamina: the question whether to use a potion (the answers give some), no search.
+				int stamina = Net.userData.curStm;
+				Net.userData.curStm = 0;
+				Assert.NotEqual(0, Net.GetStaminaPortionCnt());
+				Events.OnClickPVP_Start();
+				Assert.Equal(POPUP_NUMBER.NO_STAMINA, Popups.popupNum);
+				Assert.Equal(Popups.GetPopupContext("NO_STAMINA"), PopupText());
+				Assert.NotEqual(NET_STATE.SENDED, Net.state);
+				Popups.popupWindowRoot.GetComponentInChildren<PopupYesNo>().OnClickNo();
+				Engine.Run(2);
+				Net.userData.curStm = stamina;
+
+				// A deck with an empty place: the start does nothing; saving it gives DECK_SET_ERROR.
+				int id = Net.myDeckInfo.characDeckID[deck, 4], slot = Net.myDeckInfo.characDeckSlot[deck, 4];
+				Net.myDeckInfo.characDeckID[deck, 4] = 0;
+				Net.myDeckInfo.characDeckSlot[deck, 4] = 0;
+				Events.OnClickPVP_Start();
+				Assert.Equal(POPUP_NUMBER.NONE, Popups.popupNum);
+				Assert.NotEqual(NET_STATE.SENDED, Net.state);
+				Events.OnClickSettingOk();
+				Assert.Equal(POPUP_NUMBER.DECK_SET_ERROR, Popups.popupNum);
+				Assert.Equal(Popups.GetPopupContext("DECK_SET_ERROR"), PopupText());
+				Touch();
+				Net.myDeckInfo.characDeckID[deck, 4] = id;
+				Net.myDeckInfo.characDeckSlot[deck, 4] = slot;
+				Assert.False(Application.loadedLevelName == "4.Loading");
+			}
+		}
+
+		[Fact]
+		public void PvpRewardIsTakenOnceAfterThreeWins()
+		{
+			using (new GameServer())
+			{
+				OpenEvents();
+				OpenPvp();
+				Assert.Equal(3, Net.myPVP_StateCnt);
+				Assert.False(Events.pvpRwLockObj.activeSelf);
+				Assert.True(Events.winCntSpr[2].gameObject.activeSelf);
+
+				Events.OnClickGetReward();
+				Assert.True(Engine.WaitUntil(() => Popups.popupNum == POPUP_NUMBER.SEND_REWARD, 10));
+				Assert.Equal(Popups.GetPopupContext("SEND_REWARD"), PopupText());
+				Assert.True(Events.pvpRwLockObj.activeSelf);
+				Assert.False(Events.winCntSpr[0].gameObject.activeSelf);
+				Assert.True(Events.pvpRwTimeLbl.gameObject.activeSelf);
+				Touch();
+
+				// Already taken: the box has no wins left, so the button sends nothing.
+				Assert.Equal(0, Net.myPVP_StateCnt);
+				Events.OnClickGetReward();
+				Assert.NotEqual(NET_STATE.SENDED, Net.state);
+				Assert.Equal(POPUP_NUMBER.NONE, Popups.popupNum);
+			}
+		}
+
+		[Fact]
+		public void RaidIsJoinedAndStartedAndAnEndedRaidShowsItsLog()
+		{
+			using (new GameServer(InGuild()))
+			{
+				OpenEvents();
+				Events.OnClickSubMenu2();
+				Assert.True(Engine.WaitUntil(() => RaidList != null && RaidList.listPanel.transform.childCount == 2, 10));
+				MainMenuTests.Settle();
+				UI_TeamWork list = RaidList;
+				TeamWorkBattleLog[] raids = list.listPanel.GetComponentsInChildren<TeamWorkBattleLog>();
+				Assert.Equal("Helper1", raids[0].LogTitleLabel.text);
+				Assert.Equal("Lv.15", raids[1].BossLevelLabel.text);
+
+				// The raids ended: the log of the first shows who fought, by damage.
+				list.OnClickTab3();
+				Engine.Run(2);
+				raids = list.listPanel.GetComponentsInChildren<TeamWorkBattleLog>();
+				Assert.Equal(2, raids.Length);
+				Assert.Equal("Commander", raids[0].LogTitleLabel.text);
+				raids[0].OnClickedSituation();
+				Assert.True(Engine.WaitUntil(() => Popups.popupNum == POPUP_NUMBER.RAID_LOG, 10));
+				Engine.Run(2);
+				AllBatLogItem[] fighters = Popups.popupWindowRoot.GetComponentsInChildren<AllBatLogItem>();
+				Assert.Equal(3, fighters.Length);
+				Assert.Equal("Helper1", fighters[0].nameLbl.text);
+				Assert.Equal("45000", fighters[0].pointLbl.text);
+				Assert.Equal("脱退者", fighters[2].nameLbl.text);
+				Object.FindObjectOfType<PopupAllBatLog>().OnClickClose();
+
+				// Joining a raid under way: its boss page, then the start asks and loads the joint battle.
+				list.OnClickTab1();
+				Engine.Run(2);
+				list.listPanel.GetComponentsInChildren<TeamWorkBattleLog>()[0].OnClickedJoinBattle();
+				Assert.True(Engine.WaitUntil(() => Events.subPageObj2[0].activeSelf, 10));
+				Assert.False(list.gameObject.activeSelf);
+				Assert.Equal("60000/100000", Events.bossHpLbl.text);
+				Assert.Equal("Lv.10", Events.bossLvLbl.text);
+				MainMenuTests.Settle();
+				Events.OnClick_RaidStart();
+				Assert.Equal(POPUP_NUMBER.CONFIRM_RAID_START, Popups.popupNum);
+				Popups.popupWindowRoot.GetComponentInChildren<PopupYesNo>().OnClickYes();
+				Assert.True(Engine.WaitUntil(() => Application.loadedLevelName == "4.Loading", 10));
+			}
+			Assert.Equal("6.GameScene2", MonoSingleton<SysDataMgr>.instance.nextSceneName);
+			Assert.Equal(BATTLE_MODE.RAID, MonoSingleton<SysDataMgr>.instance.battleMode);
+		}
+
+		[Fact]
+		public void InvasionMapShowsTheGuildsAndTheStartLoadsTheBattle()
+		{
+			using (new GameServer(InGuild(WarUnderWay)))
+			{
+				OpenEvents();
+				Events.OnClickSubMenu3();
+				Assert.True(Engine.WaitUntil(() => Events.subPageObj3[1].activeSelf, 10));
+				CloseTipTalk();
+				MainMenuTests.Settle();
+				Assert.True(Events.guildIcon1[2].gameObject.activeSelf);
+				Assert.False(Events.guildIcon1[3].gameObject.activeSelf);
+				Assert.True(Events.guildMyPlace1[0].activeSelf);
+
+				// A touch on the player's own building: the ranking of the war's guilds, by score.
+				MonoSingleton<SysDataMgr>.instance.eventTrigCickObjName = "Map1";
+				Events.OnClick_InvadeBuilding();
+				Assert.Equal(POPUP_NUMBER.INVADE_MY_RANKING, Popups.popupNum);
+				Engine.Run(2);
+				InvadeMyRankingItem[] guilds = Popups.popupWindowRoot.GetComponentsInChildren<InvadeMyRankingItem>();
+				Assert.Equal(3, guilds.Length);
+				Assert.Equal("Outriders", guilds[0].nameLbl.text);
+				Assert.Equal("520", guilds[2].pointLbl.text);
+				Object.FindObjectOfType<PopupInvadeMyRank>().OnClickClose();
+
+				Events.OnClick_StartInvade();
+				Assert.True(Engine.WaitUntil(() => Application.loadedLevelName == "4.Loading", 10));
+			}
+			Assert.Equal("5.GameScene", MonoSingleton<SysDataMgr>.instance.nextSceneName);
+			Assert.Equal(BATTLE_MODE.INVADE, MonoSingleton<SysDataMgr>.instance.battleMode);
+		}
+
+		[Fact]
+		public void WithoutAGuildRaidsAndInvasionsRefuseAndDefenceWantsFifteenCards()
+		{
+			using (new GameServer())
+			{
+				OpenEvents();
+				Events.OnClickSubMenu2();
+				Assert.True(Engine.WaitUntil(() => Popups.popupNum == POPUP_NUMBER.NOT_ENTER_ALLBAT, 10));
+				Assert.Equal(Popups.GetPopupContext("NOT_ENTER_ALLBAT"), PopupText());
+				Touch();
+				Events.OnClickSubMenu3();
+				Assert.Equal(POPUP_NUMBER.NO_WAR_INFO, Popups.popupNum);
+				Touch();
+				Assert.True(Events.mainPageObj.activeSelf);
+
+				Events.OnClickSubMenu4();
+				Assert.True(Events.subPageObj4[0].activeSelf);
+				CloseTipTalk();
+				Assert.True(Events.warnBgSpr.gameObject.activeSelf);
+				Assert.False(Events.defRewardBtnObj.activeSelf);
+				Events.OnClick_InvadeShowInfo();
+				Assert.Equal(Popups.GetPopupContext("EVENT_HELP4"), PopupText());
+				Popups.popupWindowRoot.GetComponentInChildren<PopupClose>().OnClickClose();
+				Engine.Run(2);
+				Events.OnClickDefen_Start();
+				Assert.Equal(POPUP_NUMBER.DEFEN_NO_CNT, Popups.popupNum);
+				Assert.NotEqual(NET_STATE.SENDED, Net.state);
+				Touch();
+				Events.OnClickDef_Reward();
+				Assert.Equal(POPUP_NUMBER.SEND_REWARD, Popups.popupNum);
+				Assert.False(Events.subPageObj4[0].activeSelf);
+				Assert.True(Events.mainPageObj.activeSelf);
+			}
+		}
+
+		[Fact]
+		public void InvasionPartySizeIsChosenAndStartsCheckTheDeckStaminaAndEntries()
+		{
+			using (new GameServer(InGuild()))
+			{
+				OpenEvents();
+				Events.OnClickSubMenu3();
+				Assert.True(Engine.WaitUntil(() => Events.subPageObj3[0].activeSelf, 10));
+				CloseTipTalk();
+				MainMenuTests.Settle();
+				Assert.Equal("tab_001_1", Events.tapBtnObj3[0].spriteName);
+				Events.OnCick_30Pati();
+				Assert.Equal("tab_002_1", Events.tapBtnObj3[1].spriteName);
+				Assert.Equal("tab_001", Events.tapBtnObj3[0].spriteName);
+				Events.OnClick_JoinPati();
+				Assert.Equal("C_GUILDWAR_REG", Net.currProtocol);
+				MainMenuTests.Settle();
+				Assert.True(Events.subPageObj3[0].activeSelf);
+
+				// No entry left in this war: the start refuses; a deck with an empty place: the team is asked for.
+				Events.OnClick_StartInvade();
+				Assert.Equal(POPUP_NUMBER.LIMIT_SEMI_CNT, Popups.popupNum);
+				Touch();
+				int deck = SetDeckSystem.setDeckNumber, id = Net.myDeckInfo.characDeckID[deck, 2], slot = Net.myDeckInfo.characDeckSlot[deck, 2];
+				Net.myDeckInfo.characDeckID[deck, 2] = 0;
+				Net.myDeckInfo.characDeckSlot[deck, 2] = 0;
+				Events.OnClick_StartInvade();
+				Assert.Equal(Popups.GetPopupContext("REQ_TEAM"), PopupText());
+				Touch();
+				Events.OnClick_RaidStart();
+				Assert.Equal(POPUP_NUMBER.REQ_TEAM, Popups.popupNum);
+				Touch();
+				Net.myDeckInfo.characDeckID[deck, 2] = id;
+				Net.myDeckInfo.characDeckSlot[deck, 2] = slot;
+
+				// A raid with too little stamina: the potion question.
+				Net.userData.curStm = 0;
+				Events.OnClick_RaidStart();
+				Assert.Equal(POPUP_NUMBER.NO_STAMINA, Popups.popupNum);
+				Assert.NotEqual(NET_STATE.SENDED, Net.state);
+			}
 		}
 	}
 }

@@ -1,0 +1,160 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class BattleTests
+	{
+		static BattleMgr Battle { get { return Object.FindObjectOfType<BattleMgr>(); } }
+		static UI_CombatPlace Place { get { return Object.FindObjectOfType<UI_CombatPlace>(); } }
+
+		// A touch on the button of that name (what the button's event trigger keeps), then its handler.
+		static void Touch(string button, System.Action handler)
+		{
+			MonoSingleton<SysDataMgr>.instance.eventTrigCickObjName = button;
+			handler();
+			Engine.WaitUntil(() => false, 0.5f);
+		}
+
+		// From the main menu to the supporter list: bottom menu 1, chapter 1, the stage, area 1, start.
+		internal static void ChooseStage(int stage = 2)
+		{
+			OpenStageSelect();
+			Touch("Button1", Place.OnClickScenarioCh);
+			Touch("Button" + stage, Place.OnClickStageTab);
+			Touch("AreaList1", Place.OnClickAreaList1);
+			Place.OnStartButton();
+			Assert.True(Engine.WaitUntil(() => Place.selecBattleMemberLbl2.text == "支援戦姫選択", 5));
+		}
+
+		static void OpenStageSelect()
+		{
+			StartTests.LogOnToMainMenu();
+			Object.FindObjectOfType<PopupLoginBonus>().OnClickRecieveBonus();
+			Engine.WaitUntil(() => false, 1);
+			Object.FindObjectOfType<UI_MainMenu>().GoGameScene();
+			Engine.WaitUntil(() => false, 1);
+		}
+
+		// The stage chosen, the supporter picked, the battle loaded.
+		internal static void StartStage(int stage = 2)
+		{
+			ChooseStage(stage);
+			PickSupporterAndStart();
+		}
+
+		[Fact]
+		public void AStageIsChosenAndTheBattleLoadsTheDeckAndTheStagesMonsters()
+		{
+			using (new GameServer())
+			{
+				ChooseStage();
+				Assert.Equal("フランス電撃戦 フランス国境-2 エリア1", Place.selecStageAreaLbl.text);
+				PickSupporterAndStart();
+				BattleMgr battle = Battle;
+				Assert.Equal(new[] { "100001", "100002", "100003", "100004" }, battle.characObj.Take(4).Select(o => o.name));
+				Assert.Equal(new[] { "161103", "161103", "162204", "161103" }, battle.monsterObj.Take(4).Select(o => o.name));
+				Assert.Equal(25, MonoSingleton<NetServiceMgr>.instance.userData.curStm);
+			}
+		}
+
+		// The supporter chosen from the list (as its list item does), the start again, through 4.Loading.
+		static void PickSupporterAndStart()
+		{
+			NetServiceMgr net = MonoSingleton<NetServiceMgr>.instance;
+			MonoSingleton<MainMenuManager>.instance.PushDeckCharacID(5, net.guildSupproter[MonoSingleton<SysDataMgr>.instance.commSelectIndex].card, 0);
+			Place.OnStartButton();
+			Assert.True(Engine.WaitUntil(() => Application.loadedLevelName == "5.GameScene" && Battle != null && Battle.characObj != null, 10));
+			Engine.Run(2);
+		}
+
+		[Fact]
+		public void AStageBattleRunsOnSpineEventsToAWinAndItsResultShowsThenTheWayBack()
+		{
+			using (new GameServer())
+			{
+				StartStage();
+				BattleMgr battle = Battle;
+				Assert.True(Engine.RunUntil(() => battle.totalWaveCount == 1, 30));
+				Assert.True(Engine.RunUntil(() => battle.totalWaveCount == 3, 120));
+				Assert.True(Engine.WaitUntil(() => battle.stageGetExpLbl.text == "経験値 +100", 20));
+				Assert.True(battle.ret_WinObj.activeSelf);
+				Assert.False(battle.ret_LoseObj.activeSelf);
+				Assert.Equal("500", battle.getGoldLbl.text);
+				Assert.Equal("50", battle.getItemCnt[0].text);
+				Engine.WaitUntil(() => false, 2);
+				Assert.False(MonoSingleton<PopupWinManager>.instance.GetPopupSet(), MonoSingleton<PopupWinManager>.instance.popupNum.ToString());
+
+				battle.OnClickReturnMainMenu();
+				Assert.True(Engine.WaitUntil(() => Application.loadedLevelName == "3.MainMenu", 10));
+				Engine.Run(30);
+				Assert.NotNull(Object.FindObjectOfType<UI_MainMenu>());
+				Assert.Equal(2, MonoSingleton<MainMenuManager>.instance.combatPlaceSubPageNum);
+			}
+		}
+
+		[Fact]
+		public void AStartWithTooLittleStaminaAsksToRecoverItAndALockedChapterIsNoPlace()
+		{
+			using (new GameServer())
+			{
+				ChooseStage();
+				NetServiceMgr net = MonoSingleton<NetServiceMgr>.instance;
+				PopupWinManager popups = MonoSingleton<PopupWinManager>.instance;
+				MonoSingleton<MainMenuManager>.instance.PushDeckCharacID(5, net.guildSupproter[0].card, 0);
+				net.userData.curStm = 4;
+				Place.OnStartButton();
+				Engine.Run(2);
+				Assert.Equal(POPUP_NUMBER.NO_STAMINA, popups.popupNum);
+				Assert.Equal(popups.GetPopupContext("NO_STAMINA"), popups.popupWindowRoot.GetComponentInChildren<PopupYesNo>().textLbl.text);
+				popups.popupWindowRoot.GetComponentInChildren<PopupYesNo>().OnClickNo();
+				Engine.WaitUntil(() => false, 1);
+				Assert.Equal("3.MainMenu", Application.loadedLevelName);
+			}
+			using (new GameServer())
+			{
+				OpenStageSelect();
+				Touch("Button3", Place.OnClickScenarioCh);
+				Assert.Equal(POPUP_NUMBER.NO_PLACE, MonoSingleton<PopupWinManager>.instance.popupNum);
+				Assert.Equal(0, MonoSingleton<MainMenuManager>.instance.combatPlaceSubPageNum);
+			}
+		}
+
+		[Fact]
+		public void ASkillTouchedWithAFullGaugeShowsItsCutInThenStrikes()
+		{
+			using (new GameServer())
+			{
+				StartStage();
+				BattleMgr battle = Battle;
+				Assert.True(Engine.RunUntil(() => battle.eBattleCondition == 6, 20));
+				battle.characStatus[0].skillGage = 100;
+				battle.InputSkillCutIn();
+				Assert.True(Engine.RunUntil(() => GameObject.Find("UI_CutIn") != null, 10));
+				Assert.True(Engine.RunUntil(() => battle.characAnim[0].AnimationName == "skill_01", 20));
+				Assert.True(Engine.RunUntil(() => GameObject.Find("UI_CutIn") == null && battle.characStatus[0].skillGage < 100, 5));
+			}
+		}
+
+		[Fact]
+		public void AgainstStrongerMonstersTheDeckAndSupporterFallAndTheBattleIsLostWithoutRewards()
+		{
+			using (new GameServer())
+			{
+				StartStage(1);
+				BattleMgr battle = Battle;
+				Assert.Equal("163305", battle.monsterObj[0].name);
+				Assert.True(Engine.WaitUntil(() => battle.ret_LoseObj.activeSelf, 60));
+				Assert.True(battle.characStatus.Take(4).All(c => c.hp <= 0));
+				Assert.False(battle.ret_WinObj.activeSelf);
+				Assert.Equal(0, battle.totalWaveCount);
+				Assert.Equal("", battle.stageGetExpLbl.text);
+				Assert.Equal(0, MonoSingleton<NetServiceMgr>.instance.myDeckInfo.characDeckID[0, 5]);
+
+				battle.OnClickReturnMainMenu();
+				Assert.True(Engine.WaitUntil(() => Application.loadedLevelName == "3.MainMenu", 10));
+			}
+		}
+	}
+}
