@@ -45,9 +45,9 @@ namespace Game.Tests
 				ToCommandCenter();
 				Assert.Equal(MAIN_MENU.COMMAND_CENTER, Manager.currMenuState);
 
-				System.Action[] buttons = { Menu.GoGameScene, Menu.GoGetcha, Menu.GoPlan };
-				string[] screens = { "UI_CombatPlace", "GachaPanel", "UI_Event" };
-				MAIN_MENU[] states = { MAIN_MENU.COMBAT_PLACE, MAIN_MENU.CHARACTER_GET, MAIN_MENU.EVENT };
+				System.Action[] buttons = { Menu.GoGameScene, Menu.Goforeplay, Menu.GoGetcha, Menu.GoPlan };
+				string[] screens = { "UI_CombatPlace", "UI_CharacInfo", "GachaPanel", "UI_Event" };
+				MAIN_MENU[] states = { MAIN_MENU.COMBAT_PLACE, MAIN_MENU.CHARACTER_INFO, MAIN_MENU.CHARACTER_GET, MAIN_MENU.EVENT };
 				for (int i = 0; i < buttons.Length; i++)
 				{
 					buttons[i]();
