@@ -65,21 +65,20 @@ namespace Game.Tests
 			{
 				OpenShopPage(2);
 				ShopListItem[] rows = Rows();
-				Assert.Equal(new[] { "450", "50" }, rows.Select(r => r.priceLbl.text));
-				ShopListItem row = rows[1];
-				Assert.Equal("行動力回復薬", row.nameLbl.text);
-				Assert.Equal("50", row.priceLbl.text);
-				Assert.Equal("icon_cash", row.priceIcon.spriteName);
+				Assert.Equal(new[] { "90", "10" }, rows.Select(r => r.priceLbl.text));
+				Assert.Equal("行動力回復薬", rows[0].nameLbl.text);
+				Assert.Equal("icon_cash", rows[0].priceIcon.spriteName);
 
-				row.OnClickShopItem();
+				rows[0].OnClickShopItem();
 				Engine.Run(2);
 				PopupBuyingItem buying = Popup<PopupBuyingItem>();
+				Assert.Equal("行動力回復薬 X 10", buying.ItemName.text);
 				Assert.Equal("100", buying.WalletLabel.text);
 				buying.OnClickBuyingItem();
 				Assert.True(Engine.WaitUntil(() => Popups.popupNum == POPUP_NUMBER.ITEM_BUY_OK, 10));
 				Engine.Run(2);
 				Assert.Equal("アイテムを購入しました。", Popup<PopupNotice>().textLbl.text);
-				Assert.Equal("50", Engine.Find<UILabel>("cashLbl").text);
+				Assert.Equal("10", Engine.Find<UILabel>("cashLbl").text);
 				Assert.False(Shop.nowPurchasing);
 
 				Touch();
@@ -99,9 +98,8 @@ namespace Game.Tests
 				OpenShopPage(2);
 				Rows()[0].OnClickShopItem();
 				Engine.Run(2);
-				Assert.Equal("行動力回復薬 X 10", Popup<PopupBuyingItem>().ItemName.text);
 				Popup<PopupBuyingItem>().OnClickMaximum();
-				Assert.Equal("4500", Popup<PopupBuyingItem>().PriceOfItem.text);
+				Assert.Equal("900", Popup<PopupBuyingItem>().PriceOfItem.text);
 				Popup<PopupBuyingItem>().OnClickBuyingItem();
 				Engine.Run(2);
 				Assert.Equal(POPUP_NUMBER.CASH_NO, Popups.popupNum);
