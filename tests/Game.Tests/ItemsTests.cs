@@ -57,6 +57,31 @@ namespace Game.Tests
 			}
 		}
 
+		// A material touched: PopupItemSell with its name and price; yes sells one.
+		[Fact]
+		public void AMaterialIsSoldOneAtATime()
+		{
+			using (new GameServer())
+			{
+				OpenItems();
+				Items.OnClickMaterialInven();
+				Engine.Run(5);
+				Rows()[0].OnClickInvenItem();
+				Engine.Run(2);
+				Assert.Equal(POPUP_NUMBER.INVEN_ITEM_SELL, Popups.popupNum);
+				PopupItemSell sell = Object.FindObjectOfType<PopupItemSell>();
+				Assert.Equal("進化素材", sell.nameLbl.text);
+				Assert.Equal("50", sell.totalSellLbl.text);
+				sell.OnClickPlus();
+				Assert.Equal("100", sell.totalSellLbl.text);
+				sell.OnClickMinus();
+				sell.OnClickYes();
+				Assert.True(Engine.WaitUntil(() => Popups.popupNum == POPUP_NUMBER.SELL_OK, 5));
+				Assert.Equal(2, Net.materialInven[0].count);
+				Assert.Equal("51200", Engine.Find<UILabel>("goldLbl").text);
+			}
+		}
+
 		// The tabs show each inventory (equipment, consumables, materials), with the count of each; the filter and the
 		// other tab are not made yet; selling with nothing selected does nothing.
 		[Fact]
