@@ -185,6 +185,31 @@ namespace Game.Tests
 			}
 		}
 
+		// The equipment page: its title widens on the main panel and narrows on the item list; back returns to the card.
+		[Fact]
+		public void EquipmentPageOpensAndReturnsToTheCard()
+		{
+			using (new GameServer())
+			{
+				OpenCards();
+				Cards.OnClickCharacEquip();
+				CloseTipTalk();
+				UI_EqAndEhMain equip = Cards.pageNumObj[5].GetComponent<UI_EqAndEhMain>();
+				Assert.True(equip.gameObject.activeSelf);
+				Assert.Equal(385, equip.tst.GetComponent<UISprite>().width);
+				equip.ChangePanel(1);
+				Assert.Equal(300, equip.tst.GetComponent<UISprite>().width);
+				Assert.False(equip.CardMakerObj.activeSelf);
+				equip.OnClickedClrBtn();
+				Assert.True(equip.MainPanel.activeSelf);
+				equip.OnClickedClrBtn();
+				Engine.Run(2);
+				Assert.False(equip.gameObject.activeSelf);
+				Assert.True(Cards.pageNumObj[0].activeSelf);
+				Assert.True(Cards.cardMakerObj.activeSelf);
+			}
+		}
+
 		// The album lists every card (those met counted), sorts both ways; a card's info page names it, a press on a skill
 		// shows the skill's text until released, and its profile opens.
 		[Fact]
