@@ -82,8 +82,9 @@ namespace Game.Tests
 			}
 		}
 
-		// The tabs show each inventory (equipment, consumables, materials), with the count of each; the filter and the
-		// other tab are not made yet; selling with nothing selected does nothing.
+		// The tabs show each inventory (equipment, consumables, materials), with the count of each; an equipment item
+		// touched asks to sell or enhance it; the filter and the other tab are not made yet; selling with nothing
+		// selected does nothing.
 		[Fact]
 		public void TabsFilterTheInventories()
 		{
@@ -102,6 +103,12 @@ namespace Game.Tests
 				Items.OnClickItemInven();
 				Engine.Run(5);
 				Assert.Equal(3, Rows().Length);
+				Rows()[0].OnClickInvenItem();
+				Engine.Run(2);
+				Assert.Equal(POPUP_NUMBER.ITEM_EXC_OR_ENH, Popups.popupNum);
+				Object.FindObjectOfType<PopupYesNo>().OnClickNo();
+				Engine.Run(2);
+				Assert.Equal(POPUP_NUMBER.NONE, Popups.popupNum);
 
 				Items.SellectItemSell();
 				Items.OkSellItem();
