@@ -3,7 +3,6 @@
 using System;
 using System.Diagnostics;
 using System.IO;
-using System.Text.Json.Nodes;
 
 namespace Game.Tests
 {
@@ -16,19 +15,19 @@ namespace Game.Tests
 		// The requests the server has answered so far, one line each: "C_NAME {request} -> C_NAME_RET {answer}".
 		public string[] Requests { get { return log.ToArray(); } }
 
-		public GameServer(string answers = null)
+		// more: another answers file of stubs/gameserver whose entries take the place of answers.json's.
+		public GameServer(string answers = null, string more = null)
 		{
 			string dir = Path.Combine(RepoRoot(), "stubs", "gameserver");
 			ProcessStartInfo info = new ProcessStartInfo("node", "server.js") { WorkingDirectory = dir, RedirectStandardOutput = true, UseShellExecute = false };
 			info.Environment["GAME_SERVER_PORT"] = "0";
 			info.Environment["GAME_SERVER_LOG"] = "1";
+			if (more != null) info.Environment["GAME_SERVER_ANSWERS"] = more;
 			if (answers != null)
 			{
-				JsonObject all = JsonNode.Parse(File.ReadAllText(Path.Combine(dir, "answers.json"))).AsObject();
-				foreach (var answer in JsonNode.Parse(answers).AsObject()) all[answer.Key] = answer.Value.DeepClone();
 				string file = Path.Combine(Path.GetTempPath(), "answers-" + Guid.NewGuid().ToString("N") + ".json");
-				File.WriteAllText(file, all.ToJsonString());
-				info.Environment["GAME_SERVER_ANSWERS"] = file;
+				File.WriteAllText(file, answers);
+				info.Environment["GAME_SERVER_ANSWERS"] = (more != null ? more + Path.PathSeparator : "") + file;
 			}
 			node = Process.Start(info);
 			string line = node.StandardOutput.ReadLine() ?? "";
