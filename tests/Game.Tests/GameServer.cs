@@ -21,8 +21,8 @@ namespace Game.Tests
 			string dir = Path.Combine(RepoRoot(), "stubs", "gameserver");
 			ProcessStartInfo info = new ProcessStartInfo("node", "server.js") { WorkingDirectory = dir, RedirectStandardOutput = true, UseShellExecute = false };
 			info.Environment["GAME_SERVER_PORT"] = "0";
-			info.Environment["GAME_SERVER_LOG"] = "1";
 			if (more != null) info.Environment["GAME_SERVER_ANSWERS"] = more;
+			info.Environment["GAME_SERVER_LOG"] = "1";
 			if (answers != null)
 			{
 				string file = Path.Combine(Path.GetTempPath(), "answers-" + Guid.NewGuid().ToString("N") + ".json");
