@@ -16,7 +16,7 @@ namespace Game.Tests
 			StartTests.LogOnToMainMenu();
 			Object.FindObjectOfType<PopupLoginBonus>().OnClickRecieveBonus();
 			Engine.Run(2);
-			Object.FindObjectOfType<Popup_OK>().OnClickYes();
+			Object.FindObjectOfType<PopupDiscoverEnd>().OnClickClose();
 			Engine.Run(2);
 			Assert.Equal(POPUP_NUMBER.NONE, Popups.popupNum);
 		}

@@ -16,6 +16,8 @@ namespace Game.Tests
 		{
 			StartTests.LogOnToMainMenu();
 			Object.FindObjectOfType<PopupLoginBonus>().OnClickRecieveBonus();
+			Engine.Run(2);
+			Object.FindObjectOfType<PopupDiscoverEnd>().OnClickClose();
 			Assert.True(Engine.WaitUntil(() => !Popups.GetPopupSet(), 10));
 			for (int i = 0; i < Popups.informInfoPopupView.Length; i++) Popups.informInfoPopupView[i] = 1;
 		}

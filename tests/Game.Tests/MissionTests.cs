@@ -7,23 +7,25 @@ namespace Game.Tests
 	{
 		static NetServiceMgr Net { get { return MonoSingleton<NetServiceMgr>.instance; } }
 
-		// From the start to the main menu with the login bonus taken and its "received" popup closed.
-		internal static void LogOnAndTakeTheLoginBonus()
+		// A menu's first visit: its tip talk, closed by touches.
+		internal static void CloseTipTalk()
 		{
-			StartTests.LogOnToMainMenu();
-			Object.FindObjectOfType<PopupLoginBonus>().OnClickRecieveBonus();
-			Engine.Run(2);
-			Object.FindObjectOfType<PopupDiscoverEnd>().OnClickClose();
-			Engine.Run(2);
+			Assert.True(Engine.RunUntil(() => Object.FindObjectOfType<UI_ScenarioMod>() != null, 3));
+			for (int i = 0; i < 10 && MonoSingleton<PopupWinManager>.instance.popupNum == POPUP_NUMBER.INFORM_MODE; i++)
+			{
+				Engine.Run(40);
+				TalkTests.Touch();
+			}
+			Assert.Equal(POPUP_NUMBER.NONE, MonoSingleton<PopupWinManager>.instance.popupNum);
 		}
 
 		static UI_MainMenu OpenMissions()
 		{
-			LogOnAndTakeTheLoginBonus();
+			TalkTests.MainMenu();
 			UI_MainMenu menu = Object.FindObjectOfType<UI_MainMenu>();
 			menu.OnSubMenu1_1_Click();
 			Assert.True(Engine.WaitUntil(() => menu.menuPageObj[0].activeSelf, 10));
-			Engine.Run(2);
+			CloseTipTalk();
 			Assert.Equal(8, menu.listPanel[0].transform.childCount);
 			Engine.Run(2);
 			return menu;
@@ -119,8 +121,7 @@ namespace Game.Tests
 			[Fact]
 		public void ThePremiumLoginBonusShowsTodayAndItIsReceived()
 		{
-			string answers = System.IO.File.ReadAllText(System.IO.Path.Combine(GameServer.RepoRoot(), "stubs", "gameserver", "dxbonus.json"));
-			using (new GameServer(answers))
+			using (new GameServer(more: "dxbonus.json"))
 			{
 				// It comes before the week's login bonus.
 				StartTests.DownloadAndAnswerVoiceQuestion();
@@ -150,7 +151,7 @@ namespace Game.Tests
 		{
 			using (new GameServer())
 			{
-				LogOnAndTakeTheLoginBonus();
+				TalkTests.MainMenu();
 				PopupWinManager popups = MonoSingleton<PopupWinManager>.instance;
 
 				// A review asked after a battle (BattleMgr) or a card's evolution (PopupEvolRet): "no" thanks all the same.
@@ -183,13 +184,13 @@ namespace Game.Tests
 				Engine.Run(1);
 				Assert.Equal(POPUP_NUMBER.DEVELOP, popups.popupNum);
 				Assert.Equal("準備中です。", popups.popupContext);
-				Touch();
+				TouchToClose();
 				Assert.Equal(POPUP_NUMBER.NONE, popups.popupNum);
 			}
 		}
 
-		// A touch anywhere, which closes a TOUCH popup.
-		static void Touch()
+		// A touch held a moment, which closes a TOUCH popup.
+		static void TouchToClose()
 		{
 			Input.SetKey(KeyCode.Mouse0, true);
 			Engine.Run(30);
@@ -202,18 +203,18 @@ namespace Game.Tests
 		{
 			using (new GameServer("{\"C_GET_USER_GAME_DATA\": {\"ret\": 1, \"gid\": \"Commander\", \"gLv\": 2, \"gExp\": 100, \"tute\": 7, \"avataid\": 701001, \"iconid\": 100001, \"maxLimit\": 40, \"curStm\": 30}}"))
 			{
-				LogOnAndTakeTheLoginBonus();
+				TalkTests.MainMenu();
 				UI_MainMenu menu = Object.FindObjectOfType<UI_MainMenu>();
 				PopupWinManager popups = MonoSingleton<PopupWinManager>.instance;
 				menu.OnSubMenu1_5_Click();
 				Assert.Equal(POPUP_NUMBER.CLOSED_CONTENTS1, popups.popupNum);
 				Assert.Equal(popups.GetPopupContext("CONTENTS_GUILD"), popups.popupContext);
-				Touch();
+				TouchToClose();
 				Assert.Equal(POPUP_NUMBER.NONE, popups.popupNum);
 				menu.OnSubMenu1_3_Click();
 				Assert.Equal(POPUP_NUMBER.CLOSED_CONTENTS2, popups.popupNum);
 				Assert.Equal(popups.GetPopupContext("CONTENTS_PATROL"), popups.popupContext);
-				Touch();
+				TouchToClose();
 				Assert.Null(Object.FindObjectOfType<UI_SubMenu1_3>());
 			}
 		}

@@ -11,9 +11,9 @@ namespace Game.Tests
 		// The main menu's patrol button: UI_Sub1_3 with the server's areas (1 ended, 2 under way, the others free).
 		static UI_SubMenu1_3 OpenPatrol()
 		{
-			MissionTests.LogOnAndTakeTheLoginBonus();
+			TalkTests.MainMenu();
 			Object.FindObjectOfType<UI_MainMenu>().OnSubMenu1_3_Click();
-			Engine.Run(5);
+			MissionTests.CloseTipTalk();
 			return Object.FindObjectOfType<UI_SubMenu1_3>();
 		}
 
