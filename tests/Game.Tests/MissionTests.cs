@@ -199,9 +199,10 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void ClosedContentsSayTheLevelTheyOpenAt()
+		public void ClosedContentsSayTheirLevelAndAMissionsLevelUpOpensThem()
 		{
-			using (new GameServer("{\"C_GET_USER_GAME_DATA\": {\"ret\": 1, \"gid\": \"Commander\", \"gLv\": 2, \"gExp\": 100, \"tute\": 7, \"avataid\": 701001, \"iconid\": 100001, \"maxLimit\": 40, \"curStm\": 30}}"))
+			using (new GameServer("{\"C_GET_USER_GAME_DATA\": {\"ret\": 1, \"gid\": \"Commander\", \"gLv\": 2, \"gExp\": 100, \"tute\": 7, \"avataid\": 701001, \"iconid\": 100001, \"maxLimit\": 40, \"curStm\": 30}, " +
+				"\"C_REWARD_DAY_QUEST_CLEAR\": {\"ret\": 1, \"bUp\": 1, \"curLv\": 5, \"curExp\": 600, \"curGold\": 52000, \"curPt\": 3100, \"item\": 400001, \"iSlot\": 1, \"iCnt\": 1}}"))
 			{
 				TalkTests.MainMenu();
 				UI_MainMenu menu = Object.FindObjectOfType<UI_MainMenu>();
@@ -216,6 +217,28 @@ namespace Game.Tests
 				Assert.Equal(popups.GetPopupContext("CONTENTS_PATROL"), popups.popupContext);
 				TouchToClose();
 				Assert.Null(Object.FindObjectOfType<UI_SubMenu1_3>());
+
+				// A mission received lifts the commander from level 2 to 5: the level-up, then the patrol and the guild open.
+				menu.OnSubMenu1_1_Click();
+				Assert.True(Engine.WaitUntil(() => menu.menuPageObj[0].activeSelf, 10));
+				CloseTipTalk();
+				Row(menu, 0).OnClickComplete();
+				Assert.True(Engine.WaitUntil(() => Object.FindObjectOfType<PopupUserLevelUp>() != null, 10));
+				Engine.Run(2);
+				Assert.Equal("5", Object.FindObjectOfType<PopupUserLevelUp>().NewLevelLabel.text);
+				Object.FindObjectOfType<PopupUserLevelUp>().OnClickClosed();
+				Assert.True(Engine.WaitUntil(() => popups.popupNum == POPUP_NUMBER.COMMON_ITEM_REWARD, 10));
+				Engine.Run(2);
+				Object.FindObjectOfType<PopupDiscoverEnd>().OnClickClose();
+				Assert.True(Engine.WaitUntil(() => Object.FindObjectOfType<PopupNewContents>() != null, 10));
+				Engine.Run(2);
+				PopupNewContents contents = Object.FindObjectOfType<PopupNewContents>();
+				Assert.True(contents.IconObjs[1].activeSelf);
+				Assert.False(contents.IconObjs[0].activeSelf);
+				Assert.True(MonoSingleton<MainMenuManager>.instance.isPatrolOpen());
+				Assert.True(MonoSingleton<MainMenuManager>.instance.isGuildOpen());
+				contents.ClickCloseBtn();
+				Assert.Equal(POPUP_NUMBER.NONE, popups.popupNum);
 			}
 		}
 	}
