@@ -28,13 +28,20 @@ namespace Game.Tests
 			Assert.True(Engine.WaitUntil(() => Place.selecBattleMemberLbl2.text == "支援戦姫選択", 5));
 		}
 
+		// Bottom menu 1 after the log-on; its first visit's tip talk closed by touches.
 		static void OpenStageSelect()
 		{
-			StartTests.LogOnToMainMenu();
-			Object.FindObjectOfType<PopupLoginBonus>().OnClickRecieveBonus();
-			Engine.WaitUntil(() => false, 1);
+			TalkTests.MainMenu();
 			Object.FindObjectOfType<UI_MainMenu>().GoGameScene();
 			Engine.WaitUntil(() => false, 1);
+			PopupWinManager popups = MonoSingleton<PopupWinManager>.instance;
+			Assert.Equal(POPUP_NUMBER.INFORM_MODE, popups.popupNum);
+			for (int i = 0; i < 5 && popups.popupNum == POPUP_NUMBER.INFORM_MODE; i++)
+			{
+				Engine.Run(40);
+				TalkTests.Touch();
+			}
+			Assert.Equal(POPUP_NUMBER.NONE, popups.popupNum);
 		}
 
 		// The stage chosen, the supporter picked, the battle loaded.
