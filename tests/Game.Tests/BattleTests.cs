@@ -58,6 +58,16 @@ namespace Game.Tests
 			{
 				ChooseStage();
 				Assert.Equal("フランス電撃戦 フランス国境-2 エリア1", Place.selecStageAreaLbl.text);
+				Place.OnPressEnemyInf1();
+				Assert.True(Place.infoWinObj[0].activeSelf);
+				Assert.Contains("魔物兵", Place.infoWinLbl[0].text);
+				Place.OnReleaseEnemyInf();
+				Assert.False(Place.infoWinObj[0].activeSelf);
+				Place.OnPressRewardInf1();
+				Assert.True(Place.infoWinObj[1].activeSelf);
+				Assert.StartsWith("名前:", Place.infoWinLbl[1].text);
+				Place.OnReleaseRewardInf();
+				Assert.False(Place.infoWinObj[1].activeSelf);
 				PickSupporterAndStart();
 				BattleMgr battle = Battle;
 				Assert.Equal(new[] { "100001", "100002", "100003", "100004" }, battle.characObj.Take(4).Select(o => o.name));
