@@ -34,6 +34,12 @@ namespace Game.Tests
 			TalkTests.MainMenu();
 			Object.FindObjectOfType<UI_MainMenu>().GoGameScene();
 			Engine.WaitUntil(() => false, 1);
+			CloseTipTalk();
+		}
+
+		// A first visit's tip talk: touches until it closes.
+		static void CloseTipTalk()
+		{
 			PopupWinManager popups = MonoSingleton<PopupWinManager>.instance;
 			Assert.Equal(POPUP_NUMBER.INFORM_MODE, popups.popupNum);
 			for (int i = 0; i < 5 && popups.popupNum == POPUP_NUMBER.INFORM_MODE; i++)
@@ -171,6 +177,35 @@ namespace Game.Tests
 
 				battle.OnClickReturnMainMenu();
 				Assert.True(Engine.WaitUntil(() => Application.loadedLevelName == "3.MainMenu", 10));
+			}
+		}
+
+		[Fact]
+		public void TodaysDayTrainingIsChosenFromTheWeekAndItsBattleSendsTheTrainingResult()
+		{
+			using (new GameServer())
+			{
+				OpenStageSelect();
+				Place.OnClickTabMenu_1();
+				Engine.WaitUntil(() => false, 1);
+				CloseTipTalk();
+				Assert.Equal(7, Place.trainListPanel.transform.childCount);
+				NetServiceMgr net = MonoSingleton<NetServiceMgr>.instance;
+				string today = net.GetIntConvertToday().ToString();
+				Object.FindObjectsOfType<TrainListItem>().Single(item => item.name == today).OnClickDungeonSelect();
+				Engine.Run(2);
+				Assert.Equal(7, MonoSingleton<MainMenuManager>.instance.combatPlaceSubPageNum);
+				Place.OnClickTrainStage1();
+				Assert.Equal(BATTLE_MODE.TARINNING, MonoSingleton<SysDataMgr>.instance.battleMode);
+				Assert.EndsWith("難易度 低", Place.selecStageAreaLbl.text);
+				Place.OnStartButton();
+				Assert.True(Engine.WaitUntil(() => Place.selecBattleMemberLbl2.text == "支援戦姫選択", 5));
+				PickSupporterAndStart();
+
+				BattleMgr battle = Battle;
+				Assert.Equal(new[] { "161103", "162204", "161103", "162204" }, battle.monsterObj.Take(4).Select(o => o.name));
+				Assert.True(Engine.RunUntil(() => battle.totalWaveCount == 3, 120));
+				Assert.True(Engine.WaitUntil(() => battle.getGoldLbl.text == "300", 20));
 			}
 		}
 	}
