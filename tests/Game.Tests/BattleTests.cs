@@ -208,5 +208,35 @@ namespace Game.Tests
 				Assert.True(Engine.WaitUntil(() => battle.getGoldLbl.text == "300", 20));
 			}
 		}
+
+		[Fact]
+		public void AControlStageIsChosenFromTheListAndItsBattleSendsTheControlResult()
+		{
+			using (new GameServer())
+			{
+				OpenStageSelect();
+				Place.OnClickTabMenu_2();
+				Engine.WaitUntil(() => false, 1);
+				CloseTipTalk();
+				Assert.Equal(25, Place.ctrListPanel.transform.childCount);
+				Object.FindObjectsOfType<ControlListItem>().Single(item => item.name == "0").OnClickDungeonSelect();
+				Engine.Run(2);
+				Assert.Equal(10, MonoSingleton<MainMenuManager>.instance.combatPlaceSubPageNum);
+				Place.OnClickControlArea2();
+				Assert.Equal(10, MonoSingleton<MainMenuManager>.instance.combatPlaceSubPageNum);
+				Place.OnClickControlArea1();
+				Assert.Equal(BATTLE_MODE.COTROL, MonoSingleton<SysDataMgr>.instance.battleMode);
+				Assert.Equal("制圧戦 1 エリア1", Place.selecStageAreaLbl.text);
+				Place.OnStartButton();
+				Assert.True(Engine.WaitUntil(() => Place.selecBattleMemberLbl2.text == "支援戦姫選択", 5));
+				PickSupporterAndStart();
+
+				BattleMgr battle = Battle;
+				Assert.Equal(new[] { "162204", "161103", "162204", "161103" }, battle.monsterObj.Take(4).Select(o => o.name));
+				Assert.True(Engine.RunUntil(() => battle.totalWaveCount == 3, 120));
+				Assert.True(Engine.WaitUntil(() => battle.getGoldLbl.text == "400", 20));
+				Assert.Equal(1, MonoSingleton<NetServiceMgr>.instance.controlClearDatCnt);
+			}
+		}
 	}
 }
