@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -371,6 +372,30 @@ namespace Game.Tests
 				Assert.Equal("3.MainMenu", Application.loadedLevelName);
 				Assert.Equal("6.GameScene2", MonoSingleton<SysDataMgr>.instance.preLoadedSceneName);
 			}
+		}
+
+		// Seventeen cards of as many kinds, two of them on patrol: the fifteen others defend; the defence finds its attackers
+		// and loads the battle.
+		[Fact]
+		public void DefenceWithFifteenFreeCardsStartsTheBattle()
+		{
+			System.Text.StringBuilder cards = new System.Text.StringBuilder();
+			for (int i = 1; i <= 17; i++)
+				cards.Append(i == 1 ? "" : ", ").Append("{\"slot\": " + i + ", \"cardIdx\": " + (100000 + i) + ", \"grade\": 3, \"cLevel\": " + (10 + i)
+					+ ", \"cLvExp\": 0, \"weapon\": 0, \"weaponSock\": 0, \"defence\": 0, \"defenceSock\": 0, \"regEpoc\": 0, \"opt1\": 0, \"opt2\": 0, \"opt3\": 0, \"Atk\": 120, \"Hp\": 540}");
+			using (new GameServer("{\"C_GET_CARD_INVEN\": {\"card\": [" + cards + "]}}"))
+			{
+				OpenEvents();
+				Events.OnClickSubMenu4();
+				CloseTipTalk();
+				Events.OnClickDefen_Start();
+				Assert.Equal(POPUP_NUMBER.FIND_PVPUSER, Popups.popupNum);
+				Assert.True(Engine.WaitUntil(() => Application.loadedLevelName == "4.Loading", 10));
+			}
+			Assert.Equal("5.GameScene", MonoSingleton<SysDataMgr>.instance.nextSceneName);
+			Assert.Equal(BATTLE_MODE.DEFENSE, MonoSingleton<SysDataMgr>.instance.battleMode);
+			Assert.Equal(15, Net.defenseDeck.Select(c => c.id).Distinct().Count());
+			Assert.DoesNotContain(Net.defenseDeck, c => c.slot <= 2);
 		}
 	}
 }
