@@ -42,8 +42,8 @@ namespace Game.Tests
 				area.ClickStartPatrol();
 				Engine.Run(2);
 				Assert.NotNull(Object.FindObjectOfType<PopupDiscoverList>());
-				// The card row's touch (its script is not among the game's files): the third card, then the question.
-				Popups.selectIndex = 2;
+				// The card row's touch (its script is not among the game's files): the card in slot 3, then the question.
+				Popups.selectIndex = System.Array.FindIndex(Net.myCardDeck, card => card != null && card.slot == 3);
 				Popups.SetPopupMenu(POPUP_NUMBER.CONFIRM_PATROL, POPUP_TYPE.YES_NO, 0, 0, POPUP_REQ_LOCALE.MAIN_MENU, string.Empty, "CONFIRM_PATROL", true);
 				Engine.Run(2);
 				Object.FindObjectOfType<PopupYesNo>().OnClickYes();
@@ -64,6 +64,13 @@ namespace Game.Tests
 				Assert.True(Net.CheckMyCardInvenSlot(6));
 				result.ClickClose();
 				Assert.Equal(POPUP_NUMBER.NONE, Popups.popupNum);
+
+				// Back in the command center no ended area is left to mark.
+				Engine.Run(2);
+				patrol.OnClickBackSubMenu();
+				Engine.Run(2);
+				Assert.Null(Object.FindObjectOfType<UI_SubMenu1_3>());
+				Assert.False(Object.FindObjectOfType<UI_MainMenu>().newDiscoverMark.activeSelf);
 			}
 		}
 
@@ -74,6 +81,10 @@ namespace Game.Tests
 			{
 				UI_SubMenu1_3 patrol = OpenPatrol();
 				Assert.True(Object.FindObjectOfType<UI_MainMenu>().newDiscoverMark.activeSelf);
+				Assert.True(patrol.completeObj[0].activeSelf);
+				Assert.False(patrol.completeObj[1].activeSelf);
+				Assert.Matches("^0[78]:[0-5][0-9]:[0-5][0-9]$", patrol.remainTimeArea[1].text);
+				Assert.False(patrol.remainTimeArea[3].gameObject.activeSelf);
 
 				// Under way: its end time and the cash that ends it now; "no" sends nothing.
 				TouchArea(patrol, 2);
