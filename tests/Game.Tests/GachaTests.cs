@@ -42,6 +42,7 @@ namespace Game.Tests
 				OpenGacha();
 				Gacha.SelectTab(UI_GachaMain.TAB_TICKET1);
 				Assert.Equal("1", Gacha.ticketLbls[0].text);
+				int cards = Net.myCardDeckTotalCnt;
 				Menu.StartGetCharacter();
 				Engine.Run(2);
 				Assert.Equal(POPUP_NUMBER.NOTICE_GACHA1, Popups.popupNum);
@@ -52,7 +53,7 @@ namespace Game.Tests
 				Assert.Equal("戦姫07", Popups.cardFullInf.name);
 				Assert.Equal(5, Popups.cardFullInf.grade);
 				Assert.True(Result.getCharacInfRoot.activeSelf);
-				Assert.Equal(6, Net.myCardDeckTotalCnt);
+				Assert.Equal(cards + 1, Net.myCardDeckTotalCnt);
 				Assert.Equal(0, Net.ticket[0].count);
 				Assert.False(Gacha.GachaSideBtns[0].gameObject.activeSelf);
 
