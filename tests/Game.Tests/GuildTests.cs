@@ -30,7 +30,13 @@ namespace Game.Tests
 		{
 			TalkTests.MainMenu();
 			Object.FindObjectOfType<UI_MainMenu>().OnSubMenu1_5_Click();
-			Assert.True(Engine.WaitUntil(() => Object.FindObjectOfType<UI_ScenarioMod>() != null && Guild != null && Guild.menuPageObj1[0].activeSelf, 10));
+			CloseTalk(() => Guild != null && Guild.menuPageObj1[0].activeSelf);
+		}
+
+		// Once the menu is shown (its answers in), its tip talk is closed by touches.
+		static void CloseTalk(System.Func<bool> shown)
+		{
+			Assert.True(Engine.WaitUntil(() => Object.FindObjectOfType<UI_ScenarioMod>() != null && shown(), 10));
 			for (int i = 0; i < 6 && Popups.popupNum == POPUP_NUMBER.INFORM_MODE; i++)
 			{
 				Engine.Run(40);
@@ -263,6 +269,28 @@ namespace Game.Tests
 				Guild.OnClickCreate();
 				Assert.Equal("ギルド情報を変更しました。", Notice());
 				Assert.Contains(server.Requests, r => r.StartsWith("C_GUILD_INFO_UPDATE {\"frame\":1,\"jType\":3,\"limitLv\":5,\"tMsg\":\"New rules\"}"));
+			}
+		}
+
+		// From the events menu: the player's place in the guild's ranking and the guild's list.
+		[Fact]
+		public void TheGuildRanksShowThePlayersPlaceAndTheGuildsList()
+		{
+			using (InGuild())
+			{
+				TalkTests.MainMenu();
+				Object.FindObjectOfType<UI_MainMenu>().GoPlan();
+				CloseTalk(() => Object.FindObjectOfType<UI_Event>() != null);
+				Object.FindObjectOfType<UI_Event>().OnClickGuild_MyRanking();
+				Assert.True(Engine.WaitUntil(() => Object.FindObjectsOfType<GuildMyRankingItem>().Length == 3, 10));
+				Engine.Run(2);
+				PopupGuildMyRank rank = Object.FindObjectOfType<PopupGuildMyRank>();
+				Assert.Equal("medal3", rank.medalSpr.spriteName);
+				Assert.Equal("Commander", rank.nameLbl.text);
+				Assert.Equal(new[] { "Rival", "Helper1", "Commander" }, Labels<GuildMyRankingItem>(rank.transform.Find("ListPanel").gameObject, "nameLbl"));
+				rank.OnClickClose();
+				Settle();
+				Assert.Null(Object.FindObjectOfType<PopupGuildMyRank>());
 			}
 		}
 
