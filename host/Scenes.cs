@@ -17,6 +17,7 @@ namespace Host
 			EngineLoop.Scenes["3.MainMenu"] = MainMenu;
 			EngineLoop.Scenes["4.Loading"] = Loading;
 			EngineLoop.Scenes["7.Prologue"] = Prologue;
+			EngineLoop.Scenes["5.GameScene"] = GameScene;
 		}
 
 		// What the scene file held: the given components on a root object, each null inspector field filled.
@@ -30,7 +31,9 @@ namespace Host
 		// The card game's start: the managers that live across scenes, the bundle download and the connection.
 		static void InitScene()
 		{
-			GameObject net = new GameObject("_SystemDataMgr", typeof(NetServiceMgr));
+			// The managers' object, tagged "manager": the net service and the list state that the main menu's lists set.
+			GameObject net = new GameObject("_SystemDataMgr", typeof(NetServiceMgr), typeof(ListTypeStatus));
+			net.tag = "manager";
 			NetServiceMgr mgr = net.GetComponent<NetServiceMgr>();
 			mgr.protocolAsset = Resources.Load<TextAsset>("Protocol");
 			mgr.LOCAL_IP = Environment.GetEnvironmentVariable("GAME_SERVER_URL") ?? "http://127.0.0.1:8880";
@@ -69,6 +72,11 @@ namespace Host
 			menu.tabBtnSpr1 = Items<UISprite>(menu, "tabBtnSpr1", 2, typeof(UISprite));
 			EngineLoop.Fill(menu);
 			menu.commCharacObj.AddComponent<SkeletonAnimation>();
+			// Hidden until opened: the zoomed lobby with its touch box, the sub-pages (mission, aide, costume), the back button.
+			menu.lobbyObj.SetActive(false);
+			menu.characTouchBox[1].SetActive(false);
+			foreach (GameObject page in menu.menuPageObj) page.SetActive(false);
+			menu.backSubMenuRoot.SetActive(false);
 			menu.BannerObj.AddComponent<UITexture>();
 			// The user's top bar: rank, name, exp, stamina, cash, gold and point.
 			EngineLoop.Fill(menu.topMenuRoot.AddComponent<UI_CharacInfo>());
@@ -80,10 +88,13 @@ namespace Host
 			mgr.charIconObj = Items<GameObject>(mgr, "charIconObj", 3);
 			mgr.bottomIcon = Items<GameObject>(mgr, "bottomIcon", 5);
 			mgr.bottomMenuFocus = Items<GameObject>(mgr, "bottomMenuFocus", 5, typeof(UISprite));
+			mgr.charIconObj = Items<GameObject>(mgr, "charIconObj", 3);
 			EngineLoop.Fill(mgr);
 
-			// The list state that the menu's mail and gift lists set, found by the tag "manager".
-			Root("ListTypeStatus", typeof(ListTypeStatus)).tag = "manager";
+			// The touch cursor: a particle spawned where the screen is pressed.
+			UI_TouchMgr touch = new GameObject("UI_TouchMgr", typeof(UI_TouchMgr)).GetComponent<UI_TouchMgr>();
+			touch.cursorObj = Prefab.Create("TouchCursor", typeof(ParticleSystem)).GetComponent<ParticleSystem>();
+			EngineLoop.Fill(touch);
 		}
 
 		// The loading scene between two scenes: its picture.
@@ -101,6 +112,44 @@ namespace Host
 			UnityEngine.Object.Instantiate(Resources.Load<GameObject>("MenuPrefab/UI_ScenarioMod")).name = "UI_ScenarioMod";
 			Root("ScenarioManager", typeof(ScenarioManager));
 			MonoSingleton<SysDataMgr>.instance.LoadCommonTalkCharac(0);
+		}
+
+		// The battle: its manager with the gauges, effects and result panel, the battle UI and its touch manager.
+		static void GameScene()
+		{
+			BattleMgr battle = new GameObject("BattleMgr", typeof(BattleMgr)).GetComponent<BattleMgr>();
+			Arrays(battle, 6, "characObj", "monsterObj", "characAnim", "monsterAnim");
+			EngineLoop.Fill(battle);
+			battle.SPEED = 1;
+			battle.hudTextObj.AddComponent<SkeletonAnimation>();
+			battle.mainCam.AddComponent<Camera>().orthographicSize = 5;
+			// The result panel and its win and lose parts wait hidden.
+			battle.resultPanelObj.SetActive(false);
+			battle.ret_WinObj.SetActive(false);
+			battle.ret_LoseObj.SetActive(false);
+			Arrays(battle.mapManager, 4);
+			EngineLoop.Fill(battle.mapManager);
+			battle.mapManager.SPEED1 = 120;
+			battle.mapManager.SPEED2 = 240;
+			UI_Manager ui = new GameObject("UI_Manager", typeof(UI_Manager)).GetComponent<UI_Manager>();
+			Arrays(ui, 4);
+			EngineLoop.Fill(ui);
+			UI_InGame inGame = new GameObject("UI_InGame", typeof(UI_InGame)).GetComponent<UI_InGame>();
+			inGame.battleWinObj = Items<GameObject>(inGame, "battleWinObj", 2, typeof(UISprite));
+			Arrays(inGame, 4);
+			EngineLoop.Fill(inGame);
+		}
+
+		// Each null inspector array of objects or components but those the code makes itself: `count` items.
+		static void Arrays(Component owner, int count, params string[] made)
+		{
+			foreach (System.Reflection.FieldInfo f in owner.GetType().GetFields())
+			{
+				Type e = f.FieldType.GetElementType();
+				if (e == null || Array.IndexOf(made, f.Name) >= 0 || f.GetValue(owner) != null || f.IsDefined(typeof(HideInInspector), true) || !(e == typeof(GameObject) || typeof(Component).IsAssignableFrom(e))) continue;
+				System.Reflection.MethodInfo items = typeof(Scenes).GetMethod("Items", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).MakeGenericMethod(e);
+				f.SetValue(owner, items.Invoke(null, new object[] { owner, f.Name, count, e == typeof(GameObject) ? new Type[0] : new[] { e } }));
+			}
 		}
 
 		// An inspector array: `count` children named after the field and their index, each carrying the given components.

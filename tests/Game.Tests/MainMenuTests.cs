@@ -1,5 +1,4 @@
 using System.Linq;
-using SimpleJson;
 using UnityEngine;
 using Xunit;
 
@@ -39,19 +38,25 @@ namespace Game.Tests
 				ToCommandCenter();
 				Assert.Equal(MAIN_MENU.COMMAND_CENTER, Manager.currMenuState);
 
-				Menu.GoPlan();
-				Settle();
-				Assert.True(Open("UI_Event"));
-				Assert.Equal(MAIN_MENU.EVENT, Manager.currMenuState);
-				Assert.False(Menu.commCharacObj.activeSelf);
-				Assert.False(Menu.topMenuRoot.activeSelf);
+				System.Action[] buttons = { Menu.GoGameScene, Menu.GoGetcha, Menu.GoPlan };
+				string[] screens = { "UI_CombatPlace", "GachaPanel", "UI_Event" };
+				MAIN_MENU[] states = { MAIN_MENU.COMBAT_PLACE, MAIN_MENU.CHARACTER_GET, MAIN_MENU.EVENT };
+				for (int i = 0; i < buttons.Length; i++)
+				{
+					buttons[i]();
+					Settle();
+					Assert.True(Open(screens[i]));
+					Assert.Equal(states[i], Manager.currMenuState);
+					Assert.False(Menu.commCharacObj.activeSelf);
+					Assert.False(Menu.topMenuRoot.activeSelf);
 
-				Menu.GoCommander();
-				Settle();
-				Assert.False(Open("UI_Event"));
-				Assert.Equal(MAIN_MENU.COMMAND_CENTER, Manager.currMenuState);
-				Assert.True(Menu.commCharacObj.activeSelf);
-				Assert.True(Menu.topMenuRoot.activeSelf);
+					Menu.GoCommander();
+					Settle();
+					Assert.False(Open(screens[i]));
+					Assert.Equal(MAIN_MENU.COMMAND_CENTER, Manager.currMenuState);
+					Assert.True(Menu.commCharacObj.activeSelf);
+					Assert.True(Menu.topMenuRoot.activeSelf);
+				}
 
 				Menu.OnSubMenu1_2_Click();
 				Settle();
@@ -76,7 +81,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TheMailListShowsTheServersMailsAndOneIsRead()
+		public void TheMailListShowsTheServersMailsAndOneIsReadAndDeleted()
 		{
 			using (new GameServer())
 			{
@@ -85,14 +90,17 @@ namespace Game.Tests
 				Assert.True(Engine.WaitUntil(() => Open("UI_Mail"), 10));
 				Settle();
 				Assert.Equal(new[] { "着任祝い", "こんにちは", "メンテナンス補填" }, Titles<MailListItem>("UI_Mail"));
+				Assert.Equal(ListType.MailList, GameObject.Find("_SystemDataMgr").GetComponent<ListTypeStatus>().GetListStatus());
 
 				Items<MailListItem>("UI_Mail")[1].OnClickMailOpen();
 				Settle();
 				Assert.Equal(POPUP_NUMBER.MAIL, Popups.popupNum);
 				Assert.Equal("今日もよろしくお願いします!", Object.FindObjectOfType<PopupMail>().contextLbl.text);
-				Object.FindObjectOfType<PopupMail>().OnClickClose();
+				Object.FindObjectOfType<PopupMail>().OnClickDelete();
 				Settle();
+				Engine.Run(2);
 				Assert.Null(Object.FindObjectOfType<PopupMail>());
+				Assert.Equal(new[] { "着任祝い", "メンテナンス補填" }, Titles<MailListItem>("UI_Mail"));
 
 				Object.FindObjectOfType<UI_Mail>().OnClickBackSubMenu();
 				Settle();
@@ -158,27 +166,39 @@ namespace Game.Tests
 			}
 		}
 
-		// The sort popup orders the page oldest first; an empty gift box answers NO_REWARD instead of opening.
+		// With nothing in the boxes, the mail button shows NO_MAIL and the gift button NO_REWARD; neither screen opens.
 		[Fact]
-		public void GiftsSortOldestFirstAndAnEmptyGiftBoxShowsNoReward()
+		public void EmptyMailAndGiftBoxesShowNoMailAndNoReward()
+		{
+			using (new GameServer("{\"C_MAIL_GET_LIST\": {\"ret\": 1, \"list\": []}}"))
+			{
+				ToCommandCenter();
+				Menu.OnClickMail();
+				Assert.True(Engine.WaitUntil(() => Popups.popupNum == POPUP_NUMBER.NO_MAIL, 10));
+				Engine.Run(2);
+				Assert.False(Open("UI_Mail"));
+				Input.SetKey(KeyCode.Mouse0, true);
+				Engine.Run(30);
+				Input.SetKey(KeyCode.Mouse0, false);
+				Settle();
+
+				Menu.OnClickPresent();
+				Assert.True(Engine.WaitUntil(() => Popups.popupNum == POPUP_NUMBER.NO_REWARD, 10));
+				Engine.Run(2);
+				Assert.False(Open("UI_Gift"));
+				Assert.Equal("受け取れるプレゼントはありません。", Object.FindObjectOfType<PopupNotice>().textLbl.text);
+			}
+		}
+
+		// The sort popup lists the page again, oldest first, and keeps the choice.
+		[Fact]
+		public void TheGiftSortPutsTheOldestFirst()
 		{
 			using (new GameServer())
 			{
 				ToCommandCenter();
-				NetServiceMgr net = MonoSingleton<NetServiceMgr>.instance;
 				Menu.OnClickPresent();
-				JsonObject empty = new JsonObject();
-				empty.Add("ret", 1);
-				empty.Add("list", new JsonArray());
-				net.ProcData(SocketNetStatus.Data_Back, int.Parse(net.Protocol["C_MAIL_GET_LIST_RET"].ToString()), ref empty);
-				Engine.Run(1);
-				Assert.Equal(POPUP_NUMBER.NO_REWARD, Popups.popupNum);
-				Assert.False(Open("UI_Gift"));
-
 				Assert.True(Engine.WaitUntil(() => Open("UI_Gift"), 10));
-				Input.SetKey(KeyCode.Mouse0, true);
-				Engine.Run(30);
-				Input.SetKey(KeyCode.Mouse0, false);
 				Settle();
 				Assert.Equal(new[] { "戦姫05", "戦姫06" }, Titles<GiftListItem>("UI_Gift"));
 
@@ -186,8 +206,153 @@ namespace Game.Tests
 				Engine.Run(2);
 				Object.FindObjectOfType<PopupGiftSort>().OnClickSort2();
 				Settle();
-				Assert.Equal(1, net.giftSortDat);
+				Assert.Equal(1, MonoSingleton<NetServiceMgr>.instance.giftSortDat);
 				Assert.Equal(new[] { "戦姫06", "戦姫05" }, Titles<GiftListItem>("UI_Gift"));
+			}
+		}
+
+		static void Touch()
+		{
+			Input.SetKey(KeyCode.Mouse0, true);
+			Engine.Run(30);
+			Input.SetKey(KeyCode.Mouse0, false);
+			Settle();
+		}
+
+		static string CommanderAnimation()
+		{
+			return Menu.commCharacObj.GetComponent<SkeletonAnimation>().state.GetCurrent(0).animation.name;
+		}
+
+		// The reorganisation page: a costume and then an aide chosen with the arrows and set at the server's word.
+		[Fact]
+		public void TheCostumeAndTheAideChangeOnceTheServerSetsThem()
+		{
+			using (new GameServer())
+			{
+				ToCommandCenter();
+				NetServiceMgr net = MonoSingleton<NetServiceMgr>.instance;
+				Assert.Equal(701001, net.currAvataID);
+				Menu.OnSubMenu1_4_Click();
+				Settle();
+				Assert.True(Menu.menuPageObj[3].activeSelf);
+				Assert.False(Menu.topMenuRoot.activeSelf);
+
+				Menu.OnChangeCostume();
+				Settle();
+				Assert.True(Menu.menuPageObj[5].activeSelf);
+				Menu.OnChangeCostume_R();
+				Settle();
+				Assert.Equal(new Vector3(20f, -266f, 0f), Menu.aideCostumeSlotObj.transform.localPosition);
+				Menu.OnChangeCostume_L();
+				Settle();
+				Menu.OnChangeCostumeOk();
+				Assert.True(Engine.WaitUntil(() => Popups.popupNum == POPUP_NUMBER.CHANGE_OK, 10));
+				Assert.Equal(701000, net.currAvataID);
+				Assert.False(Menu.menuPageObj[5].activeSelf);
+				Assert.True(Menu.menuPageObj[3].activeSelf);
+				Touch();
+
+				Menu.OnChangeAide();
+				Settle();
+				Assert.True(Menu.menuPageObj[4].activeSelf);
+				Menu.OnClickedArrowR();
+				Settle();
+				Assert.Equal(1, Menu.selectAideCharacNum);
+				Assert.Equal("login", CommanderAnimation());
+				Menu.OnChangeAideOk();
+				Assert.True(Engine.WaitUntil(() => Popups.popupNum == POPUP_NUMBER.CHANGE_OK, 10));
+				Assert.Equal(702000, net.currAvataID);
+				Engine.Run(60);
+				Assert.Equal("front2", MonoSingleton<VoiceHandler>.instance.prevMusicName);
+				Touch();
+
+				Menu.OnAideOk();
+				Settle();
+				Assert.False(Menu.menuPageObj[3].activeSelf);
+				Assert.True(Menu.topMenuRoot.activeSelf);
+				Assert.True(Menu.rightSubMenuRoot[0].activeSelf);
+			}
+		}
+
+		// A press shows the touch cursor; the commander answers a touch; the zoom hides the menus and a second one returns.
+		[Fact]
+		public void TouchesShowTheCursorAndTheCommanderAnswersThem()
+		{
+			using (new GameServer())
+			{
+				ToCommandCenter();
+				Touch();
+				Assert.True(GameObject.Find("TouchManagerPool").transform.childCount > 0);
+
+				Menu.TouchCommanderCharac();
+				Assert.Equal("touch", CommanderAnimation());
+
+				Menu.ChangeZoomMainMenu();
+				Assert.True(Menu.lobbyObj.activeSelf);
+				Assert.False(Menu.bottomMenuRoot.activeSelf);
+				Assert.True(Menu.characTouchBox[1].activeSelf);
+				Menu.ChangeZoomMainMenu();
+				Assert.False(Menu.lobbyObj.activeSelf);
+				Assert.True(Menu.bottomMenuRoot.activeSelf);
+				Assert.True(Menu.characTouchBox[0].activeSelf);
+			}
+		}
+
+		// The ticker shows the server's messages in the command centre only; the marks follow the server's new check.
+		[Fact]
+		public void TheTickerShowsInTheCommandCentreAndTheMarksFollowTheNewCheck()
+		{
+			using (new GameServer("{\"C_MAIL_NEW_CHECK\": {\"ret\": 1, \"mail\": 0, \"card\": 0, \"arm\": 0, \"stack\": 0, \"money\": 1}}"))
+			{
+				ToCommandCenter();
+				Settle();
+				UI_CharacInfo topBar = Menu.topMenuRoot.GetComponent<UI_CharacInfo>();
+				Assert.StartsWith("Welcome, Commander!", MonoSingleton<NetServiceMgr>.instance.noticeAllMsg);
+				Assert.True(topBar.messageObj.activeSelf);
+				Assert.False(Menu.newMailMark.activeSelf);
+				Assert.True(Menu.newGiftMark.activeSelf);
+				// The server's patrol areas: one has ended.
+				Assert.True(Menu.newDiscoverMark.activeSelf);
+
+				Menu.OnSubMenu1_2_Click();
+				Settle();
+				Assert.True(Menu.topMenuRoot.activeSelf);
+				Assert.False(topBar.messageParent.activeSelf);
+				Assert.False(topBar.messageObj.activeSelf);
+				Object.FindObjectOfType<UI_SubMenu1_2>().OnClickBackSubMenu();
+				Settle();
+				Assert.True(topBar.messageParent.activeSelf);
+				Assert.True(topBar.messageObj.activeSelf);
+			}
+		}
+
+		// The server goes away: its "disconnect" passes the socket's watch without a fault, and the next request
+		// shows NET_ERROR, whose touch is to reconnect.
+		[Fact]
+		public void ALostConnectionShowsNetErrorAtTheNextRequest()
+		{
+			System.Collections.Generic.List<string> faults = new System.Collections.Generic.List<string>();
+			Application.LogCallback log = (text, stack, type) => { if (type == LogType.Exception) faults.Add(text); };
+			GameServer server = new GameServer();
+			try
+			{
+				ToCommandCenter();
+				Application.logMessageReceived += log;
+				server.Dispose();
+				Engine.WaitUntil(() => false, 2);
+				Assert.Empty(faults);
+
+				Menu.OnClickMail();
+				Assert.True(Engine.WaitUntil(() => Popups.popupNum == POPUP_NUMBER.NET_ERROR, 10));
+				Engine.Run(2);
+				Assert.Equal(Popups.GetPopupContext("NET_ERROR_CONNECT"), Object.FindObjectOfType<PopupNotice>().textLbl.text);
+				Assert.Empty(faults);
+			}
+			finally
+			{
+				Application.logMessageReceived -= log;
+				server.Dispose();
 			}
 		}
 	}

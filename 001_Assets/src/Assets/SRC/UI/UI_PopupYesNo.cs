@@ -148,6 +148,14 @@ public class PopupYesNo : MonoBehaviour
 					MonoSingleton<NetServiceMgr>.instance.commonSelectId );
 				break;
 				
+			// 가챠 사용 확인 (PopupNoticeUsePrice)
+			case POPUP_NUMBER.NOTICE_GACHA1:
+				MonoSingleton<NetServiceMgr>.instance.SendSingleGacha(MonoSingleton<NetServiceMgr>.instance.currGachaMgr);
+				break;
+			case POPUP_NUMBER.NOTICE_GACHA10:
+				MonoSingleton<NetServiceMgr>.instance.SendMultiGacha(MonoSingleton<NetServiceMgr>.instance.currGachaMgr);
+				break;
+
 			// 합성 카드 부족
 			case POPUP_NUMBER.NO_MATERIAL_CARD:
 				MonoSingleton<NetServiceMgr>.instance.menuMoveNum = 1;
@@ -218,6 +226,13 @@ public class PopupYesNo : MonoBehaviour
 			// 길드 해산
 			case POPUP_NUMBER.GUILD_WARNING4:
 				MonoSingleton<NetServiceMgr>.instance.SendGuildOutSelf(1);
+				break;
+				
+			// 길드 권한 변경 (PopupEditAuth: 승격 1, 강등 2)
+			case POPUP_NUMBER.EDIT_GUILD_USER_GRADE:
+				MonoSingleton<NetServiceMgr>.instance.SendGuildEditAuth(
+					MonoSingleton<NetServiceMgr>.instance.guildUser[MonoSingleton<PopupWinManager>.instance.selectIndex].slot,
+					MonoSingleton<PopupWinManager>.instance.GradeUp ? 1 : 2);
 				break;
 				
 			// 레이드 나가기 체크
