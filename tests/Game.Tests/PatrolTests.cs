@@ -94,6 +94,15 @@ namespace Game.Tests
 				end.OnClickNo();
 				Assert.Equal(POPUP_NUMBER.NONE, Popups.popupNum);
 				Assert.Equal(2, Net.discoverArea[1].cardSlot);
+				// Ending it now costs more diamonds than the commander has: the purchase question, nothing sent.
+				TouchArea(patrol, 2);
+				Object.FindObjectOfType<PopupSelectEnd>().OnClickYes();
+				Engine.Run(2);
+				Assert.Equal(POPUP_NUMBER.CASH_NO, Popups.popupNum);
+				Assert.NotEqual("C_DISCOVER_END", Net.currProtocol);
+				Object.FindObjectOfType<PopupPurchaseWallet>().OnClickNo();
+				Assert.Equal(2, Net.discoverArea[1].cardSlot);
+				patrol.OnMapTextureDrag();
 
 				// No card chosen: the card list closes back to the map.
 				TouchArea(patrol, 4);
