@@ -238,5 +238,27 @@ namespace Game.Tests
 				Assert.Equal(1, MonoSingleton<NetServiceMgr>.instance.controlClearDatCnt);
 			}
 		}
+
+		[Fact]
+		public void AWinThatRaisesTheLevelShowsTheLevelUpBackInTheMainMenu()
+		{
+			string result = "{\"C_GAME_RESULT_STAGE\": {\"ret\": 1, \"bUp\": 1, \"curLv\": 11, \"curExp\": 100, \"curGold\": 51500, \"curPt\": 3050, "
+				+ "\"getExp\": 100, \"getGold\": 500, \"slot1\": 0, \"item1\": 0, \"amount1\": 0, \"slot2\": 0, \"item2\": 0, \"amount2\": 0, "
+				+ "\"slot3\": 0, \"item3\": 0, \"amount3\": 0, \"slot4\": 0, \"item4\": 0, \"amount4\": 0, \"openStg\": 1010204, \"openHardStg\": 0}}";
+			using (new GameServer(result))
+			{
+				StartStage();
+				BattleMgr battle = Battle;
+				Assert.True(Engine.RunUntil(() => battle.totalWaveCount == 3, 120));
+				Assert.True(Engine.WaitUntil(() => battle.getGoldLbl.text == "500", 20));
+				Assert.Equal(11, MonoSingleton<NetServiceMgr>.instance.userData.gLv);
+				Engine.WaitUntil(() => false, 2);
+
+				battle.OnClickReturnMainMenu();
+				Assert.True(Engine.WaitUntil(() => Application.loadedLevelName == "3.MainMenu", 10));
+				Assert.True(Engine.WaitUntil(() => MonoSingleton<PopupWinManager>.instance.popupNum == POPUP_NUMBER.USER_LEVELUP, 10));
+				Assert.NotNull(Object.FindObjectOfType<PopupUserLevelUp>());
+			}
+		}
 	}
 }
