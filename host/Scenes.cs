@@ -123,8 +123,9 @@ namespace Host
 			battle.SPEED = 1;
 			battle.hudTextObj.AddComponent<SkeletonAnimation>();
 			battle.mainCam.AddComponent<Camera>().orthographicSize = 5;
-			// The result panel and its win and lose parts wait hidden.
+			// The result panel, its win and lose parts and its item info wait hidden.
 			battle.resultPanelObj.SetActive(false);
+			battle.getRw_InfoObj.SetActive(false);
 			battle.ret_WinObj.SetActive(false);
 			battle.ret_LoseObj.SetActive(false);
 			Arrays(battle.mapManager, 4);

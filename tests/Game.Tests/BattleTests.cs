@@ -107,6 +107,11 @@ namespace Game.Tests
 				Assert.Equal("500", battle.getGoldLbl.text);
 				Assert.Equal("50", battle.getItemCnt[0].text);
 				Engine.WaitUntil(() => false, 2);
+				battle.OnPressGetItemInfo1();
+				Assert.True(battle.getRw_InfoObj.activeSelf);
+				Assert.StartsWith("名前:", battle.getRw_InfoLbl.text);
+				battle.OnReleaseGetItemInfo();
+				Assert.False(battle.getRw_InfoObj.activeSelf);
 				Assert.False(MonoSingleton<PopupWinManager>.instance.GetPopupSet(), MonoSingleton<PopupWinManager>.instance.popupNum.ToString());
 
 				battle.OnClickReturnMainMenu();
