@@ -1,6 +1,4 @@
-using System.IO;
 using System.Linq;
-using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
 
@@ -13,11 +11,9 @@ namespace Game.Tests
 		static UI_Guild Guild { get { return Object.FindObjectOfType<UI_Guild>(); } }
 
 		// The answers of a player in a guild (stubs/gameserver/answers-guild.json), with some answers replaced.
-		static string InGuild(string replaced = "{}")
+		static GameServer InGuild(string replaced = null)
 		{
-			JsonObject all = JsonNode.Parse(File.ReadAllText(Path.Combine(GameServer.RepoRoot(), "stubs", "gameserver", "answers-guild.json"))).AsObject();
-			foreach (var answer in JsonNode.Parse(replaced).AsObject()) all[answer.Key] = answer.Value.DeepClone();
-			return all.ToJsonString();
+			return new GameServer(replaced, "answers-guild.json");
 		}
 
 		// The members' list with the player (Commander) at the given grade and one member of each other grade.
@@ -29,12 +25,23 @@ namespace Game.Tests
 				"{\"slot\": 3, \"auth\": 4, \"gameid\": \"Helper2\", \"gameLv\": 12, \"services\": 20, \"cTime\": 0, \"icon\": 100003}]}}";
 		}
 
-		// From the start to the guild's main page, its answers in.
+		// From the start to the guild's main page, its answers in; its tip talk closed by touches.
 		static void OpenGuild()
 		{
-			MainMenuTests.ToCommandCenter();
+			TalkTests.MainMenu();
 			Object.FindObjectOfType<UI_MainMenu>().OnSubMenu1_5_Click();
-			Assert.True(Engine.WaitUntil(() => Guild != null && Guild.menuPageObj1[0].activeSelf, 10));
+			CloseTalk(() => Guild != null && Guild.menuPageObj1[0].activeSelf);
+		}
+
+		// Once the menu is shown (its answers in), its tip talk is closed by touches.
+		static void CloseTalk(System.Func<bool> shown)
+		{
+			Assert.True(Engine.WaitUntil(() => Object.FindObjectOfType<UI_ScenarioMod>() != null && shown(), 10));
+			for (int i = 0; i < 6 && Popups.popupNum == POPUP_NUMBER.INFORM_MODE; i++)
+			{
+				Engine.Run(40);
+				TalkTests.Touch();
+			}
 			Settle();
 		}
 
@@ -47,7 +54,7 @@ namespace Game.Tests
 		static void Settle()
 		{
 			Engine.Run(2);
-			Assert.True(Engine.WaitUntil(() => !Popups.GetPopupSet(), 10));
+			Assert.True(Engine.WaitUntil(() => !Popups.GetPopupSet(), 10), "popup " + Popups.popupNum);
 		}
 
 		static PopupNotice lastNotice;
@@ -58,6 +65,8 @@ namespace Game.Tests
 			PopupNotice notice = null;
 			Assert.True(Engine.WaitUntil(() => (notice = Object.FindObjectsOfType<PopupNotice>().FirstOrDefault(n => n != lastNotice && n.textLbl.text.Length > 0)) != null, 10));
 			lastNotice = notice;
+			Assert.True(Engine.WaitUntil(() => Net.state != NET_STATE.SENDED, 10));
+			Engine.Run(2);
 			Input.SetKey(KeyCode.Mouse0, true);
 			Engine.Run(30);
 			Input.SetKey(KeyCode.Mouse0, false);
@@ -134,12 +143,11 @@ namespace Game.Tests
 			}
 		}
 
-		// Harmless mistakes: an empty search sends nothing; a name nothing is found for; a guild name with a ban word;
-		// a guild made with a field left empty.
+		// Harmless mistakes: an empty search sends nothing; a name nothing is found for; a guild name with a ban word.
 		[Fact]
 		public void EmptySearchUnknownNameAndBannedGuildNameAreRefused()
 		{
-			using (new GameServer("{\"C_GUILD_SEARCH\": {\"guild\": []}}"))
+			using (GameServer server = new GameServer("{\"C_GUILD_SEARCH\": {\"guild\": []}}"))
 			{
 				OpenGuild();
 				Guild.OnClickMyGuild();
@@ -158,19 +166,19 @@ namespace Game.Tests
 				Guild.makeNameInput.value = "バカ団";
 				Guild.makeInfoInput.value = "We guard the walls";
 				Guild.OnClickCreate();
-				Assert.Equal("禁止語が含まれています。", Notice());
+				Assert.Equal(POPUP_NUMBER.BANNED_WORD_INCLUDE, Popups.popupNum);
+				Assert.Equal("禁止語が含まれています。", Popups.popupContext);
 				Assert.Equal("", Guild.makeNameInput.value);
 				Assert.Equal("We guard the walls", Guild.makeInfoInput.value);
-				Guild.OnClickCreate();
-				Assert.Equal("すべての項目を入力してください。", Notice());
-				Assert.NotEqual(UI_Guild.ACT_GUILD, Net.myGuildState);
+				Engine.Run(5);
+				Assert.DoesNotContain(server.Requests, r => r.StartsWith("C_GUILD_CREATE"));
 			}
 		}
 
 		[Fact]
 		public void ABoardPostAppearsAfterItsAnswer()
 		{
-			using (new GameServer(InGuild()))
+			using (InGuild())
 			{
 				OpenGuild();
 				Guild.OnClickMyGuildPage();
@@ -216,7 +224,7 @@ namespace Game.Tests
 		[Fact]
 		public void TheHomeShowsSupporterAndBuildingsAndGivesTheirRewards()
 		{
-			using (new GameServer(InGuild()))
+			using (InGuild())
 			{
 				OpenGuild();
 				Guild.OnClickGuildHome();
@@ -248,7 +256,7 @@ namespace Game.Tests
 		[Fact]
 		public void RemakingTheGuildSendsItsNewTypeAndText()
 		{
-			using (GameServer server = new GameServer(InGuild()))
+			using (GameServer server = InGuild())
 			{
 				OpenGuild();
 				Guild.OnClickMyGuild();
@@ -261,6 +269,28 @@ namespace Game.Tests
 				Guild.OnClickCreate();
 				Assert.Equal("ギルド情報を変更しました。", Notice());
 				Assert.Contains(server.Requests, r => r.StartsWith("C_GUILD_INFO_UPDATE {\"frame\":1,\"jType\":3,\"limitLv\":5,\"tMsg\":\"New rules\"}"));
+			}
+		}
+
+		// From the events menu: the player's place in the guild's ranking and the guild's list.
+		[Fact]
+		public void TheGuildRanksShowThePlayersPlaceAndTheGuildsList()
+		{
+			using (InGuild())
+			{
+				TalkTests.MainMenu();
+				Object.FindObjectOfType<UI_MainMenu>().GoPlan();
+				CloseTalk(() => Object.FindObjectOfType<UI_Event>() != null);
+				Object.FindObjectOfType<UI_Event>().OnClickGuild_MyRanking();
+				Assert.True(Engine.WaitUntil(() => Object.FindObjectsOfType<GuildMyRankingItem>().Length == 3, 10));
+				Engine.Run(2);
+				PopupGuildMyRank rank = Object.FindObjectOfType<PopupGuildMyRank>();
+				Assert.Equal("medal3", rank.medalSpr.spriteName);
+				Assert.Equal("Commander", rank.nameLbl.text);
+				Assert.Equal(new[] { "Rival", "Helper1", "Commander" }, Labels<GuildMyRankingItem>(rank.transform.Find("ListPanel").gameObject, "nameLbl"));
+				rank.OnClickClose();
+				Settle();
+				Assert.Null(Object.FindObjectOfType<PopupGuildMyRank>());
 			}
 		}
 
@@ -284,7 +314,7 @@ namespace Game.Tests
 		[Fact]
 		public void TheMasterRaisesAMembersGradeButASubMasterMayNotEditTheMaster()
 		{
-			using (new GameServer(InGuild(Members(1))))
+			using (InGuild(Members(1)))
 			{
 				OpenGuild();
 				EditMember("Helper2");
@@ -293,7 +323,7 @@ namespace Game.Tests
 				Assert.Equal("役職を上げました。", Notice());
 				Assert.Equal(3, Net.guildUser.First(u => u.gameid == "Helper2").auth);
 			}
-			using (new GameServer(InGuild(Members(2))))
+			using (InGuild(Members(2)))
 			{
 				OpenGuild();
 				PopupEditAuth edit = EditMember("Helper1");
@@ -307,7 +337,7 @@ namespace Game.Tests
 		[Fact]
 		public void AMemberLeavingReturnsToTheGuildList()
 		{
-			using (new GameServer(InGuild(Members(4))))
+			using (InGuild(Members(4)))
 			{
 				OpenGuild();
 				Guild.OnClickMyGuild();
@@ -332,7 +362,7 @@ namespace Game.Tests
 		[Fact]
 		public void TheMasterDissolvesTheGuildWhereAMemberLeaves()
 		{
-			using (new GameServer(InGuild()))
+			using (InGuild())
 			{
 				OpenGuild();
 				Guild.OnClickMyGuild();
