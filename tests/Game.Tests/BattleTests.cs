@@ -119,6 +119,16 @@ namespace Game.Tests
 				Engine.Run(30);
 				Assert.NotNull(Object.FindObjectOfType<UI_MainMenu>());
 				Assert.Equal(2, MonoSingleton<MainMenuManager>.instance.combatPlaceSubPageNum);
+				Assert.Empty(Object.FindObjectsOfType<BattleMgr>());
+
+				// The stage's areas again: a second battle runs anew, with the new scene's manager.
+				Place.OnClickAreaList1();
+				Place.OnStartButton();
+				Assert.True(Engine.WaitUntil(() => Place.selecBattleMemberLbl2.text == "支援戦姫選択", 5));
+				PickSupporterAndStart();
+				Assert.Single(Object.FindObjectsOfType<BattleMgr>());
+				Assert.Same(Battle, MonoSingleton<BattleMgr>.instance);
+				Assert.True(Engine.RunUntil(() => Battle.totalWaveCount == 1, 60));
 			}
 		}
 

@@ -1,7 +1,8 @@
 using UnityEngine;
 
-// The game's manager singletons: the first use of instance finds the component in the scene or creates its object,
-// which lives across scenes.
+// The game's manager singletons: the first use of instance finds the component in the scene or creates its object.
+// A created one lives across scenes, and so does one whose Awake is this one's; a scene's own (BattleMgr, UI_Manager,
+// which have their own Awake) goes with its scene and is found anew in the next.
 public abstract class MonoSingleton<T> : MonoBehaviour where T : MonoSingleton<T>
 {
 	private static T m_Instance = null;
@@ -16,8 +17,8 @@ public abstract class MonoSingleton<T> : MonoBehaviour where T : MonoSingleton<T
 				if (m_Instance == null)
 				{
 					m_Instance = new GameObject("Singleton of " + typeof(T).ToString(), typeof(T)).GetComponent<T>();
+					DontDestroyOnLoad(m_Instance.gameObject);
 				}
-				DontDestroyOnLoad(m_Instance.gameObject);
 				if (!m_Instance.initialized)
 				{
 					m_Instance.initialized = true;
@@ -38,12 +39,15 @@ public abstract class MonoSingleton<T> : MonoBehaviour where T : MonoSingleton<T
 
 	private void Awake()
 	{
-		if (m_Instance == null)
+		if (m_Instance == null || m_Instance == this)
 		{
 			m_Instance = this as T;
 			DontDestroyOnLoad(gameObject);
-			initialized = true;
-			m_Instance.Init();
+			if (!initialized)
+			{
+				initialized = true;
+				m_Instance.Init();
+			}
 		}
 	}
 
