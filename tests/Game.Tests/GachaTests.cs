@@ -52,7 +52,7 @@ namespace Game.Tests
 				Assert.Equal("戦姫07", Popups.cardFullInf.name);
 				Assert.Equal(5, Popups.cardFullInf.grade);
 				Assert.True(Result.getCharacInfRoot.activeSelf);
-				Assert.Equal(6, Net.myCardDeckTotalCnt);
+				Assert.Equal(9, Net.myCardDeckTotalCnt);
 				Assert.Equal(0, Net.ticket[0].count);
 				Assert.False(Gacha.GachaSideBtns[0].gameObject.activeSelf);
 
