@@ -185,6 +185,41 @@ namespace Game.Tests
 			}
 		}
 
+		// Evolution of a grade 1 card: its material list holds the other card of the same kind outside the deck (one: no
+		// sort); back on the page, running with no material chosen asks for one.
+		[Fact]
+		public void EvolutionListsTheSameKindAsMaterialAndAsksForOne()
+		{
+			using (new GameServer())
+			{
+				OpenCards();
+				Menu.currSelectIndex1 = System.Array.FindIndex(Net.myCardDeck, c => c != null && c.slot == 3);
+				Cards.OnClickEvolu();
+				CloseTipTalk();
+				Assert.Equal(0, Menu.evoluSelectType);
+				Assert.True(Cards.pageNumObj[9].activeSelf);
+
+				Cards.OnClickWakeMaterial();
+				Engine.Run(2);
+				Assert.True(Cards.pageNumObj[10].activeSelf);
+				Assert.Equal(1, Net.materialCardTotalCnt);
+				Assert.Equal(7, Net.materialCard[0].slot);
+				Assert.Equal("1/8", Cards.materialCardCntLbl.text);
+				Cards.OnSortMaterialCard();
+				Engine.Run(2);
+				Assert.Equal(POPUP_NUMBER.NOT_SORT, Popups.popupNum);
+				TalkTests.Touch();
+				Engine.Run(30);
+				Cards.ClrMaterialCardList();
+				Engine.Run(2);
+				Assert.True(Cards.pageNumObj[9].activeSelf);
+
+				Cards.OnClickEvolRun();
+				Engine.Run(2);
+				Assert.Equal(POPUP_NUMBER.NO_CARD, Popups.popupNum);
+			}
+		}
+
 		// The equipment page: its title widens on the main panel and narrows on the item list; back returns to the card.
 		[Fact]
 		public void EquipmentPageOpensAndReturnsToTheCard()
