@@ -334,6 +334,30 @@ namespace Game.Tests
 			}
 		}
 
+		// The master puts a member out: the member's page, then the question again, then the member's slot is sent.
+		[Fact]
+		public void TheMasterPutsAMemberOut()
+		{
+			using (GameServer server = InGuild(Members(1)))
+			{
+				OpenGuild();
+				Guild.OnClickMyGuild();
+				Until(() => Guild.infNameLbl.text == "Vanguard");
+				Guild.OnClickTab3();
+				Until(() => Items<GuildMemberItem>(Guild.memberListPanel).Length == 3);
+				Items<GuildMemberItem>(Guild.memberListPanel)[2].OnClickGetOutMyGuild();
+				Assert.True(Engine.WaitUntil(() => Object.FindObjectOfType<PopupGuildGetOut>() != null, 10));
+				Engine.Run(1);
+				PopupGuildGetOut getOut = Object.FindObjectOfType<PopupGuildGetOut>();
+				Assert.Equal("Helper2", getOut.transform.Find("Default/Name").GetComponent<UILabel>().text);
+				getOut.OnClickGetOut();
+				Assert.False(getOut.transform.Find("Default").gameObject.activeSelf);
+				getOut.OnClickGetOut();
+				Until(() => server.Requests.Any(r => r.StartsWith("C_GUILD_OUT_SELF {\"exile\":1,\"slot\":\"3\"}")));
+				Assert.True(Guild.memberListPanel.GetComponent<InfiniteListPopulator>().isResetMember);
+			}
+		}
+
 		[Fact]
 		public void AMemberLeavingReturnsToTheGuildList()
 		{
