@@ -1,0 +1,96 @@
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class TutorialTests
+	{
+		static PopupWinManager Popups { get { return MonoSingleton<PopupWinManager>.instance; } }
+		static TutorialMgr Tutorial { get { return MonoSingleton<TutorialMgr>.instance; } }
+
+		// After the prologue (skipped) the new player's main menu starts the tutorial: its first talk (phase2) moves on
+		// by touches, opens the gacha on its fourth line and at its end leaves the gacha button to press (PHASE_3); the
+		// press that the cursor asks for sends tute 1 to the server.
+		[Fact]
+		public void TheFirstPhaseTalksOpensTheGachaAndItsButtonSendsTheFirstStep()
+		{
+			using (new GameServer(more: "answers-newplayer.json"))
+			{
+				PrologueTests.NewPlayerAtTheTitle(false);
+				TalkTests.Touch();
+				Assert.True(Engine.WaitUntil(() => Application.loadedLevelName == "7.Prologue", 10));
+				Engine.Run(2);
+				Object.FindObjectOfType<UI_ScenarioMod>().OnClickSkip();
+				Assert.True(Engine.WaitUntil(() => Application.loadedLevelName == "3.MainMenu", 10));
+				Assert.True(Engine.WaitUntil(() => Tutorial.sceneTalkObj != null && Tutorial.sceneTalkObj.activeSelf, 10));
+				UI_ScenarioMod talk = Tutorial.sceneTalkObj.GetComponent<UI_ScenarioMod>();
+				Assert.Equal(TALK_MODE.TUTORIAL, MonoSingleton<SysDataMgr>.instance.talkMode);
+				Assert.Equal(T_PHASE_NUM.PHASE_2, Tutorial.phaseNum);
+				Assert.True(Popups.GetPopupSet());
+
+				for (int page = 0; page < 3; page++)
+				{
+					Engine.Run(90);
+					Assert.Equal(page, talk.scenarioPageNum);
+					TalkTests.Touch();
+				}
+				Assert.True(Engine.RunUntil(() => GameObject.Find("GachaPanel") != null, 2));
+				Engine.Run(90);
+				Assert.Equal("ここがガチャです。", talk.talkLbl.text);
+				TalkTests.Touch();
+				Engine.Run(90);
+				TalkTests.Touch();
+				Engine.Run(2);
+				Assert.False(talk.gameObject.activeSelf);
+				Assert.Equal(T_PHASE_NUM.PHASE_3, Tutorial.phaseNum);
+
+				// Another button is refused; the gacha button (its name as the game's event trigger reports it) passes.
+				Assert.True(Popups.GetPopupSet());
+				Assert.Equal("1GachaBtn", MonoSingleton<SysDataMgr>.instance.currEnableClickObjName);
+				MonoSingleton<SysDataMgr>.instance.eventTrigCickObjName = "1GachaBtn";
+				Assert.False(Popups.GetPopupSet());
+				Assert.Equal(1, MonoSingleton<NetServiceMgr>.instance.userData.tute);
+				Assert.Equal("C_TUTE_RESULT", MonoSingleton<NetServiceMgr>.instance.currProtocol);
+			}
+		}
+
+		// The skip question: "no" goes back to the tutorial question and keeps the tutorial; "yes" ends it, so the
+		// title leads straight to the main menu, which says so (TutorialAttention).
+		[Fact]
+		public void NoToTheSkipQuestionKeepsTheTutorialAndYesEndsIt()
+		{
+			using (new GameServer(more: "answers-newplayer.json"))
+			{
+				StartTests.DownloadAndAnswerVoiceQuestion();
+				Assert.True(Engine.WaitUntil(() => Object.FindObjectOfType<PopupGamePlaySelect>() != null, 20));
+				Object.FindObjectOfType<PopupGamePlaySelect>().OnClickNewGame();
+				Engine.Run(2);
+				Object.FindObjectOfType<PopupYesNo>().OnClickYes();
+				Engine.Run(2);
+				Object.FindObjectOfType<PopupTutorialQuestion>().OnClickSkip();
+				Engine.Run(2);
+				Assert.Equal(POPUP_NUMBER.TutorialSkip, Popups.popupNum);
+				Assert.Equal("チュートリアルをスキップしますか？", Popups.popupContext);
+				Object.FindObjectOfType<PopupYesNo>().OnClickNo();
+				Engine.Run(2);
+				Assert.Equal(POPUP_NUMBER.TutorialQuestion, Popups.popupNum);
+				Assert.NotNull(Object.FindObjectOfType<PopupTutorialQuestion>());
+				Assert.False(MonoSingleton<SysDataMgr>.instance.IsTutorialSkip);
+				Assert.False(MonoSingleton<SysDataMgr>.instance.phaseEnd);
+
+				Object.FindObjectOfType<PopupTutorialQuestion>().OnClickSkip();
+				Engine.Run(2);
+				Object.FindObjectOfType<PopupYesNo>().OnClickYes();
+				Assert.True(MonoSingleton<SysDataMgr>.instance.IsTutorialSkip);
+				Assert.True(MonoSingleton<SysDataMgr>.instance.phaseEnd);
+				Assert.True(Engine.WaitUntil(() => MonoSingleton<SysDataMgr>.instance.startTitleScene, 20));
+				Assert.True(Engine.WaitUntil(() => MonoSingleton<NetServiceMgr>.instance.userData.tute == 7, 10));
+				TalkTests.Touch();
+				Assert.True(Engine.WaitUntil(() => Object.FindObjectOfType<Popup_OK>() != null, 10));
+				Assert.Equal("3.MainMenu", Application.loadedLevelName);
+				Assert.Equal(POPUP_NUMBER.TutorialAttention, Popups.popupNum);
+				Assert.False(MonoSingleton<SysDataMgr>.instance.CheckTutorial());
+			}
+		}
+	}
+}
