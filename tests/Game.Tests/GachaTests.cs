@@ -51,15 +51,27 @@ namespace Game.Tests
 
 				Assert.Equal("100007", Popups.cardFullInf.ID);
 				Assert.Equal("戦姫07", Popups.cardFullInf.name);
-				Assert.Equal(5, Popups.cardFullInf.grade);
+				Assert.Equal(3, Popups.cardFullInf.grade);
 				Assert.True(Result.getCharacInfRoot.activeSelf);
 				Assert.Equal(cards + 1, Net.myCardDeckTotalCnt);
 				Assert.Equal(0, Net.ticket[0].count);
 				Assert.False(Gacha.GachaSideBtns[0].gameObject.activeSelf);
 
-				Result.OnClickNext();
-				Engine.Run(12);
-				Assert.Null(Result);
+				Result.OnClickCharacDetail();
+				Engine.Run(2);
+				Assert.Equal(POPUP_NUMBER.CARD_DETAIL, Popups.popupNum);
+				Assert.True(Engine.RunUntil(() => !MonoSingleton<SysDataMgr>.instance.uiAllButtonLock, 2));
+				Object.FindObjectOfType<CardFullInfo>().ClrReturn();
+				Engine.Run(30);
+
+				// sent home: the card leaves, its points come, the gacha menu is back
+				Result.OnClickHomeComming();
+				Engine.Run(2);
+				Assert.Equal(POPUP_NUMBER.RETURN_CHARACTER_GETCHA, Popups.popupNum);
+				Popups.popupWindowRoot.GetComponentInChildren<PopupYesNo>().OnClickYes();
+				Assert.True(Engine.WaitUntil(() => Result == null, 10));
+				Assert.Equal(3100, Net.userProperty.point);
+				Assert.Equal(cards, Net.myCardDeckTotalCnt);
 				Assert.True(Gacha.GachaSideBtns[0].gameObject.activeSelf);
 				Assert.Equal("0", Gacha.ticketLbls[0].text);
 				Assert.True(Menu.bottomMenuRoot.activeSelf);
@@ -91,7 +103,9 @@ namespace Game.Tests
 				Assert.Equal("12/12", Result.CardCountObj.countLbl.text);
 				Assert.True(Result.NoticeObj.activeSelf);
 				Result.OnClickNext();
-				MainMenuTests.Settle();
+				Engine.Run(12);
+				Assert.Null(Result);
+				Assert.True(Gacha.GachaSideBtns[0].gameObject.activeSelf);
 			}
 		}
 
