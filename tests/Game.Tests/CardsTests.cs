@@ -185,6 +185,66 @@ namespace Game.Tests
 			}
 		}
 
+		// Evolution of a grade 1 card: its material list holds the other card of the same kind outside the deck (one: no
+		// sort); back on the page, running with no material chosen asks for one.
+		[Fact]
+		public void EvolutionListsTheSameKindAsMaterialAndAsksForOne()
+		{
+			using (new GameServer())
+			{
+				OpenCards();
+				Menu.currSelectIndex1 = System.Array.FindIndex(Net.myCardDeck, c => c != null && c.slot == 3);
+				Cards.OnClickEvolu();
+				CloseTipTalk();
+				Assert.Equal(0, Menu.evoluSelectType);
+				Assert.True(Cards.pageNumObj[9].activeSelf);
+
+				Cards.OnClickWakeMaterial();
+				Engine.Run(2);
+				Assert.True(Cards.pageNumObj[10].activeSelf);
+				Assert.Equal(1, Net.materialCardTotalCnt);
+				Assert.Equal(7, Net.materialCard[0].slot);
+				Assert.Equal("1/8", Cards.materialCardCntLbl.text);
+				Cards.OnSortMaterialCard();
+				Engine.Run(2);
+				Assert.Equal(POPUP_NUMBER.NOT_SORT, Popups.popupNum);
+				TalkTests.Touch();
+				Engine.Run(30);
+				Cards.ClrMaterialCardList();
+				Engine.Run(2);
+				Assert.True(Cards.pageNumObj[9].activeSelf);
+
+				Cards.OnClickEvolRun();
+				Engine.Run(2);
+				Assert.Equal(POPUP_NUMBER.NO_CARD, Popups.popupNum);
+			}
+		}
+
+		// The equipment page: its title widens on the main panel and narrows on the item list; back returns to the card.
+		[Fact]
+		public void EquipmentPageOpensAndReturnsToTheCard()
+		{
+			using (new GameServer())
+			{
+				OpenCards();
+				Cards.OnClickCharacEquip();
+				CloseTipTalk();
+				UI_EqAndEhMain equip = Cards.pageNumObj[5].GetComponent<UI_EqAndEhMain>();
+				Assert.True(equip.gameObject.activeSelf);
+				Assert.Equal(385, equip.tst.GetComponent<UISprite>().width);
+				equip.ChangePanel(1);
+				Assert.Equal(300, equip.tst.GetComponent<UISprite>().width);
+				Assert.False(equip.CardMakerObj.activeSelf);
+				equip.OnClickedClrBtn();
+				Assert.True(equip.MainPanel.activeSelf);
+				equip.OnClickedClrBtn();
+				Engine.Run(2);
+				Assert.False(equip.gameObject.activeSelf);
+				Assert.True(Cards.pageNumObj[0].activeSelf);
+				Assert.True(Cards.cardMakerObj.activeSelf);
+			}
+		}
+
 		// The album lists every card (those met counted), sorts both ways; a card's info page names it, a press on a skill
 		// shows the skill's text until released, and its profile opens.
 		[Fact]

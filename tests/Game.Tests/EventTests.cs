@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -148,6 +149,19 @@ namespace Game.Tests
 				Net.myDeckInfo.characDeckID[deck, 4] = id;
 				Net.myDeckInfo.characDeckSlot[deck, 4] = slot;
 				Assert.False(Application.loadedLevelName == "4.Loading");
+
+				// The bottom button again: back to the events' main page.
+				Object.FindObjectOfType<UI_MainMenu>().OnInitRetrun_Menu5();
+				Assert.True(Events.mainPageObj.activeSelf);
+				Assert.False(Events.subPageObj1[0].activeSelf);
+				Assert.Equal(0, MonoSingleton<MainMenuManager>.instance.subMenuPageNum[4]);
+
+				// Holding a place of the deck a second shows its card in full.
+				Events.OnPressDeckSet_1();
+				Assert.True(Engine.RunUntil(() => Popups.popupNum == POPUP_NUMBER.CARD_DETAIL, 2));
+				Engine.Run(2);
+				Assert.NotNull(Object.FindObjectOfType<CardFullInfo>());
+				Assert.Equal(Net.myDeckInfo.characDeckID[deck, 1].ToString(), Popups.cardFullInf.ID);
 			}
 		}
 
@@ -334,6 +348,54 @@ namespace Game.Tests
 				Assert.Equal(POPUP_NUMBER.NO_STAMINA, Popups.popupNum);
 				Assert.NotEqual(NET_STATE.SENDED, Net.state);
 			}
+		}
+
+		// A battle that finds a boss (C_ALLBAT_CHECK) calls to the joint battle (RAID_JOIN): its boss's picture; joining
+		// loads the main menu again, on its way to the joint battle.
+		[Fact]
+		public void RaidJoinCallShowsTheBossAndJoiningReloadsTheMainMenu()
+		{
+			using (new GameServer(InGuild()))
+			{
+				OpenEvents();
+				Net.SendAllBat_Check();
+				Assert.True(Engine.WaitUntil(() => Net.currProtocol == "C_ALLBAT_CHECK_RET", 10));
+				Assert.Equal(900001, Net.allBattleBossID);
+				Popups.SetPopupMenu(POPUP_NUMBER.RAID_JOIN, POPUP_TYPE.CLR, 0, 0, POPUP_REQ_LOCALE.GAME, string.Empty, "RAID_JOIN", true);
+				Engine.Run(2);
+				PopupRaidJoin call = Object.FindObjectOfType<PopupRaidJoin>();
+				Assert.True(Engine.RunUntil(() => call.bossTex.mainTexture != null, 2));
+				Assert.Equal("900001_1", call.bossTex.mainTexture.name);
+				UI_MainMenu menu = Object.FindObjectOfType<UI_MainMenu>();
+				call.OnClickJoin();
+				Assert.True(Engine.RunUntil(() => menu == null && Object.FindObjectOfType<UI_MainMenu>() != null, 2));
+				Assert.Equal("3.MainMenu", Application.loadedLevelName);
+				Assert.Equal("6.GameScene2", MonoSingleton<SysDataMgr>.instance.preLoadedSceneName);
+			}
+		}
+
+		// Seventeen cards of as many kinds, two of them on patrol: the fifteen others defend; the defence finds its attackers
+		// and loads the battle.
+		[Fact]
+		public void DefenceWithFifteenFreeCardsStartsTheBattle()
+		{
+			System.Text.StringBuilder cards = new System.Text.StringBuilder();
+			for (int i = 1; i <= 17; i++)
+				cards.Append(i == 1 ? "" : ", ").Append("{\"slot\": " + i + ", \"cardIdx\": " + (100000 + i) + ", \"grade\": 3, \"cLevel\": " + (10 + i)
+					+ ", \"cLvExp\": 0, \"weapon\": 0, \"weaponSock\": 0, \"defence\": 0, \"defenceSock\": 0, \"regEpoc\": 0, \"opt1\": 0, \"opt2\": 0, \"opt3\": 0, \"Atk\": 120, \"Hp\": 540}");
+			using (new GameServer("{\"C_GET_CARD_INVEN\": {\"card\": [" + cards + "]}}"))
+			{
+				OpenEvents();
+				Events.OnClickSubMenu4();
+				CloseTipTalk();
+				Events.OnClickDefen_Start();
+				Assert.Equal(POPUP_NUMBER.FIND_PVPUSER, Popups.popupNum);
+				Assert.True(Engine.WaitUntil(() => Application.loadedLevelName == "4.Loading", 10));
+			}
+			Assert.Equal("5.GameScene", MonoSingleton<SysDataMgr>.instance.nextSceneName);
+			Assert.Equal(BATTLE_MODE.DEFENSE, MonoSingleton<SysDataMgr>.instance.battleMode);
+			Assert.Equal(15, Net.defenseDeck.Select(c => c.id).Distinct().Count());
+			Assert.DoesNotContain(Net.defenseDeck, c => c.slot <= 2);
 		}
 	}
 }

@@ -3,7 +3,6 @@
 using System;
 using System.Diagnostics;
 using System.IO;
-using System.Text.Json.Nodes;
 
 namespace Game.Tests
 {
@@ -26,11 +25,9 @@ namespace Game.Tests
 			info.Environment["GAME_SERVER_LOG"] = "1";
 			if (answers != null)
 			{
-				JsonObject all = JsonNode.Parse(File.ReadAllText(Path.Combine(dir, "answers.json"))).AsObject();
-				foreach (var answer in JsonNode.Parse(answers).AsObject()) all[answer.Key] = answer.Value.DeepClone();
 				string file = Path.Combine(Path.GetTempPath(), "answers-" + Guid.NewGuid().ToString("N") + ".json");
-				File.WriteAllText(file, all.ToJsonString());
-				info.Environment["GAME_SERVER_ANSWERS"] = file;
+				File.WriteAllText(file, answers);
+				info.Environment["GAME_SERVER_ANSWERS"] = (more != null ? more + Path.PathSeparator : "") + file;
 			}
 			node = Process.Start(info);
 			string line = node.StandardOutput.ReadLine() ?? "";
