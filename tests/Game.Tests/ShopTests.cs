@@ -183,10 +183,13 @@ namespace Game.Tests
 					Engine.Run(2);
 					Popup<PopupBuyCash>().BuyCash2();
 					Assert.True(Engine.WaitUntil(() => Net.currProtocol == "C_INAPP_BILL_GOOGLE_RET", 10));
-					Engine.Run(2);
-					Assert.Equal(2, MonoSingleton<SysDataMgr>.instance.GoogleIAPListenerObj.IAPState);
+					Engine.Run(3);
+					SysDataMgr.GoogleIAPListener store = MonoSingleton<SysDataMgr>.instance.GoogleIAPListenerObj;
+					Assert.Equal("dia_0500", store.BuyingGood.productId);
+					Assert.Equal(0, store.IAPState);
 					Assert.Equal(2, Net.inAppPriceIdx);
 					Assert.Equal(610, Net.userProperty.totalCash);
+					Assert.Equal("610", Engine.Find<UILabel>("cashLbl").text);
 				}
 			}
 			finally { SysDataMgr.GoogleIAPListener.storePaid = false; }

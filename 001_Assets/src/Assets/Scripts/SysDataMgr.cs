@@ -1442,7 +1442,8 @@ public class SysDataMgr : MonoSingleton<SysDataMgr>
 
 	// 결제 상태 : IAPState 0 = idle; the other values are set by NetServiceMgr and PopupWinManager.
 	// The store's side: once the payload is published (IAPState 10) the store is asked for selectedProductID. It answers
-	// unpaid (the purchase fails, nothing is bought) unless storePaid is set; a paid purchase goes to the server's billing.
+	// unpaid (the purchase fails, nothing is bought) unless storePaid is set; a paid purchase goes to the server's billing,
+	// and once billed (IAPState 2) it is consumed at the store (IAPState 100).
 	public class GoogleIAPListener : MonoBehaviour
 	{
 		public int IAPState = 0;
@@ -1453,6 +1454,8 @@ public class SysDataMgr : MonoSingleton<SysDataMgr>
 
 		void Update()
 		{
+			if (IAPState == 2)
+				IAPState = 100;
 			if (IAPState != 10)
 				return;
 
