@@ -33,8 +33,6 @@ public class SysDataMgr : MonoSingleton<SysDataMgr>
 	public const int STAMINA_RECOVER_TIME = 300;
 	public readonly int STAMINA_RECOVER_MIN = STAMINA_RECOVER_TIME / 60;
 
-	// 튜토리얼은 tute 6 에서 끝난다.
-	private const int TutorialEndPhase = 6;
 	private const int DefaultCardMaxLevel = 100;
 
 	private const string PrefMusic = "SysData.enableMusic";
@@ -608,12 +606,13 @@ public class SysDataMgr : MonoSingleton<SysDataMgr>
 	//========================================
 	// tutorial
 	//========================================
+	// Still in the tutorial: TutorialMgr.StartTutorial ends it (phaseEnd) for a user whose tute is past it.
 	public bool CheckTutorial()
 	{
 		NetServiceMgr net = MonoSingleton<NetServiceMgr>.instance;
 		if (net.userData == null)
 			return false;
-		return net.userData.tute < TutorialEndPhase;
+		return !phaseEnd;
 	}
 
 	// 대화 캐릭터(사령관) : 0 = the tutorial's four, 1 = the three of the information talks
