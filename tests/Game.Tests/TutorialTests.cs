@@ -8,6 +8,37 @@ namespace Game.Tests
 		static PopupWinManager Popups { get { return MonoSingleton<PopupWinManager>.instance; } }
 		static TutorialMgr Tutorial { get { return MonoSingleton<TutorialMgr>.instance; } }
 
+		// A new player past the prologue (skipped): the main menu with the tutorial's first talk open.
+		static void TutorialOnTheMainMenu()
+		{
+			PrologueTests.NewPlayerAtTheTitle(false);
+			TalkTests.Touch();
+			Assert.True(Engine.WaitUntil(() => Application.loadedLevelName == "7.Prologue", 10));
+			Engine.Run(2);
+			Object.FindObjectOfType<UI_ScenarioMod>().OnClickSkip();
+			Assert.True(Engine.WaitUntil(() => Application.loadedLevelName == "3.MainMenu", 10));
+			Assert.True(Engine.WaitUntil(() => Tutorial.sceneTalkObj != null && Tutorial.sceneTalkObj.activeSelf, 10));
+		}
+
+		// Touches until the open talk closes (each line given time to be typed).
+		static void TalkToItsEnd()
+		{
+			while (Tutorial.sceneTalkObj.activeSelf)
+			{
+				Engine.Run(90);
+				TalkTests.Touch();
+			}
+			Engine.Run(2);
+		}
+
+		// The press that the cursor asks for: the game's event trigger names the touched object, then its handler runs.
+		static void Press(string name, System.Action handler)
+		{
+			MonoSingleton<SysDataMgr>.instance.eventTrigCickObjName = name;
+			handler();
+			Engine.Run(2);
+		}
+
 		// After the prologue (skipped) the new player's main menu starts the tutorial: its first talk (phase2) moves on
 		// by touches, opens the gacha on its fourth line and at its end leaves the gacha button to press (PHASE_3); the
 		// press that the cursor asks for sends tute 1 to the server.
@@ -16,13 +47,7 @@ namespace Game.Tests
 		{
 			using (new GameServer(more: "answers-newplayer.json"))
 			{
-				PrologueTests.NewPlayerAtTheTitle(false);
-				TalkTests.Touch();
-				Assert.True(Engine.WaitUntil(() => Application.loadedLevelName == "7.Prologue", 10));
-				Engine.Run(2);
-				Object.FindObjectOfType<UI_ScenarioMod>().OnClickSkip();
-				Assert.True(Engine.WaitUntil(() => Application.loadedLevelName == "3.MainMenu", 10));
-				Assert.True(Engine.WaitUntil(() => Tutorial.sceneTalkObj != null && Tutorial.sceneTalkObj.activeSelf, 10));
+				TutorialOnTheMainMenu();
 				UI_ScenarioMod talk = Tutorial.sceneTalkObj.GetComponent<UI_ScenarioMod>();
 				Assert.Equal(TALK_MODE.TUTORIAL, MonoSingleton<SysDataMgr>.instance.talkMode);
 				Assert.Equal(T_PHASE_NUM.PHASE_2, Tutorial.phaseNum);
@@ -51,6 +76,38 @@ namespace Game.Tests
 				Assert.False(Popups.GetPopupSet());
 				Assert.Equal(1, MonoSingleton<NetServiceMgr>.instance.userData.tute);
 				Assert.Equal("C_TUTE_RESULT", MonoSingleton<NetServiceMgr>.instance.currProtocol);
+			}
+		}
+
+		// The gacha button's answer shows the five cards of the first deck (UI_GetCha) and goes on by touches; the next
+		// talk (phase3) leads to the stage select's deck page, whose auto set button opens the deck talk (phase4).
+		[Fact]
+		public void TheGachaResultLeadsToTheDeckPageWhoseAutoSetOpensTheDeckTalk()
+		{
+			using (new GameServer(more: "answers-newplayer.json"))
+			{
+				TutorialOnTheMainMenu();
+				TalkToItsEnd();
+				TalkToItsEnd();
+				Press("1GachaBtn", () => Assert.False(Popups.GetPopupSet()));
+				Assert.True(Engine.RunUntil(() => Tutorial.phaseNum == T_PHASE_NUM.PHASE_4, 2));
+				Assert.Equal(5, MonoSingleton<NetServiceMgr>.instance.getChaMulti.Length);
+				Assert.NotNull(GameObject.Find("UI_GetCha"));
+				Assert.True(Engine.RunUntil(() => { TalkTests.Touch(); return Tutorial.sceneTalkObj.activeSelf; }, 60));
+				Assert.Equal(T_PHASE_NUM.PHASE_5, Tutorial.phaseNum);
+				TalkToItsEnd();
+				Assert.True(Engine.RunUntil(() => Tutorial.phaseNum == T_PHASE_NUM.PHASE_7, 2));
+				Assert.Equal(4, MonoSingleton<MainMenuManager>.instance.combatPlaceSubPageNum);
+
+				UI_CombatPlace place = Object.FindObjectOfType<UI_CombatPlace>();
+				Press("SetOKButton", place.OnClickAutoSetting);
+				Assert.Equal(T_PHASE_NUM.PHASE_7, Tutorial.phaseNum);
+				Assert.Equal("AutoSetButton", MonoSingleton<SysDataMgr>.instance.currEnableClickObjName);
+				Press("AutoSetButton", place.OnClickAutoSetting);
+				Assert.Equal(T_PHASE_NUM.PHASE_8, Tutorial.phaseNum);
+				Assert.True(Tutorial.sceneTalkObj.activeSelf);
+				Engine.Run(90);
+				Assert.Equal("部隊を編成しましょう。", Tutorial.sceneTalkObj.GetComponent<UI_ScenarioMod>().talkLbl.text);
 			}
 		}
 
