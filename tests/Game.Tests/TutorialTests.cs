@@ -39,6 +39,20 @@ namespace Game.Tests
 			Engine.Run(2);
 		}
 
+		// From the gacha button to the deck page (PHASE_7): the five cards by touches, then their talk.
+		static void ToTheDeckPage()
+		{
+			Press("1GachaBtn", () => Assert.False(Popups.GetPopupSet()));
+			Assert.True(Engine.RunUntil(() => Tutorial.phaseNum == T_PHASE_NUM.PHASE_4, 2));
+			Assert.Equal(5, MonoSingleton<NetServiceMgr>.instance.getChaMulti.Length);
+			Assert.NotNull(GameObject.Find("UI_GetCha"));
+			Assert.True(Engine.RunUntil(() => { TalkTests.Touch(); return Tutorial.sceneTalkObj.activeSelf; }, 60));
+			Assert.Equal(T_PHASE_NUM.PHASE_5, Tutorial.phaseNum);
+			TalkToItsEnd();
+			Assert.True(Engine.RunUntil(() => Tutorial.phaseNum == T_PHASE_NUM.PHASE_7, 2));
+			Assert.Equal(4, MonoSingleton<MainMenuManager>.instance.combatPlaceSubPageNum);
+		}
+
 		// After the prologue (skipped) the new player's main menu starts the tutorial: its first talk (phase2) moves on
 		// by touches, opens the gacha on its fourth line and at its end leaves the gacha button to press (PHASE_3); the
 		// press that the cursor asks for sends tute 1 to the server.
@@ -89,16 +103,7 @@ namespace Game.Tests
 				TutorialOnTheMainMenu();
 				TalkToItsEnd();
 				TalkToItsEnd();
-				Press("1GachaBtn", () => Assert.False(Popups.GetPopupSet()));
-				Assert.True(Engine.RunUntil(() => Tutorial.phaseNum == T_PHASE_NUM.PHASE_4, 2));
-				Assert.Equal(5, MonoSingleton<NetServiceMgr>.instance.getChaMulti.Length);
-				Assert.NotNull(GameObject.Find("UI_GetCha"));
-				Assert.True(Engine.RunUntil(() => { TalkTests.Touch(); return Tutorial.sceneTalkObj.activeSelf; }, 60));
-				Assert.Equal(T_PHASE_NUM.PHASE_5, Tutorial.phaseNum);
-				TalkToItsEnd();
-				Assert.True(Engine.RunUntil(() => Tutorial.phaseNum == T_PHASE_NUM.PHASE_7, 2));
-				Assert.Equal(4, MonoSingleton<MainMenuManager>.instance.combatPlaceSubPageNum);
-
+				ToTheDeckPage();
 				UI_CombatPlace place = Object.FindObjectOfType<UI_CombatPlace>();
 				Press("SetOKButton", place.OnClickAutoSetting);
 				Assert.Equal(T_PHASE_NUM.PHASE_7, Tutorial.phaseNum);
@@ -108,6 +113,61 @@ namespace Game.Tests
 				Assert.True(Tutorial.sceneTalkObj.activeSelf);
 				Engine.Run(90);
 				Assert.Equal("部隊を編成しましょう。", Tutorial.sceneTalkObj.GetComponent<UI_ScenarioMod>().talkLbl.text);
+			}
+		}
+
+		// The deck talk leads through the set button (C_SET_TEAM_INFO), the supporter slot (its list) and the
+		// supporter's pick back into the talk, whose end leaves the start button: the tutorial battle (5.GameScene) opens
+		// with its first talk (phase5), whose end starts the battle; its next talk (phase6) asks for a skill (PHASE_25).
+		[Fact]
+		public void TheDeckTalkLeadsThroughTheSupporterToTheTutorialBattle()
+		{
+			using (new GameServer(more: "answers-newplayer.json"))
+			{
+				TutorialOnTheMainMenu();
+				TalkToItsEnd();
+				TalkToItsEnd();
+				ToTheDeckPage();
+				UI_CombatPlace place = Object.FindObjectOfType<UI_CombatPlace>();
+				Press("AutoSetButton", place.OnClickAutoSetting);
+				Engine.Run(90);
+				TalkTests.Touch();
+				Assert.False(Tutorial.sceneTalkObj.activeSelf);
+				Assert.True(Popups.GetPopupSet());
+				Assert.Equal("SetOKButton", MonoSingleton<SysDataMgr>.instance.currEnableClickObjName);
+				Press("SetOKButton", place.OnClickSettingOk);
+				Assert.True(Engine.RunUntil(() => Tutorial.sceneTalkObj.activeSelf, 2));
+				Assert.Equal("C_SET_TEAM_INFO", MonoSingleton<NetServiceMgr>.instance.currProtocol);
+				Engine.Run(90);
+				TalkTests.Touch();
+				Press("5", place.OnClickDeckSet_5);
+				TalkToItsEnd();
+				Assert.Equal(T_PHASE_NUM.PHASE_10, Tutorial.phaseNum);
+
+				Assert.True(Popups.GetPopupSet());
+				Assert.Equal("2.Button", MonoSingleton<SysDataMgr>.instance.currEnableClickObjName);
+				Press("2.Button", place.OnClickDeckIcon6);
+				Assert.True(Engine.RunUntil(() => Tutorial.phaseNum == T_PHASE_NUM.PHASE_11, 2));
+				Assert.Equal("C_GUILD_SUPPORT_LIST_RET", MonoSingleton<NetServiceMgr>.instance.currProtocol);
+				// The supporter's pick, as the list's item (not among the files) would do it.
+				Press("FSelButton", () => Assert.False(Popups.GetPopupSet()));
+				MonoSingleton<MainMenuManager>.instance.PushDeckCharacID(5, 100002, 0);
+				MonoSingleton<MainMenuManager>.instance.resetSupCharacObj = true;
+				Assert.True(Engine.RunUntil(() => Tutorial.sceneTalkObj.activeSelf, 2));
+				TalkToItsEnd();
+				Assert.Equal(T_PHASE_NUM.PHASE_12, Tutorial.phaseNum);
+
+				Press("StartButton", place.OnStartButton);
+				Assert.Equal(T_PHASE_NUM.PHASE_20, Tutorial.phaseNum);
+				Assert.True(Engine.WaitUntil(() => Application.loadedLevelName == "5.GameScene" && Tutorial.sceneTalkObj.activeSelf, 20));
+				Assert.Equal(T_PHASE_NUM.PHASE_22, Tutorial.phaseNum);
+				Engine.Run(90);
+				Assert.Equal("敵が現れました！", Tutorial.sceneTalkObj.GetComponent<UI_ScenarioMod>().talkLbl.text);
+				TalkToItsEnd();
+				Assert.True(Engine.WaitUntil(() => Tutorial.sceneTalkObj.activeSelf, 20));
+				Assert.Equal(T_PHASE_NUM.PHASE_24, Tutorial.phaseNum);
+				TalkToItsEnd();
+				Assert.Equal(T_PHASE_NUM.PHASE_25, Tutorial.phaseNum);
 			}
 		}
 
