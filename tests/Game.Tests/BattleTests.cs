@@ -275,5 +275,28 @@ namespace Game.Tests
 				Assert.NotNull(Object.FindObjectOfType<PopupUserLevelUp>());
 			}
 		}
+
+		[Fact]
+		public void AStage3BossAppearsWithItsCutInAndIsCaughtByTapsBeforeTheWin()
+		{
+			using (new GameServer())
+			{
+				StartStage(3);
+				BattleMgr battle = Battle;
+				Assert.True(Engine.RunUntil(() => GameObject.Find("UI_CutIn") != null, 120));
+				Assert.Equal(0, battle.cutInTypeNum);
+				Assert.Equal("100005", battle.monsterStatus[2].id);
+				Assert.True(Engine.RunUntil(() => GameObject.Find("UI_CatchMode") != null, 120));
+				Assert.False(battle.skillUI_Obj.enabled);
+				Engine.Run(2);
+				UI_CatchMode catchMode = Object.FindObjectOfType<UI_CatchMode>();
+				for (int i = 0; i < catchMode.catchTapCount; i++)
+					catchMode.OnClickCatch();
+				Assert.Equal(UI_CatchMode.MODE_CAUGHT, catchMode.readyMode);
+				Assert.True(Engine.WaitUntil(() => battle.ret_WinObj.activeSelf, 20));
+				Assert.False(battle.catchModeFail);
+				Assert.True(battle.skillUI_Obj.enabled);
+			}
+		}
 	}
 }
