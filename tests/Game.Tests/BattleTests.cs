@@ -298,5 +298,53 @@ namespace Game.Tests
 				Assert.True(battle.skillUI_Obj.enabled);
 			}
 		}
+	
+		[Fact]
+		public void HardModeSwitchesTheMapToTheHardChaptersAndItsStageBattlesWithTheHardMonsters()
+		{
+			using (new GameServer())
+			{
+				OpenStageSelect();
+				Place.OnClickSwitchMapButton();
+				Assert.Equal(NetServiceMgr.ScenarioLevel.Hard, MonoSingleton<NetServiceMgr>.instance.CurScenarioLevel);
+				Assert.Equal("stage_mark_hard_01", Place.HardChapterButton[0].normalSprite);
+				Assert.Equal("stage_mark_02", Place.HardChapterButton[1].normalSprite);
+				Touch("Button92", Place.OnClickScenarioCh);
+				Assert.Equal(POPUP_NUMBER.NO_PLACE, MonoSingleton<PopupWinManager>.instance.popupNum);
+				MonoSingleton<PopupWinManager>.instance.popupNum = POPUP_NUMBER.NONE;
+				Touch("Button91", Place.OnClickScenarioCh);
+				Assert.Equal("stage_mark_hard_01", Place.HardStageBotton[1].normalSprite);
+				Touch("Button2", Place.OnClickStageTab);
+				Touch("AreaList1", Place.OnClickAreaList1);
+				Assert.Equal(3, MonoSingleton<MainMenuManager>.instance.combatPlaceSubPageNum);
+				Place.OnStartButton();
+				Assert.True(Engine.WaitUntil(() => Place.selecBattleMemberLbl2.text == "支援戦姫選択", 5));
+				PickSupporterAndStart();
+				Assert.Equal(91, MonoSingleton<NetServiceMgr>.instance.stageSelect.chapter);
+				Assert.Equal(new[] { "162204", "161103", "161103", "162204" }, Battle.monsterObj.Take(4).Select(o => o.name));
+			}
+		}
+
+		[Fact]
+		public void TheDayTrainingsRuleButtonOpensItsRuleNoticeAndItsCloseButtonClosesIt()
+		{
+			using (new GameServer())
+			{
+				OpenStageSelect();
+				Place.OnClickTabMenu_1();
+				Engine.WaitUntil(() => false, 1);
+				CloseTipTalk();
+				PopupWinManager popups = MonoSingleton<PopupWinManager>.instance;
+				Place.trainer.OnClickRuleButton();
+				Engine.Run(2);
+				Assert.Equal(POPUP_NUMBER.TrainingRule, popups.popupNum);
+				// Its text key's Btn_Type (1) opens the common notice before the code's PopupTrainingRule branch.
+				Assert.Equal(popups.GetPopupContext("EVENT_HELP1"), popups.popupWindowRoot.GetComponentInChildren<PopupNotice>().textLbl.text);
+				PopupClose close = popups.popupWindowRoot.GetComponentInChildren<PopupClose>();
+				close.OnClickClose();
+				Assert.True(Engine.WaitUntil(() => popups.popupWindowRoot.GetComponentInChildren<PopupClose>() == null, 2));
+				Assert.False(popups.GetPopupSet());
+			}
+		}
 	}
 }
