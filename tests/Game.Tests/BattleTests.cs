@@ -346,5 +346,42 @@ namespace Game.Tests
 				Assert.False(popups.GetPopupSet());
 			}
 		}
+	
+		[Fact]
+		public void TheStagesDeckIconsShowTheCardsAndTheSupporterListAndTheTeamSettingSavesTheDeck()
+		{
+			using (new GameServer())
+			{
+				OpenStageSelect();
+				Touch("Button1", Place.OnClickScenarioCh);
+				Touch("Button2", Place.OnClickStageTab);
+				Touch("AreaList1", Place.OnClickAreaList1);
+				PopupWinManager popups = MonoSingleton<PopupWinManager>.instance;
+				NetServiceMgr net = MonoSingleton<NetServiceMgr>.instance;
+				Place.OnClickDeckIcon2();
+				Engine.Run(5);
+				Assert.Equal(POPUP_NUMBER.CARD_DETAIL, popups.popupNum);
+				Assert.Equal(net.myDeckInfo.characDeckID[SetDeckSystem.setDeckNumber, 1].ToString(), popups.cardFullInf.ID);
+				Object.FindObjectOfType<CardFullInfo>().ClrReturn();
+				Engine.Run(3);
+				Assert.False(popups.GetPopupSet());
+
+				// No supporter yet: its icon asks for the supporter list, as the supporter button does.
+				Assert.Equal(0, net.myDeckInfo.characDeckID[SetDeckSystem.setDeckNumber, 5]);
+				Place.OnClickDeckIcon6();
+				Assert.True(Engine.WaitUntil(() => Place.selecBattleMemberLbl2.text == "支援戦姫選択", 5));
+				// The supporter button again: the list kept from the first answer, shown at once.
+				Place.OnSupportSetButton();
+				Assert.Equal("C_GUILD_SUPPORT_LIST_RET", net.currProtocol);
+				Engine.Run(5);
+				Assert.Equal("支援戦姫選択", Place.selecBattleMemberLbl2.text);
+
+				Place.OnTeamSettingButton();
+				Engine.Run(5);
+				Assert.True(Place.selectCharacterPage.activeSelf);
+				Place.OnClickSettingOk();
+				Assert.True(Engine.WaitUntil(() => net.currProtocol == "C_SET_TEAM_INFO", 5));
+			}
+		}
 	}
 }
