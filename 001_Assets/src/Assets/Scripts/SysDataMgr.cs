@@ -463,6 +463,8 @@ public class SysDataMgr : MonoSingleton<SysDataMgr>
 		yield return null;
 		yield return null;
 
+		// A popup of the scene left (FIND_PVPUSER) goes with it, as each scene's own PopupWinManager started with none.
+		MonoSingleton<PopupWinManager>.instance.popupNum = POPUP_NUMBER.NONE;
 		nextSceneName = null;
 		yield return Application.LoadLevelAsync(mNextScene);
 	}

@@ -1,0 +1,71 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class BattleResultTests
+	{
+		static BattleMgr Battle { get { return Object.FindObjectOfType<BattleMgr>(); } }
+		static UI_Event Events { get { return Object.FindObjectOfType<UI_Event>(); } }
+		static NetServiceMgr Net { get { return MonoSingleton<NetServiceMgr>.instance; } }
+		static PopupWinManager Popups { get { return MonoSingleton<PopupWinManager>.instance; } }
+
+		// A menu's first-visit tip talk: touches close it.
+		static void CloseTipTalk()
+		{
+			Assert.True(Engine.RunUntil(() => Object.FindObjectOfType<UI_ScenarioMod>() != null, 2));
+			for (int i = 0; i < 10 && Popups.popupNum == POPUP_NUMBER.INFORM_MODE; i++)
+			{
+				Engine.Run(40);
+				TalkTests.Touch();
+			}
+			Assert.Equal(POPUP_NUMBER.NONE, Popups.popupNum);
+		}
+
+		// The events menu (bottom button 4), its tip talk closed.
+		static void OpenEvents()
+		{
+			TalkTests.MainMenu();
+			Object.FindObjectOfType<UI_MainMenu>().GoPlan();
+			CloseTipTalk();
+			MainMenuTests.Settle();
+		}
+
+		// Through 4.Loading into the battle scene.
+		static BattleMgr LoadBattle()
+		{
+			Assert.True(Engine.WaitUntil(() => Application.loadedLevelName == "5.GameScene" && Battle != null && Battle.characObj != null, 15));
+			Engine.Run(2);
+			return Battle;
+		}
+
+		[Fact]
+		public void PvpBattleRunsToAWinSendsItsResultShowsTheRatingAndGoesBack()
+		{
+			using (new GameServer())
+			{
+				OpenEvents();
+				Events.OnClickSubMenu1();
+				Assert.True(Engine.WaitUntil(() => Events.subPageObj1[0].activeSelf, 10));
+				CloseTipTalk();
+				MainMenuTests.Settle();
+				Events.OnClickPVP_Start();
+				BattleMgr battle = LoadBattle();
+				int rating = Net.myPVP_Rating;
+				Assert.True(Engine.WaitUntil(() => battle.pvpNameLbl.text != "", 120));
+				Assert.Equal("C_PVP_MY_STATE_RET", Net.currProtocol);
+				Assert.True(battle.pvpResult.activeSelf);
+				Assert.Equal("Rival", battle.pvpNameLbl.text);
+				Assert.True(battle.ret_WinObj.activeSelf);
+				Assert.Equal("+24", battle.myPvpPointLbl.text);
+				Assert.Equal(rating + 24, Net.myPVP_Rating);
+				Engine.WaitUntil(() => false, 2);
+				battle.OnClickReturnMainMenu();
+				Assert.True(Engine.WaitUntil(() => Application.loadedLevelName == "3.MainMenu", 10));
+				Engine.Run(30);
+				Assert.NotNull(Object.FindObjectOfType<UI_MainMenu>());
+			}
+		}
+	}
+}
