@@ -67,5 +67,32 @@ namespace Game.Tests
 				Assert.NotNull(Object.FindObjectOfType<UI_MainMenu>());
 			}
 		}
+
+		[Fact]
+		public void InvasionBattleWinsItsTwentyWavesSendsTheResultAddsTheScoreAndGoesBack()
+		{
+			using (new GameServer(more: "answers-guild.json:answers-guildwar.json"))
+			{
+				OpenEvents();
+				Events.OnClickSubMenu3();
+				Assert.True(Engine.WaitUntil(() => Events.subPageObj3[1].activeSelf, 10));
+				CloseTipTalk();
+				MainMenuTests.Settle();
+				Events.OnClick_StartInvade();
+				BattleMgr battle = LoadBattle();
+				Assert.Equal(new[] { "161103", "161103", "161103", "161103" }, battle.monsterObj.Take(4).Select(o => o.name));
+				int score = Net.guildWar_Score.First(g => g.slot == Net.guildWarState.warSlot).score;
+				// Twenty waves of InvadeWave's row 1 on the game's clock, then the result to the server.
+				Assert.True(Engine.RunUntil(() => Net.currProtocol == "C_GUILDWAR_BATTLE_RESULT", 400));
+				Assert.Equal(20, battle.totalWaveCount);
+				Assert.True(Engine.WaitUntil(() => battle.ret_WinObj.activeSelf, 10));
+				Assert.Equal("C_GUILDWAR_BATTLE_RESULT_RET", Net.currProtocol);
+				Assert.Equal(score + 100, Net.guildWar_Score.First(g => g.slot == Net.guildWarState.warSlot).score);
+				Assert.False(battle.ret_LoseObj.activeSelf);
+				Engine.WaitUntil(() => false, 2);
+				battle.OnClickReturnMainMenu();
+				Assert.True(Engine.WaitUntil(() => Application.loadedLevelName == "3.MainMenu", 10));
+			}
+		}
 	}
 }
