@@ -40,6 +40,17 @@ namespace Game.Tests
 			return Battle;
 		}
 
+		// The battle on the game's clock, waiting in real time while a request is out.
+		static bool Play(System.Func<bool> done, int seconds)
+		{
+			for (int t = 0; t < seconds / 10 && !done(); t++)
+			{
+				Engine.RunUntil(() => done() || Net.state == NET_STATE.SENDED, 10);
+				Engine.WaitUntil(done, 0.5f);
+			}
+			return done();
+		}
+
 		[Fact]
 		public void PvpBattleRunsToAWinSendsItsResultShowsTheRatingAndGoesBack()
 		{
@@ -83,11 +94,42 @@ namespace Game.Tests
 				Assert.Equal(new[] { "161103", "161103", "161103", "161103" }, battle.monsterObj.Take(4).Select(o => o.name));
 				int score = Net.guildWar_Score.First(g => g.slot == Net.guildWarState.warSlot).score;
 				// Twenty waves of InvadeWave's row 1 on the game's clock, then the result to the server.
-				Assert.True(Engine.RunUntil(() => Net.currProtocol == "C_GUILDWAR_BATTLE_RESULT", 400));
+				Assert.True(Play(() => Net.currProtocol == "C_GUILDWAR_BATTLE_RESULT_RET", 400));
 				Assert.Equal(20, battle.totalWaveCount);
 				Assert.True(Engine.WaitUntil(() => battle.ret_WinObj.activeSelf, 10));
 				Assert.Equal("C_GUILDWAR_BATTLE_RESULT_RET", Net.currProtocol);
 				Assert.Equal(score + 100, Net.guildWar_Score.First(g => g.slot == Net.guildWarState.warSlot).score);
+				Assert.False(battle.ret_LoseObj.activeSelf);
+				Engine.WaitUntil(() => false, 2);
+				battle.OnClickReturnMainMenu();
+				Assert.True(Engine.WaitUntil(() => Application.loadedLevelName == "3.MainMenu", 10));
+			}
+		}
+
+		[Fact]
+		public void DefenceBattleLoadsEachWaveFromTheServerSendsTheClearAndGoesBack()
+		{
+			System.Text.StringBuilder cards = new System.Text.StringBuilder();
+			for (int i = 1; i <= 17; i++)
+				cards.Append(i == 1 ? "" : ", ").Append("{\"slot\": " + i + ", \"cardIdx\": " + (100000 + i) + ", \"grade\": 3, \"cLevel\": " + (10 + i)
+					+ ", \"cLvExp\": 0, \"weapon\": 0, \"weaponSock\": 0, \"defence\": 0, \"defenceSock\": 0, \"regEpoc\": 0, \"opt1\": 0, \"opt2\": 0, \"opt3\": 0, \"Atk\": 120, \"Hp\": 540}");
+			using (new GameServer("{\"C_GET_CARD_INVEN\": {\"card\": [" + cards + "]}}"))
+			{
+				// The stage select's supporter list first: the defence's fifth guardian reads its weapon from it.
+				BattleTests.ChooseStage();
+				Object.FindObjectOfType<UI_MainMenu>().GoPlan();
+				CloseTipTalk();
+				MainMenuTests.Settle();
+				Events.OnClickSubMenu4();
+				CloseTipTalk();
+				Events.OnClickDefen_Start();
+				BattleMgr battle = LoadBattle();
+				Assert.Equal(new[] { "100017", "100016", "100015", "100014" }, battle.characObj.Take(4).Select(o => o.name));
+				Assert.Equal(new[] { "100001", "100002", "100003", "100004" }, battle.monsterObj.Take(4).Select(o => o.name));
+				// Fifteen waves, each asked of the server (C_DEFWAR_LOAD_WAVE), then the clear.
+				Assert.True(Play(() => Net.currProtocol == "C_DEFWAR_CLEAR_RET", 600));
+				Assert.Equal(15, battle.totalWaveCount);
+				Assert.True(Engine.WaitUntil(() => battle.ret_WinObj.activeSelf, 10));
 				Assert.False(battle.ret_LoseObj.activeSelf);
 				Engine.WaitUntil(() => false, 2);
 				battle.OnClickReturnMainMenu();
