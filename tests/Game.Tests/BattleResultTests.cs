@@ -136,5 +136,26 @@ namespace Game.Tests
 				Assert.True(Engine.WaitUntil(() => Application.loadedLevelName == "3.MainMenu", 10));
 			}
 		}
+
+		[Fact]
+		public void AGuildMembersStageWinAsksForARaidBossAndItsCallLeadsToTheRaidPage()
+		{
+			using (new GameServer(more: "answers-guild.json"))
+			{
+				BattleTests.StartStage();
+				BattleMgr battle = Battle;
+				Assert.True(Play(() => battle.ret_WinObj.activeSelf, 300));
+				Engine.WaitUntil(() => false, 3);
+				battle.OnClickReturnMainMenu();
+				Engine.WaitUntil(() => false, 3);
+				// A member's win asks whether a raid boss came out (C_ALLBAT_CHECK): its call, PopupRaid.
+				Assert.Equal("C_ALLBAT_CHECK_RET", Net.currProtocol);
+				Assert.Equal(POPUP_NUMBER.RAID_JOIN, Popups.popupNum);
+				Assert.Equal(900001, Net.allBattleBossID);
+				Object.FindObjectOfType<PopupRaidJoin>().OnClickJoin();
+				Assert.True(Engine.WaitUntil(() => Application.loadedLevelName == "3.MainMenu" && Object.FindObjectOfType<UI_TeamWork>() != null, 10));
+				Assert.True(Engine.WaitUntil(() => Popups.popupNum == POPUP_NUMBER.NONE, 5));
+			}
+		}
 	}
 }
