@@ -157,5 +157,21 @@ namespace Game.Tests
 				Assert.True(Engine.WaitUntil(() => Popups.popupNum == POPUP_NUMBER.NONE, 5));
 			}
 		}
+
+		[Fact]
+		public void WithNoRaidBossOutAGuildMembersWinGoesStraightBackToTheStageSelect()
+		{
+			using (new GameServer("{\"C_ALLBAT_CHECK\": {\"ret\": 2}}", "answers-guild.json"))
+			{
+				BattleTests.StartStage();
+				BattleMgr battle = Battle;
+				Assert.True(Play(() => battle.ret_WinObj.activeSelf, 300));
+				Engine.WaitUntil(() => false, 3);
+				battle.OnClickReturnMainMenu();
+				Assert.True(Engine.WaitUntil(() => Application.loadedLevelName == "3.MainMenu" && Object.FindObjectOfType<UI_CombatPlace>() != null, 10));
+				Assert.NotEqual(POPUP_NUMBER.RAID_JOIN, Popups.popupNum);
+				Assert.Null(Object.FindObjectOfType<UI_TeamWork>());
+			}
+		}
 	}
 }
