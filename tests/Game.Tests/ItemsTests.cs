@@ -129,6 +129,12 @@ namespace Game.Tests
 			using (new GameServer())
 			{
 				OpenItems();
+				// Back and forth between the tabs: the rows show the inventory that the lobby's last answer gave.
+				Items.OnClickExpendInven();
+				Engine.Run(2);
+				Items.OnClickItemInven();
+				Assert.True(Engine.RunUntil(() => Rows().Length == Net.itemInvenCount, 3));
+				Engine.Run(10);
 				Items.OnSortItemPanel();
 				Engine.Run(2);
 				Object.FindObjectOfType<PopupItemSort>().OnClickSort2();

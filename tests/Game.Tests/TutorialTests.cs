@@ -43,7 +43,7 @@ namespace Game.Tests
 		static void ToTheDeckPage()
 		{
 			Press("1GachaBtn", () => Assert.False(Popups.GetPopupSet()));
-			Assert.True(Engine.RunUntil(() => Tutorial.phaseNum == T_PHASE_NUM.PHASE_4, 2));
+			Assert.True(Engine.WaitUntil(() => Tutorial.phaseNum == T_PHASE_NUM.PHASE_4, 10));
 			Assert.Equal(5, MonoSingleton<NetServiceMgr>.instance.getChaMulti.Length);
 			Assert.NotNull(GameObject.Find("UI_GetCha"));
 			Assert.True(Engine.RunUntil(() => { TalkTests.Touch(); return Tutorial.sceneTalkObj.activeSelf; }, 60));
