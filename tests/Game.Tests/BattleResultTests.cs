@@ -11,27 +11,6 @@ namespace Game.Tests
 		static NetServiceMgr Net { get { return MonoSingleton<NetServiceMgr>.instance; } }
 		static PopupWinManager Popups { get { return MonoSingleton<PopupWinManager>.instance; } }
 
-		// A menu's first-visit tip talk: touches close it.
-		static void CloseTipTalk()
-		{
-			Assert.True(Engine.RunUntil(() => Object.FindObjectOfType<UI_ScenarioMod>() != null, 2));
-			for (int i = 0; i < 10 && Popups.popupNum == POPUP_NUMBER.INFORM_MODE; i++)
-			{
-				Engine.Run(40);
-				TalkTests.Touch();
-			}
-			Assert.Equal(POPUP_NUMBER.NONE, Popups.popupNum);
-		}
-
-		// The events menu (bottom button 4), its tip talk closed.
-		static void OpenEvents()
-		{
-			TalkTests.MainMenu();
-			Object.FindObjectOfType<UI_MainMenu>().GoPlan();
-			CloseTipTalk();
-			MainMenuTests.Settle();
-		}
-
 		// Through 4.Loading into the battle scene.
 		static BattleMgr LoadBattle()
 		{
@@ -56,10 +35,10 @@ namespace Game.Tests
 		{
 			using (new GameServer())
 			{
-				OpenEvents();
+				EventTests.OpenEvents();
 				Events.OnClickSubMenu1();
 				Assert.True(Engine.WaitUntil(() => Events.subPageObj1[0].activeSelf, 10));
-				CloseTipTalk();
+				TalkTests.CloseTipTalk();
 				MainMenuTests.Settle();
 				Events.OnClickPVP_Start();
 				BattleMgr battle = LoadBattle();
@@ -84,10 +63,10 @@ namespace Game.Tests
 		{
 			using (new GameServer(more: "answers-guild.json:answers-guildwar.json"))
 			{
-				OpenEvents();
+				EventTests.OpenEvents();
 				Events.OnClickSubMenu3();
 				Assert.True(Engine.WaitUntil(() => Events.subPageObj3[1].activeSelf, 10));
-				CloseTipTalk();
+				TalkTests.CloseTipTalk();
 				MainMenuTests.Settle();
 				Events.OnClick_StartInvade();
 				BattleMgr battle = LoadBattle();
@@ -118,10 +97,10 @@ namespace Game.Tests
 				// The stage select's supporter list first: the defence's fifth guardian reads its weapon from it.
 				BattleTests.ChooseStage();
 				Object.FindObjectOfType<UI_MainMenu>().GoPlan();
-				CloseTipTalk();
+				TalkTests.CloseTipTalk();
 				MainMenuTests.Settle();
 				Events.OnClickSubMenu4();
-				CloseTipTalk();
+				TalkTests.CloseTipTalk();
 				Events.OnClickDefen_Start();
 				BattleMgr battle = LoadBattle();
 				Assert.Equal(new[] { "100017", "100016", "100015", "100014" }, battle.characObj.Take(4).Select(o => o.name));

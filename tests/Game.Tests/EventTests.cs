@@ -10,24 +10,12 @@ namespace Game.Tests
 		static NetServiceMgr Net { get { return MonoSingleton<NetServiceMgr>.instance; } }
 		static PopupWinManager Popups { get { return MonoSingleton<PopupWinManager>.instance; } }
 
-		// A menu's first-visit tip talk: touches close it.
-		static void CloseTipTalk()
-		{
-			Assert.True(Engine.RunUntil(() => Object.FindObjectOfType<UI_ScenarioMod>() != null, 2));
-			for (int i = 0; i < 10 && Popups.popupNum == POPUP_NUMBER.INFORM_MODE; i++)
-			{
-				Engine.Run(40);
-				TalkTests.Touch();
-			}
-			Assert.Equal(POPUP_NUMBER.NONE, Popups.popupNum);
-		}
-
 		// From the start to the events menu (bottom button 4), its tip talk closed.
-		static void OpenEvents()
+		internal static void OpenEvents()
 		{
 			TalkTests.MainMenu();
 			Object.FindObjectOfType<UI_MainMenu>().GoPlan();
-			CloseTipTalk();
+			TalkTests.CloseTipTalk();
 			MainMenuTests.Settle();
 			Assert.True(Events.mainPageObj.activeSelf);
 			Assert.Equal(Net.myPVP_Rating.ToString(), Events.btnPVPRatingLbl.text);
@@ -38,7 +26,7 @@ namespace Game.Tests
 		{
 			Events.OnClickSubMenu1();
 			Assert.True(Engine.WaitUntil(() => Events.subPageObj1[0].activeSelf, 10));
-			CloseTipTalk();
+			TalkTests.CloseTipTalk();
 			MainMenuTests.Settle();
 		}
 
@@ -47,15 +35,6 @@ namespace Game.Tests
 			Engine.Run(2);
 			PopupNotice notice = Popups.popupWindowRoot.GetComponentInChildren<PopupNotice>();
 			return notice != null ? notice.textLbl.text : Popups.popupWindowRoot.GetComponentInChildren<PopupYesNo>().textLbl.text;
-		}
-
-		// Closes a notice by a touch.
-		static void Touch()
-		{
-			Input.SetKey(KeyCode.Mouse0, true);
-			Engine.Run(30);
-			Input.SetKey(KeyCode.Mouse0, false);
-			Engine.Run(2);
 		}
 
 		// The answers of a player in a guild, as its master (stubs/gameserver/answers-guild.json differs from answers.json
@@ -145,7 +124,7 @@ namespace Game.Tests
 				Events.OnClickSettingOk();
 				Assert.Equal(POPUP_NUMBER.DECK_SET_ERROR, Popups.popupNum);
 				Assert.Equal(Popups.GetPopupContext("DECK_SET_ERROR"), PopupText());
-				Touch();
+				TalkTests.TouchToClose();
 				Net.myDeckInfo.characDeckID[deck, 4] = id;
 				Net.myDeckInfo.characDeckSlot[deck, 4] = slot;
 				Assert.False(Application.loadedLevelName == "4.Loading");
@@ -182,7 +161,7 @@ namespace Game.Tests
 				Assert.True(Events.pvpRwLockObj.activeSelf);
 				Assert.False(Events.winCntSpr[0].gameObject.activeSelf);
 				Assert.True(Events.pvpRwTimeLbl.gameObject.activeSelf);
-				Touch();
+				TalkTests.TouchToClose();
 
 				// Already taken: the box has no wins left, so the button sends nothing.
 				Assert.Equal(0, Net.myPVP_StateCnt);
@@ -248,7 +227,7 @@ namespace Game.Tests
 				OpenEvents();
 				Events.OnClickSubMenu3();
 				Assert.True(Engine.WaitUntil(() => Events.subPageObj3[1].activeSelf, 10));
-				CloseTipTalk();
+				TalkTests.CloseTipTalk();
 				MainMenuTests.Settle();
 				Assert.True(Events.guildIcon1[2].gameObject.activeSelf);
 				Assert.False(Events.guildIcon1[3].gameObject.activeSelf);
@@ -281,15 +260,15 @@ namespace Game.Tests
 				Events.OnClickSubMenu2();
 				Assert.True(Engine.WaitUntil(() => Popups.popupNum == POPUP_NUMBER.NOT_ENTER_ALLBAT, 10));
 				Assert.Equal(Popups.GetPopupContext("NOT_ENTER_ALLBAT"), PopupText());
-				Touch();
+				TalkTests.TouchToClose();
 				Events.OnClickSubMenu3();
 				Assert.Equal(POPUP_NUMBER.NO_WAR_INFO, Popups.popupNum);
-				Touch();
+				TalkTests.TouchToClose();
 				Assert.True(Events.mainPageObj.activeSelf);
 
 				Events.OnClickSubMenu4();
 				Assert.True(Events.subPageObj4[0].activeSelf);
-				CloseTipTalk();
+				TalkTests.CloseTipTalk();
 				Assert.True(Events.warnBgSpr.gameObject.activeSelf);
 				Assert.False(Events.defRewardBtnObj.activeSelf);
 				Events.OnClick_InvadeShowInfo();
@@ -299,7 +278,7 @@ namespace Game.Tests
 				Events.OnClickDefen_Start();
 				Assert.Equal(POPUP_NUMBER.DEFEN_NO_CNT, Popups.popupNum);
 				Assert.NotEqual(NET_STATE.SENDED, Net.state);
-				Touch();
+				TalkTests.TouchToClose();
 				Events.OnClickDef_Reward();
 				Assert.Equal(POPUP_NUMBER.SEND_REWARD, Popups.popupNum);
 				Assert.False(Events.subPageObj4[0].activeSelf);
@@ -315,7 +294,7 @@ namespace Game.Tests
 				OpenEvents();
 				Events.OnClickSubMenu3();
 				Assert.True(Engine.WaitUntil(() => Events.subPageObj3[0].activeSelf, 10));
-				CloseTipTalk();
+				TalkTests.CloseTipTalk();
 				MainMenuTests.Settle();
 				Assert.Equal("tab_001_1", Events.tapBtnObj3[0].spriteName);
 				Events.OnCick_30Pati();
@@ -329,16 +308,16 @@ namespace Game.Tests
 				// No entry left in this war: the start refuses; a deck with an empty place: the team is asked for.
 				Events.OnClick_StartInvade();
 				Assert.Equal(POPUP_NUMBER.LIMIT_SEMI_CNT, Popups.popupNum);
-				Touch();
+				TalkTests.TouchToClose();
 				int deck = SetDeckSystem.setDeckNumber, id = Net.myDeckInfo.characDeckID[deck, 2], slot = Net.myDeckInfo.characDeckSlot[deck, 2];
 				Net.myDeckInfo.characDeckID[deck, 2] = 0;
 				Net.myDeckInfo.characDeckSlot[deck, 2] = 0;
 				Events.OnClick_StartInvade();
 				Assert.Equal(Popups.GetPopupContext("REQ_TEAM"), PopupText());
-				Touch();
+				TalkTests.TouchToClose();
 				Events.OnClick_RaidStart();
 				Assert.Equal(POPUP_NUMBER.REQ_TEAM, Popups.popupNum);
-				Touch();
+				TalkTests.TouchToClose();
 				Net.myDeckInfo.characDeckID[deck, 2] = id;
 				Net.myDeckInfo.characDeckSlot[deck, 2] = slot;
 
@@ -387,7 +366,7 @@ namespace Game.Tests
 			{
 				OpenEvents();
 				Events.OnClickSubMenu4();
-				CloseTipTalk();
+				TalkTests.CloseTipTalk();
 				Events.OnClickDefen_Start();
 				Assert.Equal(POPUP_NUMBER.FIND_PVPUSER, Popups.popupNum);
 				Assert.True(Engine.WaitUntil(() => Application.loadedLevelName == "4.Loading", 10));

@@ -7,25 +7,13 @@ namespace Game.Tests
 	{
 		static NetServiceMgr Net { get { return MonoSingleton<NetServiceMgr>.instance; } }
 
-		// A menu's first visit: its tip talk, closed by touches.
-		internal static void CloseTipTalk()
-		{
-			Assert.True(Engine.RunUntil(() => Object.FindObjectOfType<UI_ScenarioMod>() != null, 3));
-			for (int i = 0; i < 10 && MonoSingleton<PopupWinManager>.instance.popupNum == POPUP_NUMBER.INFORM_MODE; i++)
-			{
-				Engine.Run(40);
-				TalkTests.Touch();
-			}
-			Assert.Equal(POPUP_NUMBER.NONE, MonoSingleton<PopupWinManager>.instance.popupNum);
-		}
-
 		static UI_MainMenu OpenMissions()
 		{
 			TalkTests.MainMenu();
 			UI_MainMenu menu = Object.FindObjectOfType<UI_MainMenu>();
 			menu.OnSubMenu1_1_Click();
 			Assert.True(Engine.WaitUntil(() => menu.menuPageObj[0].activeSelf, 10));
-			CloseTipTalk();
+			TalkTests.CloseTipTalk(3);
 			Assert.Equal(8, menu.listPanel[0].transform.childCount);
 			Engine.Run(2);
 			return menu;
@@ -184,19 +172,11 @@ namespace Game.Tests
 				Engine.Run(1);
 				Assert.Equal(POPUP_NUMBER.DEVELOP, popups.popupNum);
 				Assert.Equal("準備中です。", popups.popupContext);
-				TouchToClose();
+				TalkTests.TouchToClose();
 				Assert.Equal(POPUP_NUMBER.NONE, popups.popupNum);
 			}
 		}
 
-		// A touch held a moment, which closes a TOUCH popup.
-		static void TouchToClose()
-		{
-			Input.SetKey(KeyCode.Mouse0, true);
-			Engine.Run(30);
-			Input.SetKey(KeyCode.Mouse0, false);
-			Engine.Run(2);
-		}
 
 		[Fact]
 		public void ClosedContentsSayTheirLevelAndAMissionsLevelUpOpensThem()
@@ -210,18 +190,18 @@ namespace Game.Tests
 				menu.OnSubMenu1_5_Click();
 				Assert.Equal(POPUP_NUMBER.CLOSED_CONTENTS1, popups.popupNum);
 				Assert.Equal(popups.GetPopupContext("CONTENTS_GUILD"), popups.popupContext);
-				TouchToClose();
+				TalkTests.TouchToClose();
 				Assert.Equal(POPUP_NUMBER.NONE, popups.popupNum);
 				menu.OnSubMenu1_3_Click();
 				Assert.Equal(POPUP_NUMBER.CLOSED_CONTENTS2, popups.popupNum);
 				Assert.Equal(popups.GetPopupContext("CONTENTS_PATROL"), popups.popupContext);
-				TouchToClose();
+				TalkTests.TouchToClose();
 				Assert.Null(Object.FindObjectOfType<UI_SubMenu1_3>());
 
 				// A mission received lifts the commander from level 2 to 5: the level-up, then the patrol and the guild open.
 				menu.OnSubMenu1_1_Click();
 				Assert.True(Engine.WaitUntil(() => menu.menuPageObj[0].activeSelf, 10));
-				CloseTipTalk();
+				TalkTests.CloseTipTalk(3);
 				Row(menu, 0).OnClickComplete();
 				Assert.True(Engine.WaitUntil(() => Object.FindObjectOfType<PopupUserLevelUp>() != null, 10));
 				Engine.Run(2);

@@ -80,10 +80,7 @@ namespace Game.Tests
 				Assert.Equal("ID: 10000001\nPW: k7Qz2mPa", UniClipboard.GetText());
 				Engine.Run(1);
 				Assert.Equal(Popups.GetPopupContext("CODE_COPY_OK"), Popup<PopupNotice>().textLbl.text);
-				Input.SetKey(KeyCode.Mouse0, true);
-				Engine.Run(30);
-				Input.SetKey(KeyCode.Mouse0, false);
-				Engine.Run(2);
+				TalkTests.TouchToClose();
 				option.OnClickBackBtn();
 
 				option.OnClickAccountConnect();

@@ -13,7 +13,7 @@ namespace Game.Tests
 		{
 			TalkTests.MainMenu();
 			Object.FindObjectOfType<UI_MainMenu>().OnSubMenu1_3_Click();
-			MissionTests.CloseTipTalk();
+			TalkTests.CloseTipTalk(3);
 			return Object.FindObjectOfType<UI_SubMenu1_3>();
 		}
 

@@ -16,6 +16,27 @@ namespace Game.Tests
 			Engine.Run(2);
 		}
 
+		// A touch held a moment, which closes a TOUCH popup.
+		internal static void TouchToClose()
+		{
+			Input.SetKey(KeyCode.Mouse0, true);
+			Engine.Run(30);
+			Input.SetKey(KeyCode.Mouse0, false);
+			Engine.Run(2);
+		}
+
+		// A menu's first-visit tip talk: it opens within the given seconds, and touches close it.
+		internal static void CloseTipTalk(float seconds = 2)
+		{
+			Assert.True(Engine.RunUntil(() => Object.FindObjectOfType<UI_ScenarioMod>() != null, seconds));
+			for (int i = 0; i < 10 && Popups.popupNum == POPUP_NUMBER.INFORM_MODE; i++)
+			{
+				Engine.Run(40);
+				Touch();
+			}
+			Assert.Equal(POPUP_NUMBER.NONE, Popups.popupNum);
+		}
+
 		// The main menu after the log-on, its login bonus received and closed.
 		internal static void MainMenu()
 		{
