@@ -66,7 +66,6 @@ namespace Host
 			menu.lobbyMat = new[] { new Material((Shader)null) };
 			// The sub pages (0: the missions) and the mission list with its two tabs.
 			menu.menuPageObj = Items<GameObject>(menu, "menuPageObj", 7);
-			foreach (GameObject page in menu.menuPageObj) page.SetActive(false);
 			menu.listPanel = Items<GameObject>(menu, "listPanel", 1, typeof(UITable), typeof(UIScrollView), typeof(InfiniteListPopulator));
 			menu.listPanel[0].GetComponent<InfiniteListPopulator>().itemPrefab = Resources.Load<GameObject>("ListItem/MissionListItem");
 			menu.tabBtnSpr1 = Items<UISprite>(menu, "tabBtnSpr1", 2, typeof(UISprite));
@@ -88,7 +87,6 @@ namespace Host
 			mgr.charIconObj = Items<GameObject>(mgr, "charIconObj", 3);
 			mgr.bottomIcon = Items<GameObject>(mgr, "bottomIcon", 5);
 			mgr.bottomMenuFocus = Items<GameObject>(mgr, "bottomMenuFocus", 5, typeof(UISprite));
-			mgr.charIconObj = Items<GameObject>(mgr, "charIconObj", 3);
 			EngineLoop.Fill(mgr);
 
 			// The touch cursor: a particle spawned where the screen is pressed.
