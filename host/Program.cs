@@ -34,7 +34,7 @@ namespace Host
 			});
 			reader.IsBackground = true;
 			reader.Start();
-			Console.WriteLine("Scene " + scene + " loaded. Commands: click Type.Method, type Type.field text, mouse x y, press, release, key K, wait seconds, show, quit");
+			Console.WriteLine("Scene " + scene + " loaded. Commands: touch Path [n], click Type.Method, type Type.field text, mouse x y, press, release, key K, wait seconds, show, quit");
 			float waitUntil = 0f;
 			while (!Application.quitRequested)
 			{
@@ -75,6 +75,7 @@ namespace Host
 					case "show": Show(); break;
 					case "click": Click(w[1], w.Length > 2 ? w[2].Split(' ') : new string[0]); break;
 					case "type": TypeText(w[1], w.Length > 2 ? w[2] : ""); break;
+					case "touch": Touch(w[1], w.Length > 2 ? int.Parse(w[2]) : 1); break;
 					default: Console.WriteLine("? " + line); break;
 				}
 			}
@@ -107,6 +108,21 @@ namespace Host
 			for (int i = 0; i < ps.Length; i++) args[i] = i < given.Length ? Value(given[i], ps[i].ParameterType) : ps[i].HasDefaultValue ? ps[i].DefaultValue : (ps[i].ParameterType.IsValueType ? Activator.CreateInstance(ps[i].ParameterType) : null);
 			object r = m.Invoke(c, args);
 			if (r is System.Collections.IEnumerator && c is MonoBehaviour) ((MonoBehaviour)c).StartCoroutine((System.Collections.IEnumerator)r);
+		}
+
+		// Touches the live object at that path (or whose path ends in it; the nth of several, from 1), as UICamera sends a
+		// touch to the object whose collider it meets.
+		static void Touch(string path, int nth)
+		{
+			List<GameObject> found = new List<GameObject>();
+			foreach (GameObject g in UnityEngine.Object.FindObjectsOfType<GameObject>())
+				if (Path(g.transform) == path || Path(g.transform).EndsWith("/" + path)) found.Add(g);
+			if (found.Count < nth) throw new ArgumentException("no live " + path + (nth > 1 ? " " + nth : ""));
+			GameObject go = found[nth - 1];
+			Collider box = go.GetComponent<Collider>();
+			if (box == null || !box.enabled) throw new ArgumentException(Path(go.transform) + " has no collider to touch");
+			if (found.Count > 1) Console.WriteLine("touch " + Path(go.transform) + " (" + nth + " of " + found.Count + ")");
+			UICamera.Touch(go);
 		}
 
 		// Puts text into the input field that the component's field holds, or into a plain text or number field (such as the

@@ -388,11 +388,28 @@ public class UITable : UIWidgetContainer
 
 // NGUI's event source, on a camera: a touch of the mouse button sends OnPress(true) to the nearest collider under the
 // pointer (through the deepest UICamera's camera that meets one), its release OnPress(false), and OnClick when it is
-// released over the same object. Once a frame for all of them.
+// released over the same object. Once a frame for all of them. onPress hears of each press and release first.
 public class UICamera : MonoBehaviour
 {
+	public delegate void BoolDelegate(GameObject go, bool state);
+	public static BoolDelegate onPress;
+
 	static int mFrame = -1;
 	static GameObject mPressed;
+
+	// A whole touch on that object: its press, its release and its click.
+	public static void Touch(GameObject go)
+	{
+		Press(go, true);
+		Press(go, false);
+		go.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
+	}
+
+	static void Press(GameObject go, bool pressed)
+	{
+		if (onPress != null) onPress(go, pressed);
+		go.SendMessage("OnPress", pressed, SendMessageOptions.DontRequireReceiver);
+	}
 
 	void Update()
 	{
@@ -401,13 +418,13 @@ public class UICamera : MonoBehaviour
 		if (Input.GetMouseButtonDown(0))
 		{
 			mPressed = Hovered();
-			if (mPressed != null) mPressed.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+			if (mPressed != null) Press(mPressed, true);
 		}
 		if (Input.GetMouseButtonUp(0) && mPressed != null)
 		{
 			GameObject pressed = mPressed;
 			mPressed = null;
-			pressed.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+			Press(pressed, false);
 			if (Hovered() == pressed) pressed.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
 		}
 	}

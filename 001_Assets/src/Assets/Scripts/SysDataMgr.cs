@@ -393,6 +393,17 @@ public class SysDataMgr : MonoSingleton<SysDataMgr>
 		}
 	}
 
+	// the touched object's name, as the event trigger reports it to the handlers
+	void OnTouchPress(GameObject go, bool pressed)
+	{
+		if (pressed) eventTrigCickObjName = go.name;
+	}
+
+	void OnDestroy()
+	{
+		UICamera.onPress -= OnTouchPress;
+	}
+
 	//========================================
 	// 초기화
 	//========================================
@@ -407,6 +418,7 @@ public class SysDataMgr : MonoSingleton<SysDataMgr>
 		checkVoice = PlayerPrefs.GetInt(PrefCheckVoice, 0);
 		completeVoice = PlayerPrefs.GetInt(PrefCompleteVoice, 0);
 		newStageNum = PlayerPrefs.GetInt(PrefNewStage, 0);
+		UICamera.onPress += OnTouchPress;
 
 		// 인앱 결제 : the listener waits inactive until the title turns it on
 		if (GoogleIAPListenerObj == null)
