@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine's physics: colliders are axis-aligned boxes (or spheres as boxes) at their transforms;
 // each frame, pairs that begin to overlap send OnTriggerEnter (when either is a trigger) or OnCollisionEnter.
-// Raycast finds the nearest enabled collider of an active object whose box the ray passes through.
+// Raycast finds the nearest enabled collider of an active object whose box the ray passes through (of equally near ones,
+// the one made last, as what opens later is drawn over what was there).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -33,7 +34,7 @@ namespace UnityEngine
 			foreach (Collider c in Object.FindObjectsOfType<Collider>())
 			{
 				float d;
-				if (!c.enabled || !Enters(c.bounds, origin, dir, out d) || d > maxDistance || (found && d >= hitInfo.distance)) continue;
+				if (!c.enabled || !Enters(c.bounds, origin, dir, out d) || d > maxDistance || (found && d > hitInfo.distance)) continue;
 				found = true;
 				hitInfo = new RaycastHit { collider = c, distance = d, point = origin + dir * d };
 			}
