@@ -474,33 +474,15 @@ public class SysDataMgr : MonoSingleton<SysDataMgr>
 		Application.Quit();
 	}
 
-	// 처음부터 다시 : back to the first scene with the state of this run forgotten
+	// 처음부터 다시 : back to the first scene as on a new start, the state of this run forgotten: the socket is closed
+	// and the managers that live across scenes (this one too) go, so the first scene's own and new ones take their place.
 	public void ApplicationResume()
 	{
-		StartCoroutine(ResumeFromInitScene());
-	}
-
-	IEnumerator ResumeFromInitScene()
-	{
-		startTitleScene = false;
-		preLoadedSceneName = null;
-		nextSceneName = null;
-		battleMode = BATTLE_MODE.NONE;
-		startStaminaTimer = false;
-		openSceneChapter = 0;
-		openSceneStage = 0;
-		openSceneArea = 0;
-		commTalkCharac = null;
-
+		MonoSingleton<NetServiceMgr>.instance.SocketEnd();
+		foreach (GameObject go in FindObjectsOfType<GameObject>())
+			if (go.transform.parent == null)
+				Destroy(go);
 		Application.LoadLevel(InitSceneName);
-		yield return null;
-		yield return null;
-
-		uiAllButtonLock = false;
-		nextTouchLock = false;
-		nextTouchLock2 = false;
-		fxAnimScenePlaying = false;
-		onClickCheck = false;
 	}
 
 	//========================================
