@@ -21,6 +21,8 @@
 //   - "$req.NAME" is replaced by the request's field NAME, "$now" by the
 //     current time in Unix seconds ("$now-3600": an hour before).
 //   - a request with no entry is answered {"ret": 1}.
+//   - after a C_RESTORE_USER answered ret 1, C_LOGON_AUTH's body takes the
+//     fields of that answer's body (the loaded account's pubid and pubpass).
 //
 // Settings: GAME_SERVER_PORT (default 8880), GAME_SERVER_ANSWERS (another
 // answers file or files, separated by ':', whose entries take the place of answers.json's, e.g.
@@ -134,8 +136,13 @@ function fill(value, req) {
 	return value;
 }
 
+// The account that C_RESTORE_USER loaded (its answer's body): the log-ons after it answer as that account.
+let restored = null;
+
 function makeAnswer(name, req) {
 	const entry = fill(name in answers ? answers[name] : {}, req);
+	if (name === 'C_RESTORE_USER' && entry.body && entry.body.ret === 1) restored = entry.body;
+	if (name === 'C_LOGON_AUTH' && restored && entry.body && entry.body.ret === 1) Object.assign(entry.body, restored);
 	const out = {};
 	let ret = 1;
 	if (entry.body !== null && typeof entry.body === 'object') {
