@@ -66,7 +66,8 @@ namespace Game.Tests
 			}
 		}
 
-		// The account page shows the ID and code to copy; another account is loaded by its typed ID and code.
+		// The account page shows the ID and code to copy; another account is loaded by its typed ID and the shown code,
+		// and the game starts anew as on a new start, logged on as the loaded account.
 		[Fact]
 		public void TheAccountIsCopiedAndAnotherLoadedByItsIdAndCode()
 		{
@@ -77,7 +78,7 @@ namespace Game.Tests
 				option.OnClickDeviceInterlock();
 				Assert.Equal("10000001", option.infoLabel[0].text);
 				option.OnClickCopyUserInfo();
-				Assert.Equal("ID: 10000001\nPW: k7Qz2mPa", UniClipboard.GetText());
+				Assert.Equal("ID: 10000001\nPW: k7Qz2mPa9x", UniClipboard.GetText());
 				Engine.Run(1);
 				Assert.Equal(Popups.GetPopupContext("CODE_COPY_OK"), Popup<PopupNotice>().textLbl.text);
 				TalkTests.TouchToClose();
@@ -87,13 +88,22 @@ namespace Game.Tests
 				Engine.Run(1);
 				PopupGetPlayerData load = Popup<PopupGetPlayerData>();
 				load.UserIDInput.value = "1234567890";
-				load.UIDInput.value = "k7Qz2mPa9x";
+				load.UIDInput.value = option.infoLabel[1].text;
 				load.OnClickLoad();
 				Assert.True(Engine.WaitUntil(() => load.Page2.activeSelf, 10));
 				Assert.Equal("Commander", load.lbl_ChkID.text);
 				Assert.Equal("Lv : 10", load.lbl_ChkLV.text);
 				load.OnClickYes();
 				Assert.True(Engine.WaitUntil(() => Application.loadedLevelName == "1.InitScene", 10));
+				Engine.Run(30);
+				Object.FindObjectOfType<InitDownLoad>().StartDownLoad();
+				Assert.True(Engine.WaitUntil(() => MonoSingleton<SysDataMgr>.instance.startTitleScene, 20));
+				Engine.Run(2);
+				Assert.Equal("ID:1234567890", Object.FindObjectOfType<UI_Title>().userIDLabel.text);
+				Assert.Single(Object.FindObjectsOfType<AxisSocket>());
+				TalkTests.Touch();
+				Assert.True(Engine.WaitUntil(() => Object.FindObjectOfType<PopupLoginBonus>() != null, 20));
+				Assert.Equal("3.MainMenu", Application.loadedLevelName);
 			}
 		}
 
