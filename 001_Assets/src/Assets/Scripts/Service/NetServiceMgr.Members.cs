@@ -64,7 +64,8 @@ public partial class NetServiceMgr : MonoSingleton<NetServiceMgr>
 		axisSocket.Emit(Protocol["C_RESEL_ITEM"].ToString(), new { body = JsonEncrypt(jobj.ToString()) });
 	}
 
-	// 답: ret, gold (판매 후 골드). 판 아이템을 인벤에서 빼고, 남은 판매 수를 하나 줄인다 (UI 가 120 을 보고 다음 것을 보낸다).
+	// 답: ret, gold (판매 후 골드). 판 아이템을 인벤에서 빼고, 남은 판매 수를 이번에 판 개수만큼 줄인다: 선택 판매는 한 개씩
+	// 보내며 sellItemCount 가 남은 선택 수, PopupItemSell 은 sellItemCount 개를 한 번에 판다 (UI 가 120 을 보고 남은 것을 보낸다).
 	protected void GetSellItemAuth(JsonObject data)
 	{
 		int ret = int.Parse(data["ret"].ToString());
@@ -100,7 +101,7 @@ public partial class NetServiceMgr : MonoSingleton<NetServiceMgr>
 		}
 		if (sellItemCount > 0)
 		{
-			sellItemCount--;
+			sellItemCount -= sellCount;
 		}
 		MonoSingleton<MainMenuManager>.instance.updateCharacInfo = true;
 		showPopupNum = 120;
