@@ -57,11 +57,43 @@ namespace Game.Tests
 			}
 		}
 
-		// A material touched: PopupItemSell with its name and price; yes sells one.
+		// After a sort the rows are made again and start unselected: the two touched are the sale, and SELL_OK shows the
+		// sum of their prices.
 		[Fact]
-		public void AMaterialIsSoldOneAtATime()
+		public void TheSaleTotalAfterTheListIsMadeAgain()
 		{
-			using (new GameServer())
+			using (GameServer server = new GameServer())
+			{
+				OpenItems();
+				Items.OnSortItemPanel();
+				Engine.Run(2);
+				Object.FindObjectOfType<PopupItemSort>().OnClickSort2();
+				Engine.Run(10);
+				Assert.Equal(new[] { "311001", "212001", "211001" }, Rows().Select(r => r.itemIconSpr.spriteName));
+				Assert.DoesNotContain(Rows(), r => r.selectObj.activeSelf);
+
+				Items.SellectItemSell();
+				Rows()[0].OnClickInvenItem();
+				Rows()[1].OnClickInvenItem();
+				Engine.Run(10);
+				Assert.Equal(new[] { 311001, 212001 }, Items.sellItemList);
+				Assert.Equal(400, Items.TotalItemPrice);
+				Items.OkSellItem();
+				Engine.Run(2);
+				Object.FindObjectOfType<PopupYesNo>().OnClickYes();
+				Assert.True(Engine.WaitUntil(() => Popups.popupNum == POPUP_NUMBER.SELL_OK, 5));
+				Engine.Run(2);
+				Assert.Equal("＋ 400", Object.FindObjectOfType<PopupNotice>().priceLabel.text);
+				Assert.Equal(2, server.Requests.Count(r => r.StartsWith("C_RESEL_ITEM ")));
+				Assert.Equal("51200", Engine.Find<UILabel>("goldLbl").text);
+			}
+		}
+
+		// A material touched: PopupItemSell with its name and price; three of it sold in one request.
+		[Fact]
+		public void AMaterialIsSoldThreeAtATime()
+		{
+			using (GameServer server = new GameServer())
 			{
 				OpenItems();
 				Items.OnClickMaterialInven();
@@ -75,9 +107,17 @@ namespace Game.Tests
 				sell.OnClickPlus();
 				Assert.Equal("100", sell.totalSellLbl.text);
 				sell.OnClickMinus();
+				sell.OnClickPlus();
+				sell.OnClickPlus();
+				sell.OnClickPlus();
+				Assert.Equal("150", sell.totalSellLbl.text);
 				sell.OnClickYes();
 				Assert.True(Engine.WaitUntil(() => Popups.popupNum == POPUP_NUMBER.SELL_OK, 5));
-				Assert.Equal(2, Net.materialInven[0].count);
+				Engine.Run(2);
+				Assert.Equal(new[] { "C_RESEL_ITEM {\"type\":5,\"slot\":1,\"cnt\":3}" }, server.Requests.Where(r => r.StartsWith("C_RESEL_ITEM ")).Select(r => r.Substring(0, r.IndexOf(" ->"))));
+				Assert.Equal("＋ 150", Object.FindObjectOfType<PopupNotice>().priceLabel.text);
+				Assert.Equal(new[] { 500002 }, Net.materialInven.Select(m => m.itemcode));
+				Assert.Equal(new[] { "1" }, Rows().Select(r => r.countLbl.text));
 				Assert.Equal("51200", Engine.Find<UILabel>("goldLbl").text);
 			}
 		}
