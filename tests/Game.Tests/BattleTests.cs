@@ -9,11 +9,10 @@ namespace Game.Tests
 		static BattleMgr Battle { get { return Object.FindObjectOfType<BattleMgr>(); } }
 		static UI_CombatPlace Place { get { return Object.FindObjectOfType<UI_CombatPlace>(); } }
 
-		// A touch on the button of that name (what the button's event trigger keeps), then its handler.
-		static void Touch(string button, System.Action handler)
+		// A touch on the stage select's button at that path: its name reaches the handler that its button calls.
+		static void Touch(string button)
 		{
-			MonoSingleton<SysDataMgr>.instance.eventTrigCickObjName = button;
-			handler();
+			UICamera.Touch(Place.transform.Find(button).gameObject);
 			Engine.WaitUntil(() => false, 0.5f);
 		}
 
@@ -21,9 +20,10 @@ namespace Game.Tests
 		internal static void ChooseStage(int stage = 2)
 		{
 			OpenStageSelect();
-			Touch("Button1", Place.OnClickScenarioCh);
-			Touch("Button" + stage, Place.OnClickStageTab);
-			Touch("AreaList1", Place.OnClickAreaList1);
+			Touch("chapterBtn/Button1");
+			Touch("stageBtn/Button" + stage);
+			Place.OnClickAreaList1();
+			Engine.WaitUntil(() => false, 0.5f);
 			Place.OnStartButton();
 			Assert.True(Engine.WaitUntil(() => Place.selecBattleMemberLbl2.text == "支援戦姫選択", 5));
 		}
@@ -153,7 +153,7 @@ namespace Game.Tests
 			using (new GameServer())
 			{
 				OpenStageSelect();
-				Touch("Button3", Place.OnClickScenarioCh);
+				Touch("chapterBtn/Button3");
 				Assert.Equal(POPUP_NUMBER.NO_PLACE, MonoSingleton<PopupWinManager>.instance.popupNum);
 				Assert.Equal(0, MonoSingleton<MainMenuManager>.instance.combatPlaceSubPageNum);
 			}
@@ -207,7 +207,7 @@ namespace Game.Tests
 				Assert.Equal(7, Place.trainListPanel.transform.childCount);
 				NetServiceMgr net = MonoSingleton<NetServiceMgr>.instance;
 				string today = net.GetIntConvertToday().ToString();
-				Object.FindObjectsOfType<TrainListItem>().Single(item => item.name == today).OnClickDungeonSelect();
+				UICamera.Touch(Object.FindObjectsOfType<TrainListItem>().Single(item => item.name == today).gameObject);
 				Engine.Run(2);
 				Assert.Equal(7, MonoSingleton<MainMenuManager>.instance.combatPlaceSubPageNum);
 				Place.OnClickTrainStage1();
@@ -309,13 +309,14 @@ namespace Game.Tests
 				Assert.Equal(NetServiceMgr.ScenarioLevel.Hard, MonoSingleton<NetServiceMgr>.instance.CurScenarioLevel);
 				Assert.Equal("stage_mark_hard_01", Place.HardChapterButton[0].normalSprite);
 				Assert.Equal("stage_mark_02", Place.HardChapterButton[1].normalSprite);
-				Touch("Button92", Place.OnClickScenarioCh);
+				Touch("HardChapterButton/Button92");
 				Assert.Equal(POPUP_NUMBER.NO_PLACE, MonoSingleton<PopupWinManager>.instance.popupNum);
 				MonoSingleton<PopupWinManager>.instance.popupNum = POPUP_NUMBER.NONE;
-				Touch("Button91", Place.OnClickScenarioCh);
+				Touch("HardChapterButton/Button91");
 				Assert.Equal("stage_mark_hard_01", Place.HardStageBotton[1].normalSprite);
-				Touch("Button2", Place.OnClickStageTab);
-				Touch("AreaList1", Place.OnClickAreaList1);
+				Touch("HardStageBotton/Button2");
+				Place.OnClickAreaList1();
+				Engine.WaitUntil(() => false, 0.5f);
 				Assert.Equal(3, MonoSingleton<MainMenuManager>.instance.combatPlaceSubPageNum);
 				Place.OnStartButton();
 				Assert.True(Engine.WaitUntil(() => Place.selecBattleMemberLbl2.text == "支援戦姫選択", 5));
@@ -353,9 +354,10 @@ namespace Game.Tests
 			using (new GameServer())
 			{
 				OpenStageSelect();
-				Touch("Button1", Place.OnClickScenarioCh);
-				Touch("Button2", Place.OnClickStageTab);
-				Touch("AreaList1", Place.OnClickAreaList1);
+				Touch("chapterBtn/Button1");
+				Touch("stageBtn/Button2");
+				Place.OnClickAreaList1();
+				Engine.WaitUntil(() => false, 0.5f);
 				PopupWinManager popups = MonoSingleton<PopupWinManager>.instance;
 				NetServiceMgr net = MonoSingleton<NetServiceMgr>.instance;
 				Place.OnClickDeckIcon2();

@@ -234,8 +234,7 @@ namespace Game.Tests
 				Assert.True(Events.guildMyPlace1[0].activeSelf);
 
 				// A touch on the player's own building: the ranking of the war's guilds, by score.
-				MonoSingleton<SysDataMgr>.instance.eventTrigCickObjName = "Map1";
-				Events.OnClick_InvadeBuilding();
+				UICamera.Touch(Events.guildIcon1[0].gameObject);
 				Assert.Equal(POPUP_NUMBER.INVADE_MY_RANKING, Popups.popupNum);
 				Engine.Run(2);
 				InvadeMyRankingItem[] guilds = Popups.popupWindowRoot.GetComponentsInChildren<InvadeMyRankingItem>();

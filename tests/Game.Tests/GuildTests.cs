@@ -346,7 +346,7 @@ namespace Game.Tests
 				Until(() => Guild.infNameLbl.text == "Vanguard");
 				Guild.OnClickTab3();
 				Until(() => Items<GuildMemberItem>(Guild.memberListPanel).Length == 3);
-				Items<GuildMemberItem>(Guild.memberListPanel)[2].OnClickGetOutMyGuild();
+				UICamera.Touch(Items<GuildMemberItem>(Guild.memberListPanel)[2].transform.Find("GetOutButton").gameObject);
 				Assert.True(Engine.WaitUntil(() => Object.FindObjectOfType<PopupGuildGetOut>() != null, 10));
 				Engine.Run(1);
 				PopupGuildGetOut getOut = Object.FindObjectOfType<PopupGuildGetOut>();

@@ -319,7 +319,7 @@ namespace Game.Tests
 				Touch();
 				Assert.True(GameObject.Find("TouchManagerPool").transform.childCount > 0);
 
-				Menu.TouchCommanderCharac();
+				UICamera.Touch(Menu.characTouchBox[0]);
 				Assert.Equal("touch", CommanderAnimation());
 
 				Menu.ChangeZoomMainMenu();

@@ -17,11 +17,10 @@ namespace Game.Tests
 			return Object.FindObjectOfType<UI_SubMenu1_3>();
 		}
 
-		// A touch on an area of the map: NGUI's event trigger hands the area's name on.
+		// A touch on an area of the map: its event trigger hands the area's name on.
 		static void TouchArea(UI_SubMenu1_3 patrol, int area)
 		{
-			MonoSingleton<SysDataMgr>.instance.eventTrigCickObjName = area.ToString();
-			patrol.OnClickPage1();
+			UICamera.Touch(patrol.mapSetTrans[area - 1].gameObject);
 			Engine.Run(2);
 		}
 

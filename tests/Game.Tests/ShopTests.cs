@@ -114,7 +114,7 @@ namespace Game.Tests
 				Engine.Run(3);
 				ShopListItem[] rows = Rows();
 				Assert.Equal(new[] { "進化素材", "覚醒素材" }, rows.Select(r => r.nameLbl.text));
-				rows[1].OnClickShopItem();
+				UICamera.Touch(rows[1].gameObject);
 				Engine.Run(2);
 				Popup<PopupBuyingItem>().OnClickBuyingItem();
 				Engine.Run(2);
