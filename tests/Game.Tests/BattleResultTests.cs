@@ -102,9 +102,20 @@ namespace Game.Tests
 				Events.OnClickSubMenu4();
 				TalkTests.CloseTipTalk();
 				Events.OnClickDefen_Start();
-				BattleMgr battle = LoadBattle();
-				Assert.Equal(new[] { "100017", "100016", "100015", "100014" }, battle.characObj.Take(4).Select(o => o.name));
-				Assert.Equal(new[] { "100001", "100002", "100003", "100004" }, battle.monsterObj.Take(4).Select(o => o.name));
+				// The guardians' figures carry the Root that the touch manager's HP gauges follow: the battle starts without a fault.
+				System.Collections.Generic.List<string> faults = new System.Collections.Generic.List<string>();
+				Application.LogCallback log = (text, stack, type) => { if (type == LogType.Exception) faults.Add(text); };
+				Application.logMessageReceived += log;
+				BattleMgr battle;
+				try
+				{
+					battle = LoadBattle();
+					Assert.Equal(new[] { "100017", "100016", "100015", "100014" }, battle.characObj.Take(4).Select(o => o.name));
+					Assert.Equal(new[] { "100001", "100002", "100003", "100004" }, battle.monsterObj.Take(4).Select(o => o.name));
+					Engine.Run(60);
+					Assert.Empty(faults);
+				}
+				finally { Application.logMessageReceived -= log; }
 				// Fifteen waves, each asked of the server (C_DEFWAR_LOAD_WAVE), then the clear.
 				Assert.True(Play(() => Net.currProtocol == "C_DEFWAR_CLEAR_RET", 600));
 				Assert.Equal(15, battle.totalWaveCount);

@@ -198,6 +198,31 @@ namespace Game.Tests
 			}
 		}
 
+		// A card gift into a full card room (as many cards as cardIVCnt, 50): FULL_CARD_2, and the gift stays.
+		[Fact]
+		public void ACardGiftIntoAFullCardRoomShowsFullCard2AndStays()
+		{
+			System.Text.StringBuilder cards = new System.Text.StringBuilder();
+			for (int i = 1; i <= 50; i++)
+				cards.Append(i == 1 ? "" : ", ").Append("{\"slot\": " + i + ", \"cardIdx\": " + (100001 + i % 20) + ", \"grade\": 1, \"cLevel\": 1"
+					+ ", \"cLvExp\": 0, \"weapon\": 0, \"weaponSock\": 0, \"defence\": 0, \"defenceSock\": 0, \"regEpoc\": 0, \"opt1\": 0, \"opt2\": 0, \"opt3\": 0, \"Atk\": 100, \"Hp\": 500}");
+			using (new GameServer("{\"C_GET_CARD_INVEN\": {\"card\": [" + cards + "]}}"))
+			{
+				ToCommandCenter();
+				Menu.OnClickPresent();
+				Assert.True(Engine.WaitUntil(() => Open("UI_Gift"), 10));
+				Settle();
+				Items<GiftListItem>("UI_Gift")[0].OnClickGiftOpen();
+				Engine.Run(2);
+				Object.FindObjectOfType<PopupGift>().OnClickGet();
+				Engine.Run(2);
+				Assert.Equal(POPUP_NUMBER.FULL_CARD_2, Popups.popupNum);
+				Assert.Equal(Popups.GetPopupContext("FULL_CARD_2"), Object.FindObjectOfType<PopupNotice>().textLbl.text);
+				Assert.NotEqual("", Popups.GetPopupContext("FULL_CARD_2"));
+				Assert.Equal(new[] { "戦姫05", "戦姫06" }, Titles<GiftListItem>("UI_Gift"));
+			}
+		}
+
 		// With nothing in the boxes, the mail button shows NO_MAIL and the gift button NO_REWARD; neither screen opens.
 		[Fact]
 		public void EmptyMailAndGiftBoxesShowNoMailAndNoReward()
