@@ -167,7 +167,8 @@ namespace Game.Tests
 				Guild.makeInfoInput.value = "We guard the walls";
 				Guild.OnClickCreate();
 				Assert.Equal(POPUP_NUMBER.BANNED_WORD_INCLUDE, Popups.popupNum);
-				Assert.Equal("禁止語が含まれています。", Popups.popupContext);
+				// Its notice closes on a touch that meets no collider: the name field is not under it.
+				Assert.Equal("禁止語が含まれています。", Notice());
 				Assert.Equal("", Guild.makeNameInput.value);
 				Assert.Equal("We guard the walls", Guild.makeInfoInput.value);
 				Engine.Run(5);
