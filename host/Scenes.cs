@@ -77,6 +77,8 @@ namespace Host
 			foreach (GameObject page in menu.menuPageObj) page.SetActive(false);
 			menu.backSubMenuRoot.SetActive(false);
 			menu.BannerObj.AddComponent<UITexture>();
+			// The costume button's label, greyed below level 5.
+			new GameObject("Label", typeof(UILabel)).transform.SetParent(menu.changeCostumeBtn.transform, false);
 			// The user's top bar: rank, name, exp, stamina, cash, gold and point.
 			EngineLoop.Fill(menu.topMenuRoot.AddComponent<UI_CharacInfo>());
 

@@ -258,6 +258,28 @@ namespace Game.Tests
 			return Menu.commCharacObj.GetComponent<SkeletonAnimation>().state.GetCurrent(0).animation.name;
 		}
 
+		// Below level 5 the costume page opens with its button grey, and no costume is set: the level's notice instead.
+		[Fact]
+		public void BelowLevelFiveTheCostumeIsNotSet()
+		{
+			using (GameServer server = new GameServer("{\"C_GET_USER_GAME_DATA\": {\"ret\": 1, \"gid\": \"Commander\", \"gLv\": 4, \"gExp\": 100, \"tute\": 7, \"avataid\": 701001, \"iconid\": 100001, \"maxLimit\": 40, \"curStm\": 30}}"))
+			{
+				ToCommandCenter();
+				Menu.OnSubMenu1_4_Click();
+				Settle();
+				Menu.OnChangeCostume();
+				Settle();
+				Assert.True(Menu.menuPageObj[5].activeSelf);
+				Assert.Equal(Color.gray, Menu.changeCostumeBtn.defaultColor);
+				Menu.OnChangeCostume_R();
+				Settle();
+				Menu.OnChangeCostumeOk();
+				Assert.Equal(POPUP_NUMBER.CLOSED_CONTENTS2, Popups.popupNum);
+				Touch();
+				Assert.DoesNotContain(server.Requests, r => r.StartsWith("C_AVATA_COSTUME_SET"));
+			}
+		}
+
 		// The reorganisation page: a costume and then an aide chosen with the arrows and set at the server's word.
 		[Fact]
 		public void TheCostumeAndTheAideChangeOnceTheServerSetsThem()
