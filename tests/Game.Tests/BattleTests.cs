@@ -149,6 +149,17 @@ namespace Game.Tests
 				popups.popupWindowRoot.GetComponentInChildren<PopupYesNo>().OnClickNo();
 				Engine.WaitUntil(() => false, 1);
 				Assert.Equal("3.MainMenu", Application.loadedLevelName);
+
+				// Yes uses a potion: the answer's stamina, one potion less, FULL_STAMINA.
+				Place.OnStartButton();
+				Engine.Run(2);
+				CSExpendInven potion = System.Array.Find(net.expendInven, i => i != null && i.slot == net.GetStaminaPortionSlot());
+				int potions = potion.count;
+				popups.popupWindowRoot.GetComponentInChildren<PopupYesNo>().OnClickYes();
+				Assert.True(Engine.WaitUntil(() => popups.popupNum == POPUP_NUMBER.FULL_STAMINA, 10));
+				Assert.Equal(popups.GetPopupContext("FULL_STAMINA"), popups.popupContext);
+				Assert.Equal(40, net.userData.curStm);
+				Assert.Equal(potions - 1, potion.count);
 			}
 			using (new GameServer())
 			{
