@@ -195,6 +195,15 @@ namespace Game.Tests
 				Assert.Equal("52000", Engine.Find<UILabel>("goldLbl").text);
 				Assert.Equal("3100", Engine.Find<UILabel>("pointLbl").text);
 				Assert.Equal(new[] { "戦姫06" }, Titles<GiftListItem>("UI_Gift"));
+
+				// The pages' tabs: no item gifts (NO_REWARD); the gold and points page lists the gold gift.
+				UI_Gift box = Object.FindObjectOfType<UI_Gift>();
+				box.OnClickItem();
+				Assert.Equal(POPUP_NUMBER.NO_REWARD, Popups.popupNum);
+				Touch();
+				box.OnClickEtc();
+				Engine.Run(2);
+				Assert.Equal(new[] { "こんにちは" }, Titles<GiftListItem>("UI_Gift"));
 			}
 		}
 

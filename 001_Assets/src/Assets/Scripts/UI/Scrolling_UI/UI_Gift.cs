@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 // The gift box menu (MenuPrefab/UI_Gift): the list of the gifts of the page shown (characters, items, materials,
-// others), sorted as the player chose in PopupGiftSort.
+// gold and points; GiftListItem and PopupGift read the page from subMenuPageNum[0]), sorted as the player chose in PopupGiftSort.
 public class UI_Gift : MonoBehaviour
 {
 	public const int SORT_NEWEST = 0;
@@ -12,6 +12,40 @@ public class UI_Gift : MonoBehaviour
 
 	// The list of the page's gifts (an InfiniteListPopulator of GiftListItem).
 	public GameObject listPanel;
+	// The four pages' tabs, the page shown focused.
+	public UISprite[] tabBtnSpr;
+
+	void Start()
+	{
+		SetTabs();
+	}
+
+	void SetTabs()
+	{
+		for (int i = 0; i < tabBtnSpr.Length; i++)
+			tabBtnSpr[i].spriteName = "tab0" + (i + 1) + (i == MonoSingleton<MainMenuManager>.instance.subMenuPageNum[0] ? "_focus" : "_normal");
+	}
+
+	// The pages' tabs: characters, items, materials, gold and points; a page without gifts gives NO_REWARD.
+	public void OnClickCharacter() { OnClickPage(0); }
+	public void OnClickItem() { OnClickPage(1); }
+	public void OnClickMaterial() { OnClickPage(2); }
+	public void OnClickEtc() { OnClickPage(3); }
+
+	void OnClickPage(int page)
+	{
+		NetServiceMgr net = MonoSingleton<NetServiceMgr>.instance;
+		if (MonoSingleton<PopupWinManager>.instance.GetPopupSet() || MonoSingleton<MainMenuManager>.instance.subMenuPageNum[0] == page)
+			return;
+		if ((page == 0 ? net.cardGiftCnt : page == 1 ? net.itemGiftCnt : page == 2 ? net.exMaterialGiftCnt : net.goldGiftCnt) == 0)
+		{
+			MonoSingleton<PopupWinManager>.instance.SetPopupMenu(POPUP_NUMBER.NO_REWARD, POPUP_TYPE.TOUCH, 0, 0, POPUP_REQ_LOCALE.MAIN_MENU, string.Empty, "NO_REWARD");
+			return;
+		}
+		MonoSingleton<MainMenuManager>.instance.subMenuPageNum[0] = page;
+		SetTabs();
+		SortGiftList(net.giftSortDat);
+	}
 
 	// Sorts the gifts of the page shown: 0 newest first, 1 oldest first, 3 soonest to expire first; then lists them again.
 	public void SortGiftList(int sortType)
