@@ -74,7 +74,7 @@ namespace Host
 					case "wait": wait = Number(w[1]); break;
 					case "show": Show(); break;
 					case "click": Click(w[1], w.Length > 2 ? w[2].Split(' ') : new string[0]); break;
-					case "type": TypeText(w[1], w.Length > 2 ? w[2] : ""); break;
+					case "type": TypeText(w[1], line.Substring(Math.Min(line.Length, line.IndexOf(w[1]) + w[1].Length + 1))); break;
 					default: Console.WriteLine("? " + line); break;
 				}
 			}
