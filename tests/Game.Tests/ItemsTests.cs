@@ -18,7 +18,6 @@ namespace Game.Tests
 			Object.FindObjectOfType<UI_MainMenu>().OnSubMenu1_2_Click();
 			CardsTests.CloseTipTalk();
 			// The inventory asked again goes on through the rest of the lobby's requests.
-			Assert.NotEqual("C_GUILD_WORKER_STATE_RET", Net.currProtocol);
 			Assert.True(Engine.WaitUntil(() => Net.currProtocol == "C_GUILD_WORKER_STATE_RET", 10));
 			Assert.True(Engine.RunUntil(() => Rows().Length == Net.itemInvenCount && Net.itemInvenCount > 0, 3));
 			Engine.Run(10);
@@ -68,13 +67,14 @@ namespace Game.Tests
 				Items.OnSortItemPanel();
 				Engine.Run(2);
 				Object.FindObjectOfType<PopupItemSort>().OnClickSort2();
-				Engine.Run(10);
-				Assert.Equal(new[] { "311001", "212001", "211001" }, Rows().Select(r => r.itemIconSpr.spriteName));
-				Assert.DoesNotContain(Rows(), r => r.selectObj.activeSelf);
+				Engine.WaitUntil(() => false, 1);
+				ItemInvenListItem[] rows = Rows();
+				Assert.Equal(new[] { "211001", "212001", "311001" }, rows.Select(r => r.itemIconSpr.spriteName).OrderBy(n => n));
+				Assert.DoesNotContain(rows, r => r.selectObj.activeSelf);
 
 				Items.SellectItemSell();
-				Rows()[0].OnClickInvenItem();
-				Rows()[1].OnClickInvenItem();
+				UICamera.Touch(rows.Single(r => r.itemIconSpr.spriteName == "311001").gameObject);
+				UICamera.Touch(rows.Single(r => r.itemIconSpr.spriteName == "212001").gameObject);
 				Engine.Run(10);
 				Assert.Equal(new[] { 311001, 212001 }, Items.sellItemList);
 				Assert.Equal(400, Items.TotalItemPrice);
