@@ -58,6 +58,41 @@ namespace Game.Tests
 			}
 		}
 
+		// The opponent's AI trades a hurt front monster for a healthier back one (ChangeMonsBattlePos): the two places trade
+		// their monsters and their data, and the battle goes on to its result.
+		[Fact]
+		public void PvpMonsterSwapTradesTheFrontAndBackMonsters()
+		{
+			using (new GameServer())
+			{
+				EventTests.OpenEvents();
+				Events.OnClickSubMenu1();
+				Assert.True(Engine.WaitUntil(() => Events.subPageObj1[0].activeSelf, 10));
+				TalkTests.CloseTipTalk();
+				MainMenuTests.Settle();
+				Events.OnClickPVP_Start();
+				BattleMgr battle = LoadBattle();
+				// Each change of the four places, until a front and a back monster have traded theirs.
+				string[] places = Places(battle);
+				int[] moved = null;
+				Assert.True(Play(() =>
+				{
+					string[] now = Places(battle);
+					int[] changed = Enumerable.Range(0, 4).Where(i => now[i] != places[i]).ToArray();
+					if (changed.Length == 2 && changed[0] < 2 && changed[1] >= 2 && now[changed[0]] == places[changed[1]] && now[changed[1]] == places[changed[0]])
+						moved = changed;
+					places = now;
+					return moved != null;
+				}, 200));
+				Assert.Equal(places[moved[0]], battle.monsterStatus[moved[0]].id);
+				Assert.Equal(places[moved[1]], battle.monsterStatus[moved[1]].id);
+				Assert.True(Engine.WaitUntil(() => battle.pvpNameLbl.text != "", 200));
+				Assert.True(battle.pvpResult.activeSelf);
+			}
+		}
+
+		static string[] Places(BattleMgr battle) { return battle.monsterObj.Take(4).Select(o => o.name).ToArray(); }
+
 		[Fact]
 		public void InvasionBattleWinsItsTwentyWavesSendsTheResultAddsTheScoreAndGoesBack()
 		{

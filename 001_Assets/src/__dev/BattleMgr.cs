@@ -156,9 +156,9 @@ public partial class BattleMgr : MonoSingleton<BattleMgr> {
 			monsterAnim[mChange2].transform.localPosition = new Vector3(-0.52f, -60.2f, 5.0f);
 		}
 		
-		float mRet = hpGageSpr[mChange2 + SUPPORT_COUNT].fillAmount;
-		hpGageSpr[mChange2 + SUPPORT_COUNT].fillAmount = hpGageSpr[mChange1 + SUPPORT_COUNT].fillAmount;
-		hpGageSpr[mChange1 + SUPPORT_COUNT].fillAmount = mRet;		
+		float mRet = monsterHpMount[mChange2];
+		monsterHpMount[mChange2] = monsterHpMount[mChange1];
+		monsterHpMount[mChange1] = mRet;		
 		
 		mCnt = mChange1;
 		mChange1 = mChange2;
@@ -180,7 +180,6 @@ public partial class BattleMgr : MonoSingleton<BattleMgr> {
 		
 		ResetMonsPassiveSkill(101);
 		SetMonsPassiveSkill(4, true);
-		SetMonsPassiveSkill(5, true);
 
 		changeMonsPosEnable = false;
 		
@@ -190,7 +189,7 @@ public partial class BattleMgr : MonoSingleton<BattleMgr> {
 		monsterAnim[mChange1].transform.localPosition = v3OriginMonster[mChange1];
 		monsterAnim[mChange2].transform.localPosition = v3OriginMonster[mChange2];
 		
-		BattleMonsterManager.instance.monsDataChange(this, mChange1 + SUPPORT_COUNT, mChange2 + SUPPORT_COUNT);
+		BattleMonsterManager.instance.monsDataChange(this, mChange1, mChange2);
 
 		monsterStatus[mChange1].buffAtkCnt = 0;
 		monsterStatus[mChange1].buffDefCnt = 0;
@@ -211,7 +210,6 @@ public partial class BattleMgr : MonoSingleton<BattleMgr> {
 		monsterAnim[mChange2].transform.localPosition = new Vector3(-0.37f, -59.75f, 1.0f);
 		
 		SetMonsPassiveSkill(4, true);
-		SetMonsPassiveSkill(5, true);
 		ResetMyPassiveSkill(101);
 		SetMyPassiveSkill(4, true);
 		SetMyPassiveSkill(5, true);
@@ -234,8 +232,8 @@ public partial class BattleMgr : MonoSingleton<BattleMgr> {
 			monsterAnim[0].transform.localPosition = new Vector3(0.85f, -59.75f, 1.5f);
 			SetMonsPassiveSkill(4, true);
 
-			BattleMonsterManager.instance.monsDataChange(this, 0 + SUPPORT_COUNT, 3 + SUPPORT_COUNT);
-			hpGageSpr[0 + SUPPORT_COUNT].fillAmount = 0;
+			BattleMonsterManager.instance.monsDataChange(this, 0, 3);
+			monsterHpMount[0] = 0;
 			mRet1 = monsterStatus[0].fullHp * 0.25f;
 			monsterStatus[0].hp = (int)mRet1;
 
@@ -243,7 +241,6 @@ public partial class BattleMgr : MonoSingleton<BattleMgr> {
 			monsterAnim[0].state.SetAnimation(0, "idle", true);
 		} else if(MonoSingleton<SysDataMgr>.instance.battleMode == BATTLE_MODE.PVP || MonoSingleton<SysDataMgr>.instance.battleMode == BATTLE_MODE.DEFENSE) {
 			monsterStatus[2 + SUPPORT_COUNT].waiting = true;
-			monsterStatus[3 + SUPPORT_COUNT].waiting = false;
 		}
 	}
 
