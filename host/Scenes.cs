@@ -10,7 +10,7 @@ namespace Host
 		public static void Register()
 		{
 			EngineLoop.Scenes["Asteroids"] = Asteroids;
-			foreach (string scene in new[] { "1.InitScene", "2.Title", "3.MainMenu", "4.Loading", "5.GameScene", "7.Prologue" })
+			foreach (string scene in new[] { "1.InitScene", "2.Title", "3.MainMenu", "4.Loading", "5.GameScene", "6.GameScene2", "7.Prologue" })
 				Application.SceneOrder.Add(scene);
 			EngineLoop.Scenes["1.InitScene"] = InitScene;
 			EngineLoop.Scenes["2.Title"] = Title;
@@ -18,6 +18,7 @@ namespace Host
 			EngineLoop.Scenes["4.Loading"] = Loading;
 			EngineLoop.Scenes["7.Prologue"] = Prologue;
 			EngineLoop.Scenes["5.GameScene"] = GameScene;
+			EngineLoop.Scenes["6.GameScene2"] = GameScene2;
 		}
 
 		// What the scene file held: the given components on a root object, each null inspector field filled.
@@ -142,6 +143,31 @@ namespace Host
 			inGame.battleWinObj = Items<GameObject>(inGame, "battleWinObj", 2, typeof(UISprite));
 			Arrays(inGame, 4);
 			EngineLoop.Fill(inGame);
+		}
+
+		// The raid's card battle: CardBattleMgr with the deck's five cards (textures, gauges, labels, buff effects), the boss,
+		// the cameras, the map's sprites, the explosion system, the damage number prefab and the hidden start, cut-in and result.
+		static void GameScene2()
+		{
+			CardBattleMgr battle = new GameObject("CardBattleMgr", typeof(CardBattleMgr)).GetComponent<CardBattleMgr>();
+			GameObject dmg = Prefab.Create("cardDmgObj", typeof(CardBattleDamage));
+			CardBattleDamage numbers = dmg.GetComponent<CardBattleDamage>();
+			numbers.numbers = new UISprite[5];
+			for (int i = 0; i < 5; i++)
+			{
+				numbers.numbers[i] = Prefab.Create("number" + i, typeof(UISprite)).GetComponent<UISprite>();
+				numbers.numbers[i].transform.SetParent(dmg.transform, false);
+				numbers.numbers[i].gameObject.SetActive(false);
+			}
+			battle.cardDmgObj = dmg;
+			Arrays(battle, 5);
+			EngineLoop.Fill(battle);
+			EngineLoop.Fill(battle.GetComponentInChildren<CardBattleMapManager>());
+			battle.mainCam.orthographic = battle.deckCam.orthographic = true;
+			battle.myDeckShake.enabled = false;
+			foreach (GameObject hidden in new[] { battle.startSprObj, battle.cardCutInBg, battle.hitEffBg, battle.resultSpr.gameObject })
+				hidden.SetActive(false);
+			foreach (GameObject dead in battle.myDeckDeadObj) dead.SetActive(false);
 		}
 
 		// Each null inspector array of objects or components but those the code makes itself: `count` items.

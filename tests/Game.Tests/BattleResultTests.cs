@@ -151,6 +151,43 @@ namespace Game.Tests
 			}
 		}
 
+		// A guild member's raid on the second boss: its start loads 6.GameScene2, where CardBattleMgr reckons the deck's fight,
+		// sends its damage (C_ALLBAT_EXE), replays it on the answer, asks C_GUILD_MEMBER_CHECK and goes back to the raid page.
+		[Fact]
+		public void RaidBattleSendsTheDecksDamageReplaysItAndGoesBackToTheRaidPage()
+		{
+			using (GameServer server = new GameServer(more: "answers-guild.json"))
+			{
+				EventTests.OpenEvents();
+				Events.OnClickSubMenu2();
+				Assert.True(Engine.WaitUntil(() => Object.FindObjectsOfType<TeamWorkBattleLog>().Length == 2, 10));
+				MainMenuTests.Settle();
+				Object.FindObjectOfType<UI_TeamWork>().listPanel.GetComponentsInChildren<TeamWorkBattleLog>()[1].OnClickedJoinBattle();
+				Assert.True(Engine.WaitUntil(() => Events.subPageObj2[0].activeSelf, 10));
+				MainMenuTests.Settle();
+				Events.OnClick_RaidStart();
+				Popups.popupWindowRoot.GetComponentInChildren<PopupYesNo>().OnClickYes();
+				Assert.True(Engine.WaitUntil(() => Application.loadedLevelName == "6.GameScene2" && Object.FindObjectOfType<CardBattleMgr>() != null, 15));
+				CardBattleMgr raid = Object.FindObjectOfType<CardBattleMgr>();
+				// The fight is reckoned at once: its damage to the boss of the check's answer goes to the server.
+				Assert.True(Engine.WaitUntil(() => Net.currProtocol == "C_ALLBAT_EXE_RET", 10));
+				string sent = server.Requests.Last(r => r.StartsWith("C_ALLBAT_EXE {"));
+				Assert.StartsWith("C_ALLBAT_EXE {\"slot\":3,", sent);
+				int damage = int.Parse(System.Text.RegularExpressions.Regex.Match(sent, "\"decHp\":(\\d+)").Groups[1].Value);
+				Assert.InRange(damage, 1, 59999);
+				Assert.Equal("60000/150000", raid.bossHpLbl.text);
+				Assert.Equal(50000, Net.Get_AllBatBossHp(3));
+				// The replay: the passives, the turns, the boss's HP falling by that damage; then the member check and the result.
+				Assert.True(Play(() => raid.resultSpr.gameObject.activeSelf, 120));
+				Assert.Equal("攻撃 +10%", raid.buffStateLbl[0].text);
+				Assert.Equal((60000 - damage) + "/150000", raid.bossHpLbl.text);
+				Assert.Equal("imagefont_war_end", raid.resultSpr.spriteName);
+				Assert.Contains(server.Requests, r => r.StartsWith("C_GUILD_MEMBER_CHECK {\"slot\":3}"));
+				Assert.True(Engine.WaitUntil(() => Application.loadedLevelName == "3.MainMenu" && Object.FindObjectOfType<UI_TeamWork>() != null, 15));
+				Assert.True(Engine.WaitUntil(() => Popups.popupNum == POPUP_NUMBER.NONE, 5));
+			}
+		}
+
 		[Fact]
 		public void AGuildMembersStageWinAsksForARaidBossAndItsCallLeadsToTheRaidPage()
 		{

@@ -255,7 +255,7 @@ namespace Game.Tests
 				OpenCards();
 				Cards.OnClickCharacPhoto();
 				CloseTipTalk();
-				Assert.Equal("5/20", Cards.infoCountLbl.text);
+				Assert.Equal("5/22", Cards.infoCountLbl.text);
 				Assert.Equal(100001, Net.cardInfo[0].id);
 				Cards.OnClickCharacPhotoInfo(0);
 				Engine.Run(10);
@@ -278,7 +278,7 @@ namespace Game.Tests
 				Object.FindObjectOfType<PopupAlbumSort>().OnClickSort2();
 				Engine.Run(5);
 				Assert.Equal(POPUP_NUMBER.NONE, Popups.popupNum);
-				Assert.Equal(100020, Net.cardInfo[0].id);
+				Assert.Equal(900002, Net.cardInfo[0].id);
 			}
 		}
 
