@@ -151,6 +151,22 @@ namespace Game.Tests
 			}
 		}
 
+		// From the start to the raid page, the given raid's boss page, its start and Yes: the raid's battle scene.
+		static CardBattleMgr StartRaid(int row)
+		{
+			EventTests.OpenEvents();
+			Events.OnClickSubMenu2();
+			Assert.True(Engine.WaitUntil(() => Object.FindObjectsOfType<TeamWorkBattleLog>().Length == 2, 10));
+			MainMenuTests.Settle();
+			Object.FindObjectOfType<UI_TeamWork>().listPanel.GetComponentsInChildren<TeamWorkBattleLog>()[row].OnClickedJoinBattle();
+			Assert.True(Engine.WaitUntil(() => Events.subPageObj2[0].activeSelf, 10));
+			MainMenuTests.Settle();
+			Events.OnClick_RaidStart();
+			Popups.popupWindowRoot.GetComponentInChildren<PopupYesNo>().OnClickYes();
+			Assert.True(Engine.WaitUntil(() => Application.loadedLevelName == "6.GameScene2" && Object.FindObjectOfType<CardBattleMgr>() != null, 15));
+			return Object.FindObjectOfType<CardBattleMgr>();
+		}
+
 		// A guild member's raid on the second boss: its start loads 6.GameScene2, where CardBattleMgr reckons the deck's fight,
 		// sends its damage (C_ALLBAT_EXE), replays it on the answer, asks C_GUILD_MEMBER_CHECK and goes back to the raid page.
 		[Fact]
@@ -158,17 +174,7 @@ namespace Game.Tests
 		{
 			using (GameServer server = new GameServer(more: "answers-guild.json"))
 			{
-				EventTests.OpenEvents();
-				Events.OnClickSubMenu2();
-				Assert.True(Engine.WaitUntil(() => Object.FindObjectsOfType<TeamWorkBattleLog>().Length == 2, 10));
-				MainMenuTests.Settle();
-				Object.FindObjectOfType<UI_TeamWork>().listPanel.GetComponentsInChildren<TeamWorkBattleLog>()[1].OnClickedJoinBattle();
-				Assert.True(Engine.WaitUntil(() => Events.subPageObj2[0].activeSelf, 10));
-				MainMenuTests.Settle();
-				Events.OnClick_RaidStart();
-				Popups.popupWindowRoot.GetComponentInChildren<PopupYesNo>().OnClickYes();
-				Assert.True(Engine.WaitUntil(() => Application.loadedLevelName == "6.GameScene2" && Object.FindObjectOfType<CardBattleMgr>() != null, 15));
-				CardBattleMgr raid = Object.FindObjectOfType<CardBattleMgr>();
+				CardBattleMgr raid = StartRaid(1);
 				// The fight is reckoned at once: its damage to the boss of the check's answer goes to the server.
 				Assert.True(Engine.WaitUntil(() => Net.currProtocol == "C_ALLBAT_EXE_RET", 10));
 				string sent = server.Requests.Last(r => r.StartsWith("C_ALLBAT_EXE {"));
@@ -185,6 +191,21 @@ namespace Game.Tests
 				Assert.Contains(server.Requests, r => r.StartsWith("C_GUILD_MEMBER_CHECK {\"slot\":3}"));
 				Assert.True(Engine.WaitUntil(() => Application.loadedLevelName == "3.MainMenu" && Object.FindObjectOfType<UI_TeamWork>() != null, 15));
 				Assert.True(Engine.WaitUntil(() => Popups.popupNum == POPUP_NUMBER.NONE, 5));
+			}
+		}
+
+		// The boss gone when the damage arrives (C_ALLBAT_EXE answering another ret): no replay, back to the events' main page
+		// with NO_BOSS_ESCAPE.
+		[Fact]
+		public void RaidWhoseBossEscapedGoesBackToTheEventsWithItsNotice()
+		{
+			using (new GameServer("{\"C_ALLBAT_EXE\": {\"ret\": -3}}", "answers-guild.json"))
+			{
+				CardBattleMgr raid = StartRaid(0);
+				Assert.True(Engine.WaitUntil(() => Application.loadedLevelName == "3.MainMenu" && Events != null, 15));
+				Assert.True(raid == null);
+				Assert.True(Engine.WaitUntil(() => Popups.popupNum == POPUP_NUMBER.NO_BOSS_ESCAPE, 5));
+				Assert.True(Events.mainPageObj.activeSelf);
 			}
 		}
 
