@@ -58,6 +58,41 @@ namespace Game.Tests
 			}
 		}
 
+		// The opponent's AI trades a hurt front monster for a healthier back one (ChangeMonsBattlePos): the two places trade
+		// their monsters and their data, and the battle goes on to its result.
+		[Fact]
+		public void PvpMonsterSwapTradesTheFrontAndBackMonsters()
+		{
+			using (new GameServer())
+			{
+				EventTests.OpenEvents();
+				Events.OnClickSubMenu1();
+				Assert.True(Engine.WaitUntil(() => Events.subPageObj1[0].activeSelf, 10));
+				TalkTests.CloseTipTalk();
+				MainMenuTests.Settle();
+				Events.OnClickPVP_Start();
+				BattleMgr battle = LoadBattle();
+				// Each change of the four places, until a front and a back monster have traded theirs.
+				string[] places = Places(battle);
+				int[] moved = null;
+				Assert.True(Play(() =>
+				{
+					string[] now = Places(battle);
+					int[] changed = Enumerable.Range(0, 4).Where(i => now[i] != places[i]).ToArray();
+					if (changed.Length == 2 && changed[0] < 2 && changed[1] >= 2 && now[changed[0]] == places[changed[1]] && now[changed[1]] == places[changed[0]])
+						moved = changed;
+					places = now;
+					return moved != null;
+				}, 200));
+				Assert.Equal(places[moved[0]], battle.monsterStatus[moved[0]].id);
+				Assert.Equal(places[moved[1]], battle.monsterStatus[moved[1]].id);
+				Assert.True(Engine.WaitUntil(() => battle.pvpNameLbl.text != "", 200));
+				Assert.True(battle.pvpResult.activeSelf);
+			}
+		}
+
+		static string[] Places(BattleMgr battle) { return battle.monsterObj.Take(4).Select(o => o.name).ToArray(); }
+
 		[Fact]
 		public void InvasionBattleWinsItsTwentyWavesSendsTheResultAddsTheScoreAndGoesBack()
 		{
@@ -124,6 +159,64 @@ namespace Game.Tests
 				Engine.WaitUntil(() => false, 2);
 				battle.OnClickReturnMainMenu();
 				Assert.True(Engine.WaitUntil(() => Application.loadedLevelName == "3.MainMenu", 10));
+			}
+		}
+
+		// From the start to the raid page, the given raid's boss page, its start and Yes: the raid's battle scene.
+		static CardBattleMgr StartRaid(int row)
+		{
+			EventTests.OpenEvents();
+			Events.OnClickSubMenu2();
+			Assert.True(Engine.WaitUntil(() => Object.FindObjectsOfType<TeamWorkBattleLog>().Length == 2, 10));
+			MainMenuTests.Settle();
+			Object.FindObjectOfType<UI_TeamWork>().listPanel.GetComponentsInChildren<TeamWorkBattleLog>()[row].OnClickedJoinBattle();
+			Assert.True(Engine.WaitUntil(() => Events.subPageObj2[0].activeSelf, 10));
+			MainMenuTests.Settle();
+			Events.OnClick_RaidStart();
+			Popups.popupWindowRoot.GetComponentInChildren<PopupYesNo>().OnClickYes();
+			Assert.True(Engine.WaitUntil(() => Application.loadedLevelName == "6.GameScene2" && Object.FindObjectOfType<CardBattleMgr>() != null, 15));
+			return Object.FindObjectOfType<CardBattleMgr>();
+		}
+
+		// A guild member's raid on the second boss: its start loads 6.GameScene2, where CardBattleMgr reckons the deck's fight,
+		// sends its damage (C_ALLBAT_EXE), replays it on the answer, asks C_GUILD_MEMBER_CHECK and goes back to the raid page.
+		[Fact]
+		public void RaidBattleSendsTheDecksDamageReplaysItAndGoesBackToTheRaidPage()
+		{
+			using (GameServer server = new GameServer(more: "answers-guild.json"))
+			{
+				CardBattleMgr raid = StartRaid(1);
+				// The fight is reckoned at once: its damage to the boss of the check's answer goes to the server.
+				Assert.True(Engine.WaitUntil(() => Net.currProtocol == "C_ALLBAT_EXE_RET", 10));
+				string sent = server.Requests.Last(r => r.StartsWith("C_ALLBAT_EXE {"));
+				Assert.StartsWith("C_ALLBAT_EXE {\"slot\":3,", sent);
+				int damage = int.Parse(System.Text.RegularExpressions.Regex.Match(sent, "\"decHp\":(\\d+)").Groups[1].Value);
+				Assert.InRange(damage, 1, 59999);
+				Assert.Equal("60000/150000", raid.bossHpLbl.text);
+				Assert.Equal(50000, Net.Get_AllBatBossHp(3));
+				// The replay: the passives, the turns, the boss's HP falling by that damage; then the member check and the result.
+				Assert.True(Play(() => raid.resultSpr.gameObject.activeSelf, 120));
+				Assert.Equal("攻撃 +10%", raid.buffStateLbl[0].text);
+				Assert.Equal((60000 - damage) + "/150000", raid.bossHpLbl.text);
+				Assert.Equal("imagefont_war_end", raid.resultSpr.spriteName);
+				Assert.Contains(server.Requests, r => r.StartsWith("C_GUILD_MEMBER_CHECK {\"slot\":3}"));
+				Assert.True(Engine.WaitUntil(() => Application.loadedLevelName == "3.MainMenu" && Object.FindObjectOfType<UI_TeamWork>() != null, 15));
+				Assert.True(Engine.WaitUntil(() => Popups.popupNum == POPUP_NUMBER.NONE, 5));
+			}
+		}
+
+		// The boss gone when the damage arrives (C_ALLBAT_EXE answering another ret): no replay, back to the events' main page
+		// with NO_BOSS_ESCAPE.
+		[Fact]
+		public void RaidWhoseBossEscapedGoesBackToTheEventsWithItsNotice()
+		{
+			using (new GameServer("{\"C_ALLBAT_EXE\": {\"ret\": -3}}", "answers-guild.json"))
+			{
+				CardBattleMgr raid = StartRaid(0);
+				Assert.True(Engine.WaitUntil(() => Application.loadedLevelName == "3.MainMenu" && Events != null, 15));
+				Assert.True(raid == null);
+				Assert.True(Engine.WaitUntil(() => Popups.popupNum == POPUP_NUMBER.NO_BOSS_ESCAPE, 5));
+				Assert.True(Events.mainPageObj.activeSelf);
 			}
 		}
 
