@@ -120,6 +120,52 @@ namespace Game.Tests
 			}
 		}
 
+		// The row of a card list (CardListItem) under that list that shows the card of that slot.
+		internal static GameObject Row(Component list, System.Func<int, bool> shows)
+		{
+			foreach (CardListItem row in list.GetComponentsInChildren<CardListItem>())
+				if (shows(int.Parse(row.name)))
+					return row.gameObject;
+			throw new System.Exception("no such row");
+		}
+
+		// The deck place's PopupDeckSet: a touched card takes the place touched, a second card takes it in turn, a card
+		// whose character is in another place is refused; OK and the deck screen's OK save the deck.
+		[Fact]
+		public void ADeckPlaceIsFilledByTouchingCardsInPopupDeckSet()
+		{
+			using (new GameServer())
+			{
+				OpenCards();
+				Cards.OnSelectCharacter();
+				Engine.Run(30);
+				Cards.OnClickDeckSet_0();
+				Engine.Run(3);
+				Assert.Equal(POPUP_NUMBER.DECK_SETTING, Popups.popupNum);
+				PopupDeckSet popup = Object.FindObjectOfType<PopupDeckSet>();
+				Assert.Equal(8, popup.GetComponentsInChildren<CardListItem>().Length);
+
+				UICamera.Touch(Row(popup, i => Net.myCardDeck[i].id == 100007));
+				Engine.Run(2);
+				Assert.Equal(new[] { 100007, 100002, 100003, 100004, 100005 }, Deck(0));
+				UICamera.Touch(Row(popup, i => Net.myCardDeck[i].id == 100006));
+				Engine.Run(2);
+				Assert.Equal(new[] { 100006, 100002, 100003, 100004, 100005 }, Deck(0));
+				UICamera.Touch(Row(popup, i => Net.myCardDeck[i].id == 100003 && !Net.CheckDeckSet(Net.myCardDeck[i].slot)));
+				Engine.Run(2);
+				Assert.Equal(new[] { 100006, 100002, 100003, 100004, 100005 }, Deck(0));
+				Assert.True(Row(popup, i => Net.myCardDeck[i].id == 100006).GetComponent<CardListItem>().selectObj.activeSelf);
+
+				popup.OnClickOk();
+				Engine.Run(30);
+				Assert.Equal(POPUP_NUMBER.NONE, Popups.popupNum);
+				Cards.ClrSetDeck();
+				Assert.Equal("C_SET_TEAM_INFO", Net.currProtocol);
+				Assert.True(Engine.WaitUntil(() => Net.showPopupNum == 10, 5));
+				Assert.Equal(6, Net.myDeckInfo.characDeckSlot[0, 0]);
+			}
+		}
+
 		// Leaving the deck screen unchanged goes back to the card; leaving it changed warns, and leaving anyway puts the
 		// old deck back.
 		[Fact]

@@ -145,6 +145,8 @@ public class InfiniteListPopulator : MonoBehaviour
 			return Length(net.pvpLog);
 		if (itemPrefab.GetComponent<AllBatLogItem>() != null)
 			return Length(net.allbatHistoryUser);
+		if (itemPrefab.GetComponent<CardListItem>() != null)
+			return CardListItem.CountRows(transform);
 		return rowCount;
 	}
 
