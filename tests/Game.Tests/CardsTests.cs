@@ -232,11 +232,11 @@ namespace Game.Tests
 		}
 
 		// Evolution of a grade 1 card: its material list holds the other card of the same kind outside the deck (one: no
-		// sort); back on the page, running with no material chosen asks for one.
+		// sort); back on the page, running with no material chosen asks for one; a material touched in the list is sent.
 		[Fact]
 		public void EvolutionListsTheSameKindAsMaterialAndAsksForOne()
 		{
-			using (new GameServer())
+			using (GameServer server = new GameServer())
 			{
 				OpenCards();
 				Menu.currSelectIndex1 = System.Array.FindIndex(Net.myCardDeck, c => c != null && c.slot == 3);
@@ -263,6 +263,23 @@ namespace Game.Tests
 				Cards.OnClickEvolRun();
 				Engine.Run(2);
 				Assert.Equal(POPUP_NUMBER.NO_CARD, Popups.popupNum);
+				TalkTests.Touch();
+				Engine.Run(30);
+
+				// the material picked by a touch on its row: CardMaker's MaterialCard shows it, the run sends both slots
+				Cards.OnClickWakeMaterial();
+				Engine.Run(2);
+				UICamera.Touch(Row(Cards.listPanel[1].transform, i => i == 0));
+				Engine.Run(2);
+				Assert.Equal(7, Net.materialCardSlot);
+				Assert.False(Cards.listPanel[1].activeSelf);
+				Assert.NotNull(GameObject.Find("MaterialCard"));
+				Cards.OnClickEvolRun();
+				Assert.Equal("C_HERO_GRADE_UP", Net.currProtocol);
+				Assert.True(System.Threading.SpinWait.SpinUntil(() => server.Requests.Any(r => r.StartsWith("C_HERO_GRADE_UP {\"mSlot\":3,\"sSlot\":7}")), 5000));
+				// its answer taken (the gold it gives); its result's effect, Resources/UIEff/CardEvoluEff, is not in the data yet
+				Assert.True(Engine.WaitUntil(() => Net.userProperty.gold == 45000, 5));
+				Engine.Run(10);
 			}
 		}
 
