@@ -82,14 +82,52 @@ namespace Game.Tests
 			}
 		}
 
-		// The supporter chosen from the list (as its list item does), the start again, through 4.Loading.
-		static void PickSupporterAndStart()
+		// A touch on the supporter list's row of that index.
+		static void PickSupporter(int row)
 		{
-			NetServiceMgr net = MonoSingleton<NetServiceMgr>.instance;
-			MonoSingleton<MainMenuManager>.instance.PushDeckCharacID(5, net.guildSupproter[MonoSingleton<SysDataMgr>.instance.commSelectIndex].card, 0);
+			Engine.Run(2);
+			UICamera.Touch(CardsTests.Row(Place.friendPanelObj.transform, i => i == row));
+			Engine.Run(2);
+		}
+
+		// The supporter touched in the list, the start again, through 4.Loading.
+		static void PickSupporterAndStart(int row = 0)
+		{
+			PickSupporter(row);
 			Place.OnStartButton();
 			Assert.True(Engine.WaitUntil(() => Application.loadedLevelName == "5.GameScene" && Battle != null && Battle.characObj != null, 10));
 			Engine.Run(2);
+		}
+
+		// The second supporter touched in the list: its card info, and the battle's supporter (its figure, grade and level)
+		// are that one's (SysDataMgr.commSelectIndex), not the first's.
+		[Fact]
+		public void TheSupporterTouchedInTheListIsTheBattlesSupporter()
+		{
+			using (new GameServer())
+			{
+				ChooseStage();
+				NetServiceMgr net = MonoSingleton<NetServiceMgr>.instance;
+				Engine.Run(2);
+				Assert.Equal(3, Place.friendPanelObj.GetComponentsInChildren<CardListItem>().Length);
+				PickSupporter(1);
+				Assert.Equal(1, MonoSingleton<SysDataMgr>.instance.commSelectIndex);
+				Assert.Equal(100002, net.myDeckInfo.characDeckID[0, 5]);
+				Assert.False(Place.friendPanelObj.activeSelf);
+				Place.OnClickDeckIcon6();
+				Engine.Run(10);
+				Assert.Equal(POPUP_NUMBER.CARD_DETAIL, MonoSingleton<PopupWinManager>.instance.popupNum);
+				Assert.Equal("100002", MonoSingleton<PopupWinManager>.instance.cardFullInf.ID);
+				Object.FindObjectOfType<CardFullInfo>().ClrReturn();
+				Engine.Run(10);
+
+				Place.OnStartButton();
+				Assert.True(Engine.WaitUntil(() => Application.loadedLevelName == "5.GameScene" && Battle != null && Battle.characObj != null, 10));
+				Engine.Run(2);
+				Assert.Equal("100002", Battle.characObj[4].name);
+				Assert.Equal("100002", Battle.supportIcon[0].spriteName);
+				Assert.Equal(net.guildSupproter[1].lv, Battle.characStatus[4].level);
+			}
 		}
 
 		[Fact]
@@ -140,7 +178,7 @@ namespace Game.Tests
 				ChooseStage();
 				NetServiceMgr net = MonoSingleton<NetServiceMgr>.instance;
 				PopupWinManager popups = MonoSingleton<PopupWinManager>.instance;
-				MonoSingleton<MainMenuManager>.instance.PushDeckCharacID(5, net.guildSupproter[0].card, 0);
+				PickSupporter(0);
 				net.userData.curStm = 4;
 				Place.OnStartButton();
 				Engine.Run(2);
