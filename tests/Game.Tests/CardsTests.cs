@@ -63,7 +63,11 @@ namespace Game.Tests
 				Assert.Equal(8, Net.myCardDeckTotalCnt);
 				Assert.Equal(new[] { 100001, 100002, 100003, 100003, 100004, 100005, 100006, 100007 }, Net.myCardDeck.Take(8).Select(c => c.id).OrderBy(i => i));
 				CardMaker card = Cards.cardMakerObj.GetComponent<CardMaker>();
-				CSMyCardDeck selected = Net.myCardDeck[Menu.currSelectIndex1];
+				// the second row of the card screen's list touched: CardMaker draws that card
+				UICamera.Touch(Row(GameObject.Find("UI_CardMgr").transform, i => i == 1));
+				Engine.Run(10);
+				Assert.Equal(1, Menu.currSelectIndex1);
+				CSMyCardDeck selected = Net.myCardDeck[1];
 				Assert.Equal(selected.id.ToString(), Menu.currSelecCardID);
 				Assert.Equal(selected.grade, Stars(card));
 
