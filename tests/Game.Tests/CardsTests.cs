@@ -375,5 +375,41 @@ namespace Game.Tests
 				Assert.EndsWith("3100", Cards.showPointLbl4.text);
 			}
 		}
+
+		// Send-home by touches: each touched card joins the picked ones with its points, touched again it leaves them; a
+		// card of the deck is refused; the two picked are sent home.
+		[Fact]
+		public void CardsTouchedInTheSendHomeListAreSentHome()
+		{
+			using (GameServer server = new GameServer())
+			{
+				OpenCards();
+				Cards.OnClickChGoHome();
+				CloseTipTalk();
+				Transform list = Cards.listPanel[1].transform;
+				UICamera.Touch(Row(list, i => Net.myCardDeck[i].slot == 7));
+				UICamera.Touch(Row(list, i => Net.myCardDeck[i].slot == 8));
+				UICamera.Touch(Row(list, i => Net.myCardDeck[i].slot == 2));
+				Engine.Run(2);
+				Assert.Equal(POPUP_NUMBER.DECK_SET_CARD, Popups.popupNum);
+				Assert.Equal(2, Net.selecGoHomeCnt);
+				Assert.Equal(" +880", Cards.getPointLbl4.text);
+				Assert.True(Row(list, i => Net.myCardDeck[i].slot == 7).GetComponent<CardListItem>().selectObj.activeSelf);
+				TalkTests.Touch();
+				Engine.Run(30);
+				UICamera.Touch(Row(list, i => Net.myCardDeck[i].slot == 8));
+				Engine.Run(2);
+				Assert.Equal(new[] { 7 }, Net.cardGoHomeSlots.Where(s => s > 0));
+				UICamera.Touch(Row(list, i => Net.myCardDeck[i].slot == 8));
+				Engine.Run(2);
+
+				Cards.OkChGoHome();
+				Engine.Run(3);
+				Object.FindObjectOfType<PopupYesNo>().OnClickYes();
+				Assert.True(Engine.WaitUntil(() => Popups.popupNum == POPUP_NUMBER.OK_GOHOME, 5));
+				Assert.Equal(2, server.Requests.Count(r => r.StartsWith("C_RESEL_CARD ")));
+				Assert.Equal(6, Net.myCardDeckTotalCnt);
+			}
+		}
 	}
 }
