@@ -323,21 +323,23 @@ namespace Game.Tests
 				Cards.OnClickCharacPhoto();
 				CloseTipTalk();
 				Assert.Equal("5/20", Cards.infoCountLbl.text);
-				Assert.Equal(100001, Net.cardInfo[0].id);
-				Cards.OnClickCharacPhotoInfo(0);
+				Assert.Equal(100002, Net.cardInfo[1].id);
+				// the second card of the list touched: its info page
+				UICamera.Touch(Row(Cards.listPanel[1].transform, i => i == 1));
 				Engine.Run(10);
-				Assert.Equal("戦姫01", Cards.characValueLbl[0].text);
-				Assert.Equal("sk101", Cards.frontSkillSpr[0].spriteName);
+				Assert.Equal(1, Menu.currCardSelecIndex);
+				Assert.Equal("戦姫02", Cards.characValueLbl[0].text);
+				Assert.Equal("sk102", Cards.frontSkillSpr[0].spriteName);
 				Cards.OnPressFrontSkill1();
 				Assert.True(Cards.pressItemInfo.activeSelf);
-				Assert.Equal("[00a100]突撃1[-]\n[000000]敵一体に大ダメージ。[-]", Cards.pressItemLbl.text);
+				Assert.Equal("[00a100]突撃2[-]\n[000000]敵一体に大ダメージ。[-]", Cards.pressItemLbl.text);
 				Cards.OnReleaseTouchInfo();
 				Assert.False(Cards.pressItemInfo.activeSelf);
 
 				Cards.OnClickDetailInfCharac();
 				Engine.Run(3);
 				Assert.Equal(POPUP_NUMBER.CARD_PROFILE, Popups.popupNum);
-				Assert.Equal("戦姫01号", Object.FindObjectOfType<PopupCardProfile>().characterNameLabel.text);
+				Assert.Equal("戦姫02号", Object.FindObjectOfType<PopupCardProfile>().characterNameLabel.text);
 				Object.FindObjectOfType<PopupCardProfile>().OnClickClose();
 
 				Cards.OnSortCharacPhoto();
