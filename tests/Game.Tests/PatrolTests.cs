@@ -42,10 +42,14 @@ namespace Game.Tests
 				area.ClickStartPatrol();
 				Engine.Run(2);
 				Assert.NotNull(Object.FindObjectOfType<PopupDiscoverList>());
-				// The card row's touch (its script is not among the game's files): the card in slot 3, then the question.
-				Popups.selectIndex = System.Array.FindIndex(Net.myCardDeck, card => card != null && card.slot == 3);
-				Popups.SetPopupMenu(POPUP_NUMBER.CONFIRM_PATROL, POPUP_TYPE.YES_NO, 0, 0, POPUP_REQ_LOCALE.MAIN_MENU, string.Empty, "CONFIRM_PATROL", true);
+				// A touch on the row of the card on patrol in area 2 (slot 2) sends nothing; on the card in slot 3, the question.
+				PopupDiscoverList list = Object.FindObjectOfType<PopupDiscoverList>();
+				UICamera.Touch(CardsTests.Row(list, i => Net.myCardDeck[i].slot == 2));
 				Engine.Run(2);
+				Assert.Equal(POPUP_NUMBER.SELECT_RECON_CHARACTER, Popups.popupNum);
+				UICamera.Touch(CardsTests.Row(list, i => Net.myCardDeck[i].slot == 3));
+				Engine.Run(2);
+				Assert.Equal(POPUP_NUMBER.CONFIRM_PATROL, Popups.popupNum);
 				Object.FindObjectOfType<PopupYesNo>().OnClickYes();
 				Assert.Equal(3, Net.discoverSelecSlot);
 				Assert.True(Engine.WaitUntil(() => menu.reconSelecCharacObj[2] != null, 10));

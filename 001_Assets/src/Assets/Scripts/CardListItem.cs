@@ -99,7 +99,9 @@ public class CardListItem : MonoBehaviour
 		}
 		if (GetComponentInParent<PopupDiscoverList>() != null)
 		{
-			// the patrol's card: PopupYesNo's yes sends myCardDeck[selectIndex]
+			// the patrol's card: PopupYesNo's yes sends myCardDeck[selectIndex]; a card on patrol already is not sent again
+			if (MonoSingleton<NetServiceMgr>.instance.CheckCardDiscovering(MonoSingleton<NetServiceMgr>.instance.myCardDeck[nIndexNum].slot))
+				return;
 			MonoSingleton<PopupWinManager>.instance.selectIndex = nIndexNum;
 			MonoSingleton<PopupWinManager>.instance.SetPopupMenu(POPUP_NUMBER.CONFIRM_PATROL, POPUP_TYPE.YES_NO, 0, 0, POPUP_REQ_LOCALE.MAIN_MENU, string.Empty, "CONFIRM_PATROL", true);
 			return;
