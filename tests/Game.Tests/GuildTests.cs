@@ -220,11 +220,12 @@ namespace Game.Tests
 			}
 		}
 
-		// The home: the supporter card with its gold, the buildings' levels and tips, the rewards, the builder's rebuild.
+		// The home: the supporter card with its gold, the buildings' levels and tips, the rewards, a new supporter picked
+		// from the card list, the builder's rebuild.
 		[Fact]
 		public void TheHomeShowsSupporterAndBuildingsAndGivesTheirRewards()
 		{
-			using (InGuild())
+			using (GameServer server = InGuild())
 			{
 				OpenGuild();
 				Guild.OnClickGuildHome();
@@ -245,6 +246,14 @@ namespace Game.Tests
 				Assert.Equal("200ゴールドを受け取りました。", Notice());
 				Assert.Equal("0", Guild.getTotalGoldLbl.text);
 				Assert.Equal(50200, Net.userProperty.gold);
+
+				// a new supporter picked by a touch on its row of the home's card list (slot 2, level 25)
+				Guild.OnClickSelecSupport();
+				Until(() => Guild.selectSuppPanel.GetComponentsInChildren<CardListItem>().Length == Net.myCardDeckTotalCnt);
+				UICamera.Touch(CardsTests.Row(Guild.selectSuppPanel.transform, i => Net.myCardDeck[i].slot == 2));
+				Until(() => Guild.menuPageObj2[0].activeSelf && Guild.supportLvLbl.text == "Lv.25");
+				Assert.Contains(server.Requests, r => r.StartsWith("C_GUILD_REG_SUPPORT {\"slot\":2}"));
+				Assert.Equal(2, Net.userData.supSlot);
 				Guild.OnClickGetItem3();
 				Assert.Equal("チケットを受け取りました。", Notice());
 				Guild.OnClickBuilderMenu();

@@ -258,14 +258,19 @@ public class CardListItem : MonoBehaviour
 		NetServiceMgr net = MonoSingleton<NetServiceMgr>.instance;
 		CSMyCardDeck card = net.myCardDeck[nIndexNum];
 
+		// the answers' handlers read these back (userData.supSlot, workSlot) and the home shows them
 		if (net.guildSelecCardType == 0)
 		{
+			net.myGuildSupport = new NetServiceMgr.CSMyGuildSupport();
 			net.myGuildSupport.cardSlot = card.slot;
-			net.myGuildSupport.card = card.id;
+			net.myGuildSupport.card     = card.id;
+			net.myGuildSupport.grade    = card.grade;
+			net.myGuildSupport.lv       = card.level;
 			net.SendGuildRegSupport(card.slot);
 		}
 		else
 		{
+			net.myGuildWorker = new NetServiceMgr.CSMyGuildWorker();
 			net.myGuildWorker.cardSlot = card.slot;
 			net.SendGuildRegWorker(card.slot, net.guildBuildingID);
 		}
