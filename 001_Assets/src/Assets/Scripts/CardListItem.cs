@@ -33,7 +33,7 @@ public class CardListItem : MonoBehaviour
 		{
 			int page = MonoSingleton<MainMenuManager>.instance.characInfoSubPageNum;
 			if (page == 2)
-				return net.materialCardTotalCnt;
+				return net.masterCardSelect ? net.masterCardTotalCnt : net.materialCardTotalCnt;
 			if (page == 6)
 				return net.cardInfo == null ? 0 : net.cardInfo.Length;
 		}
@@ -77,11 +77,12 @@ public class CardListItem : MonoBehaviour
 		selectObj.SetActive(tSelect);
 	}
 
-	// The card of the row among the player's cards (the material list: among the materials).
+	// The card of the row among the player's cards (the evolution's list: among the materials, or the cards that can
+	// take the evolving card's place).
 	CSMyCardDeck Card()
 	{
 		if (InCharacterInfoPage(2))
-			return MonoSingleton<NetServiceMgr>.instance.materialCard[nIndexNum];
+			return MonoSingleton<NetServiceMgr>.instance.masterCardSelect ? MonoSingleton<NetServiceMgr>.instance.masterCard[nIndexNum] : MonoSingleton<NetServiceMgr>.instance.materialCard[nIndexNum];
 		return MonoSingleton<NetServiceMgr>.instance.myCardDeck[nIndexNum];
 	}
 
@@ -114,7 +115,7 @@ public class CardListItem : MonoBehaviour
 			SetGuildCard();
 		else if (GetComponentInParent<UI_CombatPlace>() != null)
 			SetSupporter();
-		else if (InCharacterInfoPage(2))
+		else if (InCharacterInfoPage(2) && !MonoSingleton<NetServiceMgr>.instance.masterCardSelect)
 			SetMaterialCard();
 		else if (InCharacterInfoPage(4))
 			SelectGoHome();
@@ -129,7 +130,7 @@ public class CardListItem : MonoBehaviour
 
 	// PopupDeckSet: the card goes into the deck place touched (MainMenuManager.selectIndex1), or into the first empty
 	// place while the deck has one; a card of the same character in another place is refused; touched again, a card in
-	// the deck leaves its place.
+	// the deck leaves its place (a place emptied by the tutorial's PopupDeckSet takes its character's card).
 	void SetDeckPlace()
 	{
 		MainMenuManager menu = MonoSingleton<MainMenuManager>.instance;
@@ -142,6 +143,13 @@ public class CardListItem : MonoBehaviour
 			if (net.myDeckInfo.characDeckSlot[SetDeckSystem.setDeckNumber, i] == card.slot)
 			{
 				menu.PopDeckCharacID(i, card.id);
+				RefreshRows();
+				return;
+			}
+			// the tutorial's PopupDeckSet empties the places' cards, not their characters: a card fills its character's place
+			if (net.myDeckInfo.characDeckID[SetDeckSystem.setDeckNumber, i] == card.id && net.myDeckInfo.characDeckSlot[SetDeckSystem.setDeckNumber, i] == 0)
+			{
+				menu.PushDeckCharacID(i, card.id, card.slot);
 				RefreshRows();
 				return;
 			}
