@@ -67,7 +67,7 @@ public class CardListItem : MonoBehaviour
 				tSelect = net.CheckDeckSet(card.slot);
 			else if (InCharacterInfoPage(4))
 				tSelect = Array.IndexOf(net.cardGoHomeSlots, card.slot) >= 0;
-			else if (!InCharacterInfoPage(2))
+			else if (GetComponentInParent<UI_CardMgr>() != null)
 				tSelect = MonoSingleton<MainMenuManager>.instance.currSelectIndex1 == nIndexNum;
 		}
 
