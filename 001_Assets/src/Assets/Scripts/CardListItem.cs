@@ -246,7 +246,7 @@ public class CardListItem : MonoBehaviour
 		MonoSingleton<MainMenuManager>.instance.bInfiniteListPoolSet[nIndexNum] = true;
 	}
 
-	// The card screen: CardMaker and the status show myCardDeck[currSelectIndex1].
+	// The card screen: CardMaker and the status show myCardDeck[currSelectIndex1]; the list's first row on screen is kept.
 	void SetCurrentCard()
 	{
 		MainMenuManager menu = MonoSingleton<MainMenuManager>.instance;
@@ -256,6 +256,7 @@ public class CardListItem : MonoBehaviour
 		menu.currSelectIndex1 = nIndexNum;
 		menu.currSelecCardID  = card.id.ToString();
 		menu.bInfiniteListPoolSet[nIndexNum] = true;
+		menu.listCurrPosIndex = menu.GetPanelItemVisibleIndex(transform.parent);
 		menu.cardMakerUpdate  = true;
 		MonoSingleton<SysDataMgr>.instance.currLoadedCardAssetName = card.id + ".assetBundle";
 	}
