@@ -63,7 +63,11 @@ namespace Game.Tests
 				Assert.Equal(8, Net.myCardDeckTotalCnt);
 				Assert.Equal(new[] { 100001, 100002, 100003, 100003, 100004, 100005, 100006, 100007 }, Net.myCardDeck.Take(8).Select(c => c.id).OrderBy(i => i));
 				CardMaker card = Cards.cardMakerObj.GetComponent<CardMaker>();
-				CSMyCardDeck selected = Net.myCardDeck[Menu.currSelectIndex1];
+				// the second row of the card screen's list touched: CardMaker draws that card
+				UICamera.Touch(Row(GameObject.Find("UI_CardMgr").transform, i => i == 1));
+				Engine.Run(10);
+				Assert.Equal(1, Menu.currSelectIndex1);
+				CSMyCardDeck selected = Net.myCardDeck[1];
 				Assert.Equal(selected.id.ToString(), Menu.currSelecCardID);
 				Assert.Equal(selected.grade, Stars(card));
 
@@ -117,6 +121,52 @@ namespace Game.Tests
 				Assert.Equal("C_SET_TEAM_INFO", Net.currProtocol);
 				Assert.True(Engine.WaitUntil(() => Net.showPopupNum == 10, 5));
 				Assert.Contains(100006, Deck(0));
+			}
+		}
+
+		// The row of a card list (CardListItem) under that list that shows the card of that slot.
+		internal static GameObject Row(Component list, System.Func<int, bool> shows)
+		{
+			foreach (CardListItem row in list.GetComponentsInChildren<CardListItem>())
+				if (shows(int.Parse(row.name)))
+					return row.gameObject;
+			throw new System.Exception("no such row");
+		}
+
+		// The deck place's PopupDeckSet: a touched card takes the place touched, a second card takes it in turn, a card
+		// whose character is in another place is refused; OK and the deck screen's OK save the deck.
+		[Fact]
+		public void ADeckPlaceIsFilledByTouchingCardsInPopupDeckSet()
+		{
+			using (new GameServer())
+			{
+				OpenCards();
+				Cards.OnSelectCharacter();
+				Engine.Run(30);
+				Cards.OnClickDeckSet_0();
+				Engine.Run(3);
+				Assert.Equal(POPUP_NUMBER.DECK_SETTING, Popups.popupNum);
+				PopupDeckSet popup = Object.FindObjectOfType<PopupDeckSet>();
+				Assert.Equal(8, popup.GetComponentsInChildren<CardListItem>().Length);
+
+				UICamera.Touch(Row(popup, i => Net.myCardDeck[i].id == 100007));
+				Engine.Run(2);
+				Assert.Equal(new[] { 100007, 100002, 100003, 100004, 100005 }, Deck(0));
+				UICamera.Touch(Row(popup, i => Net.myCardDeck[i].id == 100006));
+				Engine.Run(2);
+				Assert.Equal(new[] { 100006, 100002, 100003, 100004, 100005 }, Deck(0));
+				UICamera.Touch(Row(popup, i => Net.myCardDeck[i].id == 100003 && !Net.CheckDeckSet(Net.myCardDeck[i].slot)));
+				Engine.Run(2);
+				Assert.Equal(new[] { 100006, 100002, 100003, 100004, 100005 }, Deck(0));
+				Assert.True(Row(popup, i => Net.myCardDeck[i].id == 100006).GetComponent<CardListItem>().selectObj.activeSelf);
+
+				popup.OnClickOk();
+				Engine.Run(30);
+				Assert.Equal(POPUP_NUMBER.NONE, Popups.popupNum);
+				Cards.ClrSetDeck();
+				Assert.Equal("C_SET_TEAM_INFO", Net.currProtocol);
+				Assert.True(Engine.WaitUntil(() => Net.showPopupNum == 10, 5));
+				Assert.Equal(6, Net.myDeckInfo.characDeckSlot[0, 0]);
 			}
 		}
 
@@ -186,11 +236,11 @@ namespace Game.Tests
 		}
 
 		// Evolution of a grade 1 card: its material list holds the other card of the same kind outside the deck (one: no
-		// sort); back on the page, running with no material chosen asks for one.
+		// sort); back on the page, running with no material chosen asks for one; a material touched in the list is sent.
 		[Fact]
 		public void EvolutionListsTheSameKindAsMaterialAndAsksForOne()
 		{
-			using (new GameServer())
+			using (GameServer server = new GameServer())
 			{
 				OpenCards();
 				Menu.currSelectIndex1 = System.Array.FindIndex(Net.myCardDeck, c => c != null && c.slot == 3);
@@ -217,6 +267,23 @@ namespace Game.Tests
 				Cards.OnClickEvolRun();
 				Engine.Run(2);
 				Assert.Equal(POPUP_NUMBER.NO_CARD, Popups.popupNum);
+				TalkTests.Touch();
+				Engine.Run(30);
+
+				// the material picked by a touch on its row: CardMaker's MaterialCard shows it, the run sends both slots
+				Cards.OnClickWakeMaterial();
+				Engine.Run(2);
+				UICamera.Touch(Row(Cards.listPanel[1].transform, i => i == 0));
+				Engine.Run(2);
+				Assert.Equal(7, Net.materialCardSlot);
+				Assert.False(Cards.listPanel[1].activeSelf);
+				Assert.NotNull(GameObject.Find("MaterialCard"));
+				Cards.OnClickEvolRun();
+				Assert.Equal("C_HERO_GRADE_UP", Net.currProtocol);
+				Assert.True(System.Threading.SpinWait.SpinUntil(() => server.Requests.Any(r => r.StartsWith("C_HERO_GRADE_UP {\"mSlot\":3,\"sSlot\":7}")), 5000));
+				// its answer taken (the gold it gives); its result's effect, Resources/UIEff/CardEvoluEff, is not in the data yet
+				Assert.True(Engine.WaitUntil(() => Net.userProperty.gold == 45000, 5));
+				Engine.Run(10);
 			}
 		}
 
@@ -256,21 +323,23 @@ namespace Game.Tests
 				Cards.OnClickCharacPhoto();
 				CloseTipTalk();
 				Assert.Equal("5/22", Cards.infoCountLbl.text);
-				Assert.Equal(100001, Net.cardInfo[0].id);
-				Cards.OnClickCharacPhotoInfo(0);
+				Assert.Equal(100002, Net.cardInfo[1].id);
+				// the second card of the list touched: its info page
+				UICamera.Touch(Row(Cards.listPanel[1].transform, i => i == 1));
 				Engine.Run(10);
-				Assert.Equal("戦姫01", Cards.characValueLbl[0].text);
-				Assert.Equal("sk101", Cards.frontSkillSpr[0].spriteName);
+				Assert.Equal(1, Menu.currCardSelecIndex);
+				Assert.Equal("戦姫02", Cards.characValueLbl[0].text);
+				Assert.Equal("sk102", Cards.frontSkillSpr[0].spriteName);
 				Cards.OnPressFrontSkill1();
 				Assert.True(Cards.pressItemInfo.activeSelf);
-				Assert.Equal("[00a100]突撃1[-]\n[000000]敵一体に大ダメージ。[-]", Cards.pressItemLbl.text);
+				Assert.Equal("[00a100]突撃2[-]\n[000000]敵一体に大ダメージ。[-]", Cards.pressItemLbl.text);
 				Cards.OnReleaseTouchInfo();
 				Assert.False(Cards.pressItemInfo.activeSelf);
 
 				Cards.OnClickDetailInfCharac();
 				Engine.Run(3);
 				Assert.Equal(POPUP_NUMBER.CARD_PROFILE, Popups.popupNum);
-				Assert.Equal("戦姫01号", Object.FindObjectOfType<PopupCardProfile>().characterNameLabel.text);
+				Assert.Equal("戦姫02号", Object.FindObjectOfType<PopupCardProfile>().characterNameLabel.text);
 				Object.FindObjectOfType<PopupCardProfile>().OnClickClose();
 
 				Cards.OnSortCharacPhoto();
@@ -306,6 +375,42 @@ namespace Game.Tests
 				Assert.Equal(6, Net.myCardDeckTotalCnt);
 				Assert.Equal("6/50", Cards.infoCountLbl4.text);
 				Assert.EndsWith("3100", Cards.showPointLbl4.text);
+			}
+		}
+
+		// Send-home by touches: each touched card joins the picked ones with its points, touched again it leaves them; a
+		// card of the deck is refused; the two picked are sent home.
+		[Fact]
+		public void CardsTouchedInTheSendHomeListAreSentHome()
+		{
+			using (GameServer server = new GameServer())
+			{
+				OpenCards();
+				Cards.OnClickChGoHome();
+				CloseTipTalk();
+				Transform list = Cards.listPanel[1].transform;
+				UICamera.Touch(Row(list, i => Net.myCardDeck[i].slot == 7));
+				UICamera.Touch(Row(list, i => Net.myCardDeck[i].slot == 8));
+				UICamera.Touch(Row(list, i => Net.myCardDeck[i].slot == 2));
+				Engine.Run(2);
+				Assert.Equal(POPUP_NUMBER.DECK_SET_CARD, Popups.popupNum);
+				Assert.Equal(2, Net.selecGoHomeCnt);
+				Assert.Equal(" +880", Cards.getPointLbl4.text);
+				Assert.True(Row(list, i => Net.myCardDeck[i].slot == 7).GetComponent<CardListItem>().selectObj.activeSelf);
+				TalkTests.Touch();
+				Engine.Run(30);
+				UICamera.Touch(Row(list, i => Net.myCardDeck[i].slot == 8));
+				Engine.Run(2);
+				Assert.Equal(new[] { 7 }, Net.cardGoHomeSlots.Where(s => s > 0));
+				UICamera.Touch(Row(list, i => Net.myCardDeck[i].slot == 8));
+				Engine.Run(2);
+
+				Cards.OkChGoHome();
+				Engine.Run(3);
+				Object.FindObjectOfType<PopupYesNo>().OnClickYes();
+				Assert.True(Engine.WaitUntil(() => Popups.popupNum == POPUP_NUMBER.OK_GOHOME, 5));
+				Assert.Equal(2, server.Requests.Count(r => r.StartsWith("C_RESEL_CARD ")));
+				Assert.Equal(6, Net.myCardDeckTotalCnt);
 			}
 		}
 	}
