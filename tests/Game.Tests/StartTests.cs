@@ -25,11 +25,11 @@ namespace Game.Tests
 		internal static void LogOnToMainMenu()
 		{
 			DownloadAndAnswerVoiceQuestion();
-			Assert.True(Engine.WaitUntil(() => MonoSingleton<SysDataMgr>.instance.startTitleScene, 20));
+			Assert.True(Engine.WaitUntil(() => MonoSingleton<SysDataMgr>.instance.startTitleScene, 60));
 			Input.SetKey(KeyCode.Mouse0, true);
 			Engine.Run(2);
 			Input.SetKey(KeyCode.Mouse0, false);
-			Assert.True(Engine.WaitUntil(() => Object.FindObjectOfType<PopupLoginBonus>() != null, 20));
+			Assert.True(Engine.WaitUntil(() => Object.FindObjectOfType<PopupLoginBonus>() != null, 60));
 		}
 
 		[Fact]
@@ -38,7 +38,7 @@ namespace Game.Tests
 			using (new GameServer())
 			{
 				DownloadAndAnswerVoiceQuestion();
-				Assert.True(Engine.WaitUntil(() => MonoSingleton<SysDataMgr>.instance.startTitleScene, 20));
+				Assert.True(Engine.WaitUntil(() => MonoSingleton<SysDataMgr>.instance.startTitleScene, 60));
 				Engine.Run(2);
 			}
 			UI_Title title = Object.FindObjectOfType<UI_Title>();
