@@ -121,6 +121,13 @@ namespace Host
 		static void GameScene()
 		{
 			BattleMgr battle = new GameObject("BattleMgr", typeof(BattleMgr)).GetComponent<BattleMgr>();
+			// The skill balls that fallen monsters leave (prefabs): a touch takes the ball.
+			battle.gageBizObj = new GameObject[6];
+			for (int i = 0; i < 6; i++)
+			{
+				battle.gageBizObj[i] = Prefab.Create("gageBizObj" + i, typeof(BoxCollider), typeof(UIButton));
+				battle.gageBizObj[i].GetComponent<UIButton>().onClick.Add(new EventDelegate(battle, "TouchGageBall"));
+			}
 			Arrays(battle, 6, "characObj", "monsterObj", "characAnim", "monsterAnim");
 			EngineLoop.Fill(battle);
 			battle.SPEED = 1;
@@ -142,6 +149,37 @@ namespace Host
 			inGame.battleWinObj = Items<GameObject>(inGame, "battleWinObj", 2, typeof(UISprite));
 			Arrays(inGame, 4);
 			EngineLoop.Fill(inGame);
+
+			// The battle's touches (the tutorial's): UI_Manager's NGUI camera (portrait, 10 high) sends them under the talk's;
+			// the four characters' skill slots Sk1-Sk4 along the bottom (a press starts UI_Manager's drag, a release over
+			// another slot ends it, a click uses the skill), the first character's slot, the speed and option buttons.
+			ui.thisCamera.orthographic = true;
+			ui.thisCamera.depth = -1;
+			ui.thisCamera.gameObject.AddComponent<UICamera>();
+			string[] drags = { "OnDragStart_UI1", "OnDragStart_UI2", "OnDragStart_UI3", "OnDragStart_UI4" };
+			string[] skills = { "InputSkillCutIn", "InputSkillCutIn2", "InputSkillCutIn3", "InputSkillCutIn4" };
+			for (int i = 0; i < 4; i++)
+			{
+				GameObject sk = ui.skillUI_Obj[i];
+				sk.name = "Sk" + (i + 1);
+				sk.transform.position = new Vector3(-2.1f + 1.4f * i, -3.6f, 0f);
+				sk.AddComponent<BoxCollider>().size = new Vector3(1.3f, 1.3f, 1f);
+				sk.AddComponent<UIEventTrigger>().onPress.Add(new EventDelegate(ui, drags[i]));
+				sk.AddComponent<UIButton>().onClick.Add(new EventDelegate(battle, skills[i]));
+			}
+			Button(ui.dragDropRoot.transform, "CharacSlot1", new Vector3(1.4f, -2.5f, 0f), battle, "InputSkillCutIn");
+			Button(inGame.transform, "SpeedButton", new Vector3(-2.4f, -2.8f, 0f), battle, "ChangeGameSpeed");
+			Button(inGame.optBtnObj.transform, "OptButton", new Vector3(2.4f, 4.5f, 0f), battle, "SetGameOption");
+		}
+
+		// A button that the scene held: a child with a collider whose UIButton calls that handler.
+		static GameObject Button(Transform parent, string name, Vector3 position, MonoBehaviour target, string method)
+		{
+			GameObject go = new GameObject(name, typeof(BoxCollider), typeof(UIButton));
+			go.transform.SetParent(parent, false);
+			go.transform.position = position;
+			go.GetComponent<UIButton>().onClick.Add(new EventDelegate(target, method));
+			return go;
 		}
 
 		// Each null inspector array of objects or components but those the code makes itself: `count` items.

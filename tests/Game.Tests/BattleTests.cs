@@ -18,12 +18,12 @@ namespace Game.Tests
 		}
 
 		// From the main menu to the supporter list: bottom menu 1, chapter 1, the stage, area 1, start.
-		internal static void ChooseStage(int stage = 2)
+		internal static void ChooseStage(int stage = 2, int area = 1)
 		{
 			OpenStageSelect();
 			Touch("Button1", Place.OnClickScenarioCh);
 			Touch("Button" + stage, Place.OnClickStageTab);
-			Touch("AreaList1", Place.OnClickAreaList1);
+			Touch("AreaList" + area, area == 3 ? (System.Action)Place.OnClickAreaList3 : Place.OnClickAreaList1);
 			Place.OnStartButton();
 			Assert.True(Engine.WaitUntil(() => Place.selecBattleMemberLbl2.text == "支援戦姫選択", 5));
 		}
@@ -51,9 +51,9 @@ namespace Game.Tests
 		}
 
 		// The stage chosen, the supporter picked, the battle loaded.
-		internal static void StartStage(int stage = 2)
+		internal static void StartStage(int stage = 2, int area = 1)
 		{
-			ChooseStage(stage);
+			ChooseStage(stage, area);
 			PickSupporterAndStart();
 		}
 
@@ -180,7 +180,7 @@ namespace Game.Tests
 		{
 			using (new GameServer())
 			{
-				StartStage(1);
+				StartStage(1, 3);
 				BattleMgr battle = Battle;
 				Assert.Equal("163305", battle.monsterObj[0].name);
 				Assert.True(Engine.WaitUntil(() => battle.ret_LoseObj.activeSelf, 60));

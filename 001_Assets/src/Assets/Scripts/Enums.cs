@@ -18,6 +18,8 @@
 public enum POPUP_NUMBER
 {
 	NONE = 0,
+	// no popup open, as the deck slots' and the supporter's checks name it
+	NULL = NONE,
 	NET_ERROR,
 	EDIT_GUILD_USER_GRADE,
 	REVIEW,
@@ -34,7 +36,6 @@ public enum POPUP_NUMBER
 	NO_STAMINA,
 	DECK_SET_ERROR,
 	WARNING_UNSAVE_DECK,
-	NULL,
 	DECK_SETTING,
 	SERVER_NOT_BATTLE,
 	SERVER_DB_ERROR,

@@ -439,6 +439,22 @@ public partial class BattleMgr : MonoSingleton<BattleMgr>
 		CharacGet_MonsterTouchGage(monKillCharacNum);
 	}
 	
+	// A touch of the skill ball that a fallen monster left ("monster_ball"; the ball's own touch script is not among
+	// the files): it strikes at the end of the turn (gemTouchAtkAndBuff); the tutorial's battle, halted on the ball, goes on.
+	public void TouchGageBall()
+	{
+		string[] mBall = UIButton.current.name.Split('_');
+		if(gemTouchCount >= gemHeadNum.Length) return;
+		UIButton.current.GetComponent<Collider>().enabled = false;
+		gemHeadNum[gemTouchCount] = int.Parse(mBall[0]);
+		gemNumData[gemTouchCount] = int.Parse(mBall[1]);
+		gemTouchCount++;
+		gemTouchAtkAndBuff = true;
+		
+		if(MonoSingleton<SysDataMgr>.instance.CheckTutorial() && MonoSingleton<TutorialMgr>.instance.phaseNum == T_PHASE_NUM.PHASE_32_2)
+			eBattlePhase = 100;
+	}
+	
 	private void SelfSetMyBuff(int mDataNum, Vector3 mPosition, int mType)
 	{
 		Vector3 setPosition = Vector3.zero;

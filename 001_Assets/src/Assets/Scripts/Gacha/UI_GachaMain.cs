@@ -54,6 +54,12 @@ public class UI_GachaMain : MonoBehaviour
 					tab.gameObject.SetActive(false);
 	}
 
+	// The tutorial's draw button (1GachaBtn): its press is the tutorial's check, which sends the tutorial's draw.
+	public void OnClickTutoGacha()
+	{
+		MonoSingleton<PopupWinManager>.instance.GetPopupSet();
+	}
+
 	// Back to paying with diamonds (after the event gacha).
 	public void PaymentTypeDiamond()
 	{

@@ -25,6 +25,7 @@ public class TutorialMgr : MonoSingleton<TutorialMgr>
 			this.cursorObj = MonoSingleton<CommonFunction>.instance.GetResPrefab("TutoData/TutoCursor2");
 			this.cursorObj.name = "TutoCursor";
 			this.cursorObj.SetActive(false);
+			DontDestroyOnLoad(this.cursorObj);
 		}
 		this.loadTalkObj = false;
 	}
@@ -1010,6 +1011,7 @@ public class TutorialMgr : MonoSingleton<TutorialMgr>
 					this.cursorObj = MonoSingleton<CommonFunction>.instance.GetResPrefab("TutoData/TutoCursor2");
 					this.cursorObj.name = "TutoCursor";
 					this.cursorObj.SetActive(false);
+					DontDestroyOnLoad(this.cursorObj);
 					
 					this.ReStartTalkMode();
 				}
