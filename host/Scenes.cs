@@ -89,6 +89,15 @@ namespace Host
 			mgr.bottomMenuFocus = Items<GameObject>(mgr, "bottomMenuFocus", 5, typeof(UISprite));
 			EngineLoop.Fill(mgr);
 
+			// The commander page's buttons that a touch reaches (the tutorial points at them by name, each where its cursor
+			// points): the side menu's Button4 opens the page, its Button1 the aides' page, whose Button2 shows the next
+			// aide; each page's ClrButton goes back.
+			Button(menu.rightSubMenuRoot[0].transform, "Button4", new Vector3(2.4f, -1.9f, 0f), menu, "OnSubMenu1_4_Click");
+			Button(menu.menuPageObj[3].transform, "Button1", new Vector3(-1.2f, -4f, 0f), menu, "OnChangeAide");
+			Button(menu.menuPageObj[4].transform, "Button2", new Vector3(2f, -4f, 0f), menu, "OnClickedArrowR");
+			Button(menu.menuPageObj[3].transform, "ClrButton", new Vector3(-2.5f, 2.5f, 0f), menu, "BackSubMenu1_4");
+			Button(menu.menuPageObj[4].transform, "ClrButton", new Vector3(-2.5f, 2.5f, 0f), menu, "BackSubMenu1_4");
+
 			// The touch cursor: a particle spawned where the screen is pressed.
 			UI_TouchMgr touch = new GameObject("UI_TouchMgr", typeof(UI_TouchMgr)).GetComponent<UI_TouchMgr>();
 			touch.cursorObj = Prefab.Create("TouchCursor", typeof(ParticleSystem)).GetComponent<ParticleSystem>();

@@ -518,7 +518,7 @@ public partial class BattleMgr : MonoSingleton<BattleMgr>{
                 MonoSingleton<TutorialMgr>.instance.phaseNum = T_PHASE_NUM.PHASE_63;
             }
             else if ((int)MonoSingleton<TutorialMgr>.instance.phaseNum >= 56 &&
-                     (int)MonoSingleton<TutorialMgr>.instance.phaseNum < 63)
+                     (int)MonoSingleton<TutorialMgr>.instance.phaseNum < 66)
             {
                 myCoroutine[1] = this.StartSafeCoroutine(StartBattleCharacTurn());
                 MonoSingleton<TutorialMgr>.instance.phaseNum = T_PHASE_NUM.PHASE_65;

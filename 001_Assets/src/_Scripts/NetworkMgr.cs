@@ -67,6 +67,7 @@ public partial class NetServiceMgr : MonoSingleton<NetServiceMgr>
 
             if (userData.tute > 0 && userData.tute < 6)
             {
+                LoadTuto();
                 if (tutoPhase == 0)
                 { 
                     SendResetUser(1, string.Empty);

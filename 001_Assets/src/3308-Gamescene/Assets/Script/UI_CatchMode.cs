@@ -2,8 +2,9 @@ using UnityEngine;
 
 // The boss catch that BattleMgr opens after a story boss is beaten (MenuPrefab/UI_CatchMode): the player taps the boss
 // to fill the catch gauge before the time runs out. Not caught: BattleMgr.catchModeFail. Then the battle goes on to
-// the end of the wave (phase 13). In the tutorial, TutorialMgr leads it: StartReadyMode1 starts the catch without a
-// time limit, SetBossGain_Part2 closes it, and the tutorial ends the battle itself.
+// the end of the wave (phase 13). In the tutorial, its talks lead it: the first (PHASE_65) ends in StartReadyMode1,
+// which starts the catch without a time limit; the boss caught, the second (66) and the last (67), whose end
+// (SetBossGain_Part2) closes it; the battle's end then sends the tutorial's step and the tutorial shows the win.
 public class UI_CatchMode : MonoBehaviour
 {
 	public const int MODE_WAIT = 0;
@@ -33,6 +34,8 @@ public class UI_CatchMode : MonoBehaviour
 			gainObj.SetActive(false);
 		if (!InTutorial)
 			StartReadyMode1();
+		else
+			MonoSingleton<TutorialMgr>.instance.ReStartTalkMode();
 	}
 
 	public void StartReadyMode1()
@@ -58,6 +61,13 @@ public class UI_CatchMode : MonoBehaviour
 
 	private void Update()
 	{
+		// the tutorial: the caught boss's first talk over, its last (whose end closes the catch)
+		TutorialMgr tutorial = InTutorial ? MonoSingleton<TutorialMgr>.instance : null;
+		if (tutorial != null && readyMode == MODE_CAUGHT && tutorial.phaseNum == T_PHASE_NUM.PHASE_66 && !tutorial.sceneTalkObj.activeSelf)
+		{
+			tutorial.phaseNum = T_PHASE_NUM.PHASE_67;
+			tutorial.ReStartTalkMode();
+		}
 		if (readyMode != MODE_CATCHING || InTutorial)
 			return;
 		timeLeft -= Time.deltaTime;
@@ -84,6 +94,11 @@ public class UI_CatchMode : MonoBehaviour
 			gainObj.SetActive(true);
 		if (!InTutorial)
 			Invoke("SetBossGain_Part2", 1.5f);
+		else
+		{
+			MonoSingleton<TutorialMgr>.instance.phaseNum = T_PHASE_NUM.PHASE_66;
+			MonoSingleton<TutorialMgr>.instance.ReStartTalkMode();
+		}
 	}
 
 	// The end of the gain: the catch closes.
@@ -101,8 +116,7 @@ public class UI_CatchMode : MonoBehaviour
 		battle.catchModeFail = !caught;
 		if (battle.skillUI_Obj != null)
 			battle.skillUI_Obj.enabled = true;
-		if (!InTutorial)
-			battle.eBattlePhase = 13;
+		battle.eBattlePhase = 13;
 		Destroy(gameObject);
 	}
 }

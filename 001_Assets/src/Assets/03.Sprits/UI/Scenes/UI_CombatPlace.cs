@@ -4209,6 +4209,12 @@ public class UI_CombatPlace : MonoBehaviour
 			{
 				MonoSingleton<TutorialMgr>.instance.SetActiveTalkMode();
 			}
+			// the control battle's and the boss area's supporter picked: the next button starts their battle
+			else if (MonoSingleton<SysDataMgr>.instance.CheckTutorial() &&
+			    (MonoSingleton<TutorialMgr>.instance.phaseNum == T_PHASE_NUM.PHASE_54 || MonoSingleton<TutorialMgr>.instance.phaseNum == T_PHASE_NUM.PHASE_84))
+			{
+				MonoSingleton<TutorialMgr>.instance.phaseNum++;
+			}
 		}
 		
 		if (MonoSingleton<SysDataMgr>.instance.CheckTutorial())
