@@ -31,18 +31,43 @@ namespace Game.Tests
 			Engine.Run(2);
 		}
 
-		// The press that the cursor asks for: the game's event trigger names the touched object, then its handler runs.
-		static void Press(string name, System.Action handler)
+		// A touch of the live object whose path ends in that name (its collider's object), as the host's touch does.
+		static void Press(string name)
 		{
-			MonoSingleton<SysDataMgr>.instance.eventTrigCickObjName = name;
-			handler();
+			GameObject target = null;
+			foreach (Collider c in Object.FindObjectsOfType<Collider>())
+				if (c.name == name && c.enabled) target = c.gameObject;
+			Assert.NotNull(target);
+			UICamera.Touch(target);
 			Engine.Run(2);
+		}
+
+		// A drag over UI_Manager's camera (portrait, 10 high, on the 1280x720 screen) from one world point to another.
+		static void Drag(float x1, float y1, float x2, float y2)
+		{
+			Input.SetMousePosition((x1 / 5f * 720f / 1280f + 1f) * 640f, (y1 / 5f + 1f) * 360f);
+			Input.SetKey(KeyCode.Mouse0, true);
+			Engine.Run(2);
+			Input.SetMousePosition((x2 / 5f * 720f / 1280f + 1f) * 640f, (y2 / 5f + 1f) * 360f);
+			Engine.Run(2);
+			Input.SetKey(KeyCode.Mouse0, false);
+			Engine.Run(2);
+			Input.SetMousePosition(640f, 360f);
+		}
+
+		// The game server's user with that tutorial step.
+		static string UserAtStep(int tute)
+		{
+			string answers = System.IO.File.ReadAllText(System.IO.Path.Combine(GameServer.RepoRoot(), "stubs", "gameserver", "answers.json"));
+			System.Text.Json.Nodes.JsonNode user = System.Text.Json.Nodes.JsonNode.Parse(answers)["C_GET_USER_GAME_DATA"].DeepClone();
+			user["tute"] = tute;
+			return new System.Text.Json.Nodes.JsonObject { ["C_GET_USER_GAME_DATA"] = user }.ToJsonString();
 		}
 
 		// From the gacha button to the deck page (PHASE_7): the five cards by touches, then their talk.
 		static void ToTheDeckPage()
 		{
-			Press("1GachaBtn", () => Assert.False(Popups.GetPopupSet()));
+			Press("1GachaBtn");
 			Assert.True(Engine.WaitUntil(() => Tutorial.phaseNum == T_PHASE_NUM.PHASE_4, 10));
 			Assert.Equal(5, MonoSingleton<NetServiceMgr>.instance.getChaMulti.Length);
 			Assert.NotNull(GameObject.Find("UI_GetCha"));
@@ -86,8 +111,7 @@ namespace Game.Tests
 				// Another button is refused; the gacha button (its name as the game's event trigger reports it) passes.
 				Assert.True(Popups.GetPopupSet());
 				Assert.Equal("1GachaBtn", MonoSingleton<SysDataMgr>.instance.currEnableClickObjName);
-				MonoSingleton<SysDataMgr>.instance.eventTrigCickObjName = "1GachaBtn";
-				Assert.False(Popups.GetPopupSet());
+				Press("1GachaBtn");
 				Assert.Equal(1, MonoSingleton<NetServiceMgr>.instance.userData.tute);
 				Assert.Equal("C_TUTE_RESULT", MonoSingleton<NetServiceMgr>.instance.currProtocol);
 			}
@@ -104,11 +128,10 @@ namespace Game.Tests
 				TalkToItsEnd();
 				TalkToItsEnd();
 				ToTheDeckPage();
-				UI_CombatPlace place = Object.FindObjectOfType<UI_CombatPlace>();
-				Press("SetOKButton", place.OnClickAutoSetting);
+				Press("StartButton");
 				Assert.Equal(T_PHASE_NUM.PHASE_7, Tutorial.phaseNum);
 				Assert.Equal("AutoSetButton", MonoSingleton<SysDataMgr>.instance.currEnableClickObjName);
-				Press("AutoSetButton", place.OnClickAutoSetting);
+				Press("AutoSetButton");
 				Assert.Equal(T_PHASE_NUM.PHASE_8, Tutorial.phaseNum);
 				Assert.True(Tutorial.sceneTalkObj.activeSelf);
 				Engine.Run(90);
@@ -119,8 +142,11 @@ namespace Game.Tests
 		// The deck talk leads through the set button (C_SET_TEAM_INFO), the supporter slot (its list) and the
 		// supporter's pick back into the talk, whose end leaves the start button: the tutorial battle (5.GameScene) opens
 		// with its first talk (phase5), whose end starts the battle; its next talk (phase6) asks for a skill (PHASE_25).
+		// The first character dragged onto the third starts the turns; a touch of another button than the one the
+		// phase allows does nothing; the character's slot, its skill and the skill ball lead the battle to its win,
+		// which sends the tutorial's second step.
 		[Fact]
-		public void TheDeckTalkLeadsThroughTheSupporterToTheTutorialBattle()
+		public void TheFirstBattleGoesThroughTheDragAndTheSkillToItsWin()
 		{
 			using (new GameServer(more: "answers-newplayer.json"))
 			{
@@ -128,36 +154,34 @@ namespace Game.Tests
 				TalkToItsEnd();
 				TalkToItsEnd();
 				ToTheDeckPage();
-				UI_CombatPlace place = Object.FindObjectOfType<UI_CombatPlace>();
-				Press("AutoSetButton", place.OnClickAutoSetting);
+				Press("AutoSetButton");
 				Engine.Run(90);
 				TalkTests.Touch();
 				Assert.False(Tutorial.sceneTalkObj.activeSelf);
 				Assert.True(Popups.GetPopupSet());
 				Assert.Equal("SetOKButton", MonoSingleton<SysDataMgr>.instance.currEnableClickObjName);
-				Press("SetOKButton", place.OnClickSettingOk);
+				Press("SetOKButton");
 				Assert.True(Engine.RunUntil(() => Tutorial.sceneTalkObj.activeSelf, 2));
 				Assert.Equal("C_SET_TEAM_INFO", MonoSingleton<NetServiceMgr>.instance.currProtocol);
 				Engine.Run(90);
 				TalkTests.Touch();
-				Press("5", place.OnClickDeckSet_5);
+				Press("5");
 				TalkToItsEnd();
 				Assert.Equal(T_PHASE_NUM.PHASE_10, Tutorial.phaseNum);
 
 				Assert.True(Popups.GetPopupSet());
 				Assert.Equal("2.Button", MonoSingleton<SysDataMgr>.instance.currEnableClickObjName);
-				Press("2.Button", place.OnClickDeckIcon6);
+				Press("2.Button");
 				Assert.True(Engine.RunUntil(() => Tutorial.phaseNum == T_PHASE_NUM.PHASE_11, 2));
 				Assert.Equal("C_GUILD_SUPPORT_LIST_RET", MonoSingleton<NetServiceMgr>.instance.currProtocol);
 				// The supporter's pick, as the list's item (not among the files) would do it.
-				Press("FSelButton", () => Assert.False(Popups.GetPopupSet()));
 				MonoSingleton<MainMenuManager>.instance.PushDeckCharacID(5, 100002, 0);
 				MonoSingleton<MainMenuManager>.instance.resetSupCharacObj = true;
 				Assert.True(Engine.RunUntil(() => Tutorial.sceneTalkObj.activeSelf, 2));
 				TalkToItsEnd();
 				Assert.Equal(T_PHASE_NUM.PHASE_12, Tutorial.phaseNum);
 
-				Press("StartButton", place.OnStartButton);
+				Press("StartButton");
 				Assert.Equal(T_PHASE_NUM.PHASE_20, Tutorial.phaseNum);
 				Assert.True(Engine.WaitUntil(() => Application.loadedLevelName == "5.GameScene" && Tutorial.sceneTalkObj.activeSelf, 20));
 				Assert.Equal(T_PHASE_NUM.PHASE_22, Tutorial.phaseNum);
@@ -168,6 +192,120 @@ namespace Game.Tests
 				Assert.Equal(T_PHASE_NUM.PHASE_24, Tutorial.phaseNum);
 				TalkToItsEnd();
 				Assert.Equal(T_PHASE_NUM.PHASE_25, Tutorial.phaseNum);
+
+				BattleMgr battle = MonoSingleton<BattleMgr>.instance;
+				string first = battle.characStatus[0].id, third = battle.characStatus[2].id;
+				Drag(-2.1f, -3.6f, 0.7f, -3.6f);
+				Assert.Equal(T_PHASE_NUM.PHASE_26, Tutorial.phaseNum);
+				Assert.True(Engine.RunUntil(() => Tutorial.sceneTalkObj.activeSelf, 30));
+				Assert.Equal(T_PHASE_NUM.PHASE_27, Tutorial.phaseNum);
+				Assert.Equal(third, battle.characStatus[0].id);
+				Assert.Equal(first, battle.characStatus[2].id);
+				TalkToItsEnd();
+				Assert.Equal(T_PHASE_NUM.PHASE_28, Tutorial.phaseNum);
+				Press("Sk1");
+				Assert.Equal(T_PHASE_NUM.PHASE_28, Tutorial.phaseNum);
+				Press("CharacSlot1");
+				Assert.Equal(T_PHASE_NUM.PHASE_29, Tutorial.phaseNum);
+				Assert.True(Engine.RunUntil(() => Tutorial.sceneTalkObj.activeSelf, 30));
+				Assert.Equal(T_PHASE_NUM.PHASE_30, Tutorial.phaseNum);
+				Assert.Equal(100, battle.characStatus[0].skillGage);
+				TalkToItsEnd();
+				Press("Sk1");
+				Assert.Equal(T_PHASE_NUM.PHASE_32, Tutorial.phaseNum);
+				Assert.True(Engine.RunUntil(() => Tutorial.sceneTalkObj.activeSelf, 30));
+				Assert.Equal(T_PHASE_NUM.PHASE_32_1, Tutorial.phaseNum);
+				TalkToItsEnd();
+				Assert.Equal(T_PHASE_NUM.PHASE_32_2, Tutorial.phaseNum);
+				Press("0_11");
+				Assert.True(Engine.RunUntil(() => Tutorial.sceneTalkObj.activeSelf, 30));
+				TalkToItsEnd();
+				Assert.Equal(T_PHASE_NUM.PHASE_32_3, Tutorial.phaseNum);
+				Assert.True(Engine.WaitUntil(() => Tutorial.phaseNum == T_PHASE_NUM.PHASE_35, 40));
+				Assert.Equal(2, MonoSingleton<NetServiceMgr>.instance.userData.tute);
+				Assert.True(battle.resultPanelObj.activeSelf);
+				Assert.True(battle.ret_WinObj.activeSelf);
+			}
+		}
+
+		// A player whose device saved the tutorial's fifth step comes back to the commander page's talk (phaseComm1);
+		// its buttons lead to the last talk (phaseComm2), whose end sends the sixth step: the rewards, the name change's
+		// opening, then the tutorial is over and the week's login bonus shows.
+		[Fact]
+		public void TheCommanderPageLeadsToTheLastTalkTheRewardsAndTheEndOfTheTutorial()
+		{
+			using (new GameServer(UserAtStep(5)))
+			{
+				string device = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-tests-" + System.Guid.NewGuid().ToString("N"));
+				System.IO.Directory.CreateDirectory(device);
+				System.IO.File.WriteAllBytes(System.IO.Path.Combine(device, "TAXU7TFOO.dat"), new byte[] { 5, 0, 0, 0 });
+				Engine.SameData = device;
+				try { StartTests.DownloadAndAnswerVoiceQuestion(); }
+				finally { Engine.SameData = null; }
+				Assert.True(Engine.WaitUntil(() => MonoSingleton<SysDataMgr>.instance.startTitleScene, 20));
+				TalkTests.Touch();
+				Assert.True(Engine.WaitUntil(() => Application.loadedLevelName == "3.MainMenu" && Tutorial.sceneTalkObj != null && Tutorial.sceneTalkObj.activeSelf, 20));
+				Assert.Equal(T_PHASE_NUM.PHASE_90, Tutorial.phaseNum);
+				TalkToItsEnd();
+				Press("Button4");
+				Assert.Equal(T_PHASE_NUM.PHASE_92, Tutorial.phaseNum);
+				Press("Button1");
+				Press("Button2");
+				Press("ClrButton");
+				Assert.Equal(T_PHASE_NUM.PHASE_95, Tutorial.phaseNum);
+				Press("ClrButton");
+				Assert.True(Engine.RunUntil(() => Tutorial.sceneTalkObj.activeSelf, 2));
+				Assert.Equal(T_PHASE_NUM.PHASE_96, Tutorial.phaseNum);
+				TalkToItsEnd();
+				Assert.True(Engine.WaitUntil(() => Popups.popupNum == POPUP_NUMBER.COMMON_ITEM_REWARD, 10));
+				Assert.Equal(6, MonoSingleton<NetServiceMgr>.instance.userData.tute);
+				Assert.Equal(T_PHASE_NUM.PHASE_98, Tutorial.phaseNum);
+
+				Object.FindObjectOfType<PopupDiscoverEnd>().OnClickClose();
+				Engine.Run(2);
+				Assert.Equal(POPUP_NUMBER.NAME_CHANGE_OPEN, Popups.popupNum);
+				TalkTests.TouchToClose();
+				Assert.True(Engine.RunUntil(() => Object.FindObjectOfType<PopupLoginBonus>() != null, 5));
+				Assert.True(MonoSingleton<SysDataMgr>.instance.phaseEnd);
+				Assert.False(MonoSingleton<SysDataMgr>.instance.CheckTutorial());
+			}
+		}
+
+		// The gacha button's first step is saved on the device: started again there, the player resumes at the phase
+		// its step says (the deck page, PHASE_7); on a device that saved no step, the server's step is reset instead.
+		[Fact]
+		public void AStartOfTheSamePlayerAgainResumesAtItsStep()
+		{
+			string device;
+			using (new GameServer(more: "answers-newplayer.json"))
+			{
+				TutorialOnTheMainMenu();
+				device = System.Environment.GetEnvironmentVariable("GAME_DATA_DIR");
+				TalkToItsEnd();
+				Press("1GachaBtn");
+				Assert.True(Engine.WaitUntil(() => Tutorial.phaseNum == T_PHASE_NUM.PHASE_4, 10));
+			}
+			using (new GameServer(UserAtStep(1)))
+			{
+				Engine.SameData = device;
+				try { Engine.Load("1.InitScene"); }
+				finally { Engine.SameData = null; }
+				Engine.Run(30);
+				Object.FindObjectOfType<InitDownLoad>().StartDownLoad();
+				Assert.True(Engine.WaitUntil(() => MonoSingleton<SysDataMgr>.instance.startTitleScene, 20));
+				TalkTests.Touch();
+				Assert.True(Engine.WaitUntil(() => Tutorial.phaseNum == T_PHASE_NUM.PHASE_7, 20));
+				Assert.Equal(1, MonoSingleton<NetServiceMgr>.instance.userData.tute);
+				Assert.Equal(4, MonoSingleton<MainMenuManager>.instance.combatPlaceSubPageNum);
+				Engine.Run(60);
+				Press("AutoSetButton");
+				Assert.Equal(T_PHASE_NUM.PHASE_8, Tutorial.phaseNum);
+			}
+			using (new GameServer(UserAtStep(1)))
+			{
+				StartTests.DownloadAndAnswerVoiceQuestion();
+				Assert.True(Engine.WaitUntil(() => MonoSingleton<SysDataMgr>.instance.startTitleScene, 20));
+				Assert.Equal(0, MonoSingleton<NetServiceMgr>.instance.userData.tute);
 			}
 		}
 
