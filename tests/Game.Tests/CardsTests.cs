@@ -255,7 +255,7 @@ namespace Game.Tests
 				OpenCards();
 				Cards.OnClickCharacPhoto();
 				CloseTipTalk();
-				Assert.Equal("5/20", Cards.infoCountLbl.text);
+				Assert.Equal("5/21", Cards.infoCountLbl.text);
 				Assert.Equal(100001, Net.cardInfo[0].id);
 				Cards.OnClickCharacPhotoInfo(0);
 				Engine.Run(10);
