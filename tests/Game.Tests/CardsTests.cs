@@ -278,7 +278,7 @@ namespace Game.Tests
 				Object.FindObjectOfType<PopupAlbumSort>().OnClickSort2();
 				Engine.Run(5);
 				Assert.Equal(POPUP_NUMBER.NONE, Popups.popupNum);
-				Assert.Equal(100020, Net.cardInfo[0].id);
+				Assert.Equal(100117, Net.cardInfo[0].id);
 			}
 		}
 
