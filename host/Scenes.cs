@@ -96,6 +96,15 @@ namespace Host
 			mgr.bottomMenuFocus = Items<GameObject>(mgr, "bottomMenuFocus", 5, typeof(UISprite));
 			EngineLoop.Fill(mgr);
 
+			// The commander page's buttons that a touch reaches (the tutorial points at them by name, each where its cursor
+			// points): the side menu's Button4 opens the page, its Button1 the aides' page, whose Button2 shows the next
+			// aide; each page's ClrButton goes back.
+			Button(menu.rightSubMenuRoot[0].transform, "Button4", new Vector3(2.4f, -1.9f, 0f), menu, "OnSubMenu1_4_Click");
+			Button(menu.menuPageObj[3].transform, "Button1", new Vector3(-1.2f, -4f, 0f), menu, "OnChangeAide");
+			Button(menu.menuPageObj[4].transform, "Button2", new Vector3(2f, -4f, 0f), menu, "OnClickedArrowR");
+			Button(menu.menuPageObj[3].transform, "ClrButton", new Vector3(-2.5f, 2.5f, 0f), menu, "BackSubMenu1_4");
+			Button(menu.menuPageObj[4].transform, "ClrButton", new Vector3(-2.5f, 2.5f, 0f), menu, "BackSubMenu1_4");
+
 			// The touch cursor: a particle spawned where the screen is pressed.
 			UI_TouchMgr touch = new GameObject("UI_TouchMgr", typeof(UI_TouchMgr)).GetComponent<UI_TouchMgr>();
 			touch.cursorObj = Prefab.Create("TouchCursor", typeof(ParticleSystem)).GetComponent<ParticleSystem>();
@@ -128,6 +137,13 @@ namespace Host
 		static void GameScene()
 		{
 			BattleMgr battle = new GameObject("BattleMgr", typeof(BattleMgr)).GetComponent<BattleMgr>();
+			// The skill balls that fallen monsters leave (prefabs): a touch takes the ball.
+			battle.gageBizObj = new GameObject[6];
+			for (int i = 0; i < 6; i++)
+			{
+				battle.gageBizObj[i] = Prefab.Create("gageBizObj" + i, typeof(BoxCollider), typeof(UIButton));
+				battle.gageBizObj[i].GetComponent<UIButton>().onClick.Add(new EventDelegate(battle, "TouchGageBall"));
+			}
 			Arrays(battle, 6, "characObj", "monsterObj", "characAnim", "monsterAnim");
 			EngineLoop.Fill(battle);
 			battle.SPEED = 1;
@@ -149,6 +165,37 @@ namespace Host
 			inGame.battleWinObj = Items<GameObject>(inGame, "battleWinObj", 2, typeof(UISprite));
 			Arrays(inGame, 4);
 			EngineLoop.Fill(inGame);
+
+			// The battle's touches (the tutorial's): UI_Manager's NGUI camera (portrait, 10 high) sends them under the talk's;
+			// the four characters' skill slots Sk1-Sk4 along the bottom (a press starts UI_Manager's drag, a release over
+			// another slot ends it, a click uses the skill), the first character's slot, the speed and option buttons.
+			ui.thisCamera.orthographic = true;
+			ui.thisCamera.depth = -1;
+			ui.thisCamera.gameObject.AddComponent<UICamera>();
+			string[] drags = { "OnDragStart_UI1", "OnDragStart_UI2", "OnDragStart_UI3", "OnDragStart_UI4" };
+			string[] skills = { "InputSkillCutIn", "InputSkillCutIn2", "InputSkillCutIn3", "InputSkillCutIn4" };
+			for (int i = 0; i < 4; i++)
+			{
+				GameObject sk = ui.skillUI_Obj[i];
+				sk.name = "Sk" + (i + 1);
+				sk.transform.position = new Vector3(-2.1f + 1.4f * i, -3.6f, 0f);
+				sk.AddComponent<BoxCollider>().size = new Vector3(1.3f, 1.3f, 1f);
+				sk.AddComponent<UIEventTrigger>().onPress.Add(new EventDelegate(ui, drags[i]));
+				sk.AddComponent<UIButton>().onClick.Add(new EventDelegate(battle, skills[i]));
+			}
+			Button(ui.dragDropRoot.transform, "CharacSlot1", new Vector3(1.4f, -2.5f, 0f), battle, "InputSkillCutIn");
+			Button(inGame.transform, "SpeedButton", new Vector3(-2.4f, -2.8f, 0f), battle, "ChangeGameSpeed");
+			Button(inGame.optBtnObj.transform, "OptButton", new Vector3(2.4f, 4.5f, 0f), battle, "SetGameOption");
+		}
+
+		// A button that the scene held: a child with a collider whose UIButton calls that handler.
+		static GameObject Button(Transform parent, string name, Vector3 position, MonoBehaviour target, string method)
+		{
+			GameObject go = new GameObject(name, typeof(BoxCollider), typeof(UIButton));
+			go.transform.SetParent(parent, false);
+			go.transform.position = position;
+			go.GetComponent<UIButton>().onClick.Add(new EventDelegate(target, method));
+			return go;
 		}
 
 		// The raid's card battle: CardBattleMgr with the deck's five cards (textures, gauges, labels, buff effects), the boss,

@@ -17,12 +17,12 @@ namespace Game.Tests
 		}
 
 		// From the main menu to the supporter list: bottom menu 1, chapter 1, the stage, area 1, start.
-		internal static void ChooseStage(int stage = 2)
+		internal static void ChooseStage(int stage = 2, int area = 1)
 		{
 			OpenStageSelect();
 			Touch("chapterBtn/Button1");
 			Touch("stageBtn/Button" + stage);
-			Place.OnClickAreaList1();
+			if (area == 3) Place.OnClickAreaList3(); else Place.OnClickAreaList1();
 			Engine.WaitUntil(() => false, 0.5f);
 			Place.OnStartButton();
 			Assert.True(Engine.WaitUntil(() => Place.selecBattleMemberLbl2.text == "支援戦姫選択", 5));
@@ -51,9 +51,9 @@ namespace Game.Tests
 		}
 
 		// The stage chosen, the supporter picked, the battle loaded.
-		internal static void StartStage(int stage = 2)
+		internal static void StartStage(int stage = 2, int area = 1)
 		{
-			ChooseStage(stage);
+			ChooseStage(stage, area);
 			PickSupporterAndStart();
 		}
 
@@ -229,7 +229,7 @@ namespace Game.Tests
 		{
 			using (new GameServer())
 			{
-				StartStage(1);
+				StartStage(1, 3);
 				BattleMgr battle = Battle;
 				Assert.Equal("163305", battle.monsterObj[0].name);
 				Assert.True(Engine.WaitUntil(() => battle.ret_LoseObj.activeSelf, 60));

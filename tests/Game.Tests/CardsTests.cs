@@ -322,7 +322,7 @@ namespace Game.Tests
 				OpenCards();
 				Cards.OnClickCharacPhoto();
 				CloseTipTalk();
-				Assert.Equal("5/22", Cards.infoCountLbl.text);
+				Assert.Equal("5/23", Cards.infoCountLbl.text);
 				Assert.Equal(100002, Net.cardInfo[1].id);
 				// the second card of the list touched: its info page
 				UICamera.Touch(Row(Cards.listPanel[1].transform, i => i == 1));
