@@ -52,6 +52,14 @@ namespace Game.Tests
 			return done();
 		}
 
+		// Waits in real time for the answer to the game's last request: while it is on its way (NetServiceMgr's state
+		// SENDED, or RECVED) GetPopupSet, the talks and the touch popups refuse every click and touch.
+		public static void WaitForAnswer()
+		{
+			NetServiceMgr net = MonoSingleton<NetServiceMgr>.instance;
+			Assert.True(WaitUntil(() => net.state != NET_STATE.SENDED && net.state != NET_STATE.RECVED, 10), "no answer to " + net.currProtocol);
+		}
+
 		public static T Find<T>(string name) where T : Component
 		{
 			foreach (T c in Object.FindObjectsOfType<T>()) if (c.name == name) return c;

@@ -147,7 +147,7 @@ namespace Game.Tests
 				popups.SetPopupMenu(POPUP_NUMBER.REVIEW, POPUP_TYPE.YES_NO, 0, 0, POPUP_REQ_LOCALE.MAIN_MENU, string.Empty, string.Empty, true);
 				Engine.Run(2);
 				Object.FindObjectOfType<PopupReview>().OnClickNo();
-				Engine.Run(2);
+				Engine.WaitForAnswer();
 				Assert.Contains(21, Net.reviewHistory);
 				Assert.Equal(POPUP_NUMBER.NO_REVIEW, popups.popupNum);
 				Object.FindObjectOfType<PopupNoReview>().OnClickYes();
