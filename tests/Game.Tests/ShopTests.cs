@@ -40,6 +40,7 @@ namespace Game.Tests
 		// A touch on the screen, as a notice popup closes.
 		internal static void Touch()
 		{
+			Engine.WaitForAnswer();
 			Input.SetKey(KeyCode.Mouse0, true);
 			Engine.Run(2);
 			Input.SetKey(KeyCode.Mouse0, false);

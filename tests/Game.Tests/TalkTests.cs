@@ -10,6 +10,7 @@ namespace Game.Tests
 		// A touch of the screen: pressed for two frames, then released.
 		internal static void Touch()
 		{
+			Engine.WaitForAnswer();
 			Input.SetKey(KeyCode.Mouse0, true);
 			Engine.Run(2);
 			Input.SetKey(KeyCode.Mouse0, false);
