@@ -21,11 +21,13 @@ namespace Game.Tests
 			Assert.Equal(MAIN_MENU.CHARACTER_GET, MonoSingleton<MainMenuManager>.instance.currMenuState);
 		}
 
-		// The draw's notice (PopupNoticeUsePrice) answered Yes, then the heart touched open until its card shows.
+		// The draw's notice (PopupNoticeUsePrice) answered Yes, then, once the answers have put the cards in the room (the
+		// single draw's after its C_CARD_OPT), the heart touched open until its card shows.
 		static void Draw()
 		{
+			int cards = Net.myCardDeckTotalCnt;
 			Popups.popupWindowRoot.GetComponentInChildren<PopupYesNo>().OnClickYes();
-			Assert.True(Engine.WaitUntil(() => Result != null, 10));
+			Assert.True(Engine.WaitUntil(() => Result != null && Net.myCardDeckTotalCnt > cards, 10));
 			Engine.Run(2);
 			for (int i = 0; i < 6; i++)
 			{

@@ -34,6 +34,7 @@ namespace Game.Tests
 		// The press that the cursor asks for: the game's event trigger names the touched object, then its handler runs.
 		static void Press(string name, System.Action handler)
 		{
+			Engine.WaitForAnswer();
 			MonoSingleton<SysDataMgr>.instance.eventTrigCickObjName = name;
 			handler();
 			Engine.Run(2);
@@ -136,7 +137,7 @@ namespace Game.Tests
 				Assert.True(Popups.GetPopupSet());
 				Assert.Equal("SetOKButton", MonoSingleton<SysDataMgr>.instance.currEnableClickObjName);
 				Press("SetOKButton", place.OnClickSettingOk);
-				Assert.True(Engine.RunUntil(() => Tutorial.sceneTalkObj.activeSelf, 2));
+				Assert.True(Engine.WaitUntil(() => Tutorial.sceneTalkObj.activeSelf, 10));
 				Assert.Equal("C_SET_TEAM_INFO", MonoSingleton<NetServiceMgr>.instance.currProtocol);
 				Engine.Run(90);
 				TalkTests.Touch();
@@ -147,7 +148,7 @@ namespace Game.Tests
 				Assert.True(Popups.GetPopupSet());
 				Assert.Equal("2.Button", MonoSingleton<SysDataMgr>.instance.currEnableClickObjName);
 				Press("2.Button", place.OnClickDeckIcon6);
-				Assert.True(Engine.RunUntil(() => Tutorial.phaseNum == T_PHASE_NUM.PHASE_11, 2));
+				Assert.True(Engine.WaitUntil(() => Tutorial.phaseNum == T_PHASE_NUM.PHASE_11, 10));
 				Assert.Equal("C_GUILD_SUPPORT_LIST_RET", MonoSingleton<NetServiceMgr>.instance.currProtocol);
 				// The supporter's pick, as the list's item (not among the files) would do it.
 				Press("FSelButton", () => Assert.False(Popups.GetPopupSet()));
