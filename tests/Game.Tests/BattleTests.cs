@@ -9,11 +9,13 @@ namespace Game.Tests
 		static BattleMgr Battle { get { return Object.FindObjectOfType<BattleMgr>(); } }
 		static UI_CombatPlace Place { get { return Object.FindObjectOfType<UI_CombatPlace>(); } }
 
-		// A touch on the button of that name (what the button's event trigger keeps), then its handler.
+		// A touch on the button of that name (what the button's event trigger keeps), then its handler; then the answer to
+		// what it sent, which the next button waits for.
 		static void Touch(string button, System.Action handler)
 		{
 			MonoSingleton<SysDataMgr>.instance.eventTrigCickObjName = button;
 			handler();
+			Engine.WaitForAnswer();
 			Engine.WaitUntil(() => false, 0.5f);
 		}
 
