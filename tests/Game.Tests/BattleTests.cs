@@ -9,10 +9,12 @@ namespace Game.Tests
 		static BattleMgr Battle { get { return Object.FindObjectOfType<BattleMgr>(); } }
 		static UI_CombatPlace Place { get { return Object.FindObjectOfType<UI_CombatPlace>(); } }
 
-		// A touch on the stage select's button at that path: its name reaches the handler that its button calls.
+		// A touch on the stage select's button at that path: its name reaches the handler that its button calls; then the
+		// answer to what it sent, which the next button waits for.
 		static void Touch(string button)
 		{
 			UICamera.Touch(Place.transform.Find(button).gameObject);
+			Engine.WaitForAnswer();
 			Engine.WaitUntil(() => false, 0.5f);
 		}
 

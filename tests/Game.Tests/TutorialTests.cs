@@ -34,6 +34,7 @@ namespace Game.Tests
 		// A touch of the live object whose path ends in that name (its collider's object), as the host's touch does.
 		static void Press(string name)
 		{
+			Engine.WaitForAnswer();
 			GameObject target = null;
 			foreach (Collider c in Object.FindObjectsOfType<Collider>())
 				if (c.name == name && c.enabled) target = c.gameObject;
@@ -161,7 +162,7 @@ namespace Game.Tests
 				Assert.True(Popups.GetPopupSet());
 				Assert.Equal("SetOKButton", MonoSingleton<SysDataMgr>.instance.currEnableClickObjName);
 				Press("SetOKButton");
-				Assert.True(Engine.RunUntil(() => Tutorial.sceneTalkObj.activeSelf, 2));
+				Assert.True(Engine.WaitUntil(() => Tutorial.sceneTalkObj.activeSelf, 10));
 				Assert.Equal("C_SET_TEAM_INFO", MonoSingleton<NetServiceMgr>.instance.currProtocol);
 				Engine.Run(90);
 				TalkTests.Touch();
@@ -172,7 +173,7 @@ namespace Game.Tests
 				Assert.True(Popups.GetPopupSet());
 				Assert.Equal("2.Button", MonoSingleton<SysDataMgr>.instance.currEnableClickObjName);
 				Press("2.Button");
-				Assert.True(Engine.RunUntil(() => Tutorial.phaseNum == T_PHASE_NUM.PHASE_11, 2));
+				Assert.True(Engine.WaitUntil(() => Tutorial.phaseNum == T_PHASE_NUM.PHASE_11, 10));
 				Assert.Equal("C_GUILD_SUPPORT_LIST_RET", MonoSingleton<NetServiceMgr>.instance.currProtocol);
 				// The supporter's pick, as the list's item (not among the files) would do it.
 				MonoSingleton<MainMenuManager>.instance.PushDeckCharacID(5, 100002, 0);
