@@ -174,9 +174,10 @@ namespace Game.Tests
 				Press("2.Button");
 				Assert.True(Engine.RunUntil(() => Tutorial.phaseNum == T_PHASE_NUM.PHASE_11, 2));
 				Assert.Equal("C_GUILD_SUPPORT_LIST_RET", MonoSingleton<NetServiceMgr>.instance.currProtocol);
-				// The supporter's pick, as the list's item (not among the files) would do it.
-				MonoSingleton<MainMenuManager>.instance.PushDeckCharacID(5, 100002, 0);
-				MonoSingleton<MainMenuManager>.instance.resetSupCharacObj = true;
+				// The supporter's pick: the select button of the list's row (the tutorial's own supporter, the HQ's card).
+				Assert.True(Engine.WaitUntil(() => GameObject.Find("FSelButton") != null, 10));
+				Press("FSelButton");
+				Assert.Equal(100051, MonoSingleton<NetServiceMgr>.instance.myDeckInfo.characDeckID[SetDeckSystem.setDeckNumber, 5]);
 				Assert.True(Engine.RunUntil(() => Tutorial.sceneTalkObj.activeSelf, 2));
 				TalkToItsEnd();
 				Assert.Equal(T_PHASE_NUM.PHASE_12, Tutorial.phaseNum);
@@ -225,6 +226,75 @@ namespace Game.Tests
 				Assert.Equal(2, MonoSingleton<NetServiceMgr>.instance.userData.tute);
 				Assert.True(battle.resultPanelObj.activeSelf);
 				Assert.True(battle.ret_WinObj.activeSelf);
+			}
+		}
+
+		// The device's and the server's step (a player who left the tutorial there), started again up to the title's touch.
+		static void StartAtStep(int tute)
+		{
+			string device = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-tests-" + System.Guid.NewGuid().ToString("N"));
+			System.IO.Directory.CreateDirectory(device);
+			System.IO.File.WriteAllBytes(System.IO.Path.Combine(device, "TAXU7TFOO.dat"), new byte[] { (byte)tute, 0, 0, 0 });
+			Engine.SameData = device;
+			try { StartTests.DownloadAndAnswerVoiceQuestion(); }
+			finally { Engine.SameData = null; }
+			Assert.True(Engine.WaitUntil(() => MonoSingleton<SysDataMgr>.instance.startTitleScene, 20));
+			TalkTests.Touch();
+		}
+
+		// Back after the super gacha (step 3): the deck page with the first place to touch; its list's cards
+		// fill the five places by touches and its OK goes on to the set button, the start, the supporter's select button
+		// and the control battle (C_CONTROL_START), whose speed button starts it; the boss caught by taps, its talks end
+		// in the fourth step and the win with card 100117.
+		[Fact]
+		public void TheSecondDeckAndTheControlBattleWithItsCatch()
+		{
+			using (new GameServer(UserAtStep(3)))
+			{
+				StartAtStep(3);
+				Assert.True(Engine.WaitUntil(() => Application.loadedLevelName == "3.MainMenu" && Tutorial.phaseNum == T_PHASE_NUM.PHASE_45, 20));
+				Engine.Run(30);
+				Press("StartButton");
+				Assert.Null(Object.FindObjectOfType<PopupDeckSet>());
+				Press("0");
+				Assert.NotNull(Object.FindObjectOfType<PopupDeckSet>());
+				Press("OkButton");
+				Assert.Equal(T_PHASE_NUM.PHASE_45, Tutorial.phaseNum);
+				foreach (string row in new[] { "0", "2", "3", "4", "5" })
+					UICamera.Touch(Object.FindObjectOfType<PopupDeckSet>().transform.Find("listPanel/" + row).gameObject);
+				Press("OkButton");
+				Assert.True(Engine.RunUntil(() => Tutorial.phaseNum == T_PHASE_NUM.PHASE_51, 5));
+				NetServiceMgr net = MonoSingleton<NetServiceMgr>.instance;
+				Assert.True(Engine.WaitUntil(() => net.state != NET_STATE.SENDED && net.state != NET_STATE.RECVED, 10));
+				Engine.Run(30);
+				Press("SetOKButton");
+				Assert.True(Engine.WaitUntil(() => Tutorial.sceneTalkObj.activeSelf, 10));
+				TalkToItsEnd();
+				Assert.Equal(T_PHASE_NUM.PHASE_53, Tutorial.phaseNum);
+				Press("StartButton");
+				Assert.True(Engine.WaitUntil(() => Tutorial.phaseNum == T_PHASE_NUM.PHASE_54 && GameObject.Find("FSelButton") != null, 10));
+				Press("FSelButton");
+				Assert.True(Engine.RunUntil(() => Tutorial.phaseNum == T_PHASE_NUM.PHASE_55, 2));
+				Press("StartButton");
+				Assert.True(Engine.WaitUntil(() => Application.loadedLevelName == "5.GameScene" && Tutorial.sceneTalkObj.activeSelf, 30));
+				Assert.Equal(BATTLE_MODE.COTROL, MonoSingleton<SysDataMgr>.instance.battleMode);
+				TalkToItsEnd();
+				Assert.True(Engine.RunUntil(() => Tutorial.phaseNum == T_PHASE_NUM.PHASE_63, 5));
+				Press("OptButton");
+				Assert.Equal(T_PHASE_NUM.PHASE_63, Tutorial.phaseNum);
+				Press("SpeedButton");
+				Assert.True(Engine.WaitUntil(() => Object.FindObjectOfType<UI_CatchMode>() != null && Tutorial.sceneTalkObj.activeSelf, 90));
+				TalkToItsEnd();
+				for (int tap = 0; tap < 10; tap++)
+					Press("readyObj");
+				Assert.Equal(T_PHASE_NUM.PHASE_66, Tutorial.phaseNum);
+				// the caught boss's talk goes on into the last (phaseCtr2, phaseCtr3)
+				TalkToItsEnd();
+				Assert.Equal(T_PHASE_NUM.PHASE_67, Tutorial.phaseNum);
+				BattleMgr battle = MonoSingleton<BattleMgr>.instance;
+				Assert.True(Engine.WaitUntil(() => battle.ret_WinObj.activeSelf, 20));
+				Assert.Equal(4, MonoSingleton<NetServiceMgr>.instance.userData.tute);
+				Assert.True(System.Array.Exists(MonoSingleton<NetServiceMgr>.instance.myCardDeck, c => c != null && c.id == 100117));
 			}
 		}
 
