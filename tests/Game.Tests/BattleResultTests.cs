@@ -30,18 +30,24 @@ namespace Game.Tests
 			return done();
 		}
 
+		// The events' PvP page, its tip talk closed, then the PvP start: the battle loaded.
+		static BattleMgr StartPvp()
+		{
+			EventTests.OpenEvents();
+			Events.OnClickSubMenu1();
+			Assert.True(Engine.WaitUntil(() => Events.subPageObj1[0].activeSelf, 10));
+			TalkTests.CloseTipTalk();
+			MainMenuTests.Settle();
+			Events.OnClickPVP_Start();
+			return LoadBattle();
+		}
+
 		[Fact]
 		public void PvpBattleRunsToAWinSendsItsResultShowsTheRatingAndGoesBack()
 		{
 			using (new GameServer())
 			{
-				EventTests.OpenEvents();
-				Events.OnClickSubMenu1();
-				Assert.True(Engine.WaitUntil(() => Events.subPageObj1[0].activeSelf, 10));
-				TalkTests.CloseTipTalk();
-				MainMenuTests.Settle();
-				Events.OnClickPVP_Start();
-				BattleMgr battle = LoadBattle();
+				BattleMgr battle = StartPvp();
 				int rating = Net.myPVP_Rating;
 				Assert.True(Engine.WaitUntil(() => battle.pvpNameLbl.text != "", 120));
 				Assert.Equal("C_PVP_MY_STATE_RET", Net.currProtocol);
@@ -65,13 +71,7 @@ namespace Game.Tests
 		{
 			using (new GameServer())
 			{
-				EventTests.OpenEvents();
-				Events.OnClickSubMenu1();
-				Assert.True(Engine.WaitUntil(() => Events.subPageObj1[0].activeSelf, 10));
-				TalkTests.CloseTipTalk();
-				MainMenuTests.Settle();
-				Events.OnClickPVP_Start();
-				BattleMgr battle = LoadBattle();
+				BattleMgr battle = StartPvp();
 				// Each change of the four places, until a front and a back monster have traded theirs.
 				string[] places = Places(battle);
 				int[] moved = null;
