@@ -32,14 +32,7 @@ namespace Game.Tests
 				Assert.False(music.isPlaying);
 				Assert.True(option.bgmOnOff[1].activeSelf);
 
-				// The game started anew on the same device: its bundles are in, so the touch goes on to the title.
-				Engine.SameData = System.Environment.GetEnvironmentVariable("GAME_DATA_DIR");
-				try { Engine.Load("1.InitScene"); }
-				finally { Engine.SameData = null; }
-				Engine.Run(30);
-				Object.FindObjectOfType<InitDownLoad>().StartDownLoad();
-				Assert.True(Engine.WaitUntil(() => MonoSingleton<SysDataMgr>.instance.startTitleScene, 20));
-				TalkTests.Touch();
+				StartTests.StartAgainOnThisDevice(System.Environment.GetEnvironmentVariable("GAME_DATA_DIR"));
 				Assert.True(Engine.WaitUntil(() => Object.FindObjectOfType<PopupLoginBonus>() != null, 20));
 				Engine.Run(60);
 				Assert.Equal(0, MonoSingleton<SysDataMgr>.instance.enableMusic);

@@ -32,6 +32,18 @@ namespace Game.Tests
 			Assert.True(Engine.WaitUntil(() => Object.FindObjectOfType<PopupLoginBonus>() != null, 60));
 		}
 
+		// The game started anew on that device: its bundles are in, so the touch goes on to the title, and the title's touch.
+		internal static void StartAgainOnThisDevice(string device)
+		{
+			Engine.SameData = device;
+			try { Engine.Load("1.InitScene"); }
+			finally { Engine.SameData = null; }
+			Engine.Run(30);
+			Object.FindObjectOfType<InitDownLoad>().StartDownLoad();
+			Assert.True(Engine.WaitUntil(() => MonoSingleton<SysDataMgr>.instance.startTitleScene, 20));
+			TalkTests.Touch();
+		}
+
 		[Fact]
 		public void BundlesComeInThenTheTitleShowsItsVersionTextureAndUser()
 		{

@@ -307,14 +307,7 @@ namespace Game.Tests
 		{
 			using (new GameServer(UserAtStep(5)))
 			{
-				string device = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-tests-" + System.Guid.NewGuid().ToString("N"));
-				System.IO.Directory.CreateDirectory(device);
-				System.IO.File.WriteAllBytes(System.IO.Path.Combine(device, "TAXU7TFOO.dat"), new byte[] { 5, 0, 0, 0 });
-				Engine.SameData = device;
-				try { StartTests.DownloadAndAnswerVoiceQuestion(); }
-				finally { Engine.SameData = null; }
-				Assert.True(Engine.WaitUntil(() => MonoSingleton<SysDataMgr>.instance.startTitleScene, 20));
-				TalkTests.Touch();
+				StartAtStep(5);
 				Assert.True(Engine.WaitUntil(() => Application.loadedLevelName == "3.MainMenu" && Tutorial.sceneTalkObj != null && Tutorial.sceneTalkObj.activeSelf, 20));
 				Assert.Equal(T_PHASE_NUM.PHASE_90, Tutorial.phaseNum);
 				TalkToItsEnd();
@@ -358,13 +351,7 @@ namespace Game.Tests
 			}
 			using (new GameServer(UserAtStep(1)))
 			{
-				Engine.SameData = device;
-				try { Engine.Load("1.InitScene"); }
-				finally { Engine.SameData = null; }
-				Engine.Run(30);
-				Object.FindObjectOfType<InitDownLoad>().StartDownLoad();
-				Assert.True(Engine.WaitUntil(() => MonoSingleton<SysDataMgr>.instance.startTitleScene, 20));
-				TalkTests.Touch();
+				StartTests.StartAgainOnThisDevice(device);
 				Assert.True(Engine.WaitUntil(() => Tutorial.phaseNum == T_PHASE_NUM.PHASE_7, 20));
 				Assert.Equal(1, MonoSingleton<NetServiceMgr>.instance.userData.tute);
 				Assert.Equal(4, MonoSingleton<MainMenuManager>.instance.combatPlaceSubPageNum);
