@@ -87,6 +87,8 @@ namespace Host
 			// The user's top bar: rank, name, exp, stamina, cash, gold and point.
 			EngineLoop.Fill(menu.topMenuRoot.AddComponent<UI_CharacInfo>());
 
+			// The menu's manager is this scene's own: one kept from an earlier visit or made in a battle (its menu gone) goes.
+			foreach (MainMenuManager kept in UnityEngine.Object.FindObjectsOfType<MainMenuManager>()) UnityEngine.Object.DestroyImmediate(kept.gameObject);
 			GameObject mgrObj = new GameObject("_MainMenuMgr", typeof(MainMenuManager));
 			MainMenuManager mgr = mgrObj.GetComponent<MainMenuManager>();
 			mgr.mainMenuRootObj = menuObj;

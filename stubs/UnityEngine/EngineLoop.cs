@@ -62,7 +62,8 @@ namespace UnityEngine
 
 		// A stand-in for what a scene or prefab file held: each null public or [SerializeField] field of a Component or
 		// GameObject type gets a child GameObject named after the field, carrying that component: the child of that name
-		// that the prefab file already lists (with the components it gave it), else a new one.
+		// that the prefab file already lists (with the components it gave it), else a new one. A null field of the game's
+		// own [Serializable] class gets a new one, as Unity's serializer gives it.
 		public static void Fill(Component c)
 		{
 			for (Type t = c.GetType(); t != null && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
@@ -78,6 +79,8 @@ namespace UnityEngine
 						Transform child = Child(c, f.Name);
 						f.SetValue(c, child.GetComponent(ft) ?? child.gameObject.AddComponent(ft));
 					}
+					else if (ft.IsClass && ft.IsSerializable && ft.Assembly == c.GetType().Assembly && f.GetValue(c) == null && ft.GetConstructor(Type.EmptyTypes) != null)
+						f.SetValue(c, Activator.CreateInstance(ft));
 				}
 		}
 		static Transform Child(Component c, string name)

@@ -145,9 +145,9 @@ namespace Game.Tests
 		// with its first talk (phase5), whose end starts the battle; its next talk (phase6) asks for a skill (PHASE_25).
 		// The first character dragged onto the third starts the turns; a touch of another button than the one the
 		// phase allows does nothing; the character's slot, its skill and the skill ball lead the battle to its win,
-		// which sends the tutorial's second step.
+		// which sends the tutorial's second step; then the super gacha's draw sends the third.
 		[Fact]
-		public void TheFirstBattleGoesThroughTheDragAndTheSkillToItsWin()
+		public void TheFirstBattleGoesThroughTheDragAndTheSkillToItsWinAndTheSuperGacha()
 		{
 			using (new GameServer(more: "answers-newplayer.json"))
 			{
@@ -227,6 +227,19 @@ namespace Game.Tests
 				Assert.Equal(2, MonoSingleton<NetServiceMgr>.instance.userData.tute);
 				Assert.True(battle.resultPanelObj.activeSelf);
 				Assert.True(battle.ret_WinObj.activeSelf);
+
+				// Back on the main menu (the scene's own manager), the super gacha's talk and its draw over the gacha page.
+				Engine.Run(60);
+				battle.OnClickReturnMainMenu();
+				Assert.True(Engine.WaitUntil(() => Tutorial.sceneTalkObj.activeSelf, 10));
+				TalkToItsEnd();
+				Assert.True(Engine.WaitUntil(() => Application.loadedLevelName == "3.MainMenu" && Tutorial.phaseNum == T_PHASE_NUM.PHASE_41, 20));
+				Engine.Run(60);
+				GameObject payment = GameObject.Find("PaymentBtnGroup");
+				Press("1GachaBtn");
+				Assert.True(Engine.WaitUntil(() => Object.FindObjectOfType<UI_GetCha>() != null, 10));
+				Assert.Equal(3, MonoSingleton<NetServiceMgr>.instance.userData.tute);
+				Assert.False(payment.activeSelf);
 			}
 		}
 
@@ -299,16 +312,39 @@ namespace Game.Tests
 			}
 		}
 
-		// A player whose device saved the tutorial's fifth step comes back to the commander page's talk (phaseComm1);
-		// its buttons lead to the last talk (phaseComm2), whose end sends the sixth step: the rewards, the name change's
-		// opening, then the tutorial is over and the week's login bonus shows.
+		// Back after the control battle (step 4): the boss area's talk (phaseBig1), the deck page's auto set, the supporter
+		// and the battle, whose big boss appears in the third wave; beaten, it sends the fifth step, whose three cards the
+		// win shows. Its talk (phaseBig2) leads to the commander page's talk (phaseComm1); its buttons lead to the last
+		// talk (phaseComm2), whose end sends the sixth step: the rewards, the name change's opening, then the tutorial is
+		// over and the week's login bonus shows.
 		[Fact]
-		public void TheCommanderPageLeadsToTheLastTalkTheRewardsAndTheEndOfTheTutorial()
+		public void TheBossAreaAndTheCommanderPageLeadToTheLastTalkTheRewardsAndTheEndOfTheTutorial()
 		{
-			using (new GameServer(UserAtStep(5)))
+			using (new GameServer(UserAtStep(4)))
 			{
-				StartAtStep(5);
+				StartAtStep(4);
 				Assert.True(Engine.WaitUntil(() => Application.loadedLevelName == "3.MainMenu" && Tutorial.sceneTalkObj != null && Tutorial.sceneTalkObj.activeSelf, 20));
+				Assert.Equal(T_PHASE_NUM.PHASE_81, Tutorial.phaseNum);
+				TalkToItsEnd();
+				Engine.Run(60);
+				Press("AutoSetButton");
+				Engine.Run(60);
+				Press("SetOKButton");
+				Press("2.Button");
+				Assert.True(Engine.WaitUntil(() => GameObject.Find("FSelButton") != null, 10));
+				Press("FSelButton");
+				Press("StartButton");
+				Assert.True(Engine.WaitUntil(() => Application.loadedLevelName == "5.GameScene", 30));
+				BattleMgr battle = MonoSingleton<BattleMgr>.instance;
+				Assert.True(Engine.WaitUntil(() => battle.ret_WinObj.activeSelf, 300));
+				Assert.Equal(5, MonoSingleton<NetServiceMgr>.instance.userData.tute);
+				Assert.Equal(new[] { 100006, 100007, 100008 }, MonoSingleton<NetServiceMgr>.instance.tutoRw_ID);
+				Engine.Run(60);
+				battle.OnClickReturnMainMenu();
+				Assert.True(Engine.WaitUntil(() => Tutorial.sceneTalkObj.activeSelf, 10));
+				Assert.Equal(T_PHASE_NUM.PHASE_86, Tutorial.phaseNum);
+				TalkToItsEnd();
+				Assert.True(Engine.WaitUntil(() => Application.loadedLevelName == "3.MainMenu" && Tutorial.sceneTalkObj.activeSelf, 20));
 				Assert.Equal(T_PHASE_NUM.PHASE_90, Tutorial.phaseNum);
 				TalkToItsEnd();
 				Press("Button4");

@@ -386,11 +386,11 @@ public enum TutoCheckType
 	TUTO_GACHA = 1,
 }
 
-// UI_CutIn, the tutorial battle ended: the same step the tutorial's control
-// battle sends at its end (BattleMgr NetSendData(7) -> SendTute_Result(4)).
+// UI_CutIn, the tutorial's boss beaten (the boss area, PHASE_85): step 5, whose answer
+// holds the three cards that GetBattleReward shows (NetServiceMgr: tutoPhase == 5).
 public enum TutorialStep
 {
-	BattleStart = 4,
+	BattleStart = 5,
 }
 
 // SendCardOpt cType ("1: make, 2: invest, 3: reset, 4..6: extract 1..3");

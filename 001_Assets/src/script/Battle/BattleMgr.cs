@@ -565,7 +565,7 @@ public partial class BattleMgr : MonoSingleton <BattleMgr> {
 
 				if (bossBattle) {
 		
-						if (MonoSingleton <SysDataMgr>.instance.battleMode == BATTLE_MODE.TARINNING && battleStageInf [stageAreaInfDataIndex].bossType == 3) {
+						if (MonoSingleton <SysDataMgr>.instance.battleMode != BATTLE_MODE.INVADE && battleStageInf [stageAreaInfDataIndex].bossType == 3) {
 								strMonSet = battleStageInf [stageAreaInfDataIndex].mopSet3;
 				
 								for (nCurrSet = 0; nCurrSet < monsterWaveSet.Length; nCurrSet++) {
