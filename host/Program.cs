@@ -116,7 +116,10 @@ namespace Host
 		{
 			List<GameObject> found = new List<GameObject>();
 			foreach (GameObject g in UnityEngine.Object.FindObjectsOfType<GameObject>())
-				if (Path(g.transform) == path || Path(g.transform).EndsWith("/" + path)) found.Add(g);
+			{
+				string at = Path(g.transform);
+				if (at == path || at.EndsWith("/" + path)) found.Add(g);
+			}
 			if (found.Count < nth) throw new ArgumentException("no live " + path + (nth > 1 ? " " + nth : ""));
 			GameObject go = found[nth - 1];
 			Collider box = go.GetComponent<Collider>();
