@@ -85,7 +85,12 @@ namespace Host
 			// The costume button's label, greyed below level 5.
 			new GameObject("Label", typeof(UILabel)).transform.SetParent(menu.changeCostumeBtn.transform, false);
 			// The user's top bar: rank, name, exp, stamina, cash, gold and point.
-			EngineLoop.Fill(menu.topMenuRoot.AddComponent<UI_CharacInfo>());
+			UI_CharacInfo topBar = menu.topMenuRoot.AddComponent<UI_CharacInfo>();
+			EngineLoop.Fill(topBar);
+			// Its ticker: a label of the server's messages, off until UI_CharacInfo switches it on.
+			topBar.messageObj.AddComponent<UILabel>();
+			topBar.messageObj.AddComponent<UI_MessageTicker>();
+			topBar.messageObj.SetActive(false);
 
 			// The menu's manager is this scene's own: one kept from an earlier visit or made in a battle (its menu gone) goes.
 			foreach (MainMenuManager kept in UnityEngine.Object.FindObjectsOfType<MainMenuManager>()) UnityEngine.Object.DestroyImmediate(kept.gameObject);

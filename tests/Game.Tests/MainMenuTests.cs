@@ -389,17 +389,21 @@ namespace Game.Tests
 			}
 		}
 
-		// The ticker shows the server's messages in the command centre only; the marks follow the server's new check.
+		// The ticker's label shows the server's messages (a notice and another's draw) in the command centre only; the
+		// marks follow the server's new check.
 		[Fact]
 		public void TheTickerShowsInTheCommandCentreAndTheMarksFollowTheNewCheck()
 		{
-			using (new GameServer("{\"C_MAIL_NEW_CHECK\": {\"ret\": 1, \"mail\": 0, \"card\": 0, \"arm\": 0, \"stack\": 0, \"money\": 1}}"))
+			using (new GameServer("{\"C_MAIL_NEW_CHECK\": {\"ret\": 1, \"mail\": 0, \"card\": 0, \"arm\": 0, \"stack\": 0, \"money\": 1}, " +
+				"\"C_NOTI_GET_MSG\": {\"ret\": null, \"noti\": [{\"id\": 1, \"msgType\": 1, \"msg\": \"Welcome, Commander!\"}, " +
+				"{\"id\": 2, \"msgType\": 2, \"msg\": \"{user:Sakura,card:100007,grd:6}\"}]}}"))
 			{
 				ToCommandCenter();
 				Settle();
 				UI_CharacInfo topBar = Menu.topMenuRoot.GetComponent<UI_CharacInfo>();
-				Assert.StartsWith("Welcome, Commander!", MonoSingleton<NetServiceMgr>.instance.noticeAllMsg);
 				Assert.True(topBar.messageObj.activeSelf);
+				Assert.Equal("Welcome, Commander!    [FFFF00]Sakura[-] ★6 " + MonoSingleton<SysDataMgr>.instance.GetCharacName("100007") + " 獲得    ",
+					topBar.messageObj.GetComponent<UILabel>().text);
 				Assert.False(Menu.newMailMark.activeSelf);
 				Assert.True(Menu.newGiftMark.activeSelf);
 				// The server's patrol areas: one has ended.
@@ -413,7 +417,8 @@ namespace Game.Tests
 				Object.FindObjectOfType<UI_SubMenu1_2>().OnClickBackSubMenu();
 				Settle();
 				Assert.True(topBar.messageParent.activeSelf);
-				Assert.True(topBar.messageObj.activeSelf);
+				// (on again once a new answer, if the menu asked again, has come)
+				Assert.True(Engine.RunUntil(() => topBar.messageObj.activeSelf, 1));
 			}
 		}
 
