@@ -602,11 +602,12 @@ public class SysDataMgr : MonoSingleton<SysDataMgr>
 	//========================================
 	// tutorial
 	//========================================
-	// Still in the tutorial: TutorialMgr.StartTutorial ends it (phaseEnd) for a user whose tute is past it.
+	// Still in the tutorial: TutorialMgr.StartTutorial ends it (phaseEnd) for a user whose tute is past it; at the
+	// title, before it, the log-on's tute says so.
 	public bool CheckTutorial()
 	{
 		NetServiceMgr net = MonoSingleton<NetServiceMgr>.instance;
-		if (net.userData == null)
+		if (net.userData == null || (Application.loadedLevelName == "2.Title" && net.userData.tute >= 6))
 			return false;
 		return !phaseEnd;
 	}
