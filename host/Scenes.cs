@@ -163,6 +163,8 @@ namespace Host
 			battle.ret_LoseObj.SetActive(false);
 			Arrays(battle.mapManager, 4);
 			EngineLoop.Fill(battle.mapManager);
+			// The map's NGUI camera, through which a big boss takes its place on the map (UI_MapMgr.LateUpdate).
+			battle.mapManager.thisCam.orthographic = true;
 			battle.mapManager.SPEED1 = 120;
 			battle.mapManager.SPEED2 = 240;
 			UI_Manager ui = new GameObject("UI_Manager", typeof(UI_Manager)).GetComponent<UI_Manager>();
