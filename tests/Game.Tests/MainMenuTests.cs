@@ -115,7 +115,8 @@ namespace Game.Tests
 				Assert.Equal(new[] { "着任祝い", "こんにちは", "メンテナンス補填" }, Titles<MailListItem>("UI_Mail"));
 				Assert.Equal(ListType.MailList, GameObject.Find("_SystemDataMgr").GetComponent<ListTypeStatus>().GetListStatus());
 
-				Items<MailListItem>("UI_Mail")[1].OnClickMailOpen();
+				// The second row, touched: its button opens that mail.
+				UICamera.Touch(Items<MailListItem>("UI_Mail")[1].gameObject);
 				Engine.Run(2);
 				Assert.Equal(POPUP_NUMBER.MAIL, Popups.popupNum);
 				Assert.Equal("今日もよろしくお願いします!", Object.FindObjectOfType<PopupMail>().contextLbl.text);
