@@ -61,11 +61,14 @@ namespace Host
 			menu.BlindBtnObj = Items<GameObject>(menu, "BlindBtnObj", 2);
 			menu.mainMenuBtnObj = Items<GameObject>(menu, "mainMenuBtnObj", 6);
 			menu.rightSubMenuRoot = Items<GameObject>(menu, "rightSubMenuRoot", 5);
-			// The commander's touch box, where the commander stands (off the centre, where touches close notices).
+			// The commander's touch boxes (the lobby's, the zoomed lobby's), where the commander stands (off the centre, where touches close notices).
 			menu.characTouchBox = Items<GameObject>(menu, "characTouchBox", 2);
-			menu.characTouchBox[0].AddComponent<BoxCollider>();
-			menu.characTouchBox[0].AddComponent<UIButton>().onClick.Add(new EventDelegate(menu.TouchCommanderCharac));
-			menu.characTouchBox[0].transform.localPosition = new Vector3(-300f, 0f, 0f);
+			foreach (GameObject box in menu.characTouchBox)
+			{
+				box.AddComponent<BoxCollider>();
+				box.AddComponent<UIButton>().onClick.Add(new EventDelegate(menu.TouchCommanderCharac));
+				box.transform.localPosition = new Vector3(-300f, 0f, 0f);
+			}
 			menu.ExMark = Items<GameObject>(menu, "ExMark", 1);
 			menu.topMenuBtn = Items<GameObject>(menu, "topMenuBtn", 5);
 			menu.lobbyMat = new[] { new Material((Shader)null) };
