@@ -378,6 +378,31 @@ namespace Game.Tests
 			}
 		}
 
+		// A card of grade 4 or more picked to go home (100006, grade 6): the warning with the points, and its Yes sends it home.
+		[Fact]
+		public void AHighGradeCardGoesHomeOnTheWarningsYes()
+		{
+			using (GameServer server = new GameServer())
+			{
+				OpenCards();
+				Cards.OnClickChGoHome();
+				CloseTipTalk();
+				UICamera.Touch(Row(Cards.listPanel[1].transform, i => Net.myCardDeck[i].slot == 6));
+				Engine.Run(2);
+				Cards.OkChGoHome();
+				Engine.Run(3);
+				Assert.Equal(POPUP_NUMBER.GOHOME_WARNING, Popups.popupNum);
+				PopupGoHomeError warning = Object.FindObjectOfType<PopupGoHomeError>();
+				Assert.EndsWith("+5620[-][/b]", warning.textLbl.text);
+				Assert.Equal("100006", warning.iconSpr[0].spriteName);
+				warning.OnClickYes();
+				Assert.True(Engine.WaitUntil(() => Popups.popupNum == POPUP_NUMBER.OK_GOHOME, 5));
+				Assert.Contains(server.Requests, r => r.StartsWith("C_RESEL_CARD {\"slot\":6}"));
+				Assert.Equal(7, Net.myCardDeckTotalCnt);
+				Assert.EndsWith("3100", Cards.showPointLbl4.text);
+			}
+		}
+
 		// Send-home by touches: each touched card joins the picked ones with its points, touched again it leaves them; a
 		// card of the deck is refused; the two picked are sent home.
 		[Fact]
