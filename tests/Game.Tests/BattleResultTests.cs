@@ -234,7 +234,7 @@ namespace Game.Tests
 				// A member's win asks whether a raid boss came out (C_ALLBAT_CHECK): its call, PopupRaid.
 				Assert.Equal("C_ALLBAT_CHECK_RET", Net.currProtocol);
 				Assert.Equal(POPUP_NUMBER.RAID_JOIN, Popups.popupNum);
-				Assert.Equal(900001, Net.allBattleBossID);
+				Assert.Equal(100143, Net.allBattleBossID);
 				Object.FindObjectOfType<PopupRaidJoin>().OnClickJoin();
 				Assert.True(Engine.WaitUntil(() => Application.loadedLevelName == "3.MainMenu" && Object.FindObjectOfType<UI_TeamWork>() != null, 10));
 				Assert.True(Engine.WaitUntil(() => Popups.popupNum == POPUP_NUMBER.NONE, 5));

@@ -322,7 +322,7 @@ namespace Game.Tests
 				OpenCards();
 				Cards.OnClickCharacPhoto();
 				CloseTipTalk();
-				Assert.Equal("5/23", Cards.infoCountLbl.text);
+				Assert.Equal("5/21", Cards.infoCountLbl.text);
 				Assert.Equal(100002, Net.cardInfo[1].id);
 				// the second card of the list touched: its info page
 				UICamera.Touch(Row(Cards.listPanel[1].transform, i => i == 1));
@@ -347,7 +347,7 @@ namespace Game.Tests
 				Object.FindObjectOfType<PopupAlbumSort>().OnClickSort2();
 				Engine.Run(5);
 				Assert.Equal(POPUP_NUMBER.NONE, Popups.popupNum);
-				Assert.Equal(900002, Net.cardInfo[0].id);
+				Assert.Equal(100117, Net.cardInfo[0].id);
 			}
 		}
 

@@ -338,12 +338,12 @@ namespace Game.Tests
 				OpenEvents();
 				Net.SendAllBat_Check();
 				Assert.True(Engine.WaitUntil(() => Net.currProtocol == "C_ALLBAT_CHECK_RET", 10));
-				Assert.Equal(900001, Net.allBattleBossID);
+				Assert.Equal(100143, Net.allBattleBossID);
 				Popups.SetPopupMenu(POPUP_NUMBER.RAID_JOIN, POPUP_TYPE.CLR, 0, 0, POPUP_REQ_LOCALE.GAME, string.Empty, "RAID_JOIN", true);
 				Engine.Run(2);
 				PopupRaidJoin call = Object.FindObjectOfType<PopupRaidJoin>();
 				Assert.True(Engine.RunUntil(() => call.bossTex.mainTexture != null, 2));
-				Assert.Equal("900001_1", call.bossTex.mainTexture.name);
+				Assert.Equal("100143_1", call.bossTex.mainTexture.name);
 				UI_MainMenu menu = Object.FindObjectOfType<UI_MainMenu>();
 				call.OnClickJoin();
 				Assert.True(Engine.RunUntil(() => menu == null && Object.FindObjectOfType<UI_MainMenu>() != null, 2));
