@@ -281,6 +281,7 @@ public class CardListItem : MonoBehaviour
 		{
 			net.myGuildWorker = new NetServiceMgr.CSMyGuildWorker();
 			net.myGuildWorker.cardSlot = card.slot;
+			net.guildBuilderID = card.id;
 			net.SendGuildRegWorker(card.slot, net.guildBuildingID);
 		}
 	}
