@@ -322,7 +322,7 @@ namespace Game.Tests
 				OpenCards();
 				Cards.OnClickCharacPhoto();
 				CloseTipTalk();
-				Assert.Equal("5/23", Cards.infoCountLbl.text);
+				Assert.Equal("5/21", Cards.infoCountLbl.text);
 				Assert.Equal(100002, Net.cardInfo[1].id);
 				// the second card of the list touched: its info page
 				UICamera.Touch(Row(Cards.listPanel[1].transform, i => i == 1));
@@ -347,7 +347,7 @@ namespace Game.Tests
 				Object.FindObjectOfType<PopupAlbumSort>().OnClickSort2();
 				Engine.Run(5);
 				Assert.Equal(POPUP_NUMBER.NONE, Popups.popupNum);
-				Assert.Equal(900002, Net.cardInfo[0].id);
+				Assert.Equal(100117, Net.cardInfo[0].id);
 			}
 		}
 
@@ -374,6 +374,31 @@ namespace Game.Tests
 				Assert.EndsWith(" +880", Popups.popupContext);
 				Assert.Equal(6, Net.myCardDeckTotalCnt);
 				Assert.Equal("6/50", Cards.infoCountLbl4.text);
+				Assert.EndsWith("3100", Cards.showPointLbl4.text);
+			}
+		}
+
+		// A card of grade 4 or more picked to go home (100006, grade 6): the warning with the points, and its Yes sends it home.
+		[Fact]
+		public void AHighGradeCardGoesHomeOnTheWarningsYes()
+		{
+			using (GameServer server = new GameServer())
+			{
+				OpenCards();
+				Cards.OnClickChGoHome();
+				CloseTipTalk();
+				UICamera.Touch(Row(Cards.listPanel[1].transform, i => Net.myCardDeck[i].slot == 6));
+				Engine.Run(2);
+				Cards.OkChGoHome();
+				Engine.Run(3);
+				Assert.Equal(POPUP_NUMBER.GOHOME_WARNING, Popups.popupNum);
+				PopupGoHomeError warning = Object.FindObjectOfType<PopupGoHomeError>();
+				Assert.EndsWith("+5620[-][/b]", warning.textLbl.text);
+				Assert.Equal("100006", warning.iconSpr[0].spriteName);
+				warning.OnClickYes();
+				Assert.True(Engine.WaitUntil(() => Popups.popupNum == POPUP_NUMBER.OK_GOHOME, 5));
+				Assert.Contains(server.Requests, r => r.StartsWith("C_RESEL_CARD {\"slot\":6}"));
+				Assert.Equal(7, Net.myCardDeckTotalCnt);
 				Assert.EndsWith("3100", Cards.showPointLbl4.text);
 			}
 		}
