@@ -97,10 +97,15 @@ public class DownloadManager : MonoBehaviour
 		}
 	}
 
-	// Downloads the bundle, then hands its data to onDownloaded (which is not called when the download fails).
+	// Downloads the bundle, then hands its data to onDownloaded (which is not called when the download fails); at once
+	// when it already is downloaded, as the story talk counts on (UI_ScenarioMod shows its speakers right after asking).
 	public void WaitDownload(string bundleName, Action<BundleData> onDownloaded)
 	{
-		StartCoroutine(WaitThen(bundleName, onDownloaded));
+		BundleData data;
+		if (downloaded.TryGetValue(bundleName, out data))
+			onDownloaded(data);
+		else
+			StartCoroutine(WaitThen(bundleName, onDownloaded));
 	}
 
 	private IEnumerator WaitThen(string bundleName, Action<BundleData> onDownloaded)
@@ -124,19 +129,6 @@ public class DownloadManager : MonoBehaviour
 		generation++;
 		downloading.Clear();
 		StopAllCoroutines();
-	}
-
-	// Forgets a downloaded bundle (it was unloaded): its next use downloads it again.
-	public void Forget(string bundleName)
-	{
-		downloaded.Remove(bundleName);
-		finishedWWW.Remove(bundleName);
-	}
-
-	public void ForgetAll()
-	{
-		downloaded.Clear();
-		finishedWWW.Clear();
 	}
 
 	// The names of the bundles that ship with the game.

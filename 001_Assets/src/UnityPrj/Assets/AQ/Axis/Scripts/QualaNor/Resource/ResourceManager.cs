@@ -60,7 +60,8 @@ namespace QualaNor
 		}
 
 		/// <summary>
-		/// Unloads the bundle; with unloadAllLoadedObjects the assets taken from it are destroyed too.
+		/// Unloads the bundle; with unloadAllLoadedObjects the assets taken from it are destroyed too. Its download stays, as
+		/// the device keeps a downloaded bundle.
 		/// </summary>
 		public void UnloadAssetBundle(string bundleName, bool unloadAllLoadedObjects = false)
 		{
@@ -73,14 +74,12 @@ namespace QualaNor
 							Destroy(asset);
 				loaded.Remove(bundleName);
 			}
-			DownloadManager.Instance.Forget(bundleName);
 		}
 
 		public void UnloadAllAssetBundles()
 		{
 			foreach (string bundleName in new List<string>(loaded.Keys))
 				UnloadAssetBundle(bundleName, false);
-			DownloadManager.Instance.ForgetAll();
 		}
 
 		public IEnumerator DownloadVoiceAssetBundles(Action onFinished)
