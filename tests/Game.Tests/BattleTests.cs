@@ -24,7 +24,7 @@ namespace Game.Tests
 			OpenStageSelect();
 			Touch("chapterBtn/Button1");
 			Touch("stageBtn/Button" + stage);
-			if (area == 3) Place.OnClickAreaList3(); else Place.OnClickAreaList1();
+			typeof(UI_CombatPlace).GetMethod("OnClickAreaList" + area).Invoke(Place, null);
 			Engine.WaitUntil(() => false, 0.5f);
 			Place.OnStartButton();
 			Assert.True(Engine.WaitUntil(() => Place.selecBattleMemberLbl2.text == "支援戦姫選択", 5));
@@ -223,6 +223,33 @@ namespace Game.Tests
 				Assert.True(Engine.RunUntil(() => GameObject.Find("UI_CutIn") != null, 10));
 				Assert.True(Engine.RunUntil(() => battle.characAnim[0].AnimationName == "skill_01", 20));
 				Assert.True(Engine.RunUntil(() => GameObject.Find("UI_CutIn") == null && battle.characStatus[0].skillGage < 100, 5));
+			}
+		}
+
+		// A new player's first battle of stage 1-1 area 2: the chapter's story talks first (the talk mode MISSION, the lines of
+		// Masters' Scene1_1.txt), touches move it on, and its end starts the battle; the talk is counted as seen.
+		[Fact]
+		public void TheChaptersStoryTalksBeforeTheFirstBattleOfStage1Area2ThenTheBattleStarts()
+		{
+			using (new GameServer())
+			{
+				StartStage(1, 2);
+				UI_ScenarioMod talk = null;
+				Assert.True(Engine.RunUntil(() => (talk = Object.FindObjectOfType<UI_ScenarioMod>()) != null && talk.startScenario, 5));
+				Assert.Equal(TALK_MODE.MISSION, MonoSingleton<SysDataMgr>.instance.talkMode);
+				Assert.Equal("副官", talk.nameLbl.text);
+				Assert.Equal("司令官、フランス国境に敵の部隊が現れました。", talk.talkLbl.text);
+				BattleMgr battle = Battle;
+				int[] hp = battle.characStatus.Take(4).Select(c => c.hp).ToArray();
+				for (int i = 0; i < 10 && talk; i++)
+				{
+					Engine.Run(40);
+					TalkTests.Touch();
+				}
+				Assert.False(talk);
+				Assert.Equal(hp, battle.characStatus.Take(4).Select(c => c.hp));
+				Assert.Equal(1, MonoSingleton<NetServiceMgr>.instance.viewScenario);
+				Assert.True(Engine.RunUntil(() => battle.characStatus.Take(4).Select(c => c.hp).Sum() < hp.Sum(), 30));
 			}
 		}
 

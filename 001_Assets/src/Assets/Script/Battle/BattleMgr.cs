@@ -600,7 +600,7 @@ public partial class BattleMgr : MonoSingleton<BattleMgr>
     void StartScenarioMod(byte mType)
     {
         SysDataMgr.instance.talkReturnType = mType;
-        SysDataMgr.instance.talkMode = TALK_MODE.SCENARIO;
+        SysDataMgr.instance.talkMode = TALK_MODE.MISSION;
         SysDataMgr.instance.talkCardGrade2 = 1;
         ////횟수카운팅
         NetServiceMgr.instance.viewScenario++;
