@@ -363,8 +363,8 @@ namespace Game.Tests
 				getOut.OnClickGetOut();
 				Assert.False(getOut.transform.Find("Default").gameObject.activeSelf);
 				getOut.OnClickGetOut();
-				Until(() => server.Requests.Any(r => r.StartsWith("C_GUILD_OUT_SELF {\"exile\":1,\"slot\":\"3\"}")));
 				Assert.True(Guild.memberListPanel.GetComponent<InfiniteListPopulator>().isResetMember);
+				Until(() => server.Requests.Any(r => r.StartsWith("C_GUILD_OUT_SELF {\"exile\":1,\"slot\":\"3\"}")));
 			}
 		}
 
