@@ -150,6 +150,8 @@ public class UI_ScenarioMod : MonoBehaviour
 
 			exceptionCmdrsOnlyIdx.Clear();
 
+			isLoadedCommanderBundle = ( totalCommanders == 0 );
+
 			index = 0;
 			preValue = 0;
 			int commanderLoadedCount = 0;
@@ -157,7 +159,8 @@ public class UI_ScenarioMod : MonoBehaviour
 			foreach(int characId in dataList) {
 				if(characId >= 100 && characId < 110) {
 					if(characId != preValue) {
-						if(!CheckLoadedCommSkeleObj(characId)) {
+						if(!CheckLoadedCommSkeleObj(characId) && !exceptionCmdrsOnlyIdx.Contains(characId)) {
+							exceptionCmdrsOnlyIdx.Add(characId);
 							preValue = characId;
 							int realCommanderIdx = ( characId - 99 );
 							int objIndex = index;
@@ -177,6 +180,7 @@ public class UI_ScenarioMod : MonoBehaviour
 									commSkeleObj[ objIndex ].name = (commanderObjIdx).ToString();
 									commSkeleAnim[ objIndex ] = commSkeleObj[ objIndex ].GetComponent<SkeletonAnimation>();
 									MonoSingleton<SysDataMgr>.instance.ApplyShaderToUnityEditor(commSkeleAnim[ objIndex ]);
+									commSkeleObj[ objIndex ].SetActive(false);
 
 									commanderLoadedCount++;
 
@@ -191,7 +195,7 @@ public class UI_ScenarioMod : MonoBehaviour
 			}
 
 			for(int i = 0; i < index; i++) {
-				commSkeleObj[ i ].SetActive(false);
+				if(commSkeleObj[ i ] != null) commSkeleObj[ i ].SetActive(false);
 			}
 
 		}
@@ -1105,18 +1109,21 @@ public class UI_ScenarioMod : MonoBehaviour
 		if(MonoSingleton<SysDataMgr>.instance.smBackLR_Shake)
 		{
 			SetBackGroundShake(false);
+			MonoSingleton<SysDataMgr>.instance.smBackLR_Shake = false;
 
 			StartCoroutine(SetCharacterCurrTalker(30, MonoSingleton<SysDataMgr>.instance.smCurrTalkPlayer));
 		}
 		else if(MonoSingleton<SysDataMgr>.instance.smBackUD_Shake)
 		{
 			SetBackGroundShake(true);
+			MonoSingleton<SysDataMgr>.instance.smBackUD_Shake = false;
 
 			StartCoroutine(SetCharacterCurrTalker(30, MonoSingleton<SysDataMgr>.instance.smCurrTalkPlayer));
 		}
 
 		if(MonoSingleton<SysDataMgr>.instance.smAllLR_Shake)
 		{
+			MonoSingleton<SysDataMgr>.instance.smAllLR_Shake = false;
 			SetCharacterShake(false, MonoSingleton<SysDataMgr>.instance.smCurrTalkPlayer);
 			SetBackGroundShake(false);
 
@@ -1124,6 +1131,7 @@ public class UI_ScenarioMod : MonoBehaviour
 		}
 		else if(MonoSingleton<SysDataMgr>.instance.smAllUD_Shake)
 		{
+			MonoSingleton<SysDataMgr>.instance.smAllUD_Shake = false;
 			SetCharacterShake(true, MonoSingleton<SysDataMgr>.instance.smCurrTalkPlayer);
 			SetBackGroundShake(true);
 
