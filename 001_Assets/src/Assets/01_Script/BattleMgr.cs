@@ -153,7 +153,7 @@ public partial class BattleMgr : MonoSingleton<BattleMgr>
 		else
 		{
 			// 나머지 카드에 무기 장착효과 확인 후 적용
-			itemCode = MonoSingleton<NetServiceMgr>.instance.GetCharacWeaponAttack( MonoSingleton<NetServiceMgr>.instance.myDeckInfo.characDeckSlot[SetDeckSystem.setDeckNumber,mArrNum] );
+			itemCode = MonoSingleton<NetServiceMgr>.instance.GetCharacWeaponAttack( MonoSingleton<NetServiceMgr>.instance.myDeckInfo.characDeckSlot[SetDeckSystem.setDeckNumber,( mArrNum == 5 ? 4 : mArrNum )] );
 			if( itemCode > 0 )
 			{
 				characStatus[mArrNum].atk += MonoSingleton<SysDataMgr>.instance.GetItemAtk( itemCode );
@@ -165,7 +165,7 @@ public partial class BattleMgr : MonoSingleton<BattleMgr>
 				characStatus[mArrNum].crt += MonoSingleton<SysDataMgr>.instance.GetItemCri( itemCode );
 			}
 			// 나머지 카드에 무기 장착효과 확인 후 적용
-			itemCode = MonoSingleton<NetServiceMgr>.instance.GetCharacDefHp( MonoSingleton<NetServiceMgr>.instance.myDeckInfo.characDeckSlot[SetDeckSystem.setDeckNumber,mArrNum] );
+			itemCode = MonoSingleton<NetServiceMgr>.instance.GetCharacDefHp( MonoSingleton<NetServiceMgr>.instance.myDeckInfo.characDeckSlot[SetDeckSystem.setDeckNumber,( mArrNum == 5 ? 4 : mArrNum )] );
 			if( itemCode > 0 )
 			{
 				characStatus[mArrNum].atk += MonoSingleton<SysDataMgr>.instance.GetItemAtk( itemCode );
