@@ -1617,6 +1617,7 @@ public class UI_CombatPlace : MonoBehaviour
 		selectCharacterPage.SetActive(true);
 		
 		MonoSingleton<MainMenuManager>.instance.combatPlaceSubPageNum ++;
+		deckNumber = 0;
 		
 		for (i = 0; i < UI_CombatPlace.maxSDCharacterNumber; i++)
 		{
