@@ -56,7 +56,7 @@ public class PopupSendMail : MonoBehaviour
     {
         foreach (char character in textStr)
         {
-            if (character >= 65535) { return true; }
+            if (character >= 65535 || char.IsSurrogate(character)) { return true; }
             if (character >= 9216 && character <= 12287) { return true; }
         }
         return false;
