@@ -161,7 +161,9 @@ public class AxisSocket : MonoBehaviour
     {
         socket.On(key, (data) => 
         {
-            if (socketObserver.isInSession)
+            bool inSession = socketObserver.isInSession;
+            socketObserver.DeleteMap(key, ErrorType.None);
+            if (inSession)
             {
                 cb.Invoke(data);
             }
@@ -172,7 +174,6 @@ public class AxisSocket : MonoBehaviour
                     Debug.LogWarning("axisSocket On Error Key:" + key);
                 }
             }
-            socketObserver.DeleteMap(key, ErrorType.None);
         });
     }
 
@@ -261,7 +262,7 @@ public class AxisSocket : MonoBehaviour
             }
             // add時点でセッション中のフラグ
             Connect(true);
-            elapseMap.Add(key, 0);
+            elapseMap[key] = 0;
         }
 
         public void DeleteMap(string key, AxisSocket.ErrorType errorType)
