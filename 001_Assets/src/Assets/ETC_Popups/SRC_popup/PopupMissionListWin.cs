@@ -275,6 +275,10 @@ public class PopupMissionItemRecv : MonoBehaviour {
 		ProgressLabel.gameObject.SetActive( false );
 		ReceiveBtnObj.SetActive( true );
 
+		AllGoldLabel.text = AllGold.ToString();
+		AllPointLabel.text = AllPoint.ToString();
+		AllExpLabel.text = AllExp.ToString();
+
 		if( type == 1 )
 		{
 			MissionName.text = "サーバーエラー";
