@@ -719,7 +719,7 @@ public partial class BattleMgr : MonoSingleton<BattleMgr>
 					characStatus[mActNum].buffAvoidCnt++;
 					break;
 				case 6:
-					mAddAmount = monsterStatus[mActNum].optValue[i] / 100f;
+					mAddAmount = characStatus[mActNum].optValue[i] / 100f;
 					mBufOptionValue -= mAddAmount;				
 					break;
 				case 15:
@@ -762,7 +762,7 @@ public partial class BattleMgr : MonoSingleton<BattleMgr>
 		}
 		else
 		{
-			mRet = mAddValue * (1f - mBufOptionValue);
+			mRet = mAddValue * (1f + mBufOptionValue);
 		}
 		return Mathf.CeilToInt(mRet);
 	}
