@@ -75,12 +75,17 @@ public class UI_Shop : MonoBehaviour
                 shopButtons[3].spriteName = "004";
                 break;
             case 1://武器
-                for (k = 0; k < MonoSingleton<SysDataMgr>.instance.shopInfo.Length; k++)
+                for (k = 0; k < MonoSingleton<SysDataMgr>.instance.itemPrice.Length; k++)
                 {
-                    if (MonoSingleton<SysDataMgr>.instance.shopInfo[k].itemType == 5)
+                    if (MonoSingleton<SysDataMgr>.instance.itemPrice[k].itemType == 2 ||
+                        MonoSingleton<SysDataMgr>.instance.itemPrice[k].itemType == 3 ||
+                        MonoSingleton<SysDataMgr>.instance.itemPrice[k].itemType == 5)
                     {
-                        if (MonoSingleton<SysDataMgr>.instance.shopInfo[k].sellFlag == 0)
-                            listTotalCount++;
+                        for (j = 0; j < MonoSingleton<SysDataMgr>.instance.shopInfo.Length; j++)
+                        {
+                            if (MonoSingleton<SysDataMgr>.instance.shopInfo[j].itemcode == MonoSingleton<SysDataMgr>.instance.itemPrice[k].itemIdx)
+                                listTotalCount++;
+                        }
                     }
                 }
 
