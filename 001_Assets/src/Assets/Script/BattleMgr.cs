@@ -476,7 +476,14 @@ public partial class BattleMgr : MonoSingleton<BattleMgr> {
 			}
 
 			// 전원 공통 스킬 사용하는 몬스터
-			StartCoroutine(MonsterSameCharacAttack(mSelectNum, 0.3f));
+			if (monsterStatus[mSelectNum].sameChAtk == false)
+			{
+				StartCoroutine(MonsterNormalAttack(mSelectNum, mTargetNum, 0f));
+			}
+			else
+			{
+				StartCoroutine(MonsterSameCharacAttack(mSelectNum, 0.3f));
+			}
 		}
 		// -------------------
 		// 몬스터 스킬 사용
@@ -551,7 +558,7 @@ public partial class BattleMgr : MonoSingleton<BattleMgr> {
 						CharacDamageAni(mTargetNum, 1);
 						
 						// 피격 효과
-						NormalAttackEff(monsterObj[mTargetNum], monsterStatus[mSelectNum].normalEff, mTargetNum, 0);
+						NormalAttackEff(characObj[mTargetNum], monsterStatus[mSelectNum].normalEff, mTargetNum, 1);
 					}
 				}
 				
