@@ -477,15 +477,15 @@ public class UI_CharacterInfo : MonoBehaviour
 		i = 0;
 		for(; i < maxSDCharacterNumber; i++)
 		{
-			// save character set infomation to temp variable...
-			tmpDeckSlot[i] = MonoSingleton<NetServiceMgr>.instance.myDeckInfo.characDeckSlot[deckNumber, sub];
-			tmpDeckID[i]   = MonoSingleton<NetServiceMgr>.instance.myDeckInfo.characDeckID[deckNumber, sub];
-
-			if(i != 0 && i % 4 == 0)
+			if(i != 0 && i % 5 == 0)
 			{
 				deckNumber++;
 				sub = 0;
 			}
+
+			// save character set infomation to temp variable...
+			tmpDeckSlot[i] = MonoSingleton<NetServiceMgr>.instance.myDeckInfo.characDeckSlot[deckNumber, sub];
+			tmpDeckID[i]   = MonoSingleton<NetServiceMgr>.instance.myDeckInfo.characDeckID[deckNumber, sub];
 
 			sub++;
 		}
