@@ -617,7 +617,8 @@ public class UI_Manager : MonoSingleton<UI_Manager> {
 			yield return new WaitForEndOfFrame(); 
 		}
 		SetChangeCharacPosStart(startDragNum, endDragNum); 
-		characChangeMove = true; 
+		characChangeMove = MonoSingleton<BattleMgr>.instance.changeCharacPosEnable; 
+		dragCheckWaiting = characChangeMove; 
 	}
 
 	TweenPosition moveUI1, moveUI2; 
@@ -655,8 +656,8 @@ public class UI_Manager : MonoSingleton<UI_Manager> {
 		characIconSpr[mNum1].spriteName = tmpStrName; 
 
 		tmpStrName = MonoSingleton<BattleMgr>.instance.characStatus[mNum2].name;
-		characNameLbl[mNum1].text = MonoSingleton<BattleMgr>.instance.characStatus[mNum1].name; 
-		characNameLbl[mNum2].text = tmpStrName; 
+		characNameLbl[mNum2].text = MonoSingleton<BattleMgr>.instance.characStatus[mNum1].name; 
+		characNameLbl[mNum1].text = tmpStrName; 
 
 		skillUI_Obj[mNum1].transform.localPosition = skillUI_OriginPos[mNum1];
 		skillUI_Obj[mNum2].transform.localPosition = skillUI_OriginPos[mNum2];
