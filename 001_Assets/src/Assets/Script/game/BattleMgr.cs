@@ -611,7 +611,7 @@ public partial class BattleMgr : MonoSingleton<BattleMgr>
 
             tmpFloat = tmpAtkVal * (tmpFloat2 / 1000f);
 
-            if (tmpFloat == 0)
+            if (tmpFloat <= 0)
             {
                 tmpFloat = 1;
             }
@@ -651,7 +651,7 @@ public partial class BattleMgr : MonoSingleton<BattleMgr>
 
                 tmpFloat = tmpAtkVal * (tmpFloat2 / 1000f);
 
-                if (tmpFloat == 0)
+                if (tmpFloat <= 0)
                 {
                     tmpFloat = 1;
                 }
