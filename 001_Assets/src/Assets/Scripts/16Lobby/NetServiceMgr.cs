@@ -14,7 +14,7 @@ public partial class NetServiceMgr : MonoSingleton<NetServiceMgr> {
 
         if ( nProtocol != 0 &&
             data != null && 
-            data.ToString().IndexOf("ret") >= 0  ) 
+            data.ContainsKey("ret")  ) 
         {
             nret = int.Parse(data["ret"].ToString());
             
