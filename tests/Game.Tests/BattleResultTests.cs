@@ -145,7 +145,7 @@ namespace Game.Tests
 				try
 				{
 					battle = LoadBattle();
-					Assert.Equal(new[] { "100017", "100016", "100015", "100014" }, battle.characObj.Take(4).Select(o => o.name));
+					Assert.Equal(new[] { "100017", "100014", "100011", "100008" }, battle.characObj.Take(4).Select(o => o.name));
 					Assert.Equal(new[] { "100001", "100002", "100003", "100004" }, battle.monsterObj.Take(4).Select(o => o.name));
 					Engine.Run(60);
 					Assert.Empty(faults);

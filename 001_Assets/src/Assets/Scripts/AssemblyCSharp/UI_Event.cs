@@ -1097,16 +1097,17 @@ public class UI_Event : MonoBehaviour {
 			tapBtnObj[1].spriteName = "002";
 			tapBtnObj[2].spriteName = "006";
 			
+			deckNumber = 0;
 			for(int i=0; i<maxSDCharacterNumber; ++i)
 			{
-				tmpDeckSlot[i] = NetServiceMgr.instance.myDeckInfo.characDeckSlot[deckNumber, isReversed];
-				tmpDeckID[i]   = NetServiceMgr.instance.myDeckInfo.characDeckID[deckNumber, isReversed];
-				
-				if(i != 0 && i % 4 == 0)
+				if(i != 0 && i % 5 == 0)
 				{
 					deckNumber = ++deckNumber;
 					isReversed = 0;
 				}
+				
+				tmpDeckSlot[i] = NetServiceMgr.instance.myDeckInfo.characDeckSlot[deckNumber, isReversed];
+				tmpDeckID[i]   = NetServiceMgr.instance.myDeckInfo.characDeckID[deckNumber, isReversed];
 				
 				isReversed++;
 			}
@@ -2621,6 +2622,9 @@ public class UI_Event : MonoBehaviour {
 					mDeck = tmpDeckInfo[i];
 					tmpDeckInfo[i] = tmpDeckInfo[j];
 					tmpDeckInfo[j] = mDeck;
+					tmpDeck1Atk[j] = mAtk1;
+					tmpDeck1Atk[i] = mAtk2;
+					mAtk1 = mAtk2;
 				}
 			}
 		}
