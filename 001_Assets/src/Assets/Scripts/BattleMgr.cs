@@ -539,6 +539,7 @@ public partial class BattleMgr : MonoSingleton<BattleMgr>
 			this.currAtkTargetNum = targetNum;
 			return targetNum;
 		}
+		found = false;
 		for (i = 0; i < this.MEMBER_COUNT; i++)
 		{
 			if (this.monsterStatus[i].targeting)
