@@ -235,6 +235,13 @@ public class ItemInvenListItem : MonoBehaviour
         {
             InitContext();
 
+            if ( MonoSingleton<MainMenuManager>.instance.subMenuPageNum[0] == 0 )
+            {
+                spriteNumber = mItemID.ToString();
+                grade = MonoSingleton<SysDataMgr>.instance.GetItemGrade( mItemID );
+                SellPrice = MonoSingleton<SysDataMgr>.instance.GetItemSellPrice( mItemID );
+            }
+
             MonoSingleton<MainMenuManager>.instance.bInfiniteListPoolSet[nIndexNum] = false;
         }
     }
