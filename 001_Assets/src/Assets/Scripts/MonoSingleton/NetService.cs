@@ -920,7 +920,13 @@ public partial class NetServiceMgr : MonoSingleton<NetServiceMgr>
 	{
 		int i;
 		const int BUFFER_SIZE_FOR_COMMUNITY = 2048;
-		byte[] saveData = new byte[BUFFER_SIZE_FOR_COMMUNITY];
+		int bufferSize = BUFFER_SIZE_FOR_COMMUNITY;
+		for(i=0; i<guildBoardCount; i++)
+		{
+			bufferSize += 24 + System.Text.Encoding.UTF8.GetMaxByteCount((guildBoardList[i].gameid ?? "").Length)
+				+ System.Text.Encoding.UTF8.GetMaxByteCount((guildBoardList[i].msg ?? "").Length);
+		}
+		byte[] saveData = new byte[bufferSize];
 		int saveIndex = 0;
 		Utils.SetInt(saveData, ref saveIndex, guildBoardCount);
 		for(i=0; i<guildBoardCount; i++)
