@@ -214,12 +214,13 @@ public class CardFullInfo : MonoBehaviour {
 		MonoSingleton<SysDataMgr>.instance.PlayVoice (MonoSingleton<PopupWinManager>.instance.cardFullInf.ID, "019");
 		
 		SetSkillDesc_Index (System.Convert.ToInt32(MonoSingleton<PopupWinManager>.instance.cardFullInf.ID));
+		SetSkillIcon_Index (System.Convert.ToInt32(MonoSingleton<PopupWinManager>.instance.cardFullInf.ID));
 
-		if (skillDescIndex < skillIcon.Length) {
-			frontSkillSpr[0].spriteName = "sk" + skillIcon[skillDescIndex].skill1;
-			frontSkillSpr[1].spriteName = "sk" + skillIcon[skillDescIndex].skill3;
-			rearSkillSpr[0].spriteName = "sk" + skillIcon[skillDescIndex].skill2;
-			rearSkillSpr[1].spriteName = "sk" + skillIcon[skillDescIndex].skill4;
+		if (skillIconIndex < skillIcon.Length) {
+			frontSkillSpr[0].spriteName = "sk" + skillIcon[skillIconIndex].skill1;
+			frontSkillSpr[1].spriteName = "sk" + skillIcon[skillIconIndex].skill3;
+			rearSkillSpr[0].spriteName = "sk" + skillIcon[skillIconIndex].skill2;
+			rearSkillSpr[1].spriteName = "sk" + skillIcon[skillIconIndex].skill4;
 		}
 		
 		WWW www = DownloadManager.Instance.GetWWW(bundleName);
