@@ -221,5 +221,27 @@ namespace Game.Tests
 				Assert.Equal(POPUP_NUMBER.NONE, popups.popupNum);
 			}
 		}
+
+		// At level 4 the guild is open and the patrol is not: a mission that lifts the commander to 7 opens the patrol.
+		[Fact]
+		public void AMissionsLevelUpToSevenOpensThePatrolBesideTheOpenGuild()
+		{
+			using (new GameServer("{\"C_GET_USER_GAME_DATA\": {\"ret\": 1, \"gid\": \"Commander\", \"gLv\": 4, \"gExp\": 100, \"tute\": 7, \"avataid\": 701001, \"iconid\": 100001, \"maxLimit\": 40, \"curStm\": 30}, " +
+				"\"C_REWARD_DAY_QUEST_CLEAR\": {\"ret\": 1, \"bUp\": 1, \"curLv\": 7, \"curExp\": 900, \"curGold\": 52000, \"curPt\": 3100, \"item\": 400001, \"iSlot\": 1, \"iCnt\": 1}}"))
+			{
+				UI_MainMenu menu = OpenMissions();
+				Assert.False(MonoSingleton<MainMenuManager>.instance.isPatrolOpen());
+				Row(menu, 0).OnClickComplete();
+				Assert.True(Engine.WaitUntil(() => Object.FindObjectOfType<PopupUserLevelUp>() != null, 10));
+				Engine.Run(2);
+				Object.FindObjectOfType<PopupUserLevelUp>().OnClickClosed();
+				Assert.True(Engine.WaitUntil(() => MonoSingleton<PopupWinManager>.instance.popupNum == POPUP_NUMBER.COMMON_ITEM_REWARD, 10));
+				Engine.Run(2);
+				Object.FindObjectOfType<PopupDiscoverEnd>().OnClickClose();
+				Assert.True(Engine.WaitUntil(() => Object.FindObjectOfType<PopupNewContents>() != null, 10));
+				Assert.True(MonoSingleton<MainMenuManager>.instance.isPatrolOpen());
+				Assert.True(MonoSingleton<MainMenuManager>.instance.isGuildOpen());
+			}
+		}
 	}
 }

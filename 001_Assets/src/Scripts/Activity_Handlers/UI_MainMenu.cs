@@ -2164,7 +2164,7 @@ public class UI_MainMenu : MonoBehaviour
                 else
                 {
                     MonoSingleton<PopupWinManager>.instance.SetPopupMenu(POPUP_NUMBER.OPEN_CONTENTS, POPUP_TYPE.CLR, 0, 0, POPUP_REQ_LOCALE.NONE, "2", "7");
-                    MonoSingleton<MainMenuManager>.instance.IsContentsOpen[1] = 1;
+                    MonoSingleton<MainMenuManager>.instance.IsContentsOpen[0] = 1;
                 }
             }
             else
