@@ -51,6 +51,7 @@ public class AllBatLogItem : MonoBehaviour
 		}
 		else
 		{
+			medalSpr.gameObject.SetActive(false);
 			rankLbl.gameObject.SetActive(true);
 			rankLbl.text   = string.Format("{0}", nIndexNum + 1);
 		}
@@ -78,6 +79,10 @@ public class AllBatLogItem : MonoBehaviour
 		if(NetServiceMgr.instance.allbatHistoryUser[nIndexNum].lastCheck == 1)
 		{
 			lastLbl.gameObject.SetActive(true);
+		}
+		else
+		{
+			lastLbl.gameObject.SetActive(false);
 		}
 
 		dealNameLbl.gameObject.SetActive(true);
