@@ -164,6 +164,7 @@ public class ListItemCtrl : MonoBehaviour {
 
 	void SetMaxPageNum () {
 		nPageMax		= 0;
+		nCurrLength		= 0;
 		InitListStatusobject ();
 		switch (scrListStatus.GetListStatus ()) {
 		case ListType.GuildList:
@@ -247,6 +248,9 @@ public class ListItemCtrl : MonoBehaviour {
 		} else if (nPageNow > 0 && nPageNow == nPageMax) {
 			if (!objButtonLeft.activeSelf) objButtonLeft.SetActive (true);
 			if (objButtonRight.activeSelf) objButtonRight.SetActive (false);
+		} else if (nPageNow > 0 && nPageNow < nPageMax) {
+			if (!objButtonLeft.activeSelf) objButtonLeft.SetActive (true);
+			if (!objButtonRight.activeSelf) objButtonRight.SetActive (true);
         }
 		
 		lblpage.text = (nPageNow+1).ToString() + " / " + (nPageMax+1).ToString ();
