@@ -14,6 +14,16 @@ public class ListItemGuildList : ListItemParent {
 				sprIcon 		= tmpSpr[i];
 			}
 		}
+		UILabel[] tmpLbl		= GetComponentsInChildren <UILabel> ();
+		for (int i=0; i < tmpLbl.Length; i+=1) {
+			if (tmpLbl[i].name.Contains ("Name")) {
+				lblGuildName	= tmpLbl[i];
+			} else if (tmpLbl[i].name.Contains ("Desc")) {
+				lblGuildDesc	= tmpLbl[i];
+			} else if (tmpLbl[i].name.Contains ("Count")) {
+				lblCount		= tmpLbl[i];
+			}
+		}
 	}
 	
 	public override void InitContents () {	
