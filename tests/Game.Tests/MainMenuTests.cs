@@ -169,6 +169,18 @@ namespace Game.Tests
 				Assert.Equal(POPUP_NUMBER.NO_MAIL, Popups.popupNum);
 				Assert.Equal("メールはありません。", Object.FindObjectOfType<PopupNotice>().textLbl.text);
 				Assert.Equal(3, Manager.subMenuPageNum[0]);
+				TalkTests.TouchToClose();
+
+				// The shown tab's last mail deleted, another tab lists its mails again.
+				Items<MailListItem>("UI_Mail")[0].OnClickMailOpen();
+				Engine.Run(2);
+				Object.FindObjectOfType<PopupMail>().OnClickDelete();
+				Assert.True(Engine.WaitUntil(() => Popups.popupNum == POPUP_NUMBER.NO_MAIL, 10));
+				TalkTests.TouchToClose();
+				Assert.Empty(Items<MailListItem>("UI_Mail"));
+				mail.OnClickSystem();
+				Settle();
+				Assert.Equal(new[] { "着任祝い", "メンテナンス補填" }, Titles<MailListItem>("UI_Mail"));
 			}
 		}
 

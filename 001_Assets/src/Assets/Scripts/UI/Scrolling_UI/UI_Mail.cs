@@ -53,7 +53,7 @@ public class UI_Mail : MonoBehaviour
 		{
 			listPanel.SetActive(true);
 		}
-		else if(listPanel.transform.childCount > 0)
+		else
 		{
 			MonoSingleton<CommonFunction>.instance.DestoryAllChild(listPanel);
 			listPanel.GetComponent<InfiniteListPopulator>().InitList();
