@@ -347,9 +347,9 @@ public partial class BattleMgr : MonoSingleton<BattleMgr>
 			bfTarget = monsterStatus[mActNum].a2_buffTarget;
 			bfPer = monsterStatus[mActNum].a2_buffPer;
 
-			db = monsterStatus[mActNum].a1_debuff;
-			dbTarget = monsterStatus[mActNum].a1_debuffTarget;
-			dbPer = monsterStatus[mActNum].a1_debuffPer;
+			db = monsterStatus[mActNum].a2_debuff;
+			dbTarget = monsterStatus[mActNum].a2_debuffTarget;
+			dbPer = monsterStatus[mActNum].a2_debuffPer;
 
 			ef = monsterStatus[mActNum].a2_effect;
 			efTarget = monsterStatus[mActNum].a2_effectTarget;
@@ -495,6 +495,7 @@ public partial class BattleMgr : MonoSingleton<BattleMgr>
 		{
 
 			int dbVal = (int)(dbPer/10);
+			cntT = 0;
 
 			switch(dbTarget)
 			{
@@ -677,6 +678,7 @@ public partial class BattleMgr : MonoSingleton<BattleMgr>
 		{
 				
 				int efVal = (int)(efPer/10);
+				cntT = 0;
 				switch(efTarget)
 				{
 				case 1://単体
