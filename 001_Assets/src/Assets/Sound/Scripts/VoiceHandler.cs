@@ -52,6 +52,7 @@ public class VoiceHandler : MonoSingleton<VoiceHandler>
 		musicSource.Stop();
 		musicSource.clip = mClip;
 		musicLoop = mLoop;
+		musicSource.loop = mLoop;
 		musicSource.Play();
 	}
 
@@ -63,6 +64,7 @@ public class VoiceHandler : MonoSingleton<VoiceHandler>
 	public void SetMusicVolume(float volume)
 	{
 		musicVolume = Mathf.Clamp01(volume);
+		musicSource.volume = musicVolume;
 	}
 
 	public void PlayFX_Effect(AudioClip mClip)
