@@ -457,7 +457,7 @@ IEnumerator ChangeCharacterBattlePos(int mChange1, int mChange2)
         if (!MonoSingleton<BattleMgr>.instance.characStatus[mChange1].alive || !MonoSingleton<BattleMgr>.instance.characStatus[mChange2].alive)
         {
             changeCharacPos = false;
-            yield return null;
+            yield break;
         }
 
         if (mChange2 >= 5)
@@ -779,7 +779,7 @@ IEnumerator MonsPosChangeWithCheckCharacPos(int mChange1, int mChange2)
 
         monsterAnim[mChange1].state.SetAnimation(mChange1, "run", false);
 
-        if (monsterStatus[mChange1].alive)
+        if (monsterStatus[mChange2].alive)
         {
             TweenPosition.Begin(monsterObj[mChange1], changeFsTime, v3chChange);
         }
