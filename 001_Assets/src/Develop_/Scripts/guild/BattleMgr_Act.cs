@@ -596,7 +596,7 @@ public partial class BattleMgr : MonoSingleton<BattleMgr> {
 			case 1:					//공격시 트리거
 				if(tPatternNum == 10) {
 					triggerFail = false;
-					for(int j=0; j<(MEMBER_COUNT-1); j++) {	//npc만큼 반복
+					for(int j=0; j<MEMBER_COUNT; j++) {	//npc만큼 반복
 						if(characStatus[j].alive == true){
 							if(characStatus[j].recNoramlAtk == false) {
 								triggerFail = true;
@@ -627,7 +627,7 @@ public partial class BattleMgr : MonoSingleton<BattleMgr> {
 			case 2:					//1회 격파 당할시 트리거
 				if(tPatternNum == 10) {
 					triggerFail = false;
-					for(int j=0; j<(MEMBER_COUNT-1); j++) {	//npc만큼 반복
+					for(int j=0; j<MEMBER_COUNT; j++) {	//npc만큼 반복
 						if(characStatus[j].alive == true){
 							if(characStatus[j].recNoramlDmg == false) {
 								triggerFail = true;
@@ -658,7 +658,7 @@ public partial class BattleMgr : MonoSingleton<BattleMgr> {
 			case 3:					//필살기 발동시 트리거
 				if(tPatternNum == 10) {
 					triggerFail = false;
-					for(int j=0; j<(MEMBER_COUNT-1); j++) {	//npc만큼 반복
+					for(int j=0; j<MEMBER_COUNT; j++) {	//npc만큼 반복
 						if(characStatus[j].alive == true){
 							if(characStatus[j].recSkillAtk == false) {
 								triggerFail = true;
@@ -689,7 +689,7 @@ public partial class BattleMgr : MonoSingleton<BattleMgr> {
 			case 4:					//필살기에 격파 당할시 트리거
 				if(tPatternNum == 10) {
 					triggerFail = false;
-					for(int j=0; j<(MEMBER_COUNT-1); j++) {	//npc만큼 반복
+					for(int j=0; j<MEMBER_COUNT; j++) {	//npc만큼 반복
 						if(characStatus[j].alive == true){
 							if(characStatus[j].recSkillDmg == false) {
 								triggerFail = true;
@@ -720,7 +720,7 @@ public partial class BattleMgr : MonoSingleton<BattleMgr> {
 			case 5:					//치명타가 터지면 트리거
 				if(tPatternNum == 10) {
 					triggerFail = false;
-					for(int j=0; j<(MEMBER_COUNT-1); j++) {	//npc만큼 반복
+					for(int j=0; j<MEMBER_COUNT; j++) {	//npc만큼 반복
 						if(characStatus[j].alive == true){
 							if(characStatus[j].recCriAtk == false) {
 								triggerFail = true;
@@ -751,7 +751,7 @@ public partial class BattleMgr : MonoSingleton<BattleMgr> {
 			case 6:					//치명타에 격파 당할시 트리거
 				if(tPatternNum == 10) {
 					triggerFail = false;
-					for(int j=0; j<(MEMBER_COUNT-1); j++) {	//npc만큼 반복
+					for(int j=0; j<MEMBER_COUNT; j++) {	//npc만큼 반복
 						if(characStatus[j].alive == true){
 							if(characStatus[j].recCriDmg == false) {
 								triggerFail = true;
@@ -782,7 +782,7 @@ public partial class BattleMgr : MonoSingleton<BattleMgr> {
 			case 7:					//회피 발동시 트리거
 				if(tPatternNum == 10) {
 					triggerFail = false;
-					for(int j=0; j<(MEMBER_COUNT-1); j++) {	//npc만큼 반복
+					for(int j=0; j<MEMBER_COUNT; j++) {	//npc만큼 반복
 						if(characStatus[j].alive == true){
 							if(characStatus[j].recAvoid == false) {
 								triggerFail = true;
@@ -813,7 +813,7 @@ public partial class BattleMgr : MonoSingleton<BattleMgr> {
 			case 8:					//자리교체 발동시 트리거
 				if(tPatternNum == 10) {
 					triggerFail = false;
-					for(int j=0; j<(MEMBER_COUNT-1); j++) {	//npc만큼 반복
+					for(int j=0; j<MEMBER_COUNT; j++) {	//npc만큼 반복
 						if(characStatus[j].alive == true){
 							if(characStatus[j].recChangePos == false) {
 								triggerFail = true;
@@ -844,7 +844,7 @@ public partial class BattleMgr : MonoSingleton<BattleMgr> {
 			case 9:					//은신패시브 준비됨
 				if(tPatternNum == 10) {
 					triggerFail = false;
-					for(int j=0; j<(MEMBER_COUNT-1); j++) {	//npc만큼 반복
+					for(int j=0; j<MEMBER_COUNT; j++) {	//npc만큼 반복
 						if(characStatus[j].alive == true){
 							if(characStatus[j].recAddSupport == false) {
 								triggerFail = true;
@@ -875,7 +875,7 @@ public partial class BattleMgr : MonoSingleton<BattleMgr> {
 			case 10:					//우호관계일 캐릭터가 사망함.
 				if(tPatternNum == 10) {
 					triggerFail = false;
-					for(int j=0; j<(MEMBER_COUNT-1); j++) {	//npc만큼 반복
+					for(int j=0; j<MEMBER_COUNT; j++) {	//npc만큼 반복
 						if(characStatus[j].recDead == true){
 							characStatus[j].recDead = false;
 						}
@@ -905,7 +905,7 @@ public partial class BattleMgr : MonoSingleton<BattleMgr> {
 			case 12:					//대상의 체력이 기준치에서 10% 아래까지의 구간일때 트리거
 				if(tPatternNum == 10) {
 					triggerFail = false;
-					for(int j=0; j<(MEMBER_COUNT-1); j++) {	//npc만큼 반복
+					for(int j=0; j<MEMBER_COUNT; j++) {	//npc만큼 반복
 						if(characStatus[j].alive == true){
 							limitHp = (int)(characStatus[j].fullHp * (tTriggerActValue2 / 100f));
 							lowLimitHp = (int)(characStatus[j].fullHp * ((tTriggerActValue2 - 10) / 100f));
