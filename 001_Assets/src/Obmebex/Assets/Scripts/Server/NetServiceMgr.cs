@@ -43,9 +43,6 @@ public partial class NetServiceMgr : MonoSingleton<NetServiceMgr>
 		}
 		else if(tType == 4)
 		{
-			if(MAX_ETC_ITEM_BAG == expendInvenCount)
-				return;
-			
 			for(i = 0; i < expendInvenCount; i++)
 			{
 				if(expendInven[i].itemcode == mItemCode && expendInven[i].count > 0)
@@ -54,6 +51,9 @@ public partial class NetServiceMgr : MonoSingleton<NetServiceMgr>
 					break;
 				}
 			}
+			
+			if(!existItem && MAX_ETC_ITEM_BAG == expendInvenCount)
+				return;
 			
 			if(!existItem)
 			{
@@ -95,9 +95,6 @@ public partial class NetServiceMgr : MonoSingleton<NetServiceMgr>
 		}
 		else if(tType == 5)
 		{
-			if(MAX_ETC_ITEM_BAG == materialInvenCount)
-				return;
-			
 			for(i = 0; i < materialInvenCount; i++)
 			{
 				if(materialInven[i].itemcode == mItemCode && materialInven[i].count > 0)
@@ -106,6 +103,9 @@ public partial class NetServiceMgr : MonoSingleton<NetServiceMgr>
 					break;
 				}
 			}
+			
+			if(!existItem && MAX_ETC_ITEM_BAG == materialInvenCount)
+				return;
 			
 			if(!existItem)
 			{
@@ -186,9 +186,6 @@ public partial class NetServiceMgr : MonoSingleton<NetServiceMgr>
 		}
 		else if(tType == 4)
 		{
-			if(MAX_ETC_ITEM_BAG == expendInvenCount)
-				return;
-
 			for(i = 0; i < expendInvenCount; i++)
 			{
 				if(expendInven[i].slot == mSlot && expendInven[i].count > 0)
@@ -197,6 +194,9 @@ public partial class NetServiceMgr : MonoSingleton<NetServiceMgr>
 					break;
 				}
 			}
+
+			if(!existItem && MAX_ETC_ITEM_BAG == expendInvenCount)
+				return;
 
 			if(!existItem)
 			{
@@ -238,9 +238,6 @@ public partial class NetServiceMgr : MonoSingleton<NetServiceMgr>
 		}
 		else if(tType == 5)
 		{
-			if(MAX_ETC_ITEM_BAG == materialInvenCount)
-				return;
-
 			for(i = 0; i < materialInvenCount; i++)
 			{
 				if(materialInven[i].slot == mSlot && materialInven[i].count > 0)
@@ -249,6 +246,9 @@ public partial class NetServiceMgr : MonoSingleton<NetServiceMgr>
 					break;
 				}
 			}
+
+			if(!existItem && MAX_ETC_ITEM_BAG == materialInvenCount)
+				return;
 
 			if(!existItem)
 			{
@@ -566,19 +566,19 @@ public partial class NetServiceMgr : MonoSingleton<NetServiceMgr>
 			return TrainEventDayOf;
 		}
 		
-		if(DateTime.Today.AddHours(userData.tZone).DayOfWeek == DayOfWeek.Monday)
+		if(DateTime.UtcNow.AddHours(userData.tZone).DayOfWeek == DayOfWeek.Monday)
 			cache = 0;
-		else if(DateTime.Today.AddHours(userData.tZone).DayOfWeek == DayOfWeek.Tuesday)
+		else if(DateTime.UtcNow.AddHours(userData.tZone).DayOfWeek == DayOfWeek.Tuesday)
 			cache = 1;
-		else if(DateTime.Today.AddHours(userData.tZone).DayOfWeek == DayOfWeek.Wednesday)
+		else if(DateTime.UtcNow.AddHours(userData.tZone).DayOfWeek == DayOfWeek.Wednesday)
 			cache = 2;
-		else if(DateTime.Today.AddHours(userData.tZone).DayOfWeek == DayOfWeek.Thursday)
+		else if(DateTime.UtcNow.AddHours(userData.tZone).DayOfWeek == DayOfWeek.Thursday)
 			cache = 3;
-		else if(DateTime.Today.AddHours(userData.tZone).DayOfWeek == DayOfWeek.Friday)
+		else if(DateTime.UtcNow.AddHours(userData.tZone).DayOfWeek == DayOfWeek.Friday)
 			cache = 4;
-		else if(DateTime.Today.AddHours(userData.tZone).DayOfWeek == DayOfWeek.Saturday)
+		else if(DateTime.UtcNow.AddHours(userData.tZone).DayOfWeek == DayOfWeek.Saturday)
 			cache = 5;
-		else if(DateTime.Today.AddHours(userData.tZone).DayOfWeek == DayOfWeek.Sunday)
+		else if(DateTime.UtcNow.AddHours(userData.tZone).DayOfWeek == DayOfWeek.Sunday)
 			cache = 6;
 		else
 			cache = -1;
