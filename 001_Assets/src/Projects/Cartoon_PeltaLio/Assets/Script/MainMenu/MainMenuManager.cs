@@ -104,7 +104,7 @@ public class MainMenuManager : MonoSingleton<MainMenuManager>
 		subMenuPageNum[4] = 0;
 
 		reconSelecAreaTras = new int[10];
-		reconSelecAreaCharac = reconSelecAreaTras;
+		reconSelecAreaCharac = new int[10];
 		reconSelecCharacObj = new GameObject[10];
 		for (int i = 0; i < reconSelecAreaCharac.Length; i ++)
 		{
@@ -694,7 +694,7 @@ public class MainMenuManager : MonoSingleton<MainMenuManager>
         else if (SysDataMgr.instance.battleMode == BATTLE_MODE.COTROL)
         {
 			if (NetServiceMgr.instance.stageSelect.stage < NetServiceMgr.instance.openCtrStageNum)
-				mGetRank = false;
+				mGetRank = true;
 			else if (NetServiceMgr.instance.stageSelect.area < NetServiceMgr.instance.openCtrAreaNum)
 				mGetRank = true;
 			else
