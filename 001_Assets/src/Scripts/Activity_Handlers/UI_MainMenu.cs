@@ -896,7 +896,7 @@ public class UI_MainMenu : MonoBehaviour
         }
         else if (commanderBasicId + selectAideCostumeNum != MonoSingleton<NetServiceMgr>.instance.currAvataID)
         {
-            selectAideCostumeNum = 0;
+            selectAideCostumeNum = Mathf.Abs(MonoSingleton<NetServiceMgr>.instance.currAvataID - commanderBasicId);
             SetCommandCharacObj(MonoSingleton<NetServiceMgr>.instance.currAvataID, () =>
             {
                 PlayCommandCharacAnim(COMMANDER_MENUCOME);
@@ -938,7 +938,7 @@ public class UI_MainMenu : MonoBehaviour
     IEnumerator StartSetMainCard()
     {
         MonoSingleton<NetServiceMgr>.instance.SortMyCharacInven(MonoSingleton<NetServiceMgr>.instance.cardSortDat[0]);
-        bool isIndexUnderMaxCard = MonoSingleton<NetServiceMgr>.instance.myCardDeckTotalCnt >= MonoSingleton<MainMenuManager>.instance.currSelectIndex1;
+        bool isIndexUnderMaxCard = MonoSingleton<NetServiceMgr>.instance.myCardDeckTotalCnt > MonoSingleton<MainMenuManager>.instance.currSelectIndex1;
         MonoSingleton<MainMenuManager>.instance.currSelectIndex1 = isIndexUnderMaxCard ? MonoSingleton<MainMenuManager>.instance.currSelectIndex1 : 0;
         MonoSingleton<MainMenuManager>.instance.currSelecCardID = string.Empty + MonoSingleton<NetServiceMgr>.instance.myCardDeck[MonoSingleton<MainMenuManager>.instance.currSelectIndex1].id;
 
