@@ -817,7 +817,7 @@ public class CardBattleMgr : MonoSingleton<CardBattleMgr>
 			myDamageNum[mActNum] = 0;
 		}
 				
-		monsterStatus[mTarget].hp -= ( mDamage - monsterStatus[mTarget].def );
+		monsterStatus[mTarget].hp -= myDamageNum[mActNum];
 		
 		if( monsterStatus[mTarget].hp <= 0 )
 		{
@@ -880,7 +880,7 @@ public class CardBattleMgr : MonoSingleton<CardBattleMgr>
 		}
 		
 		
-		int monsDmg = mDamage - characStatus[mTarget].def;
+		int monsDmg = Mathf.Max( 0, mDamage - characStatus[mTarget].def );
 		
 		characStatus[mTarget].hp -= monsDmg;
 		
