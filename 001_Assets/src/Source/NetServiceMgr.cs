@@ -776,7 +776,7 @@ public partial class NetServiceMgr : MonoSingleton<NetServiceMgr>
 
         int dayMissionCount = 0;
 
-        dayMisson = new CSDayMisson[d_mission_check.Length - 2];
+        dayMisson = new CSDayMisson[Math.Max(d_mission_check.Length - 2, 0)];
 
         // 스탬프, 누적훈련은 빼서 보여준다~
         for (int i = 0; i < d_mission_check.Length; i++)
