@@ -300,6 +300,8 @@ public partial class BattleMgr : MonoSingleton<BattleMgr> {
 			characStatus[i].pAccPer = 0;
 			characStatus[i].pCriPer = 0;
 			characStatus[i].pAvdPer = 0;
+		}
+		for(int i = 0; i < MEMBER_COUNT; i++) {
 			if(i == mDataNum) {
 				if(characStatus[i].alive) {
 					SetMyPassiveSkill(i, false);
