@@ -51,9 +51,9 @@ public partial class BattleMgr : MonoSingleton<BattleMgr>
 			tTarget = characStatus[mActNum].a2_buffTarget;
 			tpPower = characStatus[mActNum].a2_buffPer;
 
-			tpID2 = characStatus[mActNum].a1_debuff;
-			tTgtCnt = characStatus[mActNum].a1_debuffTarget;
-			tpPower2 = characStatus[mActNum].a1_debuffPer;
+			tpID2 = characStatus[mActNum].a2_debuff;
+			tTgtCnt = characStatus[mActNum].a2_debuffTarget;
+			tpPower2 = characStatus[mActNum].a2_debuffPer;
 
 			tEVENT = characStatus[mActNum].a2_effect;
 			tCnt = characStatus[mActNum].a2_effectTarget;
@@ -213,6 +213,7 @@ public partial class BattleMgr : MonoSingleton<BattleMgr>
 		if (tpID2 > 0)
 		{
 			tPow = (int)(tpPower2 / 10f);
+			tMemCnt = 0;
 
 			//付与対象
 			switch (tTgtCnt)
@@ -405,6 +406,7 @@ public partial class BattleMgr : MonoSingleton<BattleMgr>
 		if (tEVENT > 0)
 		{
 			tPow = (int)(tpPower3 / 10f);
+			tMemCnt = 0;
 
 			//付与対象
 			switch (tCnt)
