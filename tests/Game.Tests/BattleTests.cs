@@ -140,6 +140,9 @@ namespace Game.Tests
 				StartStage();
 				BattleMgr battle = Battle;
 				Assert.True(Engine.RunUntil(() => battle.totalWaveCount == 1, 30));
+				// The second wave's monsters (set 102) each take their own place's level.
+				Assert.True(Engine.RunUntil(() => battle.monsterObj[0] != null && battle.monsterObj[0].name == "162204", 10));
+				Assert.Equal(new[] { 2, 1, 1, 2 }, battle.monsterStatus.Take(4).Select(s => s.level));
 				Assert.True(Engine.RunUntil(() => battle.totalWaveCount == 3, 120));
 				Assert.True(Engine.WaitUntil(() => battle.stageGetExpLbl.text == "経験値 +100", 20));
 				Assert.True(battle.ret_WinObj.activeSelf);

@@ -374,12 +374,13 @@ public partial class BattleMgr : MonoSingleton <BattleMgr> {
 								}
 						}
 
-						if (nArrIndex < MEMBER_COUNT) {
-								for (nCurr = nArrIndex; nCurr < MEMBER_COUNT; nCurr++) {
+						if (nArrIndex < (nTempCount + 1) * MEMBER_COUNT) {
+								for (nCurr = nArrIndex; nCurr < (nTempCount + 1) * MEMBER_COUNT; nCurr++) {
 										monsterObj [nCurr] = null;
-										monsterStatus [nCurr].alive = false;
+										if (nCurr < MEMBER_COUNT)
+												monsterStatus [nCurr].alive = false;
 								}
-								nArrIndex = MEMBER_COUNT;
+								nArrIndex = (nTempCount + 1) * MEMBER_COUNT;
 						}
 				}
 		}
@@ -683,7 +684,7 @@ public partial class BattleMgr : MonoSingleton <BattleMgr> {
 												monsterObj [mnTempNum].name = monsterWaveSet [nCurrSet].mop4;
 										}
 					
-										monsterStatus [mnTempNum].level = monsterWaveSet [nCurrSet].level1;
+										monsterStatus [mnTempNum].level = mnTempNum == 0 ? monsterWaveSet [nCurrSet].level1 : mnTempNum == 1 ? monsterWaveSet [nCurrSet].level2 : mnTempNum == 2 ? monsterWaveSet [nCurrSet].level3 : monsterWaveSet [nCurrSet].level4;
 					
 										SetMonsterData (mnTempNum, monsterObj [mnTempNum].name);
 										SetMonsterAnimationEvent (mnTempNum, monsterObj [mnTempNum].GetComponent<SkeletonAnimation> ().state);
