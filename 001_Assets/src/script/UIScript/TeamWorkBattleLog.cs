@@ -102,6 +102,11 @@ public class TeamWorkBattleLog : MonoBehaviour {
 
 		nIndexNum = index;
 
+		if (raidTimerCorou != null) {
+			StopCoroutine(raidTimerCorou);
+			raidTimerCorou = null;
+		}
+
 		if (damageLinkBtnObj == null) {
 			damageLinkBtnObj = transform.FindChild("NowSituationButton").gameObject;
 		}
