@@ -47,8 +47,9 @@ public class UI_TeamWork : MonoBehaviour
 		if (listPanel == null)
 			return;
 
-		foreach (Transform child in listPanel.transform)
+		for (int c = listPanel.transform.childCount - 1; c >= 0; c--)
 		{
+			Transform child = listPanel.transform.GetChild(c);
 			child.gameObject.SetActive(false);
 			child.parent = null;
 			Destroy(child.gameObject);
