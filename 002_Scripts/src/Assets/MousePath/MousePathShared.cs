@@ -582,8 +582,8 @@ public class MousePathShared : MonoBehaviour
                     tempfloat2 += 360;
                 }
             }
-            tempfloat += RotationOffset;
-            tempfloat2 += RotationOffset;
+            tempfloat -= RotationOffset;
+            tempfloat2 -= RotationOffset;
             returnval = tempfloat + timenormalized*(tempfloat2-tempfloat);
         }
         else{
@@ -639,8 +639,8 @@ public class MousePathShared : MonoBehaviour
                     tempfloat2 += 360;
                 }
             }
-            tempfloat += RotationOffset;
-            tempfloat2 += RotationOffset;
+            tempfloat -= RotationOffset;
+            tempfloat2 -= RotationOffset;
             tempnewCoord.z = tempfloat + timenormalized*(tempfloat2-tempfloat);
             returnval = tempnewCoord;
         }
@@ -664,8 +664,8 @@ public class MousePathShared : MonoBehaviour
             if((nextvar >= MousePathScript.CoordCount)){
                 nextvar = MousePathScript.CoordCount - 1;
             }
-            tempfloat = -MousePathScript.CoordAngle[(int)TimeOffset];
-            tempfloat2 = -MousePathScript.CoordAngle[nextvar];
+            tempfloat = MousePathScript.CoordAngle[(int)TimeOffset];
+            tempfloat2 = MousePathScript.CoordAngle[nextvar];
             if((tempfloat < -125 && tempfloat2 > 125)){
                 tempfloat += 360;
             }
@@ -674,8 +674,6 @@ public class MousePathShared : MonoBehaviour
                     tempfloat2 += 360;
                 }
             }
-            tempfloat += RotationOffset;
-            tempfloat2 += RotationOffset;
             returnval = new Vector3(MousePathScript.CoordX[(int)TimeOffset] + timenormalized*(MousePathScript.CoordX[nextvar]-MousePathScript.CoordX[(int)TimeOffset]), MousePathScript.CoordY[(int)TimeOffset] + timenormalized*(MousePathScript.CoordY[nextvar]-MousePathScript.CoordY[(int)TimeOffset]), tempfloat + timenormalized*(tempfloat2-tempfloat));
         }
         else{
