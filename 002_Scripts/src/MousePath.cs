@@ -671,8 +671,8 @@ public class MousePath : MonoBehaviour
 			{
 				tempfloat2 += 360f;
 			}
-			tempfloat += RotationOffset;
-			tempfloat2 += RotationOffset;
+			tempfloat -= RotationOffset;
+			tempfloat2 -= RotationOffset;
 			r = tempfloat + ratio * (tempfloat2 - tempfloat);
 		}
 		return r;
@@ -729,8 +729,8 @@ public class MousePath : MonoBehaviour
 			{
 				tempfloat2 += 360f;
 			}
-			tempfloat += RotationOffset;
-			tempfloat2 += RotationOffset;
+			tempfloat -= RotationOffset;
+			tempfloat2 -= RotationOffset;
 			sample.z = tempfloat + ratio * (tempfloat2 - tempfloat);
 			r = sample;
 		}
@@ -753,8 +753,8 @@ public class MousePath : MonoBehaviour
 			{
 				nextOffset = CoordCount - 1;
 			}
-			tempfloat = -CoordAngle[(int)TimeOffset];
-			tempfloat2 = -CoordAngle[nextOffset];
+			tempfloat = CoordAngle[(int)TimeOffset];
+			tempfloat2 = CoordAngle[nextOffset];
 			if (tempfloat < -125 && tempfloat2 > 125)
 			{
 				tempfloat += 360f;
@@ -763,8 +763,6 @@ public class MousePath : MonoBehaviour
 			{
 				tempfloat2 += 360f;
 			}
-			tempfloat += RotationOffset;
-			tempfloat2 += RotationOffset;
 			r = new Vector3(CoordX[(int)TimeOffset] + ratio * (CoordX[nextOffset] - CoordX[(int)TimeOffset]), CoordY[(int)TimeOffset] + ratio * (CoordY[nextOffset] - CoordY[(int)TimeOffset]), tempfloat + ratio * (tempfloat2 - tempfloat));
 		}
 		return r;
