@@ -683,21 +683,21 @@ public class UI_Event : MonoBehaviour {
 	/* 설정덱 원래대로 되돌리기 */
 	public void RepairDeck()
 	{
-		int isReversed = 0;
+		int slotNumber = 0;
 
 		for(int i=0; i < maxSDCharacterNumber; ++i)
 		{
 			if(i != 0 && i % 5 == 0)
 			{
 				deckNumber++;
-				isReversed = 0;
+				slotNumber = 0;
 				if(deckNumber > 4)
 					deckNumber = 0;
 			}
 
-			NetServiceMgr.instance.myDeckInfo.characDeckID[deckNumber, isReversed]   = tmpDeckID[i];
-			NetServiceMgr.instance.myDeckInfo.characDeckSlot[deckNumber, isReversed] = tmpDeckSlot[i];
-			isReversed++;
+			NetServiceMgr.instance.myDeckInfo.characDeckID[deckNumber, slotNumber]   = tmpDeckID[i];
+			NetServiceMgr.instance.myDeckInfo.characDeckSlot[deckNumber, slotNumber] = tmpDeckSlot[i];
+			slotNumber++;
 		}
 
 		MainMenuManager.instance.subPageTapNum5 = 0;
@@ -919,7 +919,7 @@ public class UI_Event : MonoBehaviour {
 	/* PVP Tap 설정 */
 	public void SetPVP_TapPage(int mTapNum)
 	{
-		int isReversed = 0;
+		int slotNumber = 0;
 		int mIdx;
 		
 		SysDataMgr.instance.battleMode = BATTLE_MODE.PVP;
@@ -1103,13 +1103,13 @@ public class UI_Event : MonoBehaviour {
 				if(i != 0 && i % 5 == 0)
 				{
 					deckNumber = ++deckNumber;
-					isReversed = 0;
+					slotNumber = 0;
 				}
 				
-				tmpDeckSlot[i] = NetServiceMgr.instance.myDeckInfo.characDeckSlot[deckNumber, isReversed];
-				tmpDeckID[i]   = NetServiceMgr.instance.myDeckInfo.characDeckID[deckNumber, isReversed];
+				tmpDeckSlot[i] = NetServiceMgr.instance.myDeckInfo.characDeckSlot[deckNumber, slotNumber];
+				tmpDeckID[i]   = NetServiceMgr.instance.myDeckInfo.characDeckID[deckNumber, slotNumber];
 				
-				isReversed++;
+				slotNumber++;
 			}
 			
 			for(int i=0; i<5; ++i)
@@ -1823,9 +1823,9 @@ public class UI_Event : MonoBehaviour {
 	/* 설정 덱 설정 버튼 */
 	public void OnClickSettingOk()
 	{
-		int isReversed = 0;
+		int slotNumber = 0;
 		int isChanged = 0;
-		bool isSame = false;
+		bool isDifferent = false;
 		
 		int[] savedDeckSlot = new int[maxSDCharacterNumber];
 		int[] savedDeckId   = new int[maxSDCharacterNumber];
@@ -1847,49 +1847,49 @@ public class UI_Event : MonoBehaviour {
 			return;
 		}
 
-		isReversed = 0;
+		slotNumber = 0;
 		isChanged = 0;
 		for(int i=0; i < maxSDCharacterNumber; ++i)
 		{			
 			if(i != 0 && i % 5 == 0)
 			{
 				isChanged = ++isChanged;
-				isReversed = 0;
+				slotNumber = 0;
 				if(isChanged > 4)
 				{
 					isChanged = 0;
 				}
 			}
 			
-			if(savedDeckSlot[i] != NetServiceMgr.instance.myDeckInfo.characDeckSlot[isChanged, isReversed])
+			if(savedDeckSlot[i] != NetServiceMgr.instance.myDeckInfo.characDeckSlot[isChanged, slotNumber])
 			{
-				isSame = true;
+				isDifferent = true;
 				break;
 			}				
 			
-			isReversed++;
+			slotNumber++;
 		}
 		
 		
-		isReversed = 0;
+		slotNumber = 0;
 		isChanged = 0;
-		if(isSame)
+		if(isDifferent)
 		{
 			for(int i=0; i < maxSDCharacterNumber; ++i)
 			{			
 				if(i != 0 && i % 5 == 0)
 				{
 					isChanged = ++isChanged;
-					isReversed = 0;
+					slotNumber = 0;
 					if(isChanged > 4)
 					{
 						isChanged = 0;
 					}
 				}
 				
-				savedDeckSlot[i] = NetServiceMgr.instance.myDeckInfo.characDeckSlot[isChanged, isReversed];
-				savedDeckId[i]   = NetServiceMgr.instance.myDeckInfo.characDeckID[isChanged, isReversed];
-				isReversed++;
+				savedDeckSlot[i] = NetServiceMgr.instance.myDeckInfo.characDeckSlot[isChanged, slotNumber];
+				savedDeckId[i]   = NetServiceMgr.instance.myDeckInfo.characDeckID[isChanged, slotNumber];
+				slotNumber++;
 			}
 			
 			NetServiceMgr.instance.SendSetTeam(0, 0);				// "C_SET_TEAM_INFO" _ 서버에 설정한 덱 정보 전송
@@ -3235,7 +3235,7 @@ public class UI_Event : MonoBehaviour {
 	
 	void setDeckInfomation()
 	{
-		int isReversed = 0;
+		int slotNumber = 0;
 		
 		deckNumber = 0;
 		for(int i=0; i < maxSDCharacterNumber; ++i)
@@ -3243,19 +3243,19 @@ public class UI_Event : MonoBehaviour {
 			if(i != 0 && i % 5 == 0)
 			{
 				deckNumber = ++deckNumber;
-				isReversed = 0;
+				slotNumber = 0;
 				if(deckNumber > 4)
 				{
 					deckNumber = 0;
 				}
 			}
 			
-			memory_deckSetCharacterObj[i]  = NetServiceMgr.instance.myDeckInfo.characDeckID[deckNumber, isReversed].ToString();
-			deckSetCharacterObjName[i]     = NetServiceMgr.instance.myDeckInfo.characDeckID[deckNumber, isReversed].ToString();
-			tmpDeckSlot[i] = NetServiceMgr.instance.myDeckInfo.characDeckSlot[deckNumber, isReversed];
-			tmpDeckID[i] = NetServiceMgr.instance.myDeckInfo.characDeckID[deckNumber, isReversed];
+			memory_deckSetCharacterObj[i]  = NetServiceMgr.instance.myDeckInfo.characDeckID[deckNumber, slotNumber].ToString();
+			deckSetCharacterObjName[i]     = NetServiceMgr.instance.myDeckInfo.characDeckID[deckNumber, slotNumber].ToString();
+			tmpDeckSlot[i] = NetServiceMgr.instance.myDeckInfo.characDeckSlot[deckNumber, slotNumber];
+			tmpDeckID[i] = NetServiceMgr.instance.myDeckInfo.characDeckID[deckNumber, slotNumber];
 			
-			isReversed++;
+			slotNumber++;
 		}
 	}
 
