@@ -19,31 +19,31 @@ public partial class NetServiceMgr : MonoSingleton<NetServiceMgr>
 		
 		if(mType == 3 || mType == 4)
 		{
-            jobj.Add ("t1", (int)1);
-			jobj.Add ("t2", (int)2);
-			jobj.Add ("t3", (int)3);
-			jobj.Add ("t4", (int)4);
-			jobj.Add ("t5", (int)5);
-			jobj.Add ("t6", (int)0);
-			jobj.Add ("t7", (int)0);
-			jobj.Add ("t8", (int)0);
-			jobj.Add ("t9", (int)0);
-			jobj.Add ("t10",(int)0);
-			jobj.Add ("t11",(int)0);
-			jobj.Add ("t12",(int)0);
-			jobj.Add ("t13",(int)0);
-			jobj.Add ("t14",(int)0);
-			jobj.Add ("t15",(int)0);
-			jobj.Add ("t16",(int)0);
-			jobj.Add ("t17",(int)0);
-			jobj.Add ("t18",(int)0);
-			jobj.Add ("t19",(int)0);
-			jobj.Add ("t20",(int)0);
-			jobj.Add ("t21",(int)0);
-			jobj.Add ("t22",(int)0);
-			jobj.Add ("t23",(int)0);
-			jobj.Add ("t24",(int)0);
-			jobj.Add ("t25",(int)0);
+            jobj.Add ("t1", 1);
+			jobj.Add ("t2", 2);
+			jobj.Add ("t3", 3);
+			jobj.Add ("t4", 4);
+			jobj.Add ("t5", 5);
+			jobj.Add ("t6", 0);
+			jobj.Add ("t7", 0);
+			jobj.Add ("t8", 0);
+			jobj.Add ("t9", 0);
+			jobj.Add ("t10", 0);
+			jobj.Add ("t11", 0);
+			jobj.Add ("t12", 0);
+			jobj.Add ("t13", 0);
+			jobj.Add ("t14", 0);
+			jobj.Add ("t15", 0);
+			jobj.Add ("t16", 0);
+			jobj.Add ("t17", 0);
+			jobj.Add ("t18", 0);
+			jobj.Add ("t19", 0);
+			jobj.Add ("t20", 0);
+			jobj.Add ("t21", 0);
+			jobj.Add ("t22", 0);
+			jobj.Add ("t23", 0);
+			jobj.Add ("t24", 0);
+			jobj.Add ("t25", 0);
 		}
 		else
 		{

@@ -114,7 +114,7 @@ public partial class NetServiceMgr : MonoSingleton<NetServiceMgr>
         msg.Add("uid", userAuth.uid);
         msg.Add("gid", userID);   
         msg.Add("otp", userAuth.otp);
-        msg.Add("tZone", (int)9);
+        msg.Add("tZone", 9);
         axisSocket.Emit(Protocol["C_REGISTER_GAMEID"].ToString(), new ss<string>(JsonEncrypt(msg.ToString())));
     }
 
