@@ -127,9 +127,6 @@ public class TeamWorkBattleLog : MonoBehaviour {
 
 			BossLevelLabel.text = "Lv." + MonoSingleton<NetServiceMgr>.instance.allbatEnableLog[nIndexNum].bossLv;
 			DateTime endDate = MonoSingleton<NetServiceMgr>.instance.GetChangeDateTime(MonoSingleton<NetServiceMgr>.instance.allbatEnableLog[nIndexNum].limitTime);
-			if (raidTimerCorou != null) {
-				StopCoroutine(raidTimerCorou);
-			}
 			raidTimerCorou = StartCoroutine(startLimitTimer(TimeLabel, endDate));
 
 			LockObj.SetActive(false);
