@@ -194,10 +194,6 @@ public class UI_ScenarioMod : MonoBehaviour
 				}
 			}
 
-			for(int i = 0; i < index; i++) {
-				if(commSkeleObj[ i ] != null) commSkeleObj[ i ].SetActive(false);
-			}
-
 		}
 
 	}
