@@ -24,6 +24,13 @@ namespace Game.Tests
 			return menu.listPanel[0].transform.Find(row.ToString()).GetComponent<MissionListItem>();
 		}
 
+		// The commander at the given level, whom the first day mission's reward lifts to the new level and experience.
+		static string LevelUpAnswers(int level, int newLevel, int newExp)
+		{
+			return "{\"C_GET_USER_GAME_DATA\": {\"ret\": 1, \"gid\": \"Commander\", \"gLv\": " + level + ", \"gExp\": 100, \"tute\": 7, \"avataid\": 701001, \"iconid\": 100001, \"maxLimit\": 40, \"curStm\": 30}, " +
+				"\"C_REWARD_DAY_QUEST_CLEAR\": {\"ret\": 1, \"bUp\": 1, \"curLv\": " + newLevel + ", \"curExp\": " + newExp + ", \"curGold\": 52000, \"curPt\": 3100, \"item\": 400001, \"iSlot\": 1, \"iCnt\": 1}}";
+		}
+
 		[Fact]
 		public void TheMissionListShowsTheServersMissionsAndOneIsReceived()
 		{
@@ -181,8 +188,7 @@ namespace Game.Tests
 		[Fact]
 		public void ClosedContentsSayTheirLevelAndAMissionsLevelUpOpensThem()
 		{
-			using (new GameServer("{\"C_GET_USER_GAME_DATA\": {\"ret\": 1, \"gid\": \"Commander\", \"gLv\": 2, \"gExp\": 100, \"tute\": 7, \"avataid\": 701001, \"iconid\": 100001, \"maxLimit\": 40, \"curStm\": 30}, " +
-				"\"C_REWARD_DAY_QUEST_CLEAR\": {\"ret\": 1, \"bUp\": 1, \"curLv\": 5, \"curExp\": 600, \"curGold\": 52000, \"curPt\": 3100, \"item\": 400001, \"iSlot\": 1, \"iCnt\": 1}}"))
+			using (new GameServer(LevelUpAnswers(2, 5, 600)))
 			{
 				TalkTests.MainMenu();
 				UI_MainMenu menu = Object.FindObjectOfType<UI_MainMenu>();
@@ -226,8 +232,7 @@ namespace Game.Tests
 		[Fact]
 		public void AMissionsLevelUpToSevenOpensThePatrolBesideTheOpenGuild()
 		{
-			using (new GameServer("{\"C_GET_USER_GAME_DATA\": {\"ret\": 1, \"gid\": \"Commander\", \"gLv\": 4, \"gExp\": 100, \"tute\": 7, \"avataid\": 701001, \"iconid\": 100001, \"maxLimit\": 40, \"curStm\": 30}, " +
-				"\"C_REWARD_DAY_QUEST_CLEAR\": {\"ret\": 1, \"bUp\": 1, \"curLv\": 7, \"curExp\": 900, \"curGold\": 52000, \"curPt\": 3100, \"item\": 400001, \"iSlot\": 1, \"iCnt\": 1}}"))
+			using (new GameServer(LevelUpAnswers(4, 7, 900)))
 			{
 				UI_MainMenu menu = OpenMissions();
 				Assert.False(MonoSingleton<MainMenuManager>.instance.isPatrolOpen());
