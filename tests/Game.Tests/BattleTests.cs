@@ -175,6 +175,29 @@ namespace Game.Tests
 			}
 		}
 
+		// A confused monster (debuff 112) strikes the first other monster alive: that one loses the blow, at least 1 HP.
+		[Fact]
+		public void AConfusedMonstersBlowTakesTheHpOfAnotherMonster()
+		{
+			using (new GameServer())
+			{
+				StartStage(1, 3);
+				BattleMgr battle = Battle;
+				Assert.True(Engine.RunUntil(() => battle.eBattleCondition == 6, 20));
+				battle.monsterStatus[1].sameChAtk = true;
+				BattleMgr.STMonsterStatus[] before = null;
+				Assert.True(Engine.RunUntil(() =>
+				{
+					if (!battle.monsterStatus[1].sameChAtk) return true;
+					before = (BattleMgr.STMonsterStatus[])battle.monsterStatus.Clone();
+					return false;
+				}, 60));
+				int target = Enumerable.Range(0, before.Length).First(i => i != 1 && before[i].alive);
+				int blow = System.Math.Max(1, before[1].atk - before[target].def);
+				Assert.Equal(System.Math.Max(0, before[target].hp - blow), battle.monsterStatus[target].hp);
+			}
+		}
+
 		[Fact]
 		public void AStartWithTooLittleStaminaAsksToRecoverItAndALockedChapterIsNoPlace()
 		{

@@ -300,7 +300,7 @@ public partial class BattleMgr : MonoSingleton<BattleMgr>
 
 	private IEnumerator MonsterSameCharacAttack(int dataNum, float mDelay)
 	{
-		int mFindTarget = 0;
+		int mFindTarget = dataNum;
 		int mDamage = 0;
 		if (mDelay > 0f)
 		{
@@ -315,6 +315,17 @@ public partial class BattleMgr : MonoSingleton<BattleMgr>
 			}
 		}
 		mDamage = this.monsterStatus[dataNum].atk - this.monsterStatus[mFindTarget].def;
+		if (mDamage <= 0)
+		{
+			mDamage = 1;
+		}
+		this.monsterStatus[mFindTarget].hp -= mDamage;
+		if (this.monsterStatus[mFindTarget].hp <= 0)
+		{
+			this.monsterStatus[mFindTarget].hp = 0;
+			this.monsterStatus[mFindTarget].alive = false;
+		}
+		this.monsterHpMount[mFindTarget] = (float)this.monsterStatus[mFindTarget].hp / (float)this.monsterStatus[mFindTarget].fullHp;
 		if (mFindTarget < 2)
 		{
 			this.SetMonsterHudTextEff(mFindTarget, mDamage, 2, 1, Color.red);
