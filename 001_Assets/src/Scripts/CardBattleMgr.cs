@@ -988,6 +988,15 @@ public class CardBattleMgr : MonoSingleton<CardBattleMgr>
 		
 		
 					
+		// 기록 배열이 찰 만큼 턴이 길어지면 늘린다 (스킬 기록의 빈 칸은 -1)
+		if( mySimulArrIndex + 5 > mySimulDamage.Length )
+		{
+			Array.Resize( ref mySimulDamage, mySimulDamage.Length + SIMUL_DATA );
+			Array.Resize( ref skillActIndex, skillActIndex.Length + SIMUL_DATA );
+			for( int i = skillActIndex.Length - SIMUL_DATA; i < skillActIndex.Length; ++i )
+				skillActIndex[i] = -1;
+		}
+
 		// 1.살아 있는 카드 중에 하나를 뽑는다.( 아군만 변경 )
 		selectChar 		= NGUITools.RandomRange( 0, 4 );
 		
