@@ -188,7 +188,10 @@ public class MainMenuManager : MonoSingleton<MainMenuManager>
 		int reqStamina = 0;
         if (SysDataMgr.instance.battleMode == BATTLE_MODE.NORMAL)
         {
-            if (battleStageInf == null) GetScenarioStageIdx();
+            if (battleStageInf == null)
+                battleStageInf = NetServiceMgr.instance.CurScenarioLevel == NetServiceMgr.ScenarioLevel.Normal
+                    ? MasterManager.instance.GetChapterDataList(NetServiceMgr.instance.stageSelect.chapter)
+                    : MasterManager.instance.GetChapterHardDataList(NetServiceMgr.instance.stageSelect.chapter);
             for (int i = 0; i < battleStageInf.Length; i++)
             {
                 if (battleStageInf[i].stageNum == NetServiceMgr.instance.stageSelect.stage && battleStageInf[i].areaNum == NetServiceMgr.instance.stageSelect.area)
