@@ -462,7 +462,7 @@ public partial class BattleMgr : MonoSingleton<BattleMgr>
 										yield return new WaitForSeconds(2f/SPEED);
 									}else if(actToMonsterType == 100){
 										//バフ＝マジックナンバー１００
-										yield return new WaitForSeconds(100f/SPEED);//戦場ドラム演出ちょい長い
+										yield return new WaitForSeconds(3f/SPEED);//戦場ドラム演出ちょい長い
 									}else{
 
 										//リバイバル演出
