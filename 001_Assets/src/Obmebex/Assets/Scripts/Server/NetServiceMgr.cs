@@ -300,7 +300,7 @@ public partial class NetServiceMgr : MonoSingleton<NetServiceMgr>
 		}
 	}
 	
-	public void AddDataMyList(object[] originClass, int mCount)
+	public void AddDataMyList(ref object[] originClass, int mCount)
 	{
 		int i;
 		
